@@ -1,0 +1,9 @@
+namespace TelnoVik.Talk.WebSockets;
+
+/// <summary>
+/// Reason a server closes a session.
+/// </summary>
+public enum DisconnectReason
+{
+    AccessRevoked
+}

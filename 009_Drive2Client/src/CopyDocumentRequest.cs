@@ -1,0 +1,27 @@
+using Drive2.ServiceModel;
+using JetBrains.Annotations;
+
+namespace Drive2.Client
+{
+    public class CopyDocumentRequest
+    {
+        /// <summary>
+        /// Copy is the default mode unless the caller sets another.
+        /// </summary>
+        public CopyMode CopyMode { get; set; } = CopyMode.Copy;
+
+        public CopyDocumentRequest([NotNull] ServiceModel.Copy copy)
+        {
+            Copy = copy ?? throw new System.ArgumentNullException(nameof(copy));
+        }
+
+        public bool ReplaceIfExists { get; set; }
+
+        public bool ReplaceChildren { get; set; }
+
+        public bool CompletePathIfAbsent { get; set; }
+
+        [NotNull]
+        public Copy Copy { get; }
+    }
+}

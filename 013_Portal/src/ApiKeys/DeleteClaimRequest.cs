@@ -1,0 +1,18 @@
+using l.Json;
+using Portal.DataModel.RequestBuilding;
+
+namespace Portal.ApiKeys
+{
+    /// <summary>
+    /// Deletes a claim. Name is sent in the path as claimName.
+    /// </summary>
+    public class DeleteClaimRequest
+    {
+        /// <summary>
+        /// Наименование требования из массива.
+        /// </summary>
+        [RequestParameterProperties(RequestVariableLocation.Path, "claimName", required: true)]
+        [JsonArgument]
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Portal.DataModel.Cerberus.Entities
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class IPermissiosnUpdate
+    {
+        
+    }
+}

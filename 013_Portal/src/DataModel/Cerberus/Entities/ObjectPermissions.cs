@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using Portal.DataModel.Common.Json;
+
+namespace Portal.DataModel.Cerberus.Entities
+{
+    /// <summary>
+    /// Operations allowed on one object.
+    /// </summary>
+    public class ObjectPermissions
+    {
+        public List<string> AllowedOperations { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Portal.DataModel.Cerberus
+{
+	/// <summary>
+	/// Settable operation name.
+	/// </summary>
+	public interface IOperationNameRequest
+	{
+		string OperationName { get; set; }
+	}
+}

@@ -1,0 +1,15 @@
+using l.Json;
+using l.Json.Converters;
+
+namespace Portal.DataModel.Cerberus
+{
+	/// <summary>
+	/// Serialized through EnumDescriptionConverter rather than as a number.
+	/// </summary>
+	[JsonConverter(typeof(EnumDescriptionConverter))]
+	public enum ServicePrincipalTypeRestrictions
+	{
+		Kontur,
+		Application
+	}
+}

@@ -1,0 +1,16 @@
+using l.Json;
+using System;
+
+namespace Portal.DataModel.CerberusV2
+{
+	/// <summary>
+	/// The converter picks the concrete type from Type, which is written through
+	/// EnumDescriptionConverter.
+	/// </summary>
+	[JsonConverter(typeof(SubjectIdentityJsonConverter))]
+	public interface ISubjectIdentity
+	{
+		[JsonConverter(typeof(l.Json.Converters.EnumDescriptionConverter))]
+		IdentityType Type { get; }
+	}
+}

@@ -1,0 +1,6 @@
+namespace Portal.DataModel.Enigma.Requests.Xml
+{
+    public class XmlTemplateForSignRequest : SignXmlRequestBase
+    {
+    }
+}

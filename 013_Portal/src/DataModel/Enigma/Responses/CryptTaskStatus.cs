@@ -1,0 +1,16 @@
+using l.Json;
+using l.Json.Converters;
+
+namespace Portal.DataModel.Enigma.Responses
+{
+    /// <summary>
+    /// Serialized through EnumDescriptionConverter.
+    /// </summary>
+    [JsonConverter(typeof(EnumDescriptionConverter))]
+    public enum CryptTaskStatus
+    {
+        InProgress = 0,
+        Success = 1,
+        Failed = 2
+    }
+}

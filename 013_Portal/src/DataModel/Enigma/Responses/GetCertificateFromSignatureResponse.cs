@@ -1,0 +1,7 @@
+namespace Portal.DataModel.Enigma.Responses
+{
+    public class GetCertificateFromSignatureResponse
+    {
+        public string[] Base64Certificates { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using Portal.DataModel.Fias.Entities;
+
+namespace Portal.DataModel.Fias.Entitites
+{
+    public class SearchStead
+    {
+        /// <summary>
+        /// Номер земельно участка 
+        /// </summary>
+        [l.Json.cr("number")]
+        public string Number { get; set; }
+    }
+}

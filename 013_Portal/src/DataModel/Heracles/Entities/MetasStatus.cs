@@ -1,0 +1,12 @@
+using l.Json;
+using l.Json.Converters;
+
+namespace Portal.DataModel.Heracles.Entities
+{
+	[JsonConverter(typeof(EnumDescriptionConverter))]
+	public enum MetasStatus
+	{
+		Ok = 0,
+		MissingPdf = 1
+	}
+}

@@ -1,0 +1,6 @@
+namespace TelnoVik.Talk.Webhooks.Configuration;
+
+public class WebhookIntegrationConfiguration
+{
+    public string? EncryptionHeadersKey { get; init; }
+}

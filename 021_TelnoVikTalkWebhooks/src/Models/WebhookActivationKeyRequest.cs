@@ -1,0 +1,3 @@
+namespace TelnoVik.Talk.Webhooks.Models;
+
+public record WebhookActivationKeyRequest(string ActivationKey);

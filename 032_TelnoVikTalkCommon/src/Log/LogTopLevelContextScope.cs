@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+
+using Serilog.Context;
+
+using TelnoVik.Talk.Common.Logs.Enricher;
+
+namespace TelnoVik.Talk.Common.Log
+{
+    /// <summary>
+    /// Используется для работы с LogContext в serilog. Позволяет пушить контекст в логи, а при диспосе - делает pop
+    /// </summary>
+    public class LogTopLevelContextScope : System.IDisposable
+    {
+        private readonly System.IDisposable _topLevelContextDisposable;
+        /// <summary>
+        /// Returns the shared Dummy instead of null when no scope is active, so callers can call
+        /// Set without checks.
+        /// </summary>
+        public static LogTopLevelContext Context => _context.Value ?? LogTopLevelContext.Dummy;
+        /// <summary>
+        /// AsyncLocal makes the context follow the async flow of the request that created it.
+        /// </summary>
+        private static readonly AsyncLocal<LogTopLevelContext> _context = new AsyncLocal<LogTopLevelContext>();
+
+        public static System.IDisposable Create(IEnumerable<(string Name, object Value)> nameValues)
+        {
+            var context = new LogTopLevelContext(nameValues);
+            // Replaces any context already set for this flow rather than nesting with it.
+            _context.Value = context;
+            return new LogTopLevelContextScope(LogContext.Push(context));
+        }
+
+        public static System.IDisposable Create(params (string Name, object Value)[] nameValues)
+        {
+            return Create(nameValues.AsEnumerable());
+        }
+
+        public LogTopLevelContextScope(System.IDisposable topLevelContextDisposable)
+        {
+            _topLevelContextDisposable = topLevelContextDisposable;
+        }
+
+        public void Dispose()
+        {
+            _topLevelContextDisposable.Dispose();
+            // Clears the context instead of restoring an outer one, so nested scopes leave no
+            // context after the inner one ends.
+            _context.Value = null;
+        }
+    }
+}

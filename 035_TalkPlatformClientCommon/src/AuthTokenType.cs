@@ -1,0 +1,11 @@
+namespace Talk.Platform.Client.Common;
+
+public enum AuthTokenType
+{
+    ApiKey,
+    BearerToken,
+    Session,
+    Anonymous,
+    AuthToken,
+    EntryToken
+}

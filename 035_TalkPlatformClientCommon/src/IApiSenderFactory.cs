@@ -1,0 +1,8 @@
+namespace Talk.Platform.Client.Common;
+
+public interface IApiSenderFactory
+{
+    ITalkApiSender Create();
+
+    ITalkApiSender CreateClientWithThrottling(int capacityPerCore, int queueLimit, TimeSpan? throttlingDeadline);
+}

@@ -1,0 +1,13 @@
+namespace TelnoVik.Talk.Permissions.Abstractions.Entities;
+
+/// <summary>
+/// Input for updating a user role. Every field may be null, and nothing here checks the values.
+/// </summary>
+public class UpdateUserRoleParams
+{
+    public string? Title { get; set; }
+
+    public string? Description { get; set; }
+
+    public UserRolePermissionParam[]? Permissions { get; set; }
+}

@@ -1,0 +1,8 @@
+namespace TelnoVik.Talk.Whiteboards.Server.LifeCycle;
+
+public enum WhiteboardHostLifecycleState
+{
+    Starting,
+    Started,
+    Stopping
+}

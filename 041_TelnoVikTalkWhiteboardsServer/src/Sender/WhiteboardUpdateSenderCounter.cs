@@ -1,0 +1,8 @@
+namespace TelnoVik.Talk.Whiteboards.Server.Sender;
+
+internal enum WhiteboardUpdateSenderCounter
+{
+    ReceivedUpdateGroups,
+    SentUpdateGroups,
+    Updates,
+}

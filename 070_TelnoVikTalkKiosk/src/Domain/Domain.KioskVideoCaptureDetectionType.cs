@@ -1,0 +1,12 @@
+namespace TelnoVik.Talk.Kiosk.Domain
+{
+    /// <summary>
+    /// Unknown is first, so a default value reads as Unknown.
+    /// </summary>
+    public enum KioskVideoCaptureDetectionType
+    {
+        Unknown,
+        NoStream,
+        Screensaver,
+    }
+}

@@ -1,0 +1,6 @@
+namespace TelnoVik.Talk.MiroExporter.Utilities;
+
+internal enum ImageFormat
+{
+    Jpg,
+}

@@ -1,0 +1,44 @@
+using TelnoVik.Talk.Resources;
+using TelnoVik.Talk.Whiteboards.Common.Models;
+using TelnoVik.Talk.Whiteboards.Entities;
+using TelnoVik.Talk.Whiteboards.Permissions.Roles;
+
+namespace TelnoVik.Talk.Whiteboards.Extensions;
+
+public static class WhiteboardLinkExtensions
+{
+    public static string ToRole(this WhiteboardLink whiteboardLink)
+    {
+        // Editor, Viewer and NoLink all map to the editor role id in lower case. Any other link
+        // type throws.
+        return whiteboardLink.Type switch
+               {
+                   WhiteboardLinkType.Editor
+                   or WhiteboardLinkType.Viewer
+                   or WhiteboardLinkType.NoLink => Editor.RoleId.ToLowerInvariant(),
+
+                   _ => throw new ArgumentOutOfRangeException(nameof(whiteboardLink.Type))
+               };
+    }
+
+    /// <summary>
+    /// Link key, opened flag and block flag go into the extra properties so that a consumer can see
+    /// them next to the board identity.
+    /// </summary>
+    public static ResourceRef ToResourceRef(this WhiteboardLink whiteboardLink, Whiteboard whiteboard)
+    {
+        return new()
+               {
+                   DomainId = whiteboard.DomainId,
+                   RoomName = whiteboardLink.RoomName,
+                   ResourceKey = whiteboard.Key,
+                   ResourceTitle = whiteboard.Title,
+                   ResourceAdditionalProps = new()
+                                             {
+                                                     { "LinkKey", whiteboardLink.Key },
+                                                     { "IsOpened", whiteboardLink.IsOpened },
+                                                     { "IsBlocked", whiteboard.IsBlocked }
+                                             },
+               };
+    }
+}

@@ -1,0 +1,12 @@
+namespace Normativ.PublicApi.Client.Core.ContentModel.Structure
+{
+    /// <summary>
+    /// An id and title pair from the catalogue structure.
+    /// </summary>
+    public class ContentDocumentStatus
+    {
+        public int Id { get; set; }
+
+        public string Title { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+namespace Talk.Platform.Common.Actors;
+
+/// <summary>
+/// Values are implicit from zero, so inserting a member in the middle shifts every later value.
+/// </summary>
+public enum ActorType
+{
+	Unknown,
+	/// <summary> Анонимный пользователь в браузере </summary>
+	Anonymous,
+	FullAnonymous,
+	Application,
+	/// <summary> Сервис, работающий в закрытом контуре </summary>
+	Internal,
+	InternalClient,
+	/// <summary> Пользователь </summary>
+	User,
+}

@@ -1,0 +1,11 @@
+using TelnoVik.Talk.Common.ErrorCodes;
+using TelnoVik.Talk.Common.Exceptions;
+using System.Collections.Generic;
+
+namespace TelnoVik.Talk.Web.Context;
+
+/// <summary>
+/// Not-found error carrying the domain id in its details and log parameters.
+/// </summary>
+public class UserDomainDeletedException(string domainId)
+    : NotFoundException(ErrorCodes.Domains.DomainDeleted, new Dictionary<string, object> { { "domainId", domainId } }, $"Пространство {domainId} удалено", logTemplate: "Пространство {domainId} удалено", logParameters: new object[] { domainId });

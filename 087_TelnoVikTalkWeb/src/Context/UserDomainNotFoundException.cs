@@ -1,0 +1,11 @@
+using TelnoVik.Talk.Common.ErrorCodes;
+using TelnoVik.Talk.Common.Exceptions;
+using System.Collections.Generic;
+
+namespace TelnoVik.Talk.Web.Context;
+
+/// <summary>
+/// Not-found error keyed by the domain name; callers pass the request host.
+/// </summary>
+public class UserDomainNotFoundException(string domainName)
+    : NotFoundException(ErrorCodes.Domains.DomainNotFound, new Dictionary<string, object> { { "domainName", domainName } }, $"Пространство {domainName} не найдено", logTemplate: "Пространство {domainName} не найдено", logParameters: new object[] { domainName });
