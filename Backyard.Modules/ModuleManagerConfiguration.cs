@@ -1,0 +1,12 @@
+namespace Backyard.Configuration;
+
+public class ModuleManagerConfiguration
+{
+    public VerificationMode DependencyVerification { get; set; }
+}
+
+public enum VerificationMode
+{
+    None,
+    Safe
+}
