@@ -8,7 +8,7 @@ using Microsoft.Extensions.Logging;
 using MongoDB.Bson;
 using MongoDB.Driver;
 
-using TelnoVik.Talk.Common;
+using Talk.Platform.Common;
 using TelnoVik.Talk.Common.Log;
 using TelnoVik.Talk.Kiosk.Gadget.Domain;
 using TelnoVik.Talk.Kiosk.Gadget.Exceptions;

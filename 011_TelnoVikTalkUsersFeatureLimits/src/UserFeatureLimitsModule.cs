@@ -3,7 +3,7 @@ using Backyard.Modules;
 
 using Microsoft.Extensions.DependencyInjection;
 
-using TelnoVik.Talk.Common;
+using Talk.Platform.Common;
 using TelnoVik.Talk.MongoDb.Extensions;
 using TelnoVik.Talk.MongoDb.Extensions.Extensions;
 using TelnoVik.Talk.Reports;

@@ -4,7 +4,7 @@ using Microsoft.Extensions.DependencyInjection;
 
 using TelnoVik.Talk.Platform.Billing.Provisioning.Client;
 
-using TelnoVik.Talk.Common.Configuration;
+using Talk.Platform.Common.Configuration;
 
 namespace TelnoVik.Talk.Platform.Billing.Provisioning;
 

@@ -2,7 +2,7 @@ using Backyard.Modules;
 
 using Microsoft.Extensions.DependencyInjection;
 
-using TelnoVik.Talk.Common.Configuration;
+using Talk.Platform.Common.Configuration;
 using TelnoVik.Talk.KonturInfrastructure;
 using TelnoVik.Talk.S3;
 using TelnoVik.Talk.SpeechCore.Common.Configuration;

@@ -1,7 +1,7 @@
 using Backyard.Modules;
 using Microsoft.Extensions.DependencyInjection;
 using TelnoVik.Talk.Billing.Payments.Client;
-using TelnoVik.Talk.Common.Configuration;
+using Talk.Platform.Common.Configuration;
 using TelnoVik.Talk.KonturInfrastructure;
 
 namespace TelnoVik.Talk.Billing.Payments;

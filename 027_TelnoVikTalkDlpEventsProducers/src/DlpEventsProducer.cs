@@ -7,7 +7,7 @@ using TelnoVik.Talk.Dlp.Common.Models;
 using TelnoVik.Talk.Dlp.Common.Models.Vcs;
 using TelnoVik.Talk.Dlp.EventsProducers.Cache;
 using TelnoVik.Talk.ConferencesHistory.Entities;
-using TelnoVik.Talk.Common.Extensions;
+using Talk.Platform.Common.Extensions;
 
 namespace TelnoVik.Talk.Dlp.EventsProducers;
 

@@ -7,10 +7,10 @@ using JetBrains.Annotations;
 
 using Microsoft.Extensions.Logging;
 
-using TelnoVik.Talk.Common.Encryption;
+using Talk.Platform.Common.Encryption;
 using TelnoVik.Talk.Common.ErrorCodes;
 using TelnoVik.Talk.Common.Exceptions;
-using TelnoVik.Talk.Common.Helpers;
+using Talk.Platform.Common.Helpers;
 using TelnoVik.Talk.Common.Pagination.HashEvaluator;
 
 namespace TelnoVik.Talk.Common.Pagination;

@@ -6,7 +6,7 @@ using Backyard.Data;
 
 using JetBrains.Annotations;
 
-using TelnoVik.Talk.Common.Helpers;
+using Talk.Platform.Common.Helpers;
 
 namespace TelnoVik.Talk.Common.Pagination;
 

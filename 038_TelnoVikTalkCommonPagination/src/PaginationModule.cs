@@ -1,4 +1,5 @@
 using Backyard.Modules;
+using Talk.Platform.Common;
 
 using Microsoft.Extensions.DependencyInjection;
 

@@ -1,7 +1,7 @@
 using System.Net.WebSockets;
 using System.Security.Cryptography;
 
-using TelnoVik.Talk.Common.Extensions;
+using Talk.Platform.Common.Extensions;
 using TelnoVik.Talk.Platform.Users.Domain;
 using TelnoVik.Talk.WebSockets;
 

@@ -9,6 +9,7 @@ using Microsoft.Extensions.Logging;
 using MongoDB.Driver;
 
 using TelnoVik.Talk.Common.ErrorCodes;
+using Talk.Platform.Common.ErrorCodes;
 using TelnoVik.Talk.Common.Exceptions;
 using TelnoVik.Talk.Federations.Entities;
 using TelnoVik.Talk.Federations.Events;

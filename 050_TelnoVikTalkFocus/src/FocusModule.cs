@@ -2,7 +2,7 @@ using System;
 using Backyard.Modules;
 using JetBrains.Annotations;
 using Microsoft.Extensions.DependencyInjection;
-using TelnoVik.Talk.Common.Configuration;
+using Talk.Platform.Common.Configuration;
 
 namespace TelnoVik.Talk.Focus;
 

@@ -2,7 +2,7 @@ using Microsoft.Extensions.DependencyInjection;
 
 using Backyard.Modules;
 
-using TelnoVik.Talk.Common.Configuration;
+using Talk.Platform.Common.Configuration;
 using TelnoVik.Talk.Platform.Billing.Orders.Client;
 using TelnoVik.Talk.KonturInfrastructure;
 

@@ -4,7 +4,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using Serilog;
-using TelnoVik.Talk.Common.Configuration;
+using Talk.Platform.Common.Configuration;
 using TelnoVik.Talk.Common.Host.Extensions;
 using TelnoVik.Talk.Whiteboards.Host.Extensions;
 

@@ -6,7 +6,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Normativ.PublicApi.Client.Core;
 using Normativ.PublicApi.ExternalClient;
 
-using TelnoVik.Talk.Common.Configuration;
+using Talk.Platform.Common.Configuration;
 using TelnoVik.Talk.Common.Extensions;
 using TelnoVik.Talk.DistributedCache.Abstractions;
 using TelnoVik.Talk.Normativ.Api.Client.Client;

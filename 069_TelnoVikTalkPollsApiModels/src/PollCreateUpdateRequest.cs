@@ -1,7 +1,7 @@
 using System.ComponentModel.DataAnnotations;
 using System.Diagnostics.CodeAnalysis;
 
-using TelnoVik.Talk.Common.Attributes;
+using Talk.Platform.Common.Attributes;
 
 namespace TelnoVik.Talk.Polls.Api.Models;
 

@@ -1,6 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 
-using TelnoVik.Talk.Common.Attributes;
+using Talk.Platform.Common.Attributes;
 
 namespace TelnoVik.Talk.Polls.Api.Models;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
-using TelnoVik.Talk.Common;
+using Talk.Platform.Common;
 using TelnoVik.Talk.Kiosk.Api;
 using TelnoVik.Talk.Kiosk.Domain;
 using TelnoVik.Talk.Platform.UserDomains.Domain;

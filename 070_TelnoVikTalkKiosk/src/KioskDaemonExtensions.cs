@@ -1,6 +1,6 @@
 using MongoDB.Driver;
 
-using TelnoVik.Talk.Common;
+using Talk.Platform.Common;
 using TelnoVik.Talk.Kiosk.Domain;
 
 namespace TelnoVik.Talk.Kiosk;

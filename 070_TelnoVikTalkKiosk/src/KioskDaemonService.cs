@@ -11,7 +11,7 @@ using Microsoft.Extensions.Logging;
 using MongoDB.Bson;
 using MongoDB.Driver;
 using TelnoVik.Talk.AuditLog;
-using TelnoVik.Talk.Common;
+using Talk.Platform.Common;
 using TelnoVik.Talk.Common.Extensions;
 using TelnoVik.Talk.Kiosk.Domain;
 using TelnoVik.Talk.Kiosk.Domain.Placement;

@@ -11,8 +11,8 @@ using TelnoVik.Talk.AuditLog.Entities;
 using TelnoVik.Talk.AuditLog.Extensions;
 using TelnoVik.Talk.AuditLog.Services;
 using TelnoVik.Talk.Broadcasting.HostPool.Domain;
-using TelnoVik.Talk.Common.Compare;
-using TelnoVik.Talk.Common.Compare.Model;
+using Talk.Platform.Common.Compare;
+using Talk.Platform.Common.Compare.Model;
 using TelnoVik.Talk.MongoDb.Extensions;
 using TelnoVik.Talk.Platform.UserDomains.Extensions;
 

@@ -4,7 +4,7 @@ using Backyard.Modules;
 
 using TelnoVik.Talk.KonturInfrastructure;
 using TelnoVik.Talk.Platform.Billing.Abonents.Client;
-using TelnoVik.Talk.Common.Configuration;
+using Talk.Platform.Common.Configuration;
 
 namespace TelnoVik.Talk.Platform.Billing.Abonents;
 

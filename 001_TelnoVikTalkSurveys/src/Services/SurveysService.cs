@@ -12,6 +12,7 @@ using MongoDB.Driver;
 using TelnoVik.Talk.Common;
 using TelnoVik.Talk.Common.Configuration;
 using TelnoVik.Talk.Common.ErrorCodes;
+using Talk.Platform.Common.ErrorCodes;
 using TelnoVik.Talk.Common.Exceptions;
 using TelnoVik.Talk.DistributedCache.Abstractions;
 using TelnoVik.Talk.MongoDb.Extensions;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TelnoVik.Talk.Api.Entities;
-using TelnoVik.Talk.Common.Extensions;
+using Talk.Platform.Common.Extensions;
 using TelnoVik.Talk.Permissions.Abstractions.Entities;
 using TelnoVik.Talk.Platform.UserDomains.Domain;
 using TelnoVik.Talk.Platform.Users.Domain;

@@ -1,6 +1,7 @@
 using Microsoft.Extensions.Logging;
 
 using TelnoVik.Talk.Common.ErrorCodes;
+using Talk.Platform.Common.ErrorCodes;
 using TelnoVik.Talk.Common.Exceptions;
 using TelnoVik.Talk.Kiosk.Gadget.Domain;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Microsoft.Extensions.Logging;
 
 using TelnoVik.Talk.Common.ErrorCodes;
+using Talk.Platform.Common.ErrorCodes;
 using TelnoVik.Talk.Common.Exceptions;
 
 namespace TelnoVik.Talk.Kiosk.Gadget.Exceptions;

@@ -1,6 +1,6 @@
 using Backyard.Data;
 
-using TelnoVik.Talk.Common;
+using Talk.Platform.Common;
 using TelnoVik.Talk.MongoDb.Extensions.Entities;
 using TelnoVik.Talk.Webhooks.Common.Events;
 

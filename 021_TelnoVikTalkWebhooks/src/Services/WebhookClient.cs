@@ -8,7 +8,7 @@ using Microsoft.Extensions.Logging;
 using TelnoVik.Talk.Client.Common;
 using TelnoVik.Talk.Client.Common.Configuration;
 using TelnoVik.Talk.Client.Common.Entities;
-using TelnoVik.Talk.Common;
+using Talk.Platform.Common;
 using TelnoVik.Talk.Common.Exceptions;
 using TelnoVik.Talk.Webhooks.Common.Events;
 using TelnoVik.Talk.Webhooks.Configuration;

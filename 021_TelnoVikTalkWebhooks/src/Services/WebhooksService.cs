@@ -4,7 +4,7 @@ using Microsoft.Extensions.Logging;
 
 using MongoDB.Driver;
 
-using TelnoVik.Talk.Common;
+using Talk.Platform.Common;
 using TelnoVik.Talk.Common.Configuration;
 using TelnoVik.Talk.Common.Exceptions;
 using TelnoVik.Talk.Limiter;

@@ -1,6 +1,7 @@
 using System.Text;
 using System.Text.Json;
 using TelnoVik.Talk.Common.Extensions;
+using Talk.Platform.Common.Extensions;
 using TelnoVik.Talk.SpeechCoreClient.Models.Summary;
 
 namespace TelnoVik.Talk.SpeechCoreClient.Extensions;

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 using Backyard.Data;
 using Backyard.Data.Extensions;
 using TelnoVik.Talk.Common.Extensions;
-using TelnoVik.Talk.Common.Helpers;
+using Talk.Platform.Common.Helpers;
 using TelnoVik.Talk.Common.Pagination.HashEvaluator;
 
 namespace TelnoVik.Talk.Common.Pagination.Extensions;

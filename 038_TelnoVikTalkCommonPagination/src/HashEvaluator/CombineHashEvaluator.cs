@@ -3,7 +3,7 @@ using System.Linq;
 
 using JetBrains.Annotations;
 
-using TelnoVik.Talk.Common.Extensions;
+using Talk.Platform.Common.Extensions;
 
 namespace TelnoVik.Talk.Common.Pagination.HashEvaluator;
 

@@ -1,6 +1,6 @@
 using JetBrains.Annotations;
 
-using TelnoVik.Talk.Common.Extensions;
+using Talk.Platform.Common.Extensions;
 
 namespace TelnoVik.Talk.Common.Pagination.HashEvaluator;
 

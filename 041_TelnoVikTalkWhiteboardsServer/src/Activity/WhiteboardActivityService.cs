@@ -4,7 +4,7 @@ using TelnoVik.Talk.Platform.Users.Domain;
 using TelnoVik.Talk.Whiteboards.Entities;
 using TelnoVik.Talk.Common.Data.Collections;
 using TelnoVik.Talk.Common.Exceptions;
-using TelnoVik.Talk.Common.Extensions;
+using Talk.Platform.Common.Extensions;
 using TelnoVik.Talk.Whiteboards.Services;
 
 namespace TelnoVik.Talk.Whiteboards.Server.Activity;

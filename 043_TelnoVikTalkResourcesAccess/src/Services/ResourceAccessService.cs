@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using TelnoVik.Talk.Actors.Entities;
-using TelnoVik.Talk.Common.Actors;
+using Talk.Platform.Common.Actors;
 using TelnoVik.Talk.Permissions.Abstractions.Entities;
 using TelnoVik.Talk.Resources.Access.LinkAccess;
 using TelnoVik.Talk.Resources.Entities;

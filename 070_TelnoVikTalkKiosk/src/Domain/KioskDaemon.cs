@@ -1,6 +1,6 @@
 using Backyard.Data;
 
-using TelnoVik.Talk.Common;
+using Talk.Platform.Common;
 using TelnoVik.Talk.Kiosk.Gadget.Data;
 using TelnoVik.Talk.Platform.UserDomains.Domain;
 

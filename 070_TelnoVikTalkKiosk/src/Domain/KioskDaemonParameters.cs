@@ -1,6 +1,5 @@
 using System.ComponentModel.DataAnnotations;
 
-using TelnoVik.Talk.Common.Data;
 
 namespace TelnoVik.Talk.Kiosk.Domain
 {

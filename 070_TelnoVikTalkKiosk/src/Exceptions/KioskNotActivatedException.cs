@@ -1,6 +1,7 @@
 using Microsoft.Extensions.Logging;
 
 using TelnoVik.Talk.Common.ErrorCodes;
+using Talk.Platform.Common.ErrorCodes;
 using TelnoVik.Talk.Common.Exceptions;
 
 namespace TelnoVik.Talk.Kiosk.Exceptions

@@ -6,7 +6,7 @@ using Microsoft.Extensions.Logging;
 using TelnoVik.Talk.Actors;
 using TelnoVik.Talk.Actors.Entities;
 using TelnoVik.Talk.Actors.Services;
-using TelnoVik.Talk.Common.Actors;
+using Talk.Platform.Common.Actors;
 using TelnoVik.Talk.Common.Log;
 using TelnoVik.Talk.DistributedCache;
 using TelnoVik.Talk.DistributedCache.Abstractions;

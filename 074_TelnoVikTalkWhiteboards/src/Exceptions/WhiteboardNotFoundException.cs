@@ -2,6 +2,7 @@ using Microsoft.Extensions.Logging;
 
 using TelnoVik.Talk.Common.Exceptions;
 using TelnoVik.Talk.Common.ErrorCodes;
+using Talk.Platform.Common.ErrorCodes;
 
 namespace TelnoVik.Talk.Whiteboards.Exceptions;
 

@@ -12,8 +12,8 @@ using TelnoVik.Talk.Platform.Users.Domain;
 using TelnoVik.Talk.Platform.Users.Extensions;
 using TelnoVik.Talk.Whiteboards.Entities;
 
-using Talk.Platform.Common.Configuration;
-using Talk.Platform.Common.Logs;
+using TelnoVik.Talk.Common.Configuration;
+using Log = TelnoVik.Talk.Common.Log;
 
 namespace TelnoVik.Talk.Whiteboards.Services
 {

@@ -3,7 +3,7 @@ using Microsoft.Extensions.Logging;
 using MongoDB.Driver;
 
 using TelnoVik.Talk.Actors.Entities;
-using TelnoVik.Talk.Common.Actors;
+using Talk.Platform.Common.Actors;
 using TelnoVik.Talk.MongoDb.Extensions;
 using TelnoVik.Talk.Permissions.Abstractions.Entities;
 using TelnoVik.Talk.Resources;

@@ -5,7 +5,7 @@ using MongoDB.Driver;
 
 using Backyard.Data.Extensions;
 
-using TelnoVik.Talk.Common;
+using Talk.Platform.Common;
 using TelnoVik.Talk.Common.Exceptions;
 using TelnoVik.Talk.Common.Linq;
 using TelnoVik.Talk.Common.Pagination;

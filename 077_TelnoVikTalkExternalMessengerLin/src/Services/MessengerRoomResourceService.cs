@@ -1,5 +1,5 @@
 using System.Linq.Expressions;
-using TelnoVik.Talk.Common.Encryption;
+using Talk.Platform.Common.Encryption;
 using TelnoVik.Talk.Common.Pagination;
 using TelnoVik.Talk.Common.Pagination.HashEvaluator;
 using TelnoVik.Talk.Resources;

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Configuration;
+using TelnoVik.Talk.Common.Configuration;
 using Talk.Platform.Common.Attributes;
 using Microsoft.AspNetCore.Mvc;
 

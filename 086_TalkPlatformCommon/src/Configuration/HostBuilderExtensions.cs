@@ -1,4 +1,5 @@
 using Microsoft.Extensions.Configuration;
+using TelnoVik.Talk.Common.Configuration;
 using Microsoft.Extensions.Hosting;
 
 namespace Talk.Platform.Common.Configuration;

@@ -1,6 +1,7 @@
 using System;
 using Backyard.Telemetry;
 using Microsoft.Extensions.Hosting;
+using TelnoVik.Talk.Common.Configuration;
 
 namespace Talk.Platform.Common.Configuration;
 

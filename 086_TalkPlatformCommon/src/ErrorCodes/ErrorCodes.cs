@@ -1,4 +1,4 @@
-using Talk.Platform.Common.Exceptions.ErrorCodes;
+using TelnoVik.Talk.Common.ErrorCodes;
 
 namespace Talk.Platform.Common.ErrorCodes;
 
@@ -106,6 +106,7 @@ public class ErrorCodes
         public static readonly ErrorCode DaemonDisabled = "DaemonDisabled";
         public static readonly ErrorCode DaemonAlreadyActivated = "DaemonAlreadyActivated";
         public static readonly ErrorCode DaemonInConference = "DaemonInConference";
+        public static readonly ErrorCode CheckOutDisabled = "CheckOutDisabled";
         public static readonly ErrorCode ChangeStatus = "ChangeStatus";
         public static readonly ErrorCode UpdateFailed = "UpdateFailed";
         public static readonly ErrorCode UserAlreadyExists = "UserAlreadyExists";

@@ -1,6 +1,7 @@
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using Talk.Platform.Common.Configuration;
+using TelnoVik.Talk.Common.Configuration;
+using TelnoVik.Talk.Common.Extensions;
 
 namespace Talk.Platform.Common.Extensions;
 

@@ -1,4 +1,5 @@
 using TelnoVik.Talk.Common.ErrorCodes;
+using Talk.Platform.Common.ErrorCodes;
 using TelnoVik.Talk.Common.Exceptions;
 using System.Collections.Generic;
 

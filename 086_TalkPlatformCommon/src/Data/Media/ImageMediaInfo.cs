@@ -1,4 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
+using TelnoVik.Talk.Common.Data.Media;
 
 namespace Talk.Platform.Common.Data.Media {
     

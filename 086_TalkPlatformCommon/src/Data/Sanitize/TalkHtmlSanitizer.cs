@@ -54,7 +54,7 @@ namespace Talk.Platform.Common.Data.Sanitize {
             UrlRegex = new Regex(@"((?:https?|mailto|ftp):)?(\/\/)?([-\p{L}\d@:%._\-\+~#=]+)(\.[\p{L}\d]{1,6})", RegexOptions.IgnoreCase | RegexOptions.Compiled);
             
             // A process-wide AngleSharp setting, so every caller sees colors serialized as hex.
-            Color.UseHex = true;
+            CssColorValue.UseHex = true;
         }
         
         /// <summary>

@@ -7,6 +7,7 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Logging;
 using TelnoVik.Talk.AuditLog.Context;
 using TelnoVik.Talk.Common.Extensions;
+using Talk.Platform.Common.Extensions;
 using TelnoVik.Talk.Common.Log;
 using TelnoVik.Talk.Platform.Users.Domain;
 using TelnoVik.Talk.Platform.Users.Exception;

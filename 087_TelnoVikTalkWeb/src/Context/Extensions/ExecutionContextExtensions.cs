@@ -4,7 +4,7 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Logging;
 
 using TelnoVik.Talk.Actors.Entities;
-using TelnoVik.Talk.Common.Actors;
+using Talk.Platform.Common.Actors;
 using TelnoVik.Talk.Common.Exceptions;
 using TelnoVik.Talk.Platform.Users.Domain;
 using TelnoVik.Talk.Platform.UserDomains.Domain;

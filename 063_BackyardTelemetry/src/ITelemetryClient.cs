@@ -1,0 +1,6 @@
+namespace Backyard.Telemetry;
+
+public interface ITelemetryClient
+{
+    void Send(Metric metric);
+}
