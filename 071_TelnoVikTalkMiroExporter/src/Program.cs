@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.Options;
 using Serilog;
+using TelnoVik.Talk.MiroExporter.ApiExecuting;
 using TelnoVik.Talk.MiroExporter.Configuration;
 using TelnoVik.Talk.MiroExporter.Services;
 

@@ -84,6 +84,7 @@ public class ExceptionLogTests : ILogEventSink
     [Fact]
     public void Error_code_may_be_created_once()
     {
+        Assert.Equal("room.notFound", (string)RoomNotFound);
         Assert.Throws<ArgumentException>(() => { ErrorCode again = "room.notFound"; });
     }
 }

@@ -83,7 +83,7 @@ public class S3FileStorage : IS3FileStorage
             var response = await _client.GetObjectMetadataAsync(getObjectMetadataRequest);
             return response.HttpStatusCode == HttpStatusCode.OK;
         }
-        catch (AmazonClientException)
+        catch (Exception e) when (e is AmazonClientException or AmazonServiceException)
         {
             return false;
         }
