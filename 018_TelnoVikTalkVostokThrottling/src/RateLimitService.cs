@@ -11,7 +11,7 @@ namespace TelnoVik.Talk.VostokThrottling
     /// Fixed-window limit per request key; counters live in memory and are removed by the hourly
     /// timer.
     /// </summary>
-    public class RateLimitService : IThrottlingQuota
+    public class RateLimitService : IThrottlingQuota, IDisposable
     {
         public RateLimitService()
         {

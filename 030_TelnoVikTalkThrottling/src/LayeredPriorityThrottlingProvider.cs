@@ -62,7 +62,7 @@ public class LayeredPriorityThrottlingProvider<TPriority> : IPriorityThrottlingP
             Interlocked.Decrement(ref state.LocalQueued);
 
             return new FailedResult(
-                ThrottlingStatus.RejectedDueToQueue,
+                Vostok.Throttling.ThrottlingStatus.RejectedDueToFullQueue,
                 waitTime: TimeSpan.Zero,
                 rejectionReason: "Local wait queue is full.");
         }
@@ -81,7 +81,7 @@ public class LayeredPriorityThrottlingProvider<TPriority> : IPriorityThrottlingP
             state.Semaphore.Release();
 
             return new FailedResult(
-                ThrottlingStatus.RejectedDueToDeadline,
+                Vostok.Throttling.ThrottlingStatus.RejectedDueToDeadline,
                 localWaitTime,
                 $"Local queue wait ({localWaitTime}) was longer than request deadline ({deadline}).");
         }
@@ -123,7 +123,7 @@ public class LayeredPriorityThrottlingProvider<TPriority> : IPriorityThrottlingP
             semaphore.Release();
 
             return new FailedResult(
-                ThrottlingStatus.RejectedDueToDeadline,
+                Vostok.Throttling.ThrottlingStatus.RejectedDueToDeadline,
                 localWaitTime,
                 $"Local queue wait ({localWaitTime}) was longer than request deadline ({deadline}).");
         }
@@ -144,7 +144,7 @@ public class LayeredPriorityThrottlingProvider<TPriority> : IPriorityThrottlingP
             throw;
         }
 
-        if (innerResult.Status != ThrottlingStatus.Passed)
+        if (innerResult.Status != Vostok.Throttling.ThrottlingStatus.Passed)
         {
             semaphore.Release();
 

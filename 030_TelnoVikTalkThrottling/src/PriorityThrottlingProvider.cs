@@ -16,7 +16,7 @@ public class PriorityThrottlingProvider<TPriority> : IPriorityThrottlingProvider
 {
     private static readonly Stopwatch Watch = Stopwatch.StartNew();
     private static readonly IThrottlingResult FullQueueResult = new FailedResult(
-        ThrottlingStatus.RejectedDueToQueue,
+        Vostok.Throttling.ThrottlingStatus.RejectedDueToFullQueue,
         waitTime: TimeSpan.Zero,
         rejectionReason: "Wait queue is full.");
 
@@ -95,7 +95,7 @@ public class PriorityThrottlingProvider<TPriority> : IPriorityThrottlingProvider
             if (!waitResult)
             {
                 return new FailedResult(
-                    ThrottlingStatus.RejectedDueToQueue,
+                    Vostok.Throttling.ThrottlingStatus.RejectedDueToFullQueue,
                     waitTime,
                     "Wait queue is full.");
             }
@@ -106,7 +106,7 @@ public class PriorityThrottlingProvider<TPriority> : IPriorityThrottlingProvider
                 _semaphore.Release();
 
                 return new FailedResult(
-                    ThrottlingStatus.RejectedDueToDeadline,
+                    Vostok.Throttling.ThrottlingStatus.RejectedDueToDeadline,
                     waitTime,
                     $"Queue wait ({waitTime}) was longer than request deadline ({deadline}).");
             }

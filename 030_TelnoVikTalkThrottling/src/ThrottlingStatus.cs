@@ -10,6 +10,6 @@ public enum ThrottlingStatus
 {
     Passed,
     RejectedDueToDeadline,
-    RejectedDueToQueue,
+    RejectedDueToFullQueue,
     RejectedDueToQuota
 }

@@ -83,7 +83,7 @@ public interface ITalkApiSender
         where TRequest : class;
 
     /// <summary>
-    /// POST whose reply carries no typed payload.
+    /// POST whose reply carries no typed payload; compress sends the body gzipped.
     /// </summary>
     Task<TalkApiResponse> Post<TRequest>(ITalkApiClientConfiguration config, string path,
         TRequest request,
@@ -93,6 +93,7 @@ public interface ITalkApiSender
         bool? withRetries = null,
         TimeSpan? timeout = null,
         bool asStream = false,
+        bool compress = false,
         params (string, string)[] queryParameters)
         where TRequest : class;
 

@@ -44,7 +44,7 @@ internal class SenderThrottlingWrapper : ITalkApiSender
     /// </summary>
     private static readonly Dictionary<string, string> Empty = new();
     
-    public async Task<TalkApiResponse<TResponse>> Send<TRequest, TResponse>(ITalkApiClientConfiguration clientConfiguration, HttpMethod method, string path, TRequest? request = null, IDictionary<string, string>? pathVariables = null, (string name, string value)[]? headers = null, IPAddress? realIpAddress = null, bool? withRetries = null, TimeSpan? timeout = null, bool asStream = false, params (string name, string value)[] queryParameters) where TRequest : class
+    public async Task<TalkApiResponse<TResponse>> Send<TRequest, TResponse>(ITalkApiClientConfiguration clientConfiguration, HttpMethod method, string path, TRequest? request = null, IDictionary<string, string>? pathVariables = null, (string, string)[]? headers = null, IPAddress? realIpAddress = null, bool? withRetries = null, TimeSpan? timeout = null, bool asStream = false, params (string, string)[] queryParameters) where TRequest : class
     {
         // The slot is held by the using declaration until the awaited inner call finishes, so
         // concurrency counts the whole request, not just its start. If throttling rejects, this
@@ -54,7 +54,7 @@ internal class SenderThrottlingWrapper : ITalkApiSender
         return await _apiSender.Send<TRequest, TResponse>(clientConfiguration, method, path, request, pathVariables, headers, realIpAddress, withRetries, timeout, asStream, queryParameters);
     }
 
-    public async Task<TalkApiResponse<TResponse>> SendWithoutExceptions<TRequest, TResponse>(ITalkApiClientConfiguration clientConfiguration, HttpMethod method, string path, TRequest? request = null, (string name, string value)[]? headers = null, IPAddress? realIpAddress = null, bool? withRetries = null, bool asStream = false, params (string name, string value)[] queryParameters) where TRequest : class
+    public async Task<TalkApiResponse<TResponse>> SendWithoutExceptions<TRequest, TResponse>(ITalkApiClientConfiguration clientConfiguration, HttpMethod method, string path, TRequest? request = null, (string, string)[]? headers = null, IPAddress? realIpAddress = null, bool? withRetries = null, bool asStream = false, params (string, string)[] queryParameters) where TRequest : class
     {
         // This is the only method that does not throw on rejection. It calls the provider directly
         // instead of going through ObtainThrottling, and both the passed and the rejected result
@@ -81,14 +81,14 @@ internal class SenderThrottlingWrapper : ITalkApiSender
     /// Every overload below follows the same pattern: take a slot, keep it for the whole awaited
     /// call, and pass arguments through unchanged. A rejection throws TalkApiThrottlingException.
     /// </summary>
-    public async Task<TalkApiResponse<TResponse>> Get<TResponse>(ITalkApiClientConfiguration config, string path, IDictionary<string, string>? pathVariables = null, (string name, string value)[]? headers = null, IPAddress? realIpAddress = null, bool? withRetries = null, TimeSpan? timeout = null, params (string name, string value)[] queryParameters)
+    public async Task<TalkApiResponse<TResponse>> Get<TResponse>(ITalkApiClientConfiguration config, string path, IDictionary<string, string>? pathVariables = null, (string, string)[]? headers = null, IPAddress? realIpAddress = null, bool? withRetries = null, TimeSpan? timeout = null, params (string, string)[] queryParameters)
     {
         using var throttlingToken = await ObtainThrottling($"{HttpMethod.Get} {path}");
 
         return await _apiSender.Get<TResponse>(config, path, pathVariables, headers, realIpAddress, withRetries, timeout, queryParameters);
     }
 
-    public async Task<TalkApiResponse> Get(ITalkApiClientConfiguration config, string path, IDictionary<string, string>? pathVariables = null, (string name, string value)[]? headers = null, IPAddress? realIpAddress = null, bool? withRetries = null, TimeSpan? timeout = null, bool asStream = false, params (string name, string value)[] queryParameters)
+    public async Task<TalkApiResponse> Get(ITalkApiClientConfiguration config, string path, IDictionary<string, string>? pathVariables = null, (string, string)[]? headers = null, IPAddress? realIpAddress = null, bool? withRetries = null, TimeSpan? timeout = null, bool asStream = false, params (string, string)[] queryParameters)
     {
         using var throttlingToken = await ObtainThrottling($"{HttpMethod.Get} {path}");
 
@@ -100,11 +100,11 @@ internal class SenderThrottlingWrapper : ITalkApiSender
         string path,
         TRequest request,
         IDictionary<string, string>? pathVariables = null, 
-        (string name, string value)[]? headers = null, 
+        (string, string)[]? headers = null, 
         IPAddress? realIpAddress = null, 
         bool? withRetries = null, 
         TimeSpan? timeout = null, 
-        params (string name, string value)[] queryParameters) where TRequest : class
+        params (string, string)[] queryParameters) where TRequest : class
     {
         using var throttlingToken = await ObtainThrottling($"{HttpMethod.Post} {path}");
 
@@ -116,27 +116,28 @@ internal class SenderThrottlingWrapper : ITalkApiSender
         string path, 
         TRequest request, 
         IDictionary<string, string>? pathVariables = null, 
-        (string name, string value)[]? headers = null, 
+        (string, string)[]? headers = null, 
         IPAddress? realIpAddress = null, 
         bool? withRetries = null, 
         TimeSpan? timeout = null, 
         bool asStream = false, 
-        params (string name, string value)[] queryParameters) where TRequest : class
+        bool compress = false,
+        params (string, string)[] queryParameters) where TRequest : class
     {
         using var throttlingToken = await ObtainThrottling($"{HttpMethod.Post} {path}");
 
-        return await _apiSender.Post(config, path, request, pathVariables, headers, realIpAddress, withRetries, timeout, asStream, queryParameters);
+        return await _apiSender.Post(config, path, request, pathVariables, headers, realIpAddress, withRetries, timeout, asStream, compress, queryParameters);
     }
     
     public async Task<TalkApiResponse<TResponse>> Post<TResponse>(
         ITalkApiClientConfiguration config, 
         string path, 
         IDictionary<string, string>? pathVariables = null, 
-        (string name, string value)[]? headers = null, 
+        (string, string)[]? headers = null, 
         IPAddress? realIpAddress = null, 
         bool? withRetries = null, 
         TimeSpan? timeout = null, 
-        params (string name, string value)[] queryParameters)
+        params (string, string)[] queryParameters)
     {
         using var throttlingToken = await ObtainThrottling($"{HttpMethod.Post} {path}");
 
@@ -147,75 +148,75 @@ internal class SenderThrottlingWrapper : ITalkApiSender
         ITalkApiClientConfiguration config, 
         string path, 
         IDictionary<string, string>? pathVariables = null, 
-        (string name, string value)[]? headers = null, 
+        (string, string)[]? headers = null, 
         IPAddress? realIpAddress = null, 
         bool? withRetries = null, 
         TimeSpan? timeout = null, 
         bool asStream = false, 
-        params (string name, string value)[] queryParameters)
+        params (string, string)[] queryParameters)
     {
         using var throttlingToken = await ObtainThrottling($"{HttpMethod.Post} {path}");
 
         return await _apiSender.Post(config, path, pathVariables, headers, realIpAddress, withRetries, timeout, asStream, queryParameters);
     }
 
-    public async Task<TalkApiResponse<TResponse>> Put<TRequest, TResponse>(ITalkApiClientConfiguration config, string path, TRequest request, IDictionary<string, string>? pathVariables = null, (string name, string value)[]? headers = null, IPAddress? realIpAddress = null, bool? withRetries = null, TimeSpan? timeout = null, params (string name, string value)[] queryParameters) where TRequest : class
+    public async Task<TalkApiResponse<TResponse>> Put<TRequest, TResponse>(ITalkApiClientConfiguration config, string path, TRequest request, IDictionary<string, string>? pathVariables = null, (string, string)[]? headers = null, IPAddress? realIpAddress = null, bool? withRetries = null, TimeSpan? timeout = null, params (string, string)[] queryParameters) where TRequest : class
     {
         using var throttlingToken = await ObtainThrottling($"{HttpMethod.Put} {path}");
 
         return await _apiSender.Put<TRequest, TResponse>(config, path, request, pathVariables, headers, realIpAddress, withRetries, timeout, queryParameters);
     }
 
-    public async Task<TalkApiResponse> Put<TRequest>(ITalkApiClientConfiguration config, string path, TRequest request, IDictionary<string, string>? pathVariables = null, (string name, string value)[]? headers = null, IPAddress? realIpAddress = null, bool? withRetries = null, TimeSpan? timeout = null) where TRequest : class
+    public async Task<TalkApiResponse> Put<TRequest>(ITalkApiClientConfiguration config, string path, TRequest request, IDictionary<string, string>? pathVariables = null, (string, string)[]? headers = null, IPAddress? realIpAddress = null, bool? withRetries = null, TimeSpan? timeout = null) where TRequest : class
     {
         using var throttlingToken = await ObtainThrottling($"{HttpMethod.Put} {path}");
 
         return await _apiSender.Put(config, path, request, pathVariables, headers, realIpAddress, withRetries, timeout);
     }
 
-    public async Task<TalkApiResponse<TResponse>> Put<TResponse>(ITalkApiClientConfiguration config, string path, IDictionary<string, string>? pathVariables = null, (string name, string value)[]? headers = null, IPAddress? realIpAddress = null, bool? withRetries = null, TimeSpan? timeout = null, params (string name, string value)[] queryParameters)
+    public async Task<TalkApiResponse<TResponse>> Put<TResponse>(ITalkApiClientConfiguration config, string path, IDictionary<string, string>? pathVariables = null, (string, string)[]? headers = null, IPAddress? realIpAddress = null, bool? withRetries = null, TimeSpan? timeout = null, params (string, string)[] queryParameters)
     {
         using var throttlingToken = await ObtainThrottling($"{HttpMethod.Put} {path}");
 
         return await _apiSender.Put<TResponse>(config, path, pathVariables, headers, realIpAddress, withRetries, timeout, queryParameters);
     }
 
-    public async Task<TalkApiResponse> Delete(ITalkApiClientConfiguration config, string path, IDictionary<string, string>? pathVariables = null, (string name, string value)[]? headers = null, IPAddress? realIpAddress = null, bool? withRetries = null, TimeSpan? timeout = null)
+    public async Task<TalkApiResponse> Delete(ITalkApiClientConfiguration config, string path, IDictionary<string, string>? pathVariables = null, (string, string)[]? headers = null, IPAddress? realIpAddress = null, bool? withRetries = null, TimeSpan? timeout = null)
     {
         using var throttlingToken = await ObtainThrottling($"{HttpMethod.Delete} {path}");
 
         return await _apiSender.Delete(config, path, pathVariables, headers, realIpAddress, withRetries, timeout);
     }
 
-    public async Task<TalkApiResponse> Delete<TRequest>(ITalkApiClientConfiguration config, string path, TRequest request, IDictionary<string, string>? pathVariables = null, (string name, string value)[]? headers = null, IPAddress? realIpAddress = null, bool? withRetries = null, TimeSpan? timeout = null) where TRequest : class
+    public async Task<TalkApiResponse> Delete<TRequest>(ITalkApiClientConfiguration config, string path, TRequest request, IDictionary<string, string>? pathVariables = null, (string, string)[]? headers = null, IPAddress? realIpAddress = null, bool? withRetries = null, TimeSpan? timeout = null) where TRequest : class
     {
         using var throttlingToken = await ObtainThrottling($"{HttpMethod.Delete} {path}");
 
         return await _apiSender.Delete(config, path, request, pathVariables, headers, realIpAddress, withRetries, timeout);
     }
 
-    public async Task<TalkApiResponse<TResponse>> Delete<TRequest, TResponse>(ITalkApiClientConfiguration config, string path, TRequest request, IDictionary<string, string>? pathVariables = null, (string name, string value)[]? headers = null, IPAddress? realIpAddress = null, bool? withRetries = null, TimeSpan? timeout = null) where TRequest : class
+    public async Task<TalkApiResponse<TResponse>> Delete<TRequest, TResponse>(ITalkApiClientConfiguration config, string path, TRequest request, IDictionary<string, string>? pathVariables = null, (string, string)[]? headers = null, IPAddress? realIpAddress = null, bool? withRetries = null, TimeSpan? timeout = null) where TRequest : class
     {
         using var throttlingToken = await ObtainThrottling($"{HttpMethod.Delete} {path}");
 
         return await _apiSender.Delete<TRequest, TResponse>(config, path, request, pathVariables, headers, realIpAddress, withRetries, timeout);
     }
 
-    public async Task<TalkApiResponse<TResponse>> Delete<TResponse>(ITalkApiClientConfiguration config, string path, IDictionary<string, string>? pathVariables = null, (string name, string value)[]? headers = null, IPAddress? realIpAddress = null, bool? withRetries = null, TimeSpan? timeout = null, params (string name, string value)[] queryParameters)
+    public async Task<TalkApiResponse<TResponse>> Delete<TResponse>(ITalkApiClientConfiguration config, string path, IDictionary<string, string>? pathVariables = null, (string, string)[]? headers = null, IPAddress? realIpAddress = null, bool? withRetries = null, TimeSpan? timeout = null, params (string, string)[] queryParameters)
     {
         using var throttlingToken = await ObtainThrottling($"{HttpMethod.Delete} {path}");
 
         return await _apiSender.Delete<TResponse>(config, path, pathVariables, headers, realIpAddress, withRetries, timeout, queryParameters);
     }
 
-    public async Task<TalkApiResponse> Patch<TRequest>(ITalkApiClientConfiguration config, string path, TRequest request, IDictionary<string, string>? pathVariables = null, (string name, string value)[]? headers = null, IPAddress? realIpAddress = null, bool? withRetries = null, TimeSpan? timeout = null) where TRequest : class
+    public async Task<TalkApiResponse> Patch<TRequest>(ITalkApiClientConfiguration config, string path, TRequest request, IDictionary<string, string>? pathVariables = null, (string, string)[]? headers = null, IPAddress? realIpAddress = null, bool? withRetries = null, TimeSpan? timeout = null) where TRequest : class
     {
         using var throttlingToken = await ObtainThrottling($"{HttpMethod.Patch} {path}");
 
         return await _apiSender.Patch(config, path, request, pathVariables, headers, realIpAddress, withRetries, timeout);
     }
 
-    public async Task<TalkApiResponse<TResponse>> Patch<TRequest, TResponse>(ITalkApiClientConfiguration config, string path, TRequest request, IDictionary<string, string>? pathVariables = null, (string name, string value)[]? headers = null, IPAddress? realIpAddress = null, bool? withRetries = null, TimeSpan? timeout = null) where TRequest : class
+    public async Task<TalkApiResponse<TResponse>> Patch<TRequest, TResponse>(ITalkApiClientConfiguration config, string path, TRequest request, IDictionary<string, string>? pathVariables = null, (string, string)[]? headers = null, IPAddress? realIpAddress = null, bool? withRetries = null, TimeSpan? timeout = null) where TRequest : class
     {
         using var throttlingToken = await ObtainThrottling($"{HttpMethod.Patch} {path}");
 

@@ -9,7 +9,6 @@ using Microsoft.Extensions.Options;
 using Talk.Platform.Client.Common;
 using Talk.Platform.EventBus.Api.Client;
 
-using TelnoVik.Talk.Client.Common;
 using TelnoVik.Talk.Common.Configuration;
 using TelnoVik.Talk.Experiments;
 using TelnoVik.Talk.EventBus.Client.Configuration;

@@ -55,7 +55,7 @@ public class PresenceEventSender : IPresenceEventSender
             {
                 new()
                 {
-                    EventType = EventType.PresenceStatusStateUpdate,
+                    EventType = EventType.PresenceStatus,
                     DomainId = domainId,
                     UserId = userId,
                     Payload = payload
@@ -84,7 +84,7 @@ public class PresenceEventSender : IPresenceEventSender
             {
                 new()
                 {
-                    EventType = EventType.PresenceHeartbeatStateUpdate,
+                    EventType = EventType.PresenceHeartbeat,
                     DomainId = null,
                     Payload = payload
                 }

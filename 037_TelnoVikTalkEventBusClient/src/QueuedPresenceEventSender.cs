@@ -46,7 +46,7 @@ public class QueuedPresenceEventSender : IAsyncDisposable, IQueuedPresenceEventS
         if (_disposed)
             return;
 
-        _queue.Enqueue(new PresenceStatusEvent(domainId, userId, EventType: PresenceEvent.OnConnected, deviceId));
+        _queue.Enqueue(new PresenceStatusEvent(domainId, userId, EventType: PresenceEvent.Online, deviceId));
     }
 
     public void EnqueueOffline(string domainId, string userId, string deviceId)
@@ -54,7 +54,7 @@ public class QueuedPresenceEventSender : IAsyncDisposable, IQueuedPresenceEventS
         if (_disposed)
             return;
 
-        _queue.Enqueue(new PresenceStatusEvent(domainId, userId, EventType: PresenceEvent.OnDisconnect, deviceId));
+        _queue.Enqueue(new PresenceStatusEvent(domainId, userId, EventType: PresenceEvent.Offline, deviceId));
     }
 
     public void EnqueueRoomEvent(string domainId, string userId, PresenceEvent eventType, string roomName)

@@ -1,4 +1,4 @@
-using TelnoVik.Talk.Common.Data;
+using Talk.Platform.Common.Data;
 using TelnoVik.Talk.Messaging.Domain;
 
 namespace TelnoVik.Talk.Messaging;

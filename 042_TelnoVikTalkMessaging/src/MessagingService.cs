@@ -5,8 +5,8 @@ using Microsoft.Extensions.Logging;
 
 using Backyard.Messaging;
 
-using TelnoVik.Talk.Common.Data;
-using TelnoVik.Talk.Common.Extensions;
+using Talk.Platform.Common.Data;
+using Talk.Platform.Common.Extensions;
 using TelnoVik.Talk.Messaging.Domain;
 using TelnoVik.Talk.Messaging.Events;
 

@@ -28,7 +28,7 @@ internal class IndexInitializer<TEntity, TDbContext>(
 
     public async Task UpdateIndexesAsync(CancellationToken cancellationToken = default)
     {
-        MongoClassMap<TEntity> classMap = MongoUtils.GetMongoClassMap<TEntity>();
+        MongoClassMap<TEntity> classMap = Utilities.MongoUtils.GetMongoClassMap<TEntity>();
 
         List<CreateIndexModel<TEntity>> indexModels = classMap.IndexModels.ToList();
 

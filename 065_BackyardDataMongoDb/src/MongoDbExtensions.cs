@@ -218,7 +218,7 @@ public static class MongoDbExtensions
 	/// Conventions must be registered before the class map, because BSON conventions are applied
 	/// when a map is built and later registrations do not affect maps already built.
 	/// </summary>
-	internal static MongoClassMap<TEntity> RegisterMongoMap<TEntity>(Func<MongoClassMap<TEntity>> classMapBuilder)
+	internal static MongoClassMap<TEntity> RegisterMongoMap<TEntity>(this Func<MongoClassMap<TEntity>> classMapBuilder)
 	{
 		// The convention set covers every type in TEntity's assembly, not just TEntity.
 		typeof(TEntity).RegisterConvention();

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
 using Talk.Platform.Client.Common;
 using Talk.Platform.Client.Common.Entities;
-using Talk.Platform.Common.Extensions;
+using TelnoVik.Talk.Common.Extensions;
 using Talk.Platform.EventBus.Api.Client.Extensions;
 using Talk.Platform.EventBus.Api.Models;
 
@@ -50,7 +50,7 @@ namespace Talk.Platform.EventBus.Api.Client
             };
             query.AddRange(queryParameters);
 
-            return await _sender.Get<TResponse>(_configuration, "v1/state", headers: _headers, query: query.ToArray());
+            return await _sender.Get<TResponse>(_configuration, "v1/state", headers: _headers, queryParameters: query.ToArray());
         }
 
         /// <inheritdoc />

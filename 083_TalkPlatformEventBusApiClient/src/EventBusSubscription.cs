@@ -7,7 +7,7 @@ using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
-using Talk.Platform.Common.Extensions;
+using TelnoVik.Talk.Common.Extensions;
 using Talk.Platform.EventBus.Api.Client.Extensions;
 using Talk.Platform.EventBus.Api.Models;
 

@@ -118,6 +118,15 @@ public static class MemoryExtensions
     public static CombinationsWithReplacementEnumerator<T> CombinationsWithReplacement<T>(this ReadOnlySpan<T> source, int r) 
         => new(source, r);
 
+    /// <summary>
+    /// Fills the span with start, start + step, start + 2 * step, ...
+    /// </summary>
+    internal static void FillSequence(Span<int> destination, int start, int step)
+    {
+        for (var i = 0; i < destination.Length; i++)
+            destination[i] = start + i * step;
+    }
+
     internal static int Separate(this ReadOnlySpan<char> input, int partLength, ReadOnlySpan<char> separator, Span<char> destination)
     {
         if (input.IsEmpty || separator.IsEmpty || partLength >= input.Length)

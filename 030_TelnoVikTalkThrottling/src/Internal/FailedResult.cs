@@ -7,14 +7,14 @@ namespace TelnoVik.Talk.Throttling.Internal;
 /// </summary>
 internal class FailedResult : IThrottlingResult
 {
-    public FailedResult(ThrottlingStatus status, TimeSpan waitTime, string? rejectionReason)
+    public FailedResult(Vostok.Throttling.ThrottlingStatus status, TimeSpan waitTime, string? rejectionReason)
     {
         Status = status;
         WaitTime = waitTime;
         RejectionReason = rejectionReason;
     }
 
-    public ThrottlingStatus Status { get; }
+    public Vostok.Throttling.ThrottlingStatus Status { get; }
     public TimeSpan WaitTime { get; }
     public string? RejectionReason { get; }
 

@@ -17,7 +17,7 @@ internal sealed class LayeredThrottlingResult : IThrottlingResult
         _releaseAction = releaseAction;
     }
 
-    public ThrottlingStatus Status
+    public Vostok.Throttling.ThrottlingStatus Status
     {
         get { return _innerResult.Status; }
     }

@@ -23,7 +23,7 @@ public class PassedResult<TPriority> : IThrottlingResult
         Interlocked.Exchange(ref semaphore, null)?.Release();
     }
 
-    public ThrottlingStatus Status => ThrottlingStatus.Passed;
+    public Vostok.Throttling.ThrottlingStatus Status => Vostok.Throttling.ThrottlingStatus.Passed;
     public string? RejectionReason => null;
     public TimeSpan WaitTime { get; }
 

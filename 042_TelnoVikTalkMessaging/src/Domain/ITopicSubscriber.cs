@@ -1,4 +1,4 @@
-using TelnoVik.Talk.Common.Data;
+using Talk.Platform.Common.Data;
 
 namespace TelnoVik.Talk.Messaging.Domain;
 

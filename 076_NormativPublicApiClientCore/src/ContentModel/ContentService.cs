@@ -79,7 +79,7 @@ namespace Normativ.PublicApi.Client.Core.ContentModel
         {
             var requestUri = RequestBuilderFactory.CreateForDocuments()
                                                   .AppendToPath(path: "meta")
-                                                  .By(parameterKey: "numbers")
+                                                  .By("numbers")
                                                   .AppendToQuery(parameterKey: "additionalMeta", ((int) additionalMeta))
                                                   .Build();
 

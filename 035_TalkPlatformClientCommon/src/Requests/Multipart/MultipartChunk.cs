@@ -19,7 +19,7 @@ internal record MultipartChunk(string Name, string FileName, byte[] Content, str
     };
 }
 
-internal record StreamMultipartChunk(string Name, string FileName, Stream Content, string ContentType)
+internal record StreamMultipartChunk(string Name, string FileName, System.IO.Stream Content, string ContentType)
 {
     public HttpContent Build() => new StreamContent(Content)
     {

@@ -1,0 +1,6 @@
+namespace Backyard.Data;
+
+public interface IHasPrimaryKey<out TKey>
+{
+    TKey Id { get; }
+}

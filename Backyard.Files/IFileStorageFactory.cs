@@ -1,0 +1,6 @@
+namespace Backyard.Files;
+
+public interface IFileStorageFactory
+{
+    IFileStorage GetStorage(string storageName);
+}

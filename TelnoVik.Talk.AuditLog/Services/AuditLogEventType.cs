@@ -1,0 +1,9 @@
+namespace TelnoVik.Talk.AuditLog.Services;
+
+public enum AuditLogEventType
+{
+    TalkApiMethodCalled,
+    CreateBroadcastingHost,
+    DeleteBroadcastingHost,
+    ModifyBroadcastingHostAssignment,
+}

@@ -1,0 +1,6 @@
+namespace TelnoVik.Talk.TelemetryMetrics;
+
+public interface ITelemetryMetricsService
+{
+    void Send(params TelemetryMetric[] metrics);
+}
