@@ -6,9 +6,9 @@ namespace Drive2.Client
     public class CopyDocumentRequest
     {
         /// <summary>
-        /// Copy is the default mode unless the caller sets another.
+        /// Single is the default mode unless the caller sets another.
         /// </summary>
-        public CopyMode CopyMode { get; set; } = CopyMode.Copy;
+        public CopyMode CopyMode { get; set; } = CopyMode.Single;
 
         public CopyDocumentRequest([NotNull] ServiceModel.Copy copy)
         {

@@ -4,7 +4,7 @@ using Backyard.Modules;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 
-using TelnoVik.Talk.MongoDb.Extensions.Extensions.MongoDb;
+using TelnoVik.Talk.MongoDb.Extensions.Extensions;
 using TelnoVik.Talk.WebProxy.Entities;
 using TelnoVik.Talk.WebProxy.Maps;
 using TelnoVik.Talk.WebProxy.Services;

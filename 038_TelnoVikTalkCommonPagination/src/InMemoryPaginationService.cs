@@ -133,7 +133,7 @@ public class InMemoryPaginationService<TEntity>
     }
 
     private static BadRequestException CreateBadRequestException(Exception? innerException = null) =>
-        new BadRequestException(ErrorCodes.ErrorCodes.Common.InvalidPageToken, ErrorMessage, LogLevel.Warning, innerException, ErrorMessage);
+        new BadRequestException(global::Talk.Platform.Common.ErrorCodes.ErrorCodes.Common.InvalidPageToken, ErrorMessage, LogLevel.Warning, innerException, ErrorMessage);
 
     private const string ErrorMessage = "Невалидный pageToken";
     private readonly IEncryptionService _encryptionService;

@@ -68,7 +68,7 @@ public class PaginationService<TEntity>(IEncryptionService encryptionService) : 
     }
 
     private static BadRequestException CreateBadRequestException(Exception? innerException = null) =>
-        new(ErrorCodes.ErrorCodes.Common.InvalidPageToken, ErrorMessage, LogLevel.Warning, innerException, ErrorMessage);
+        new(global::Talk.Platform.Common.ErrorCodes.ErrorCodes.Common.InvalidPageToken, ErrorMessage, LogLevel.Warning, innerException, ErrorMessage);
 
     private const string ErrorMessage = "Невалидный pageToken";
 }

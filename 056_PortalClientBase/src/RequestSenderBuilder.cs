@@ -50,7 +50,7 @@ namespace Portal.Client.Base
         private ClusterClientSetup customMinimalSetup;
         private Action<IWeighedReplicaOrderingBuilder> replicaOrdering;
 
-        private IContentSerializer contentSerializer = JsonContentSerializer.Instance;
+        private IContentSerializer contentSerializer = Helpers.JsonContentSerializer.Instance;
         private Func<IContentSerializer, IClusterResultExtractor> getClusterResultExtractorFunc = serializer => new ClusterResultExtractor(serializer);
         private Func<IContentSerializer, IRequestBodyFiller> getRequestBodyFillerFunc = serializer => new RequestBodyFiller(serializer);
 

@@ -24,6 +24,7 @@ namespace Drive2.ServiceModel
     /// ]
     /// Фильтр не зависит от регистра, значит обращение будет успешным даже если поля имеют разные имена в разных регистрах.
     /// </summary>
+    [Newtonsoft.Json.JsonConverter(typeof(FilterJsonConverter))]
     public class DriveFilter
     {
         /// <summary>

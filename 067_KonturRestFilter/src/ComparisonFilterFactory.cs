@@ -36,6 +36,9 @@ namespace Kontur.Rest.Filter
             if (fieldValue == null)
                 throw new ArgumentNullException("fieldValue");
 
+            if (options.HasFlag(FilterOptions.IgnoreFieldNameCase))
+                fieldName = fieldName.ToLowerInvariant();
+
             // Trimming first lets a padded value such as " 'x' " still be seen as quoted.
             fieldValue = fieldValue.Trim();
 

@@ -33,8 +33,8 @@ namespace Kontur.Rest.Filter
         MoreOrEqual,
 
         /// <summary>
-        /// Substring and Prefix share "~" with Similar, so the text form alone cannot tell them
-        /// apart. Parsing yields only Similar.
+        /// Substring and Prefix share "~" with Similar; the text form tells them apart only by
+        /// the '*' wildcards around the value ("*a*", "a*"), from which parsing yields them.
         /// </summary>
         [Operator(FilterConstants.SimilarOperator)]
         Substring,
@@ -58,6 +58,60 @@ namespace Kontur.Rest.Filter
         ContainsInList,
 
         [Operator(FilterConstants.NotContainsInList)]
-        NotContainsInList
+        NotContainsInList,
+
+        /// <summary>
+        /// Other names that callers use for the members above.
+        /// </summary>
+        [Operator(FilterConstants.EqualOperator)]
+        Equals = Equal,
+
+        [Operator(FilterConstants.MoreOperator)]
+        Greater = More,
+
+        [Operator(FilterConstants.MoreOrEqualOperator)]
+        GreaterOrEqual = MoreOrEqual,
+
+        [Operator(FilterConstants.SimilarOperator)]
+        Contains = Substring,
+
+        [Operator(FilterConstants.SimilarOperator)]
+        StartsWith = Prefix,
+
+        [Operator(FilterConstants.NotSimilarOperator)]
+        NotContains = NotSubstring,
+
+        [Operator(FilterConstants.NotSimilarOperator)]
+        NotStartsWith = NotPrefix,
+
+        [Operator(FilterConstants.ContainsInList)]
+        ListContains = ContainsInList,
+
+        [Operator(FilterConstants.NotContainsInList)]
+        ListNotContains = NotContainsInList,
+
+        /// <summary>
+        /// These share the text of their case-sensitive counterparts, so parsing never yields them.
+        /// </summary>
+        [Operator(FilterConstants.EqualOperator)]
+        EqualsNotNull,
+
+        [Operator(FilterConstants.EqualOperator)]
+        EqualIgnoreCase,
+
+        [Operator(FilterConstants.NotEqualOperator)]
+        NotEqualIgnoreCase,
+
+        [Operator(FilterConstants.SimilarOperator)]
+        SubstringIgnoreCase,
+
+        [Operator(FilterConstants.NotSimilarOperator)]
+        NotSubstringIgnoreCase,
+
+        [Operator(FilterConstants.SimilarOperator)]
+        PrefixIgnoreCase,
+
+        [Operator(FilterConstants.NotSimilarOperator)]
+        NotPrefixIgnoreCase
     }
 }

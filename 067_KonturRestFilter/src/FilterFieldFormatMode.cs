@@ -25,6 +25,21 @@ namespace Kontur.Rest.Filter
         /// <summary>
         /// Экранированные кавычки парсятся корректно
         /// </summary>
-        AllowEscapes = 1 << 1
+        AllowEscapes = 1 << 1,
+
+        /// <summary>
+        /// Имена полей как есть, экранированные кавычки парсятся корректно
+        /// </summary>
+        Normal = AllowEscapes,
+
+        /// <summary>
+        /// Имена полей в camelCase
+        /// </summary>
+        Camel = 1 << 2 | AllowEscapes,
+
+        /// <summary>
+        /// Имена полей с символами вне грамматики фильтра экранируются (%XX)
+        /// </summary>
+        EscapeFieldName = 1 << 3 | AllowEscapes
     }
 }

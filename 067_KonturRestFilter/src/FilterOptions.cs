@@ -21,6 +21,10 @@ namespace Kontur.Rest.Filter
         /// <summary>
         /// Корректно обрабатываются экранированные кавычки и фигурные скобки 
         /// </summary>
-        SupportBracesAndEscapedQuotes = 1 << 1
+        SupportBracesAndEscapedQuotes = 1 << 1,
+        /// <summary>
+        /// Имена полей приводятся к нижнему регистру при парсинге
+        /// </summary>
+        IgnoreFieldNameCase = 1 << 2
     }
 }

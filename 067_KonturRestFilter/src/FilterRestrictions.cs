@@ -16,5 +16,9 @@ namespace Kontur.Rest.Filter
         DenyMoreOrEqualLessOrEqual = 1 << 3,
         DenyRegExp = 1 << 4,
         DenyContainsInList = 1 << 5,
+        /// <summary>
+        /// Numeric field names are never truncated to a uniform form; the parser keeps every name as written.
+        /// </summary>
+        DenyUniformNumericFieldNamesWithDigitTruncate = 1 << 6,
     }
 }

@@ -6,6 +6,7 @@ namespace Kontur.Rest.Filter
     [PublicAPI, Flags]
     public enum FilterSupportedTypes
     {
+        None = 0,
         String = 1 << 0,
         Guid = 1 << 1,
         Int = 1 << 2,

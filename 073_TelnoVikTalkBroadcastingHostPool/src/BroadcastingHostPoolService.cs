@@ -14,7 +14,6 @@ using TelnoVik.Talk.Broadcasting.HostPool.Domain;
 using Talk.Platform.Common.Compare;
 using Talk.Platform.Common.Compare.Model;
 using TelnoVik.Talk.MongoDb.Extensions;
-using TelnoVik.Talk.Platform.UserDomains.Extensions;
 
 namespace TelnoVik.Talk.Broadcasting.HostPool
 {

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
-using TelnoVik.Talk.Client.Common;
-using TelnoVik.Talk.Client.Common.Configuration;
+using Talk.Platform.Client.Common;
+using Talk.Platform.Client.Common.Configuration;
 using TelnoVik.Talk.UserRoles.WebService.Api;
 using TelnoVik.Talk.UserRoles.WebService.Api.Resources;
 using TelnoVik.Talk.UserRoles.WebService.Client.Configuration;
@@ -27,7 +27,7 @@ public class UserRolesWebServiceClient : IUserRolesWebServiceClient
         // With no configured timeout each request falls back to 1000 ms, e.g. TimeoutInMs null
         // gives TimeSpan of 1 second; a per-call timeout argument is passed alongside this
         // default.
-        _config = new TalkApiClientConfiguration(config.Url, config.ApiKey, TimeoutInMs: TimeSpan.FromMilliseconds(config.TimeoutInMs ?? DefaultTimeoutInMs));
+        _config = new TalkApiClientConfiguration(config.Url, config.ApiKey, timeout: TimeSpan.FromMilliseconds(config.TimeoutInMs ?? DefaultTimeoutInMs));
         // Throttling is used only when both queue size and per-core capacity are set; if either is
         // missing the plain sender is used and a configured deadline is ignored. The deadline
         // itself stays optional even when throttling is on.
@@ -52,7 +52,7 @@ public class UserRolesWebServiceClient : IUserRolesWebServiceClient
         var parameters = new List<(string, string)>();
         parameters.AddRange(ToParameterProductIds(productIds));
 
-        return (await _sender.Get<ApiUserRolesProductPermissions[]>(_config, "v1/permissions", headers: _headers, parameters: parameters.ToArray(), timeout: timeout))
+        return (await _sender.Get<ApiUserRolesProductPermissions[]>(_config, "v1/permissions", headers: _headers, queryParameters: parameters.ToArray(), timeout: timeout))
                .EnsureResponse("Получение разрешений");
     }
 
@@ -68,7 +68,7 @@ public class UserRolesWebServiceClient : IUserRolesWebServiceClient
         if (includePermissions)
             parameters.Add(("includePermissions", "true"));
 
-        return (await _sender.Get<ApiUserRoleInfo[]>(_config, "v1/domains/{domainId}/roles", new Dictionary<string, string> { ["domainId"] = domainId }, headers: _headers, parameters: parameters.ToArray(), timeout: timeout))
+        return (await _sender.Get<ApiUserRoleInfo[]>(_config, "v1/domains/{domainId}/roles", new Dictionary<string, string> { ["domainId"] = domainId }, headers: _headers, queryParameters: parameters.ToArray(), timeout: timeout))
                .EnsureResponse("Получение ролей");
     }
 
@@ -86,7 +86,7 @@ public class UserRolesWebServiceClient : IUserRolesWebServiceClient
                                                        {
                                                            ["domainId"] = domainId,
                                                            ["defaultUserRoleType"] = defaultUserRoleType.ToString()
-                                                       }, headers: _headers, parameters: parameters.ToArray(), timeout:
+                                                       }, headers: _headers, queryParameters: parameters.ToArray(), timeout:
                                                        timeout))
                .EnsureResponse("Получение дефолтной роли пространства");
     }
@@ -99,7 +99,7 @@ public class UserRolesWebServiceClient : IUserRolesWebServiceClient
         var parameters = new List<(string, string)>();
         parameters.AddRange(ToParameterProductIds(productIds));
 
-        return (await _sender.Get<ApiUserRoleInfo[]>(_config, "v1/domains/{domainId}/roles/defaults", new Dictionary<string, string> { ["domainId"] = domainId }, headers: _headers, parameters: parameters.ToArray(), timeout: timeout))
+        return (await _sender.Get<ApiUserRoleInfo[]>(_config, "v1/domains/{domainId}/roles/defaults", new Dictionary<string, string> { ["domainId"] = domainId }, headers: _headers, queryParameters: parameters.ToArray(), timeout: timeout))
                .EnsureResponse("Получение всех дефолтных ролей пространства");
     }
     
@@ -165,7 +165,7 @@ public class UserRolesWebServiceClient : IUserRolesWebServiceClient
             parameters.Add(("includeUsersCount", "true"));
 
         var routeParameters = new Dictionary<string, string> { ["domainId"] = domainId, ["roleId"] = roleId };
-        var response = await _sender.Get<ApiUserRole>(_config, "v1/domains/{domainId}/roles/{roleId}", routeParameters, headers: _headers, parameters: parameters.ToArray(), timeout: timeout);
+        var response = await _sender.Get<ApiUserRole>(_config, "v1/domains/{domainId}/roles/{roleId}", routeParameters, headers: _headers, queryParameters: parameters.ToArray(), timeout: timeout);
         // A missing role is reported as null rather than as an error, so callers must check for
         // null; every other non-success status still fails in EnsureResponse.
         if (response.StatusCode == HttpStatusCode.NotFound)
@@ -196,7 +196,7 @@ public class UserRolesWebServiceClient : IUserRolesWebServiceClient
         parameters.AddRange(ToParameterProductIds(productIds));
 
         var routeParameters = new Dictionary<string, string> { ["domainId"] = domainId, ["userId"] = userId };
-        return (await _sender.Get<ApiUserRoleInfo[]>(_config, "v1/domains/{domainId}/users/{userId}/roles", routeParameters, headers: _headers, parameters: parameters.ToArray(), timeout: timeout))
+        return (await _sender.Get<ApiUserRoleInfo[]>(_config, "v1/domains/{domainId}/users/{userId}/roles", routeParameters, headers: _headers, queryParameters: parameters.ToArray(), timeout: timeout))
                .EnsureResponse("Получение ролей для пользователей");
     }
 
@@ -215,7 +215,7 @@ public class UserRolesWebServiceClient : IUserRolesWebServiceClient
 
         parameters.AddRange(ToParameterProductIds(productIds));
 
-        return (await _sender.Get<ApiUsersRolesInfo[]>(_config, "v1/domains/{domainId}/users/roles", new Dictionary<string, string> { ["domainId"] = domainId }, headers: _headers, parameters: parameters.ToArray(), timeout: timeout))
+        return (await _sender.Get<ApiUsersRolesInfo[]>(_config, "v1/domains/{domainId}/users/roles", new Dictionary<string, string> { ["domainId"] = domainId }, headers: _headers, queryParameters: parameters.ToArray(), timeout: timeout))
                .EnsureResponse("Получение ролей для пользователей");
     }
     
@@ -239,7 +239,7 @@ public class UserRolesWebServiceClient : IUserRolesWebServiceClient
                     "v1/domains/{domainId}/users/group/roles", 
                     new Dictionary<string, string> { ["domainId"] = domainId },
                     headers: _headers, 
-                    parameters: parameters.ToArray(), 
+                    queryParameters: parameters.ToArray(), 
                     timeout: timeout))
                .EnsureResponse("Получение ролей с разрешениями для пользователей");
     }
@@ -253,7 +253,7 @@ public class UserRolesWebServiceClient : IUserRolesWebServiceClient
         // parameters because the path has no placeholders.
         var parameters = userIds.Select(userId => ("userId", userId)).ToArray();
 
-        return (await _sender.Get<ApiUserRoles[]>(_config, "v1/users/roles", new Dictionary<string, string>(), headers: _headers, parameters: parameters, timeout: timeout))
+        return (await _sender.Get<ApiUserRoles[]>(_config, "v1/users/roles", new Dictionary<string, string>(), headers: _headers, queryParameters: parameters, timeout: timeout))
                .EnsureResponse("Получение ролей для пользователей");
     }
 
@@ -272,7 +272,7 @@ public class UserRolesWebServiceClient : IUserRolesWebServiceClient
         if (skip != null)
             parameters.Add(("skip", $"{skip}"));
 
-        return (await _sender.Get<ApiUserRoles[]>(_config, "v1/users/roles/modified", new Dictionary<string, string>(), headers: _headers, parameters: parameters.ToArray(), timeout: timeout))
+        return (await _sender.Get<ApiUserRoles[]>(_config, "v1/users/roles/modified", new Dictionary<string, string>(), headers: _headers, queryParameters: parameters.ToArray(), timeout: timeout))
                .EnsureResponse("Получение обновленных пользователей");
     }
 
@@ -351,7 +351,7 @@ public class UserRolesWebServiceClient : IUserRolesWebServiceClient
             "/v1/resources/{resourceType}/roles",
             new Dictionary<string, string> { ["resourceType"] = resourceType.ToString() },
             headers: _headers,
-            parameters: [("includePermissions", includePermissions.ToString())],
+            queryParameters: [("includePermissions", includePermissions.ToString())],
             timeout: timeout);
 
         return response.EnsureResponse("Получение ролей для типа ресурса");
@@ -453,7 +453,7 @@ public class UserRolesWebServiceClient : IUserRolesWebServiceClient
                     ["userId"] = userId
                 },
             headers: _headers,
-            parameters: parameters,
+            queryParameters: parameters,
             timeout: timeout);
 
         return response.EnsureResponse("Получение ролей пользователя для ресурсов");
@@ -525,7 +525,7 @@ public class UserRolesWebServiceClient : IUserRolesWebServiceClient
             "v1/domains/{domainId}/users/roles/created",
             new Dictionary<string, string> { ["domainId"] = domainId },
             headers: _headers,
-            parameters: parameters.ToArray(),
+            queryParameters: parameters.ToArray(),
             timeout: timeout);
         return response.EnsureResponse("Получение пользователей с их ролями по домену");
     }

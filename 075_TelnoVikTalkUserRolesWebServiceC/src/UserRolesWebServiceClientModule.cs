@@ -2,7 +2,7 @@ using Backyard.Modules;
 
 using Microsoft.Extensions.DependencyInjection;
 
-using TelnoVik.Talk.Client.Common;
+using Talk.Platform.Client.Common;
 using TelnoVik.Talk.UserRoles.WebService.Client;
 
 namespace TelnoVik.Talk.UserRoles.WebService.Client;

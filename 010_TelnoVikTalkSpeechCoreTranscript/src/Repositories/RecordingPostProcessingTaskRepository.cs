@@ -95,6 +95,23 @@ namespace TelnoVik.Talk.SpeechCore.Transcript.Repositories
         }
 
         /// <summary>
+        /// Picks tasks of the given author, not deleted, with a confirmed upload, whose transcription is in progress.
+        /// </summary>
+        public async Task<List<RecordingPostProcessingTask>> GetRecordsForTranscribingProcessingAsync(Guid serviceAuthorPortalUserId, int? limit = null)
+        {
+            IQueryable<RecordingPostProcessingTask> query = GetAll()
+                                          .Where(x => x.TranscribingMeta != null && x.TranscribingMeta.Status == RecordTranscribingStatus.InProgress)
+                                          .Where(x => x.AuthorPortalUserId == serviceAuthorPortalUserId)
+                                          .Where(x => x.IsDeleted == false && x.File.IsUploadConfirmed);
+            if (limit.HasValue && limit.Value > 0)
+            {
+                query = query.Take(limit.Value);
+            }
+
+            return await query.ToListAsync();
+        }
+
+        /// <summary>
         /// Picks tasks that are not deleted, belong to the given author, and have a pending or
         /// in-progress step, with either a confirmed upload or a pre-transcription.
         /// </summary>

@@ -12,7 +12,7 @@ public interface ISpeechCoreSummaryService
     /// A null type leaves the summary type unspecified.
     /// </summary>
     Task<RecordSummarization> GetLastSummaryAsync(Guid recordId, SummaryType? summaryType = null);
-    Task<GetLastSummaryBatchResponse> GetLastSummaryBatchAsync(IReadOnlyCollection<(Guid recordId, SummaryType summaryType)> items);
+    Task<GetLastSummaryBatchResponse> GetLastSummaryBatchAsync(IReadOnlyCollection<(Guid RecordId, SummaryType SummaryType)> items);
 
     Task CreateSummaryAsync(Guid recordId, List<SummaryType> summaryTypes);
     /// <summary>

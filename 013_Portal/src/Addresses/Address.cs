@@ -1,5 +1,6 @@
 using System;
 using Newtonsoft.Json;
+using AddressObjectLevel = Portal.DataModel.Fias.Entitites.AddressObjectLevel;
 
 namespace Portal.Addresses
 {

@@ -1,3 +1,4 @@
+using AddressObjectLevel = Portal.DataModel.Fias.Entitites.AddressObjectLevel;
 namespace Portal.Addresses
 {
     /// <summary>

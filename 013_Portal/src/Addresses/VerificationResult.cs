@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using AddressObjectLevel = Portal.DataModel.Fias.Entitites.AddressObjectLevel;
 
 namespace Portal.Addresses
 {

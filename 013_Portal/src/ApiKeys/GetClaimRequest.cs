@@ -1,4 +1,4 @@
-using l.Json;
+using Newtonsoft.Json;
 using Portal.DataModel.RequestBuilding;
 
 namespace Portal.ApiKeys
@@ -12,7 +12,7 @@ namespace Portal.ApiKeys
         /// Наименование требования из массива.
         /// </summary>
         [RequestParameterProperties(RequestVariableLocation.Path, "claimName", required: true)]
-        [JsonArgument]
+        [JsonProperty]
         public string Name { get; set; }
     }
 }

@@ -1,5 +1,5 @@
-using l.Json;
-using l.Json.Converters;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
 
 namespace Portal.ApiKeys
 {

@@ -1,5 +1,5 @@
 using System;
-using l.Json;
+using Newtonsoft.Json;
 using Portal.DataModel.RequestBuilding;
 
 namespace Portal.ApiKeys
@@ -33,14 +33,14 @@ namespace Portal.ApiKeys
         /// <summary>
         /// Набор проверяемых требований.
         /// </summary>
-        [JsonArgument]
+        [JsonProperty]
         [RequestParameterProperties(RequestVariableLocation.Query, "claim")]
         public string[] Claims { get; set; }
 
         /// <summary>
         /// Набор проверяемых атрибутов.
         /// </summary>
-        [JsonArgument]
+        [JsonProperty]
         [RequestParameterProperties(RequestVariableLocation.Query, "attribute")]
         public string[] Attributes { get; set; }
     }

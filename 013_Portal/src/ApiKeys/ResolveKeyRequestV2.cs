@@ -1,4 +1,4 @@
-using l.Json;
+using Newtonsoft.Json;
 using Portal.DataModel.RequestBuilding;
 
 namespace Portal.ApiKeys
@@ -31,14 +31,14 @@ namespace Portal.ApiKeys
         /// <summary>
         /// Набор проверяемых требований.
         /// </summary>
-        [JsonArgument]
+        [JsonProperty]
         [RequestParameterProperties(RequestVariableLocation.Query, "claim")]
         public string[] Claims { get; set; }
 
         /// <summary>
         /// Набор проверяемых атрибутов.
         /// </summary>
-        [JsonArgument]
+        [JsonProperty]
         [RequestParameterProperties(RequestVariableLocation.Query, "attribute")]
         public string[] Attributes { get; set; }
     }

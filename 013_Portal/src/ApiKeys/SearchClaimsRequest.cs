@@ -1,4 +1,4 @@
-using l.Json;
+using Newtonsoft.Json;
 using Portal.DataModel.RequestBuilding;
 
 namespace Portal.ApiKeys
@@ -12,7 +12,7 @@ namespace Portal.ApiKeys
         /// Фильтр по наименованиям требований.
         /// </summary>
         [RequestParameterProperties(RequestVariableLocation.Query, "name")]
-        [JsonArgument]
+        [JsonProperty]
         public string[] Names{ get; set; }
     }
 }

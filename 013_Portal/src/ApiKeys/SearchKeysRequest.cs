@@ -1,4 +1,4 @@
-using l.Json;
+using Newtonsoft.Json;
 using Portal.DataModel.RequestBuilding;
 
 namespace Portal.ApiKeys
@@ -11,21 +11,21 @@ namespace Portal.ApiKeys
         /// <summary>
         /// Список требований, которые должен удовлетворять клиент <see cref="ApiKeyEntity.Claims"/>
         /// </summary>
-        [JsonArgument]
+        [JsonProperty]
         [RequestParameterProperties(RequestVariableLocation.Query, "package")]
         public string[] Packages { get; set; }
 
         /// <summary>
         /// Наименование сервиса <see cref="ApiKeyEntity.ServiceName"/>
         /// </summary>
-        [JsonArgument]
+        [JsonProperty]
         [RequestParameterProperties(RequestVariableLocation.Query, "name")]
         public string Name { get; set; }
 
         /// <summary>
         /// Статус ключа
         /// </summary>
-        [JsonArgument]
+        [JsonProperty]
         [RequestParameterProperties(RequestVariableLocation.Query, "status")]
         public ApiKeyStatus[] Statuses { get; set; }
     }

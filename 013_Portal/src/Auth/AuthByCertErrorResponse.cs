@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Security.Cryptography.X509Certificates;
-using l.Json;
+using Newtonsoft.Json;
 
 namespace Portal.Auth
 {
@@ -14,10 +14,10 @@ namespace Portal.Auth
         /// <summary>
         /// Message and TrustedThumbprints are omitted from the JSON when null.
         /// </summary>
-        [JsonProperty(NullValueHandling = JsonNullValueHandling.Ignore)]
+        [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
         public string Message;
 
-        [JsonProperty(NullValueHandling = JsonNullValueHandling.Ignore)]
+        [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
         public IList<string> TrustedThumbprints;
 
         /// <summary>

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using l.Json;
+using Newtonsoft.Json;
 
 namespace Portal.Auth
 {
@@ -22,7 +22,7 @@ namespace Portal.Auth
         /// <summary>
         /// IpAddress alone is marked as a JSON argument.
         /// </summary>
-        [JsonArgument]
+        [JsonProperty]
         public string IpAddress { get; set; }
     }
 }

@@ -1,4 +1,4 @@
-using l.Json;
+using Newtonsoft.Json;
 using Portal.DataModel.RequestBuilding;
 
 namespace Portal.Auth
@@ -7,13 +7,13 @@ namespace Portal.Auth
     /// The whole object is sent as a required request body.
     /// </summary>
     [RequestParameterProperties(RequestVariableLocation.Body, required: true)]
-    [JsonSerializable]
+    [JsonObject]
     public class AuthByUntrustedCertRequest
     {
         /// <summary>
         /// Certificate must always be present in JSON. ToString also assumes it is non-null.
         /// </summary>
-        [JsonProperty(Required = JsonArgumentRequired.Always)]
+        [JsonProperty(Required = Required.Always)]
         public byte[] Certificate { get; set; }
 
         [JsonProperty]
@@ -22,10 +22,10 @@ namespace Portal.Auth
         /// <summary>
         /// The private setter means this value comes only from deserialization.
         /// </summary>
-        [JsonArgument]
+        [JsonProperty]
         public bool IsFree { get; private set; }
 
-        [JsonArgument]
+        [JsonProperty]
         public string SessionId { get; private set; }
 
         /// <summary>

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using JetBrains.Annotations;
-using l.Json;
+using Newtonsoft.Json;
 using Portal.Auth;
 using Portal.Common;
 using Portal.Requisites;
@@ -94,7 +94,7 @@ namespace Portal.Auth
         public string IpAddress { get; set; }
         public long CreationDate { get; set; }
         public string ExtendInfo { get; set; }
-        public IdentityType IdentityType { get; set; }
+        public DataModel.CerberusV2.IdentityType IdentityType { get; set; }
         /// <summary>
         /// This holds a count of factor types, not a flag set.
         /// </summary>

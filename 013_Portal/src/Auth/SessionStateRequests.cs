@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using JetBrains.Annotations;
-using l.Json;
+using Newtonsoft.Json;
 
 namespace Portal.Auth
 {
@@ -235,9 +235,9 @@ namespace Portal.Auth
         public string Code { get; set; }
 
         /// <summary>
-        /// Preserve keeps this property attached even though nothing in this type reads it.
+        /// UsedImplicitly keeps this property attached even though nothing in this type reads it.
         /// </summary>
-        [Preserve]
+        [UsedImplicitly]
         public string IpAddress { get; set; }
     }
 

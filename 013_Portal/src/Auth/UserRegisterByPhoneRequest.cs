@@ -1,4 +1,4 @@
-using l.Json;
+using Newtonsoft.Json;
 using Portal.Requisites;
 
 namespace Portal.Auth
@@ -13,7 +13,7 @@ namespace Portal.Auth
         /// <summary>
         /// Неподтвержденный номер телефона пользователя
         /// </summary>
-        [JsonArgument]
+        [JsonProperty]
         public string UnconfirmedPhone { get; }
 
         public Requisites.Requisites Requisites { get; }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using l.Json;
+using Newtonsoft.Json;
 using Portal.Client.Base.Response.v1_0.Searching;
 using Vostok.Logging.Abstractions;
 

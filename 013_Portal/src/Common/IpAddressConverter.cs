@@ -12,7 +12,7 @@ namespace Portal.Common
         /// <summary>
         /// Writes one address as a string and a list as a string array; other values throw.
         /// </summary>
-        public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+        public override void WriteJson(JsonWriter writer, object value, Newtonsoft.Json.JsonSerializer serializer)
         {
             switch (value)
             {
@@ -33,7 +33,7 @@ namespace Portal.Common
         /// <summary>
         /// The target type chooses the shape; an array token is expected for the list types.
         /// </summary>
-        public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+        public override object ReadJson(JsonReader reader, Type objectType, object existingValue, Newtonsoft.Json.JsonSerializer serializer)
         {
             if (objectType == typeof(IPAddress))
                 return DeserializeAddress(JToken.Load(reader));

@@ -1,5 +1,6 @@
 using System;
 using Portal.Addresses;
+using AddressObjectLevel = Portal.DataModel.Fias.Entitites.AddressObjectLevel;
 
 namespace Portal.DataModel
 {

@@ -6,6 +6,7 @@ namespace Drive2.ServiceModel.ExtendedFilter
     /// <summary>
     /// Drive filter for the extended queries based on the JSON DSL or regular queries
     /// </summary>
+    [Newtonsoft.Json.JsonConverter(typeof(ExtendedFilterJsonConverter))]
     public class DriveFilterEx
     {
         /// <summary>

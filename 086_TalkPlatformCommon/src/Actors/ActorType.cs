@@ -15,4 +15,12 @@ public enum ActorType
 	InternalClient,
 	/// <summary> Пользователь </summary>
 	User,
+	RegisteredUser = User,
+	RegUser = User,
+	/// <summary> Анонимный пользователь со своим идентификатором </summary>
+	AnonymousUser,
+	ServiceUser,
+	KioskUser,
+	ExternalUser,
+	System,
 }

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using JetBrains.Annotations;
 using Portal.Auth;
-using Portal.DataModel.Common.Json;
-using Portal.DataModel.Common.Json.Converters;
+using Newtonsoft.Json;
+using Portal.DataModel.Common.Serialization.Converters;
 
 namespace Portal.DataModel.Cerberus
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using JetBrains.Annotations;
 using Portal.DataModel.Cerberus.Utilities;
-using Portal.DataModel.Common.Json;
+using Newtonsoft.Json;
 
 namespace Portal.DataModel.Cerberus
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Portal.DataModel.Cerberus.Entities;
-using Portal.DataModel.Common.Json;
+using Newtonsoft.Json;
 
 namespace Portal.DataModel.Cerberus
 {

@@ -1,5 +1,5 @@
 using Portal.Common;
-using Portal.DataModel.Common.Json;
+using Newtonsoft.Json;
 
 namespace Portal.DataModel.Cerberus
 {

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Portal.DataModel.Common.Json;
+using Newtonsoft.Json;
 
 namespace Portal.DataModel.Cerberus
 {

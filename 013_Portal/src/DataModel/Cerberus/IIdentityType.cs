@@ -1,6 +1,6 @@
 using System;
-using l.Json;
-using l.Json.Converters;
+using Newtonsoft.Json;
+using Portal.DataModel.Common.Serialization.Converters;
 using Portal.DataModel.Cerberus.Utilities;
 
 namespace Portal.DataModel.Cerberus

@@ -1,4 +1,4 @@
-using Portal.DataModel.Common.Json;
+using Newtonsoft.Json;
 
 namespace Portal.DataModel.Cerberus
 {

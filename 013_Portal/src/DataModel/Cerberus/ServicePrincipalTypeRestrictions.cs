@@ -1,5 +1,5 @@
-using l.Json;
-using l.Json.Converters;
+using Newtonsoft.Json;
+using Portal.DataModel.Common.Serialization.Converters;
 
 namespace Portal.DataModel.Cerberus
 {

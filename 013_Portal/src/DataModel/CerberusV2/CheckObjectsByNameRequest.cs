@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using l.Json;
+using Newtonsoft.Json;
 
 namespace Portal.DataModel.CerberusV2
 {
@@ -9,7 +9,7 @@ namespace Portal.DataModel.CerberusV2
     /// </summary>
     public class CheckObjectsByNameRequest : ICheckRequest, IServiceNameRequest, ISubjectIdentityRequest
     {
-        [Creation]
+        [JsonConstructor]
         internal CheckObjectsByNameRequest(string service, ISubjectIdentity subjectIdentity, List<Object> objects, List<string> operations, bool needPermissionsDetails = false, Dictionary<string, string> auditContext = null)
         {
             Service = service;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using l.Json;
+using Newtonsoft.Json;
 
 namespace Portal.DataModel.CerberusV2
 {
@@ -8,7 +8,7 @@ namespace Portal.DataModel.CerberusV2
     /// </summary>
     public class CheckRolesRequest : ICheckRequest, IServiceNameRequest, ISubjectIdentityRequest
     {
-        [Creation]
+        [JsonConstructor]
         internal CheckRolesRequest(string service, ISubjectIdentity subjectIdentity, IReadOnlyList<string> roles, Dictionary<string, string> auditContext = null)
         {
             Service = service;

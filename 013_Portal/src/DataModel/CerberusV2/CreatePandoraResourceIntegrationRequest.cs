@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using l.Json;
+using Newtonsoft.Json;
 
 namespace Portal.DataModel.CerberusV2
 {
@@ -11,7 +11,7 @@ namespace Portal.DataModel.CerberusV2
     [Obsolete("Используйте модуль Portal.DataModel.CerberusV2_2")]
     public class CreatePandoraResourceIntegrationRequest : IServiceNameRequest
     {
-        [Creation]
+        [JsonConstructor]
         internal CreatePandoraResourceIntegrationRequest(
             string service,
             CerberusObjectId cerberusTarget,

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using l.Json;
+using Newtonsoft.Json;
 
 namespace Portal.DataModel.CerberusV2
 {
@@ -18,7 +18,7 @@ namespace Portal.DataModel.CerberusV2
                 : new List<Cerberus.Principal>(principals);
         }
 
-        [RequestMode]
+        [JsonIgnore]
         public string Service { get; }
 
         public IList<Cerberus.Principal> Principals { get; }

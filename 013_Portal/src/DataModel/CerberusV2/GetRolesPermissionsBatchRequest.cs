@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using l.Json;
+using Newtonsoft.Json;
 
 namespace Portal.DataModel.CerberusV2
 {
@@ -17,7 +17,7 @@ namespace Portal.DataModel.CerberusV2
                 : new List<string>(roles);
         }
 
-        [RequestMode]
+        [JsonIgnore]
         public string Service { get; }
 
         public IList<string> Roles { get; }

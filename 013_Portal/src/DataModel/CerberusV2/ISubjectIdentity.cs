@@ -1,4 +1,5 @@
-using l.Json;
+using Newtonsoft.Json;
+using Portal.DataModel.Common.Serialization.Converters;
 using System;
 
 namespace Portal.DataModel.CerberusV2
@@ -10,7 +11,7 @@ namespace Portal.DataModel.CerberusV2
 	[JsonConverter(typeof(SubjectIdentityJsonConverter))]
 	public interface ISubjectIdentity
 	{
-		[JsonConverter(typeof(l.Json.Converters.EnumDescriptionConverter))]
+		[JsonConverter(typeof(EnumDescriptionConverter))]
 		IdentityType Type { get; }
 	}
 }

@@ -1,4 +1,5 @@
-using l.Json;
+using Newtonsoft.Json;
+using Portal.DataModel.Common.Serialization.Converters;
 using System;
 
 namespace Portal.DataModel.CerberusV2
@@ -9,7 +10,7 @@ namespace Portal.DataModel.CerberusV2
 	[JsonConverter(typeof(ViolationJsonConverter))]
 	public interface IViolation
 	{
-		[JsonConverter(typeof(l.Json.Converters.EnumDescriptionConverter))]
+		[JsonConverter(typeof(EnumDescriptionConverter))]
 		ViolationType Type { get; }
 	}
 }

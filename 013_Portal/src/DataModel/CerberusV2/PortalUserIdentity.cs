@@ -1,5 +1,5 @@
 using System;
-using l.Json;
+using Newtonsoft.Json;
 
 namespace Portal.DataModel.CerberusV2
 {

@@ -1,4 +1,4 @@
-using l.Json;
+using Newtonsoft.Json;
 using System;
 using Portal.DataModel.CerberusV2;
 

@@ -1,4 +1,4 @@
-using l.Json;
+using Newtonsoft.Json;
 
 namespace Portal.DataModel.CerberusV2
 {
@@ -7,7 +7,7 @@ namespace Portal.DataModel.CerberusV2
     /// </summary>
     public class SearchPrincipalsWithAssignmentRequest : IServiceNameRequest, IPaginationRequest
     {
-        [Creation]
+        [JsonConstructor]
         internal SearchPrincipalsWithAssignmentRequest(
             string service,
             string role,
@@ -24,21 +24,21 @@ namespace Portal.DataModel.CerberusV2
             Skip = skip;
         }
 
-        [RequestMode]
+        [JsonIgnore]
         public string Service { get; }
 
         public string Role { get; }
 
-        [RequestMode]
+        [JsonIgnore]
         public Cerberus.PrincipalType? Type { get; }
 
-        [RequestMode]
+        [JsonIgnore]
         public bool IgnoreDeletedPrincipals { get; set; }
 
-        [RequestMode]
+        [JsonIgnore]
         public int Take { get; }
 
-        [RequestMode]
+        [JsonIgnore]
         public int Skip { get; }
 
         /// <summary>

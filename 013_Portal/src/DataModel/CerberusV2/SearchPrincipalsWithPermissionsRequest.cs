@@ -1,5 +1,5 @@
 using System;
-using l.Json;
+using Newtonsoft.Json;
 
 namespace Portal.DataModel.CerberusV2
 {
@@ -9,7 +9,7 @@ namespace Portal.DataModel.CerberusV2
     /// </summary>
     public class SearchPrincipalsWithPermissionsRequest : IServiceNameRequest, IPaginationRequest
     {
-        [Creation]
+        [JsonConstructor]
         internal SearchPrincipalsWithPermissionsRequest(
             string service,
             Object @object,
@@ -28,23 +28,23 @@ namespace Portal.DataModel.CerberusV2
             Skip = skip;
         }
 
-        [RequestMode]
+        [JsonIgnore]
         public string Service { get; }
 
         public Object Object { get; }
 
         public Action Action { get; }
 
-        [RequestMode]
+        [JsonIgnore]
         public Cerberus.PrincipalType? Type { get; }
 
-        [RequestMode]
+        [JsonIgnore]
         public bool IgnoreDeletedPrincipals { get; set; }
 
-        [RequestMode]
+        [JsonIgnore]
         public int Take { get; }
 
-        [RequestMode]
+        [JsonIgnore]
         public int Skip { get; }
 
         /// <summary>

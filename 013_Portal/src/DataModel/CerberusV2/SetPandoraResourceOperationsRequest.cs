@@ -1,5 +1,5 @@
 using System;
-using l.Json;
+using Newtonsoft.Json;
 using Portal.DataModel.CerberusV2;
 
 namespace Portal.DataModel.CerberusV2

@@ -23,7 +23,7 @@ namespace Portal.DataModel.Invites
         /// <summary>
         /// Deserialization uses this overload so the invite id is restored from JSON.
         /// </summary>
-        [Json.JsonConstructor]
+        [Newtonsoft.Json.JsonConstructor]
         internal AcceptAndDeclineLinkPair(string acceptLink, string declineLink, Guid inviteId)
         {
             this.acceptLink = acceptLink;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Json;
-using Json.Converters;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
 
 namespace Portal.DataModel.Invites
 {

@@ -17,7 +17,7 @@ namespace Portal.DataModel.Invites
         /// <summary>
         /// Nullable and sent by name; when null no direction is given.
         /// </summary>
-        [Json.JsonConverter(typeof(Json.Converters.StringEnumConverter))]
+        [Newtonsoft.Json.JsonConverter(typeof(Newtonsoft.Json.Converters.StringEnumConverter))]
         public SortDirection? SortDirection { get; set; }
     }
 }

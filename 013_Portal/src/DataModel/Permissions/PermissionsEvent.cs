@@ -8,13 +8,13 @@ namespace Portal.DataModel.Permissions
         /// <summary>
         /// Null is written out explicitly rather than the property being left out of the JSON.
         /// </summary>
-        [l.Json.JsonProperty(NullValueHandling = l.Json.NullValueHandling.Include)]
+        [Newtonsoft.Json.JsonProperty(NullValueHandling = Newtonsoft.Json.NullValueHandling.Include)]
         public string EditedByService { get; set; }
         
-        [l.Json.JsonProperty(NullValueHandling = l.Json.NullValueHandling.Include)]
+        [Newtonsoft.Json.JsonProperty(NullValueHandling = Newtonsoft.Json.NullValueHandling.Include)]
         public long? EditedAt { get; set; }
         
-        [l.Json.JsonProperty(NullValueHandling = l.Json.NullValueHandling.Include)]
+        [Newtonsoft.Json.JsonProperty(NullValueHandling = Newtonsoft.Json.NullValueHandling.Include)]
         public Guid? EditedByUser { get; set; }
         
         public ServiceInfo[] Items { get; set; }

@@ -317,7 +317,7 @@ namespace TelnoVik.Billy.Billing.PaymentsApi.Invoicing {
     /// Numbering starts at 3, and 0 to 2 are not members, so
     /// default(TinkoffCreditPaymentMethodStatus) is not a named status.
     /// </summary>
-    [Newtonsoft.Json.Converter(typeof(Newtonsoft.Json.Converters.EnumStatusConverter))]
+    [Newtonsoft.Json.JsonConverter(typeof(Newtonsoft.Json.Converters.StringEnumConverter))]
     public enum TinkoffCreditPaymentMethodStatus
     {
         [System.Runtime.Serialization.EnumMember(Value = "in-progress")]
@@ -565,13 +565,13 @@ namespace Newtonsoft.Json.Linq {
         Error = 2
     }
     /// <summary>
-    /// T is covariant, so an ITokenCollection of a LinqToken subtype can be assigned to
-    /// ITokenCollection&lt;LinqToken&gt;. The indexer returns ITokenCollection&lt;LinqToken&gt;
+    /// T is covariant, so an ITokenCollection of a JToken subtype can be assigned to
+    /// ITokenCollection&lt;JToken&gt;. The indexer returns ITokenCollection&lt;JToken&gt;
     /// whatever T is.
     /// </summary>
-    internal interface ITokenCollection<out T> : IEnumerable<T>, IEnumerable where T : LinqToken
+    internal interface ITokenCollection<out T> : IEnumerable<T>, IEnumerable where T : JToken
     {
-        ITokenCollection<LinqToken> this[object key] { get; }
+        ITokenCollection<JToken> this[object key] { get; }
     }
     internal enum LoadPolicy
     {

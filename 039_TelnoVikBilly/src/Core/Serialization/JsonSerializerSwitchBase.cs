@@ -78,7 +78,7 @@ namespace TelnoVik.Billy.Core.Serialization
         {
             // Looks up the attribute on the type or its assembly once per type and caches the
             // result.
-            return cachedShouldUseSystemTextJsonForType.GetOrAdd(objType, objType.HasAttributeWithItsAssembly<UseSystemTextJsonAttribute>(inherited: true));
+            return cachedShouldUseSystemTextJsonForType.GetOrAdd(objType, objType.HasAttributeWithItsAssembly<UseSystemTextJsonAttribute>(withInherit: true));
         }
 
         private readonly ConcurrentDictionary<Type, bool> cachedShouldUseSystemTextJsonForType = new ConcurrentDictionary<Type, bool>();

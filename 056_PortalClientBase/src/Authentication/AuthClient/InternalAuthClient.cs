@@ -27,7 +27,7 @@ namespace Portal.Client.Base.Authentication.AuthClient
             var result = await sender
                 .PostAsync<SessionResponse>(
                     "auth/v5.13/authenticate-by-pass",
-                    content: request,
+                    requestEntity: request,
                     strategy: new SingleReplicaRequestStrategy(),
                     timeout: timeout)
                 .ConfigureAwait(false);

@@ -26,7 +26,7 @@ namespace Portal.Client.Base.Authentication.AuthClient
             var result = await sender
                 .PostAsync<SessionResponse>(
                     "sessions/v5.13/sessions/refresh",
-                    content: request,
+                    requestEntity: request,
                     strategy: new SingleReplicaRequestStrategy(),
                     timeout: timeout)
                 .ConfigureAwait(false);

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Portal.DataModel.Cerberus.Utilities;
-using Portal.DataModel.Common.Json;
+using Newtonsoft.Json;
 
 namespace Portal.DataModel.Cerberus.Entities
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Portal.DataModel.Common.Json;
-using Portal.DataModel.Common.Json.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace Portal.DataModel.Cerberus.Utilities
 {

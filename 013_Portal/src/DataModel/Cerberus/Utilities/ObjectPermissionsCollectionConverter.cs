@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using Portal.DataModel.Cerberus.Entities;
-using Portal.DataModel.Common.Json;
+using Newtonsoft.Json;
 
 namespace Portal.DataModel.Cerberus.Utilities
 {

@@ -1,6 +1,6 @@
 using System;
-using Portal.DataModel.Common.Json;
-using Portal.DataModel.Common.Json.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Portal.DataModel.Common.Serialization.Json;
 
 namespace Portal.DataModel.Cerberus.Utilities

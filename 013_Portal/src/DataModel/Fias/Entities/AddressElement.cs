@@ -1,4 +1,4 @@
-using l;
+using Newtonsoft.Json;
 
 namespace Portal.DataModel.Fias.Entities
 {
@@ -10,13 +10,13 @@ namespace Portal.DataModel.Fias.Entities
         /// <summary>
         ///     Наименование элемента адреса
         /// </summary>
-        [Json.cr("name")]
+        [JsonProperty("name")]
         public string Name { get; set; }
 
         /// <summary>
         ///     Сокращение наименования элемента адреса
         /// </summary>
-        [Json.cr("abbreviation")]
+        [JsonProperty("abbreviation")]
         public string Abbreviation { get; set; }
     }
 }

@@ -1,4 +1,4 @@
-using l;
+using Newtonsoft.Json;
 
 namespace Portal.DataModel.Fias.Entities
 {
@@ -10,37 +10,37 @@ namespace Portal.DataModel.Fias.Entities
         /// <summary>
         /// Страна
         /// </summary>
-        [Json.cr("country")]
+        [JsonProperty("country")]
         public AddressElement Country { get; set; }
 
         /// <summary>
         /// Субъект РФ
         /// </summary>
-        [Json.cr("region")]
+        [JsonProperty("region")]
         public AddressElement Region { get; set; }
 
         /// <summary>
         /// Район
         /// </summary>
-        [Json.cr("district")]
+        [JsonProperty("district")]
         public AddressElement District { get; set; }
 
         /// <summary>
         /// Городское/сельское поселение
         /// </summary>
-        [Json.cr("urbanSettlement")]
+        [JsonProperty("urbanSettlement")]
         public AddressElement UrbanSettlement { get; set; }
 
         /// <summary>
         /// Город
         /// </summary>
-        [Json.cr("city")]
+        [JsonProperty("city")]
         public AddressElement City { get; set; }
 
         /// <summary>
         /// Населенный пункт
         /// </summary>
-        [Json.cr("settlement")]
+        [JsonProperty("settlement")]
         public AddressElement Settlement { get; set; }
     }
 }

@@ -1,5 +1,5 @@
 using System;
-using l;
+using Newtonsoft.Json;
 
 namespace Portal.DataModel.Fias.Entities
 {
@@ -9,19 +9,19 @@ namespace Portal.DataModel.Fias.Entities
     /// </summary>
     public class BirthPlaceDescription
     {
-        [Json.cr("allResolved")]
+        [JsonProperty("allResolved")]
         public bool AllResolved { get; set; }
 
-        [Json.cr("oksmCode")]
+        [JsonProperty("oksmCode")]
         public string OksmCode { get; set; }
 
-        [Json.cr("fiasSuggest")]
+        [JsonProperty("fiasSuggest")]
         public string FiasSuggest { get; set; }
 
-        [Json.cr("fiasId")]
+        [JsonProperty("fiasId")]
         public Guid? FiasId { get; set; }
 
-        [Json.cr("fiasLevel")]
+        [JsonProperty("fiasLevel")]
         public string FiasLevel { get; set; }
     }
 }

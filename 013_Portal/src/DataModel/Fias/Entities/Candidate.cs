@@ -1,23 +1,23 @@
-using l;
+using Newtonsoft.Json;
 using Portal.DataModel.Fias.Entitites;
 
 namespace Portal.DataModel.Fias.Entities
 {
     public class Candidate
     {
-        [Json.cr("Address")]
+        [JsonProperty("Address")]
         public StructuredAddress Address { get; set; }
 
         /// <summary>
         /// Список описаний узлов: узел - понятие из таблицы (адрес=Таблица[Список Узлов])
         /// </summary>
-        [Json.cr("Description")]
+        [JsonProperty("Description")]
         public Segment[] Description { get; set; }
 
         /// <summary>
         ///  Значение правдоподобия должно находиться в интервале от 0 (неправдоподобный) до 1 (в точности правдоподобный). 
         /// </summary>
-        [Json.cr("Likelihood")]
+        [JsonProperty("Likelihood")]
         public double Likelihood { get; set; }
     }
 }

@@ -1,4 +1,4 @@
-using l;
+using Newtonsoft.Json;
 
 namespace Portal.DataModel.Fias.Entities
 {
@@ -7,19 +7,19 @@ namespace Portal.DataModel.Fias.Entities
         /// <summary>
         /// Краткое наименование
         /// </summary>
-        [Json.cr("shortName")]
+        [JsonProperty("shortName")]
         public string ShortName { get; set; }
 
         /// <summary>
         /// Полное наименование
         /// </summary>
-        [Json.cr("fullName")]
+        [JsonProperty("fullName")]
         public string FullName { get; set; }
 
         /// <summary>
         /// Код
         /// </summary>
-        [Json.cr("code")]
+        [JsonProperty("code")]
         public string Code { get; set; }
     }
 }

@@ -1,4 +1,4 @@
-using l;
+using Newtonsoft.Json;
 using Portal.DataModel.Fias.Entitites;
 
 namespace Portal.DataModel.Fias.Entities
@@ -11,16 +11,16 @@ namespace Portal.DataModel.Fias.Entities
         /// <summary>
         /// Адрес в структурированном формате
         /// </summary>
-        [Json.cr("address")]
+        [JsonProperty("address")]
         public StructuredAddress Address { get; set; }
 
-        [Json.cr("description")]
+        [JsonProperty("description")]
         public HeuristicDescription HeuristicDescription { get; set; }
         
         /// <summary>
         /// Описание узлов, используемых для распознавания
         /// </summary> 
-        [Json.cr("nodeDescriptions")]
+        [JsonProperty("nodeDescriptions")]
         public NodeDescription[] NodeDescriptions { get; set; }
     }
 }

@@ -1,5 +1,5 @@
 using System;
-using l;
+using Newtonsoft.Json;
 
 namespace Portal.DataModel.Fias.Entities
 {
@@ -11,19 +11,19 @@ namespace Portal.DataModel.Fias.Entities
         /// <summary>
         /// Сегмент адреса, используемый для распознавания 
         /// </summary>
-        [Json.cr("suggest")]
+        [JsonProperty("suggest")]
         public string Suggest { get; set; }
 
         /// <summary>
         /// Найденный код ФИАС
         /// </summary>
-        [Json.cr("fiasId")]
+        [JsonProperty("fiasId")]
         public Guid FiasId { get; set; }
 
         /// <summary>
         /// Уровень ФИАС
         /// </summary>
-        [Json.cr("level")]
+        [JsonProperty("level")]
         public string Level { get; set; }
     }
 }

@@ -1,4 +1,4 @@
-using l;
+using Newtonsoft.Json;
 
 namespace Portal.DataModel.Fias.Entities
 {
@@ -7,10 +7,10 @@ namespace Portal.DataModel.Fias.Entities
     /// </summary>
     public class NodeDescription
     {
-        [Json.cr("level")]
+        [JsonProperty("level")]
         public string Level { get; set; }
 
-        [Json.cr("nodeIndex")]
+        [JsonProperty("nodeIndex")]
         public int NodeIndex { get; set; }
     }
 }

@@ -1,13 +1,13 @@
-using l;
+using Newtonsoft.Json;
 
 namespace Portal.DataModel.Fias.Entities
 {
     public class Range
     {
-        [Json.cr("start")]
+        [JsonProperty("start")]
         public int Start;
 
-        [Json.cr("finish")]
+        [JsonProperty("finish")]
         public int Finish;
     }
 }

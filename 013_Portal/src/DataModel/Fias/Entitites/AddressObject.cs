@@ -16,22 +16,22 @@ namespace Portal.DataModel.Fias.Entitites
         /// <summary>
         /// ФИАС идентификатор
         /// </summary>
-        [l.Json.cr("fiasId")]
+        [Newtonsoft.Json.JsonProperty("fiasId")]
         public Guid FiasId { get; set; }
 
-        [l.Json.cr("id")]
+        [Newtonsoft.Json.JsonProperty("id")]
         public Guid Id { get; set; }
 
-        [l.Json.cr("level")]
+        [Newtonsoft.Json.JsonProperty("level")]
         public AddressObjectLevel Level { get; set; }
 
-        [l.Json.cr("name")]
+        [Newtonsoft.Json.JsonProperty("name")]
         public string Name { get; set; }
 
         /// <summary>
         /// Код КЛАДР
         /// </summary>
-        [l.Json.cr("code")]
+        [Newtonsoft.Json.JsonProperty("code")]
         public string Code { get; set; }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace Portal.DataModel.Fias.Entitites
         ///true — действующая запись;
         ///false — недействующая.
         /// </summary>
-        [l.Json.cr("actuality")]
+        [Newtonsoft.Json.JsonProperty("actuality")]
         public bool IsActual { get; set; }
 
         /// <summary>
@@ -49,79 +49,79 @@ namespace Portal.DataModel.Fias.Entitites
         /// <summary>
         /// ФИАС идентификатор родительского объекта адресации
         /// </summary>
-        [l.Json.cr("parentFiasId")]
+        [Newtonsoft.Json.JsonProperty("parentFiasId")]
         public Guid? ParentFiasId { get => parentFiasId ?? ParentFiasIds?.FirstOrDefault(); set => parentFiasId = value; }
 
         /// <summary>
         /// ФИАС идентификаторы родительских объектов адресации с уровнями ниже 
         /// </summary>
-        [l.Json.cr("parentFiasIds")]
+        [Newtonsoft.Json.JsonProperty("parentFiasIds")]
         public List<Guid> ParentFiasIds { get; set; }
 
         /// <summary>
         /// Почтовый индекс
         /// </summary>
-        [l.Json.cr("postalCode")]
+        [Newtonsoft.Json.JsonProperty("postalCode")]
         public string PostalCode { get; set; }
 
         /// <summary>
         /// Код ОКАТО
         /// </summary>
-        [l.Json.cr("okato")]
+        [Newtonsoft.Json.JsonProperty("okato")]
         public string Okato { get; set; }
 
         /// <summary>
         /// Код ОКТМО
         /// </summary>
-        [l.Json.cr("oktmo")]
+        [Newtonsoft.Json.JsonProperty("oktmo")]
         public string Oktmo { get; set; }
 
         /// <summary>
         /// Код ИФНС ФЛ
         /// </summary>
-        [l.Json.cr("")]
+        [Newtonsoft.Json.JsonProperty("")]
         public string Ifnsfl { get; set; }
 
         /// <summary>
         /// Код ИФНС ЮЛ
         /// </summary>
-        [l.Json.cr("ifnsul")]
+        [Newtonsoft.Json.JsonProperty("ifnsul")]
         public string Ifnsul { get; set; }
 
         /// <summary>
         /// Сокращенное наименование адресного объекта
         /// </summary>
-        [l.Json.cr("abbreviation")]
+        [Newtonsoft.Json.JsonProperty("abbreviation")]
         public string Abbreviation { get; set; }
 
         /// <summary>
         /// Наименование с сокращением адресного объекта
         /// </summary>
-        [l.Json.cr("nameWithAbbreviation")]
+        [Newtonsoft.Json.JsonProperty("nameWithAbbreviation")]
         public string NameWithAbbreviation { get; set; }
 
         /// <summary>
         /// Код ОКТМО бюджета
         /// </summary>
-        [l.Json.cr("oktmoBudget")]
+        [Newtonsoft.Json.JsonProperty("oktmoBudget")]
         public string OktmoBudget { get; set; }
 
         /// <summary>
         /// Признак корректности адреса
         /// </summary>
-        [l.Json.cr("isCorrect")]
+        [Newtonsoft.Json.JsonProperty("isCorrect")]
         public bool? IsCorrect { get; set; }
 
         /// <summary>
         /// Учетная (неофициальная) версия адреса
         /// </summary>
-        [l.Json.cr("official")]
+        [Newtonsoft.Json.JsonProperty("official")]
         public string Official { get; set; }
 
         /// <summary>
         /// Timezone info
         /// </summary>
-        [l.Json.cr("timezone")]
+        [Newtonsoft.Json.JsonProperty("timezone")]
         public TimezoneInfo TimezoneInfo { get; set; }
     }
 }

@@ -4,79 +4,79 @@ namespace Portal.DataModel.Fias.Entitites
 {
     public class HouseInfo
     {
-        [l.Json.cr("id")]
+        [Newtonsoft.Json.JsonProperty("id")]
         public Guid Id { get; set; }
 
         /// <summary>
         /// ФИАС идентификатор дома
         /// </summary>
-        [l.Json.cr("fiasId")]
+        [Newtonsoft.Json.JsonProperty("fiasId")]
         public Guid FiasId { get; set; }
 
         /// <summary>
         /// ФИАС GUID родительского объекта адресации
         /// </summary>
-        [l.Json.cr("parentFiasId")]
+        [Newtonsoft.Json.JsonProperty("parentFiasId")]
         public Guid ParentFiasId { get; set; }
 
         /// <summary>
         /// Код статуса владения. Справочник STRSTAT.
         /// </summary>
-        [l.Json.cr("estateStatus")]
+        [Newtonsoft.Json.JsonProperty("estateStatus")]
         public EstateStatus EstateStatus { get; set; }
 
         /// <summary>
         /// Код статуса строения. Справочник ESTSTAT.
         /// </summary>
-        [l.Json.cr("structureStatus")]
+        [Newtonsoft.Json.JsonProperty("structureStatus")]
         public StructureStatus StructureStatus { get; set; }
 
         /// <summary>
         ///  Номер дома
         /// </summary>
-        [l.Json.cr("number")]
+        [Newtonsoft.Json.JsonProperty("number")]
         public string Number { get; set; }
 
         /// <summary>
         /// Почтовый индекс
         /// </summary>
-        [l.Json.cr("postalCode")]
+        [Newtonsoft.Json.JsonProperty("postalCode")]
         public string PostalCode { get; set; }
 
         /// <summary>
         /// Код ОКАТО
         /// </summary>
-        [l.Json.cr("okato")]
+        [Newtonsoft.Json.JsonProperty("okato")]
         public string Okato { get; set; }
 
         /// <summary>
         /// Код ОКТМО
         /// </summary>
-        [l.Json.cr("oktmo")]
+        [Newtonsoft.Json.JsonProperty("oktmo")]
         public string Oktmo { get; set; }
 
         /// <summary>
         /// Код ИФНС ФЛ
         /// </summary>
-        [l.Json.cr("")]
+        [Newtonsoft.Json.JsonProperty("")]
         public string Ifnsfl { get; set; }
 
         /// <summary>
         /// Код ИФНС ЮЛ
         /// </summary>
-        [l.Json.cr("ifnsul")]
+        [Newtonsoft.Json.JsonProperty("ifnsul")]
         public string Ifnsul { get; set; }
 
         /// <summary>
         /// Номер корпуса 
         /// </summary>
-        [l.Json.cr("buildingNumber")]
+        [Newtonsoft.Json.JsonProperty("buildingNumber")]
         public string BuildingNumber { get; set; }
 
         /// <summary>
         /// Номер строения
         /// </summary>
-        [l.Json.cr("structureNumber")]
+        [Newtonsoft.Json.JsonProperty("structureNumber")]
         public string StructureNumber { get; set; }
     }
 }

@@ -2,13 +2,13 @@ namespace Portal.DataModel.Fias.Entitites
 {
     public class SearchAddressObject
     {
-        [l.Json.cr("name")]
+        [Newtonsoft.Json.JsonProperty("name")]
         public string Name { get; set; }
 
         /// <summary>
         /// Сокращенное наименование адресного объекта
         /// </summary>
-        [l.Json.cr("abbreviation")]
+        [Newtonsoft.Json.JsonProperty("abbreviation")]
         public string Abbreviation { get; set; }
     }
 }

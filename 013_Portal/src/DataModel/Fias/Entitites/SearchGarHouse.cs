@@ -5,55 +5,55 @@ namespace Portal.DataModel.Fias.Entitites
         /// <summary>
         /// Номер дома
         /// </summary>
-        [l.Json.cr("houseNum")]
+        [Newtonsoft.Json.JsonProperty("houseNum")]
         public string HouseNum { get; set; }
 
         /// <summary>
         /// Сокращенное наименование дома
         /// </summary>
-        [l.Json.cr("houseAbbreviation")]
+        [Newtonsoft.Json.JsonProperty("houseAbbreviation")]
         public string HouseAbbreviation { get; set; }
 
         /// <summary>
         /// Тип дома
         /// </summary>
-        [l.Json.cr("HouseType")]
+        [Newtonsoft.Json.JsonProperty("HouseType")]
         public GarHouseType? houseType { get; set; }
 
         /// <summary>
         /// Номер дополнения 1
         /// </summary>
-        [l.Json.cr("addNum1")]
+        [Newtonsoft.Json.JsonProperty("addNum1")]
         public string AddNum1 { get; set; }
 
         /// <summary>
         /// Сокращенное наименование дополнения 1
         /// </summary>
-        [l.Json.cr("addAbbreviation1")]
+        [Newtonsoft.Json.JsonProperty("addAbbreviation1")]
         public string AddAbbreviation1 { get; set; }
 
         /// <summary>
         /// Тип дополнения 1
         /// </summary> 
-        [l.Json.cr("addType1")]
+        [Newtonsoft.Json.JsonProperty("addType1")]
         public GarHouseAddType? AddType1 { get; set; }
 
         /// <summary>
         ///  Номер дополнения 2
         /// </summary>
-        [l.Json.cr("addNum2")]
+        [Newtonsoft.Json.JsonProperty("addNum2")]
         public string AddNum2 { get; set; }
 
         /// <summary>
         /// Сокращенное наименование дополнения 2
         /// </summary>
-        [l.Json.cr("addAbbreviation2")]
+        [Newtonsoft.Json.JsonProperty("addAbbreviation2")]
         public string AddAbbreviation2 { get; set; }
 
         /// <summary>
         ///  Тип дополнения 2
         /// </summary>
-        [l.Json.cr("addType2")]
+        [Newtonsoft.Json.JsonProperty("addType2")]
         public GarHouseAddType? AddType2 { get; set; }
     }
 }

@@ -7,38 +7,38 @@ namespace Portal.DataModel.Fias.Entitites
         /// <summary>
         /// Номер квартиры/комнаты в отделении
         /// </summary>
-        [l.Json.cr("flatNumber")]
+        [Newtonsoft.Json.JsonProperty("flatNumber")]
         public string FlatNumber { get; set; }
 
         /// <summary>
         /// Сокращение типа квартиры/комнаты в отделении
         /// </summary>
-        [l.Json.cr("flatAbbreviation")]
+        [Newtonsoft.Json.JsonProperty("flatAbbreviation")]
         public string FlatAbbreviation { get; set; }
 
         /// <summary>
         /// Тип номера квартиры/комнаты в отделении. Справочник FLATTYPE.
         /// </summary>
-        [l.Json.cr("flatType")]
+        [Newtonsoft.Json.JsonProperty("flatType")]
         public FlatType? FlatType { get; set; }
 
 
         /// <summary>
         /// Номер комнаты 
         /// </summary>
-        [l.Json.cr("roomNumber")]
+        [Newtonsoft.Json.JsonProperty("roomNumber")]
         public string RoomNumber { get; set; }
 
         /// <summary>
         ///  Сокращение типа комнаты
         /// </summary>
-        [l.Json.cr("roomAbbreviation")]
+        [Newtonsoft.Json.JsonProperty("roomAbbreviation")]
         public string RoomAbbreviation { get; set; }
 
         /// <summary>
         /// Тип комнаты. Справочник ROOMTYPE.
         /// </summary>
-        [l.Json.cr("roomType")]
+        [Newtonsoft.Json.JsonProperty("roomType")]
         public RoomType? RoomType { get; set; }
     }
 }

@@ -7,7 +7,7 @@ namespace Portal.DataModel.Fias.Entitites
         /// <summary>
         /// Номер земельно участка 
         /// </summary>
-        [l.Json.cr("number")]
+        [Newtonsoft.Json.JsonProperty("number")]
         public string Number { get; set; }
     }
 }

@@ -2,49 +2,49 @@ namespace Portal.DataModel.Fias.Entitites
 {
     public class SearchStructuralAddress
     { 
-        [l.Json.cr("region")]
+        [Newtonsoft.Json.JsonProperty("region")]
         public SearchAddressObject Region { get; set; }
 
-        [l.Json.cr("autonomousCounty")]
+        [Newtonsoft.Json.JsonProperty("autonomousCounty")]
         public SearchAddressObject AutonomousCounty { get; set; }
 
-        [l.Json.cr("district")]
+        [Newtonsoft.Json.JsonProperty("district")]
         public SearchAddressObject District { get; set; }
 
-        [l.Json.cr("municipalDistrict")]
+        [Newtonsoft.Json.JsonProperty("municipalDistrict")]
         public SearchAddressObject MunicipalDistrict { get; set; }
 
-        [l.Json.cr("urbanSettlement")]
+        [Newtonsoft.Json.JsonProperty("urbanSettlement")]
         public SearchAddressObject UrbanSettlement { get; set; }
 
-        [l.Json.cr("city")]
+        [Newtonsoft.Json.JsonProperty("city")]
         public SearchAddressObject City { get; set; }
 
-        [l.Json.cr("intracityArea")]
+        [Newtonsoft.Json.JsonProperty("intracityArea")]
         public SearchAddressObject IntracityArea { get; set; }
 
-        [l.Json.cr("settlement")]
+        [Newtonsoft.Json.JsonProperty("settlement")]
         public SearchAddressObject Settlement { get; set; }
 
-        [l.Json.cr("planningStructure")]
+        [Newtonsoft.Json.JsonProperty("planningStructure")]
         public SearchAddressObject PlanningStructure { get; set; }
 
-        [l.Json.cr("street")]
+        [Newtonsoft.Json.JsonProperty("street")]
         public SearchAddressObject Street { get; set; }
 
-        [l.Json.cr("extraArea")]
+        [Newtonsoft.Json.JsonProperty("extraArea")]
         public SearchAddressObject ExtraArea { get; set; }
 
-        [l.Json.cr("extraAreaStreet")]
+        [Newtonsoft.Json.JsonProperty("extraAreaStreet")]
         public SearchAddressObject ExtraAreaStreet { get; set; }
 
-        [l.Json.cr("garHouse")]
+        [Newtonsoft.Json.JsonProperty("garHouse")]
         public SearchGarHouse GarHouse { get; set; }
 
-        [l.Json.cr("room")]
+        [Newtonsoft.Json.JsonProperty("room")]
         public SearchRoom Room { get; set; }
 
-        [l.Json.cr("stead")]
+        [Newtonsoft.Json.JsonProperty("stead")]
         public SearchStead Stead { get; set; }
     }
 }

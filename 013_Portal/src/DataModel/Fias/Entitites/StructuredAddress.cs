@@ -11,65 +11,65 @@ namespace Portal.DataModel.Fias.Entitites
         /// <summary>
         /// Субъект РФ
         /// </summary>
-        [l.Json.cr("region")]
+        [Newtonsoft.Json.JsonProperty("region")]
         public AddressObject Region { get; set; }
 
         /// <summary>
         /// Автономный округ
         /// </summary>
-        [l.Json.cr("autonomousCounty")]
+        [Newtonsoft.Json.JsonProperty("autonomousCounty")]
         public AddressObject AutonomousCounty { get; set; }
 
         /// <summary>
         /// Район
         /// </summary>
-        [l.Json.cr("district")]
+        [Newtonsoft.Json.JsonProperty("district")]
         public AddressObject District { get; set; }
 
         /// <summary>
         /// Муниципальный район
         /// </summary>
-        [l.Json.cr("municipalDistrict")]
+        [Newtonsoft.Json.JsonProperty("municipalDistrict")]
         public AddressObject MunicipalDistrict { get; set; }
 
-        [l.Json.cr("urbanSettlement")]
+        [Newtonsoft.Json.JsonProperty("urbanSettlement")]
         public AddressObject UrbanSettlement { get; set; }
 
         /// <summary>
         /// Город
         /// </summary>
-        [l.Json.cr("city")]
+        [Newtonsoft.Json.JsonProperty("city")]
         public AddressObject City { get; set; }
 
         /// <summary>
         /// Внутригородская территория
         /// </summary>
-        [l.Json.cr("intracityArea")]
+        [Newtonsoft.Json.JsonProperty("intracityArea")]
         public AddressObject IntracityArea { get; set; }
 
         /// <summary>
         /// Населенный пункт
         /// </summary>
-        [l.Json.cr("settlement")]
+        [Newtonsoft.Json.JsonProperty("settlement")]
         public AddressObject Settlement { get; set; }
 
         /// <summary>
         /// Элемент планировочной структуры
         /// </summary>
-        [l.Json.cr("planningStructure")]
+        [Newtonsoft.Json.JsonProperty("planningStructure")]
         public AddressObject PlanningStructure { get; set; }
 
         /// <summary>
         /// Улица
         /// </summary>
-        [l.Json.cr("street")]
+        [Newtonsoft.Json.JsonProperty("street")]
         public AddressObject Street { get; set; }
 
         /// <summary>
         /// Use SteadInfo instead
         /// </summary>
         [Obsolete("Use SteadInfo instead")]
-        [l.Json.cm]
+        [Newtonsoft.Json.JsonIgnore]
         public AddressObject Stead
         {
             get
@@ -93,37 +93,37 @@ namespace Portal.DataModel.Fias.Entitites
         /// <summary>
         /// Доп. территория
         /// </summary>
-        [l.Json.cr("extraArea")]
+        [Newtonsoft.Json.JsonProperty("extraArea")]
         public AddressObject ExtraArea { get; set; }
 
         /// <summary>
         /// Доп. территория улицы.
         /// </summary>
-        [l.Json.cr("extraAreaStreet")]
+        [Newtonsoft.Json.JsonProperty("extraAreaStreet")]
         public AddressObject ExtraAreaStreet { get; set; }
 
         /// <summary>
         /// Дом
         /// </summary>
-        [l.Json.cr("house")]
+        [Newtonsoft.Json.JsonProperty("house")]
         public HouseInfo House { get; set; }
 
         /// <summary>
         /// ГАР-Дом
         /// </summary>
-        [l.Json.cr("garHouse")]
+        [Newtonsoft.Json.JsonProperty("garHouse")]
         public GarHouseInfo GarHouse { get; set; }
 
         /// <summary>
         /// Земельный участок
         /// </summary>
-        [l.Json.cr("stead")]
+        [Newtonsoft.Json.JsonProperty("stead")]
         public SteadInfo SteadInfo { get; set; }
 
         /// <summary>
         /// Квартира / Комната
         /// </summary>
-        [l.Json.cr("room")]
+        [Newtonsoft.Json.JsonProperty("room")]
         public RoomInfo Room { get; set; }
     }
 }

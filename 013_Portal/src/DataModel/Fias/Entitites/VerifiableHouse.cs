@@ -5,31 +5,31 @@ namespace Portal.DataModel.Fias.Entitites
         /// <summary>
         /// Номер дома
         /// </summary>
-        [l.Json.cr("number")]
+        [Newtonsoft.Json.JsonProperty("number")]
         public string Number { get; set; }
 
         /// <summary>
         /// Номер корпуса 
         /// </summary>
-        [l.Json.cr("buildingNumber")]
+        [Newtonsoft.Json.JsonProperty("buildingNumber")]
         public string BuildingNumber { get; set; }
 
         /// <summary>
         /// Номер строения
         /// </summary>
-        [l.Json.cr("structureNumber")]
+        [Newtonsoft.Json.JsonProperty("structureNumber")]
         public string StructureNumber { get; set; }
 
         /// <summary>
         /// Код статуса владения. Справочник STRSTAT.
         /// </summary>
-        [l.Json.cr("estateStatus")]
+        [Newtonsoft.Json.JsonProperty("estateStatus")]
         public EstateStatus? EstateStatus { get; set; }
 
         /// <summary>
         /// Код статуса строения. Справочник ESTSTAT.
         /// </summary>
-        [l.Json.cr("structureStatus")]
+        [Newtonsoft.Json.JsonProperty("structureStatus")]
         public StructureStatus? StructureStatus { get; set; }
     }
 }

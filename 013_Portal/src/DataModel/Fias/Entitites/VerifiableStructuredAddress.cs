@@ -5,103 +5,103 @@ namespace Portal.DataModel.Fias.Entitites
         /// <summary>
         /// Субъект РФ
         /// </summary>
-        [l.Json.cr("region")]
+        [Newtonsoft.Json.JsonProperty("region")]
         public VerifiableAddressObject Region { get; set; }
 
         /// <summary>
         /// Автономный округ
         /// </summary>
-        [l.Json.cr("autonomousCounty")]
+        [Newtonsoft.Json.JsonProperty("autonomousCounty")]
         public VerifiableAddressObject AutonomousCounty { get; set; }
 
         /// <summary>
         /// Район
         /// </summary>
-        [l.Json.cr("district")]
+        [Newtonsoft.Json.JsonProperty("district")]
         public VerifiableAddressObject District { get; set; }
 
         /// <summary>
         /// Муниципальный район
         /// </summary>
-        [l.Json.cr("municipalDistrict")]
+        [Newtonsoft.Json.JsonProperty("municipalDistrict")]
         public VerifiableAddressObject MunicipalDistrict { get; set; }
 
         /// <summary>
         /// Городское/сельское поселение
         /// </summary>
-        [l.Json.cr("urbanSettlement")]
+        [Newtonsoft.Json.JsonProperty("urbanSettlement")]
         public VerifiableAddressObject UrbanSettlement { get; set; }
 
         /// <summary>
         /// Город
         /// </summary>
-        [l.Json.cr("city")]
+        [Newtonsoft.Json.JsonProperty("city")]
         public VerifiableAddressObject City { get; set; }
 
         /// <summary>
         /// Внутригородская территория
         /// </summary>
-        [l.Json.cr("intracityArea")]
+        [Newtonsoft.Json.JsonProperty("intracityArea")]
         public VerifiableAddressObject IntracityArea { get; set; }
 
         /// <summary>
         /// Населенный пункт с учетом иерархии территориального деления
         /// </summary>
-        [l.Json.cr("settlement")]
+        [Newtonsoft.Json.JsonProperty("settlement")]
         public VerifiableAddressObject Settlement { get; set; }
 
         /// <summary>
         /// Элемент планировочной структуры
         /// </summary>
-        [l.Json.cr("planningStructure")]
+        [Newtonsoft.Json.JsonProperty("planningStructure")]
         public VerifiableAddressObject PlanningStructure { get; set; }
 
         /// <summary>
         /// Улица
         /// </summary>
-        [l.Json.cr("street")]
+        [Newtonsoft.Json.JsonProperty("street")]
         public VerifiableAddressObject Street { get; set; }
 
         /// <summary>
         /// Земельный участок
         /// </summary>
-        [l.Json.cr("stead")]
+        [Newtonsoft.Json.JsonProperty("stead")]
         public VerifiableAddressObject Stead { get; set; }
 
         /// <summary>
         /// Доп. территория
         /// </summary>
-        [l.Json.cr("extraArea")]
+        [Newtonsoft.Json.JsonProperty("extraArea")]
         public VerifiableAddressObject ExtraArea { get; set; }
 
         /// <summary>
         /// Доп. территория улицы .
         /// </summary>
-        [l.Json.cr("extraAreaStreet")]
+        [Newtonsoft.Json.JsonProperty("extraAreaStreet")]
         public VerifiableAddressObject ExtraAreaStreet { get; set; }
 
         /// <summary>
         /// Строение / сооружение
         /// </summary> 
-        [l.Json.cr("houseEx")]
+        [Newtonsoft.Json.JsonProperty("houseEx")]
         public VerifiableHouse HouseEx { get; set; }
 
         /// <summary>
         /// Дом
         /// </summary>
-        [l.Json.cr("house")]
+        [Newtonsoft.Json.JsonProperty("house")]
         public string House { get; set; }
 
         /// <summary>
         /// ГАР-Дом
         /// </summary>
-        [l.Json.cr("garHouse")]
+        [Newtonsoft.Json.JsonProperty("garHouse")]
         public VerifiableGarHouse GarHouse { get; set; }
 
         /// <summary>
         /// Квартира / Комната
         /// </summary>
-        [l.Json.cr("room")]
+        [Newtonsoft.Json.JsonProperty("room")]
         public VerifiableRoom Room { get; set; }
     }
 }

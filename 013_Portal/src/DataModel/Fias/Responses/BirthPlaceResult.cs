@@ -12,19 +12,19 @@ namespace Portal.DataModel.Fias.Responses
 		/// <summary>
 		/// Значения кодов адреса.
 		/// </summary>
-		[Json.JsonProperty("address")]
+		[Newtonsoft.Json.JsonProperty("address")]
 		public BirthPlaceAddress Address { get; set; }
 
 		/// <summary>
 		/// Описание значений кодов по классификаторам.
 		/// </summary>
-		[Json.JsonProperty("description")]
+		[Newtonsoft.Json.JsonProperty("description")]
 		public BirthPlaceDescription Description { get; set; }
 
 		/// <summary>
 		/// Структурированный адрес в формате ФИАС.
 		/// </summary>
-		[Json.JsonProperty("fiasAddress")]
+		[Newtonsoft.Json.JsonProperty("fiasAddress")]
 		public StructuredAddress FiasAddress { get; set; }
 	}
 }

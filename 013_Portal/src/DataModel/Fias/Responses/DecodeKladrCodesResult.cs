@@ -13,7 +13,7 @@ namespace Portal.DataModel.Fias.Responses
 		/// <remarks>
 		/// Свойство содержит словарь две строки – декодированный код, и соответствующий код КЛАДР.
 		/// </remarks>
-		[Json.JsonProperty("codes")]
+		[Newtonsoft.Json.JsonProperty("codes")]
 		public Dictionary<string, string> Codes { get; set; }
 	}
 }

@@ -10,7 +10,7 @@ namespace Portal.DataModel.Fias.Responses
         /// <summary>
         /// Набор найденных кандидатов для каждого адреса.
         /// </summary>
-        [Json.JsonProperty("candidates")]
+        [Newtonsoft.Json.JsonProperty("candidates")]
         public HeuristicCandidate[] Candidates { get; set; }
     }
 }

@@ -10,7 +10,7 @@ namespace Portal.DataModel.Fias.Responses
 		/// <summary>
 		/// Массив информации по домам.
 		/// </summary>
-		[Json.JsonProperty("houses")] 
+		[Newtonsoft.Json.JsonProperty("houses")] 
 		public HouseExportResultItem[] Houses { get; set; }
 	}
 }

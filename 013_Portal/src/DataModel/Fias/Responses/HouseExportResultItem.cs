@@ -14,20 +14,20 @@ namespace Portal.DataModel.Fias.Responses
 		///     Строка адреса.
 		/// </summary>
 		#nullable disable
-		[Json.JsonProperty("suggest")]
+		[Newtonsoft.Json.JsonProperty("suggest")]
 		public string Suggest { get; set; }
 		#nullable enable
 
 		/// <summary>
 		///     Информация о доме.
 		/// </summary>
-		[Json.JsonProperty("house")]
+		[Newtonsoft.Json.JsonProperty("house")]
 		public HouseInfo? House { get; set; }
 
 		/// <summary>
 		///     Информация о доме из ГАР.
 		/// </summary>
-		[Json.JsonProperty("garhouse")]
+		[Newtonsoft.Json.JsonProperty("garhouse")]
 		public GarHouseInfo? GarHouse { get; set; }
 	}
 	#nullable disable

@@ -1,6 +1,6 @@
 using Portal.DataModel.Fias.Entities;
 using Portal.DataModel.Fias.Entitites;
-using Json;
+using Newtonsoft.Json;
 using Portal.DataModel.Requisites;
 
 namespace Portal.DataModel.Fias.Responses

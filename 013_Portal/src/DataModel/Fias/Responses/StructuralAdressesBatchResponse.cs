@@ -13,7 +13,7 @@ namespace Portal.DataModel.Fias.Responses
 		/// <summary>
 		/// Массив адресов.
 		/// </summary>
-		[Json.JsonProperty("addresses")] 
+		[Newtonsoft.Json.JsonProperty("addresses")] 
 		public List<StructuralBatchResponseItem> Addresses { get; set; }
 	}
 }

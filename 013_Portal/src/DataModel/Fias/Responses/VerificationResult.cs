@@ -1,6 +1,6 @@
 using Portal.DataModel.Fias.Entities;
 using Portal.DataModel.Fias.Entitites;
-using Json;
+using Newtonsoft.Json;
 using Portal.DataModel.Requisites;
 using AddressObjectLevel = Portal.DataModel.Fias.Entitites.AddressObjectLevel;
 
@@ -14,19 +14,19 @@ namespace Portal.DataModel.Fias.Responses
 		/// <summary>
 		/// Описание кандидата, в случае, если в строке адреса понятна его структура, и есть однозначное соответствие с объектами ФИАС.
 		/// </summary>
-		[Json.JsonProperty("address")]
+		[Newtonsoft.Json.JsonProperty("address")]
 		public StructuredAddress Address { get; set; }
 
 		/// <summary>
 		/// Уровень адресного объекта, для которого был определён аддресс (если конечный адресный объект определён как "Стена").
 		/// </summary>
-		[Json.JsonProperty("invalidLevel")]
+		[Newtonsoft.Json.JsonProperty("invalidLevel")]
 		public AddressObjectLevel? InvalidLevel { get; set; }
 
 		/// <summary>
 		/// Указывает, что структура адреса корректна по отношению к существующему дереву адресных элементов и корректен ли код КЛАДР (если был указан).
 		/// </summary>
-		[Json.JsonProperty("isValid")]
+		[Newtonsoft.Json.JsonProperty("isValid")]
 		public bool IsValid { get; set; }
 	}
 }

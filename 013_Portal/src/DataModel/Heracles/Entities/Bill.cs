@@ -1,5 +1,5 @@
 using System;
-using Json;
+using Newtonsoft.Json;
 using Portal.DataModel.Heracles.Utilities;
 
 namespace Portal.DataModel.Heracles.Entities

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Json;
+using Newtonsoft.Json;
 
 namespace Portal.DataModel.Heracles.Requests
 {

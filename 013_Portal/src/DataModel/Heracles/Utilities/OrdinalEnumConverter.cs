@@ -1,5 +1,5 @@
 using System;
-using Json;
+using Newtonsoft.Json;
 using Portal.DataModel.Heracles.Entities;
 
 namespace Portal.DataModel.Heracles.Utilities
@@ -10,7 +10,7 @@ namespace Portal.DataModel.Heracles.Utilities
 	/// </summary>
 	public class OrdinalEnumConverter : JsonConverter
 	{
-		public override void WriteJson(IJsonWriter writer, object value, JsonSerializer serializer)
+		public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
 		{
 			if (value == null)
 			{
@@ -23,7 +23,7 @@ namespace Portal.DataModel.Heracles.Utilities
 			}
 		}
 
-		public override object ReadJson(IJsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+		public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
 		{
 			// Converts the raw JSON number back to the enum; values without a named member are
 			// kept as they are.

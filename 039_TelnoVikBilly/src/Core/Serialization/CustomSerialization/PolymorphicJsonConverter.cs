@@ -13,16 +13,16 @@ namespace TelnoVik.Billy.Core.Serialization.CustomSerialization
     /// Read-only converter: CanWrite is false, so Json.NET serializes these objects with its
     /// default handling and WriteJson is never reached.
     /// </summary>
-    internal class PolymorphicJsonConverter : JsonNetConverter
+    internal class PolymorphicJsonConverter : JsonConverter
     {
         public override bool CanWrite => false;
 
-        public override void WriteJson(JsonNetWriter writer, object? value, JsonNetSerializer serializer)
+        public override void WriteJson(JsonWriter writer, object? value, JsonSerializer serializer)
         {
             throw new NotSupportedException();
         }
 
-        public override object? ReadJson(JsonNetReader reader, Type objectType, object? existingValue, JsonNetSerializer serializer)
+        public override object? ReadJson(JsonReader reader, Type objectType, object? existingValue, JsonSerializer serializer)
         {
             // A JSON null is returned as null before the object is loaded or any discriminator
             // lookup is made.

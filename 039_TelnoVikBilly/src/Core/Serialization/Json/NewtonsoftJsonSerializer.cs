@@ -16,12 +16,12 @@ namespace TelnoVik.Billy.Core.Serialization.Json
     {
         public NewtonsoftJsonSerializer()
         {
-            jsonSerializer = new JsonNetSerializer();
-            // Only JsonNetConverter subclasses carrying SerializationHintAttribute are registered;
+            jsonSerializer = new JsonSerializer();
+            // Only JsonConverter subclasses carrying SerializationHintAttribute are registered;
             // each needs a public parameterless constructor or construction fails here.
-            foreach(var type in typeof(JsonNetConverter).GetDerivedType().Where(t => t.FindAttribute<SerializationHintAttribute>()!= null))
+            foreach(var type in typeof(JsonConverter).GetDerivedType().Where(t => t.FindAttribute<SerializationHintAttribute>()!= null))
             {
-                var jsonConverter = (JsonNetConverter)Activator.CreateInstance(type);
+                var jsonConverter = (JsonConverter)Activator.CreateInstance(type);
                 jsonSerializer.Converters.Add(jsonConverter);
             }
         }
@@ -31,7 +31,7 @@ namespace TelnoVik.Billy.Core.Serialization.Json
             try
             {
                 // The writer is flushed but not disposed, so the caller's stream stays open.
-                var jsonWriter = new JsonNetTextWriter(new StreamWriter(stream));
+                var jsonWriter = new JsonTextWriter(new StreamWriter(stream));
                 jsonSerializer.Serialize(jsonWriter, obj, objType);
                 jsonWriter.Flush();
             }
@@ -76,7 +76,7 @@ namespace TelnoVik.Billy.Core.Serialization.Json
                 throw new SerializationException("Fail to deserialize object from empty bytes array.");
             try
             {
-                var jsonReader = new JsonNetTextReader(sr);
+                var jsonReader = new JsonTextReader(sr);
                 return jsonSerializer.Deserialize(jsonReader, objectType);
             }
             catch(Exception e)
@@ -111,6 +111,6 @@ namespace TelnoVik.Billy.Core.Serialization.Json
             return (T)Deserialize(bytes, typeof(T));
         }
 
-        private readonly JsonNetSerializer jsonSerializer;
+        private readonly JsonSerializer jsonSerializer;
     }
 }

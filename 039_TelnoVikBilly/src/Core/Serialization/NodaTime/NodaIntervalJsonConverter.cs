@@ -17,10 +17,10 @@ namespace TelnoVik.Billy.Core.Serialization.NodaTime
     /// Writes an Interval as raw days and nanosecond-of-day for each present end, so values
     /// round-trip exactly.
     /// </summary>
-    [RegisterConverter]
+    [SerializationHint]
     internal class IntervalJsonConverter : JsonConverter<Interval?>
     {
-        public override void WriteJson(JsonNetWriter writer, Interval? value, JsonNetSerializer serializer)
+        public override void WriteJson(JsonWriter writer, Interval? value, JsonSerializer serializer)
         {
             if (value is null)
             {
@@ -55,7 +55,7 @@ namespace TelnoVik.Billy.Core.Serialization.NodaTime
             writer.WriteEndObject();
         }
 
-        public override Interval? ReadJson(JsonNetReader reader, Type objectType, Interval? existingValue, bool hasExistingValue, JsonNetSerializer serializer)
+        public override Interval? ReadJson(JsonReader reader, Type objectType, Interval? existingValue, bool hasExistingValue, JsonSerializer serializer)
         {
             if (reader.TokenType != JsonToken.StartObject)
                 return existingValue;
@@ -162,7 +162,7 @@ namespace TelnoVik.Billy.Core.Serialization.NodaTime
             return value.Value<T>()!;
         }
 
-        public static void WriteProperty<T>(JsonNetWriter writer, string propertyName, T propertyValue)
+        public static void WriteProperty<T>(JsonWriter writer, string propertyName, T propertyValue)
         {
             writer.WritePropertyName(propertyName);
             writer.WriteValue(propertyValue);

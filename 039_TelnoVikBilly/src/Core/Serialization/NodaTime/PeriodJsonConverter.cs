@@ -13,7 +13,7 @@ namespace TelnoVik.Billy.Core.Serialization.NodaTime
     /// Serialises every Period unit separately, because a Period keeps its units unnormalised and a
     /// single total would lose them.
     /// </summary>
-    [RegisterConverter]
+    [SerializationHint]
     internal class PeriodJsonConverter : JsonConverter<Period>
     {
         /// <summary>
@@ -26,7 +26,7 @@ namespace TelnoVik.Billy.Core.Serialization.NodaTime
                                                                                                    .FirstOrDefault(info => info.GetParameters().Length == 10)
                                                                                       ?? throw new System.InvalidOperationException("Can't find Period Constructor");
 
-        public override void WriteJson(JsonNetWriter writer, Period value, JsonNetSerializer serializer)
+        public override void WriteJson(JsonWriter writer, Period value, JsonSerializer serializer)
         {
             if (value is null)
             {
@@ -50,7 +50,7 @@ namespace TelnoVik.Billy.Core.Serialization.NodaTime
             writer.WriteEndObject();
         }
 
-        public override Period ReadJson(JsonNetReader reader, System.Type objectType, Period existingValue, bool hasExistingValue, JsonNetSerializer serializer)
+        public override Period ReadJson(JsonReader reader, System.Type objectType, Period existingValue, bool hasExistingValue, JsonSerializer serializer)
         {
             // A null or any non-object token returns existingValue without consuming the input.
             if (reader.TokenType != JsonToken.StartObject)

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Runtime.Serialization;
 
 using JetBrains.Annotations;
+using InheritanceMappingAttribute = TelnoVik.Billy.Core.Serialization.CustomSerialization.PolymorphicSubtypeAttribute;
 
 namespace TelnoVik.Billy.Core.Serialization.CustomSerialization.PolymorphicSerialization
 {

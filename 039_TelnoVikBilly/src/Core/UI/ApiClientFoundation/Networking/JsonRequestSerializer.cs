@@ -14,25 +14,25 @@ namespace TelnoVik.Billy.Core.UI.ApiClientFoundation.Networking
     /// </summary>
     class JsonRequestSerializer : ISerializer2
     {
-        private readonly JsonNetSerializer jsonSerializer;
+        private readonly JsonSerializer jsonSerializer;
 
         public JsonRequestSerializer()
         {
-            jsonSerializer = new JsonNetSerializer
+            jsonSerializer = new JsonSerializer
             {
                 DateFormatString = "yyyy-MM-ddTHH:mm:ss",
                 DateTimeZoneHandling = DateTimeZoneHandling.Utc
             };
-            // Picks every JsonNetConverter subtype carrying MarkerAttribute; each needs a public
+            // Picks every JsonConverter subtype carrying MarkerAttribute; each needs a public
             // parameterless constructor or Activator throws.
-            var derivedTypes = DerivedTypeExtensions.GetDerivedType(typeof(JsonNetConverter)).Where(t => t.FindAttribute<MarkerAttribute>() != null).ToList();
+            var derivedTypes = DerivedTypeExtensions.GetDerivedType(typeof(JsonConverter)).Where(t => t.FindAttribute<MarkerAttribute>() != null).ToList();
             derivedTypes.Add(typeof(PeriodJsonConverter));
             derivedTypes.Add(typeof(IntervalJsonConverter));
             // Distinct stops a converter from being registered twice when a marked type is also
             // one of the two added explicitly.
             foreach (var converter in derivedTypes.Distinct().ToList())
             {
-                var newInstance = (JsonNetConverter)Activator.CreateInstance(converter);
+                var newInstance = (JsonConverter)Activator.CreateInstance(converter);
                 jsonSerializer.Converters.Add(newInstance);
             }
         }
@@ -65,7 +65,7 @@ namespace TelnoVik.Billy.Core.UI.ApiClientFoundation.Networking
                 // Disposing the StreamWriter also closes the MemoryStream; MemoryStream.ToArray
                 // still works on a closed stream.
                 using (var streamWriter = new StreamWriter(stream))
-                using (var writer = new JsonNetTextWriter(streamWriter))
+                using (var writer = new JsonTextWriter(streamWriter))
                 {
                     jsonSerializer.Serialize(writer, obj, objType);
                     writer.Flush();
@@ -87,7 +87,7 @@ namespace TelnoVik.Billy.Core.UI.ApiClientFoundation.Networking
                     throw new SerializationException("Fail to deserialize object from empty bytes array.");
                 try
                 {
-                    using (var jsonReader = new JsonNetTextReader(streamReader))
+                    using (var jsonReader = new JsonTextReader(streamReader))
                         return jsonSerializer.Deserialize<T>(jsonReader);
                 }
                 catch (Exception e)

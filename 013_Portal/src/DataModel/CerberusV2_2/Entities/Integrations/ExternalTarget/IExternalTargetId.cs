@@ -1,4 +1,4 @@
-using l.Json;
+using Newtonsoft.Json;
 using System;
 
 namespace Portal.DataModel.CerberusV2_2.Entities.Integrations.ExternalTarget

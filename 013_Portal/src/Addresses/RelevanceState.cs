@@ -1,0 +1,8 @@
+namespace Portal.Addresses
+{
+    public enum RelevanceState
+    {
+        Actual,
+        NotActual
+    }
+}

@@ -1,0 +1,8 @@
+namespace Portal.ApiKeys
+{
+    public enum ApiKeyStatus
+    {
+        Active,
+        Revoked
+    }
+}

@@ -1,0 +1,10 @@
+namespace Portal.Auth
+{
+    public enum AuthByCertError
+    {
+        Unknown,
+        CertificateNotFound,
+        CertificateNotTrusted,
+        CertificateExpired
+    }
+}

@@ -1,0 +1,8 @@
+namespace Portal.Auth
+{
+    public enum FirstFactorType
+    {
+        Password,
+        Certificate
+    }
+}

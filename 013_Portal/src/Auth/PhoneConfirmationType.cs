@@ -1,0 +1,9 @@
+namespace Portal.Auth
+{
+    public enum PhoneConfirmationType
+    {
+        Sms,
+        Call,
+        Voice
+    }
+}

@@ -1,0 +1,10 @@
+namespace Portal.Auth
+{
+    public enum PushAuthStatus
+    {
+        Waiting,
+        Approved,
+        Declined,
+        Expired
+    }
+}

@@ -1,0 +1,9 @@
+namespace Portal.DataModel.Cerberus
+{
+    /// <summary>
+    /// Marks the named entities a service configures (services, roles).
+    /// </summary>
+    public interface IEntity
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Vostok.Clusterclient.Core.Topology;
+
+namespace Portal.Common
+{
+    internal interface IAlwissClusterProvider : IClusterProvider
+    {
+        string ServiceName { get; }
+    }
+}

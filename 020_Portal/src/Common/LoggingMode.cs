@@ -1,0 +1,9 @@
+namespace Portal.Common
+{
+    public enum LoggingMode
+    {
+        Detailed,
+        SingleShortMessage,
+        SingleVerboseMessage
+    }
+}

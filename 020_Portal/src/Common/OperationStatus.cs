@@ -1,0 +1,11 @@
+namespace Portal.Common
+{
+    public enum OperationStatus
+    {
+        Success,
+        ServiceError,
+        ServiceUnavailable,
+        IncorrectArguments,
+        UnknownError
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace TelnoVik.Billy.Core.Serialization.CustomSerialization
+{
+    [AttributeUsage(AttributeTargets.Property)]
+    internal class PolymorphicDiscriminatorAttribute : Attribute
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Portal.Client.Base.Authentication
+{
+    internal interface ITimeProvider
+    {
+        DateTime GetNowTime();
+    }
+}

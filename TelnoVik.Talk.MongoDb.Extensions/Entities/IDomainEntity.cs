@@ -1,0 +1,6 @@
+namespace TelnoVik.Talk.MongoDb.Extensions.Entities;
+
+public interface IDomainEntity
+{
+    string DomainId { get; }
+}

@@ -1,0 +1,6 @@
+namespace TelnoVik.Talk.Platform.Billing.Common.Domain;
+
+public enum TalkProduct
+{
+    Talk,
+}

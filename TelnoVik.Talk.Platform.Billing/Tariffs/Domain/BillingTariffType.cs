@@ -1,0 +1,10 @@
+namespace TelnoVik.Talk.Platform.Billing.Tariffs.Domain;
+
+public enum BillingTariffType
+{
+    Free,
+    Standard,
+    Enterprise,
+    PendingOverdue,
+    Legacy,
+}

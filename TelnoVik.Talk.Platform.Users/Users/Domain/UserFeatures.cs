@@ -1,0 +1,6 @@
+namespace TelnoVik.Talk.Platform.Users.Domain;
+
+public class UserFeatures
+{
+    public bool WhiteboardLicense { get; set; }
+}

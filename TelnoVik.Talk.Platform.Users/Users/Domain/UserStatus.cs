@@ -1,0 +1,9 @@
+namespace TelnoVik.Talk.Platform.Users.Domain;
+
+public enum UserStatus
+{
+    None,
+    Online,
+    Away,
+    Dnd,
+}

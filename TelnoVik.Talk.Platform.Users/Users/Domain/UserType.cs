@@ -1,0 +1,9 @@
+namespace TelnoVik.Talk.Platform.Users.Domain;
+
+public enum UserType
+{
+    User,
+    Guest,
+    Bot,
+    Kiosk,
+}

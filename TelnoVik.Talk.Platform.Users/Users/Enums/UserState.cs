@@ -1,0 +1,8 @@
+namespace TelnoVik.Talk.Platform.Users.Enums;
+
+public enum UserState
+{
+    None,
+    Enabled,
+    Disabled,
+}

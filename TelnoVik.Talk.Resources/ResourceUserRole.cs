@@ -1,0 +1,3 @@
+namespace TelnoVik.Talk.Resources;
+
+public record ResourceUserRole(string UserKey, string RoleId);

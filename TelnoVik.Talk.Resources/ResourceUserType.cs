@@ -1,0 +1,11 @@
+namespace TelnoVik.Talk.Resources;
+
+/// <summary>
+/// Which of a resource's user references is meant.
+/// </summary>
+public enum ResourceUserType
+{
+    Creator,
+    Modificator,
+    RemovedBy,
+}

@@ -1,0 +1,9 @@
+namespace TelnoVik.Talk.Search;
+
+public enum CompareBehavior
+{
+    Equals,
+    StartsWith,
+    EndsWith,
+    Contains,
+}

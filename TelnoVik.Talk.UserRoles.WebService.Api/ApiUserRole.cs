@@ -1,0 +1,6 @@
+namespace TelnoVik.Talk.UserRoles.WebService.Api;
+
+public class ApiUserRole : ApiUserRoleInfo
+{
+    public int? UsersCount { get; init; }
+}

@@ -1,0 +1,6 @@
+namespace TelnoVik.Talk.UserRoles.WebService.Api;
+
+public class ApiUserRoleAssignment
+{
+    public string UserId { get; init; } = null!;
+}

@@ -1,0 +1,3 @@
+namespace TelnoVik.Talk.UserRoles.WebService.Api.Resources;
+
+public record ApiResourceRole(string RoleId, ApiResourcePermission[] Permissions);

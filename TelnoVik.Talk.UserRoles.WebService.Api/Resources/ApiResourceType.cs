@@ -1,0 +1,11 @@
+namespace TelnoVik.Talk.UserRoles.WebService.Api.Resources;
+
+/// <summary>
+/// Goes into routes by name.
+/// </summary>
+public enum ApiResourceType
+{
+    Whiteboard,
+    Recordings,
+    MessengerRoom
+}

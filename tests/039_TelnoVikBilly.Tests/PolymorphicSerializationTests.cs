@@ -1,0 +1,73 @@
+using System.Runtime.Serialization;
+using Newtonsoft.Json;
+using TelnoVik.Billy.Core.Serialization.CustomSerialization;
+
+namespace TelnoVik.Billy.Tests;
+
+public enum ShapeKind
+{
+    Circle = 1,
+    Square = 2,
+}
+
+public abstract class Shape
+{
+    [PolymorphicSubtype(ShapeKind.Circle, typeof(Circle))]
+    [PolymorphicSubtype(ShapeKind.Square, typeof(Square))]
+    public ShapeKind Kind { get; set; }
+}
+
+public class Circle : Shape
+{
+    public double Radius { get; set; }
+}
+
+public class Square : Shape
+{
+    public double Side { get; set; }
+}
+
+public abstract class PaymentMethod
+{
+    [PolymorphicDiscriminator]
+    public abstract int Code { get; }
+}
+
+public class Card : PaymentMethod
+{
+    public override int Code => 1;
+    public string Number { get; set; } = "";
+}
+
+public class Invoice : PaymentMethod
+{
+    public override int Code => 2;
+    public string Inn { get; set; } = "";
+}
+
+public class PolymorphicSerializationTests
+{
+    public static TheoryData<object, Type> Values => new()
+    {
+        { new Square { Kind = ShapeKind.Square, Side = 3 }, typeof(Shape) },
+        { new Invoice { Inn = "7701" }, typeof(PaymentMethod) },
+    };
+
+    [Theory]
+    [MemberData(nameof(Values))]
+    public void Json_read_as_the_base_type_comes_back_as_its_subtype(object value, Type baseType)
+    {
+        var json = JsonConvert.SerializeObject(value);
+
+        var back = JsonConvert.DeserializeObject(json, baseType, new PolymorphicJsonConverter());
+
+        Assert.IsType(value.GetType(), back);
+        Assert.Equal(json, JsonConvert.SerializeObject(back));
+    }
+
+    [Fact]
+    public void Unmapped_discriminator_is_a_serialization_error()
+    {
+        Assert.Throws<SerializationException>(() => JsonConvert.DeserializeObject<PaymentMethod>("{\"Code\":9}", new PolymorphicJsonConverter()));
+    }
+}
