@@ -4,7 +4,7 @@ using Backyard.Modules;
 using Microsoft.Extensions.DependencyInjection;
 
 using TelnoVik.Talk.MongoDb.Extensions;
-using TelnoVik.Talk.MongoDb.Extensions.Extensions.MongoDbExtensions;
+using TelnoVik.Talk.MongoDb.Extensions.Extensions;
 using TelnoVik.Talk.SpeechCore.Entities;
 using TelnoVik.Talk.SpeechCore.Maps;
 using TelnoVik.Talk.SpeechCore.Services;

@@ -3,7 +3,7 @@ using Backyard.Modules;
 
 using Microsoft.Extensions.DependencyInjection;
 
-using TelnoVik.Talk.Client.Common;
+using Talk.Platform.Client.Common;
 using TelnoVik.Talk.Limiter.DistributedCache;
 using TelnoVik.Talk.Limiter.Extensions;
 using TelnoVik.Talk.MongoDb.Extensions;

@@ -305,10 +305,10 @@ internal class SpeechCoreClient : ISpeechCoreClient
         {
             var record = await _recordService.GetRecordAsync(recordId);
 
-            // For a single-step summary, the record-level summarization metadata is used only once
-            // it has a status. Otherwise the matching processing step is looked up, which may be
+            // For a short summary, the record-level summarization metadata is used when the record
+            // has it. Otherwise the matching processing step is looked up, which may be
             // absent.
-            if (summaryType == SummaryType.SingleStep && record.SummarizationMeta is { Status: not null })
+            if (summaryType == SummaryType.Short && record.SummarizationMeta is not null)
                 return record.SummarizationMeta.ToSummaryResult();
 
             var summaryCreationStep = record.FindProcessingStep(summaryType);
@@ -479,7 +479,7 @@ internal class SpeechCoreClient : ISpeechCoreClient
         List<SummaryType> summaryTypes = [];
 
         if (enableShortSummary)
-            summaryTypes.Add(SummaryType.ShortSummary);
+            summaryTypes.Add(SummaryType.Short);
 
         if (enableProtocol)
             summaryTypes.Add(SummaryType.Protocol);

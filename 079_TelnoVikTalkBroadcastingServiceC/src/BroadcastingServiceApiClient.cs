@@ -8,10 +8,10 @@ using Microsoft.Extensions.Options;
 
 using TelnoVik.Talk.BroadcastingService.Client.Configuration;
 using TelnoVik.Talk.BroadcastingService.Client.Responses;
-using TelnoVik.Talk.Client.Common;
-using TelnoVik.Talk.Client.Common.Configuration;
-using TelnoVik.Talk.Client.Common.Requests;
-using TelnoVik.Talk.Client.Common.Requests.Multipart;
+using Talk.Platform.Client.Common;
+using Talk.Platform.Client.Common.Configuration;
+using Talk.Platform.Client.Common.Requests;
+using Talk.Platform.Client.Common.Requests.Multipart;
 
 namespace TelnoVik.Talk.BroadcastingService.Client
 {
@@ -28,10 +28,7 @@ namespace TelnoVik.Talk.BroadcastingService.Client
             this.config = new TalkApiClientConfiguration(
                 config.Value.Url,
                 config.Value.ApiKey,
-                default,
-                TimeSpan.FromMinutes(20),
-                true,
-                false);
+                TimeSpan.FromMinutes(20));
             // The sender is created once and reused by every call on this client.
             sender = factory.Create();
         }
@@ -39,14 +36,14 @@ namespace TelnoVik.Talk.BroadcastingService.Client
         public async Task MarkArtifactsAsLoaded(string broadcastingTaskId)
         {
             (await sender
-                .Post(config, "api/broadcastingTasks/readyArtifacts", queryParams: new[] {("broadcastingTaskId", broadcastingTaskId)}))
+                .Post(config, "api/broadcastingTasks/readyArtifacts", queryParameters: new[] {("broadcastingTaskId", broadcastingTaskId)}))
                 .EnsureSuccessful("Признак, что артефакты загружены");
         }
 
         public async Task ErrorLoadingArtifacts(string broadcastingTaskId)
         {
             (await sender
-                .Post(config, "api/broadcastingTasks/errorArtifacts", queryParams: new[] {("broadcastingTaskId", broadcastingTaskId)}))
+                .Post(config, "api/broadcastingTasks/errorArtifacts", queryParameters: new[] {("broadcastingTaskId", broadcastingTaskId)}))
                 .EnsureSuccessful("Ошибка загрузки артефактов");
         }
 
@@ -54,7 +51,7 @@ namespace TelnoVik.Talk.BroadcastingService.Client
         {
             // Only the host of the domain is sent, so "meet.example.org/path" goes as
             // "meet.example.org".
-            var response = await sender.Post(config, "api/recordings/{recordingKey}/audio/empty", parameters: new Dictionary<string, string> {["recordingKey"] = recorderKey}, queryParams: new[] {("domainUrl", GetDomainUrl(domainUrl).Host), ("broadcastingTaskId", broadcastingTaskId)});
+            var response = await sender.Post(config, "api/recordings/{recordingKey}/audio/empty", pathVariables: new Dictionary<string, string> {["recordingKey"] = recorderKey}, queryParameters: new[] {("domainUrl", GetDomainUrl(domainUrl).Host), ("broadcastingTaskId", broadcastingTaskId)});
 
             const string errorCodeKey = "errorCode";
             const string validationErrorKey = "ValidationError";
@@ -76,7 +73,7 @@ namespace TelnoVik.Talk.BroadcastingService.Client
             // The stream is passed to the request, not copied here; the caller keeps ownership and
             // must keep it open until the call returns.
             var audioBinaryContent = MultipartFormDataRequest.Create("audio", "audio.zip", payload, "application/octet-stream");
-            var response = await sender.Post(config, "api/recordings/{recordingKey}/audio", audioBinaryContent, parameters: new Dictionary<string, string> {["recordingKey"] = recorderKey}, queryParams: new[] {("domainUrl", GetDomainUrl(domainUrl).Host), ("broadcastingTaskId", broadcastingTaskId)});
+            var response = await sender.Post(config, "api/recordings/{recordingKey}/audio", audioBinaryContent, pathVariables: new Dictionary<string, string> {["recordingKey"] = recorderKey}, queryParameters: new[] {("domainUrl", GetDomainUrl(domainUrl).Host), ("broadcastingTaskId", broadcastingTaskId)});
             const string errorCodeKey = "errorCode";
             const string validationErrorKey = "ValidationError";
             const string alreadyUploadedError = "alreadyUploaded";
@@ -96,13 +93,13 @@ namespace TelnoVik.Talk.BroadcastingService.Client
             // Unlike audio, a repeated video upload is not tolerated: any non-success response
             // throws.
             var videoBinaryContent = MultipartFormDataRequest.Create("video", "recording.mp4", payload, "video/mp4");
-            (await sender.Post(config, "api/recordings/{recordingKey}/video", videoBinaryContent, parameters: new Dictionary<string, string> {["recordingKey"] = recorderKey}, queryParams: new[] {("domainUrl", GetDomainUrl(domainUrl).Host), ("broadcastingTaskId", broadcastingTaskId)}))
+            (await sender.Post(config, "api/recordings/{recordingKey}/video", videoBinaryContent, pathVariables: new Dictionary<string, string> {["recordingKey"] = recorderKey}, queryParameters: new[] {("domainUrl", GetDomainUrl(domainUrl).Host), ("broadcastingTaskId", broadcastingTaskId)}))
             .EnsureSuccessful("Видео загружено");
         }
 
         public async Task<bool> CanLoadArtifacts(string broadcastingTaskId)
         {
-            var response = await sender.Get(config, "api/broadcastingTasks/canLoadArtifacts", queryParams: new[] {("broadcastingTaskId", broadcastingTaskId)});
+            var response = await sender.Get(config, "api/broadcastingTasks/canLoadArtifacts", queryParameters: new[] {("broadcastingTaskId", broadcastingTaskId)});
             // Only 400 means "not allowed"; other errors throw rather than returning false.
             if (response.StatusCode == HttpStatusCode.BadRequest)
                 return false;
@@ -118,7 +115,7 @@ namespace TelnoVik.Talk.BroadcastingService.Client
                 config,
                 "api/recordings/videoeditor/internal/{recordingId}/{version}/start",
                 new {},
-                parameters: new Dictionary<string, string>
+                pathVariables: new Dictionary<string, string>
                 {
                     ["recordingId"] = recordingId,
                     ["version"] = version.ToString()
@@ -135,7 +132,7 @@ namespace TelnoVik.Talk.BroadcastingService.Client
                 config,
                 "api/recordings/videoeditor/internal/{recordingId}/{version}/cleanup",
                 new {},
-                parameters: new Dictionary<string, string>
+                pathVariables: new Dictionary<string, string>
                 {
                     ["recordingId"] = recordingId,
                     ["version"] = version.ToString()
@@ -151,7 +148,7 @@ namespace TelnoVik.Talk.BroadcastingService.Client
                 config,
                 "api/agents/summary/internal/{taskId}/start",
                 new {},
-                parameters: new Dictionary<string, string>
+                pathVariables: new Dictionary<string, string>
                 {
                     ["taskId"] = taskId
                 });
@@ -166,7 +163,7 @@ namespace TelnoVik.Talk.BroadcastingService.Client
                 config,
                 "api/agents/scenario/{runId}/start",
                 new {},
-                parameters: new Dictionary<string, string>
+                pathVariables: new Dictionary<string, string>
                 {
                     ["runId"] = runId
                 });
@@ -180,7 +177,7 @@ namespace TelnoVik.Talk.BroadcastingService.Client
             var response = await sender.Post(
                 config,
                 "api/agents/scenario/{runId}/terminate",
-                parameters: new Dictionary<string, string>
+                pathVariables: new Dictionary<string, string>
                 {
                     ["runId"] = runId
                 });

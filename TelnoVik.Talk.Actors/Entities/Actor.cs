@@ -33,6 +33,7 @@ public abstract class Actor(UserDomain domain, ActorType type, string id) : IAct
     public ActorType Type { get; } = type;
     public string Id { get; } = id;
     public virtual bool Disabled => false;
+    public bool IsAnonymous => Type is ActorType.Anonymous or ActorType.AnonymousUser;
 
     /// <summary>
     /// Picks the function for this actor's kind; other is for kinds without their own.

@@ -1,4 +1,5 @@
 using Backyard.Data;
+using Backyard.Data.Extensions;
 using TelnoVik.Talk.Common.Pagination;
 using TelnoVik.Talk.Common.Pagination.HashEvaluator;
 using TelnoVik.Talk.MongoDb.Extensions;

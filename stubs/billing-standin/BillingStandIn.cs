@@ -38,7 +38,7 @@ public static class BillingStandInServer
 
         app.MapPost("/standin/abonents", (StandInAbonent abonent) => abonents[abonent.Id] = abonent);
         app.MapPost("/standin/bills", (StandInBill bill) => bills[bill.Id] = bill);
-        app.MapPost("/standin/bills/{id:guid}/pay", (Guid id) => bills.ContainsKey(id) ? Results.Ok(paidBills[id] = true) : Results.NotFound($"Bill {id} not found"));
+        app.MapPost("/standin/bills/{id:guid}/pay", (Guid id) => bills.ContainsKey(id) ? Results.Ok(paidBills[id] = true) : NotFound($"Bill {id} not found"));
         app.MapPost("/standin/goods", (StandInGood good) => goods[good.Id] = good);
 
         var billing = app.MapGroup("").AddEndpointFilter(async (context, next) =>
@@ -49,11 +49,11 @@ public static class BillingStandInServer
         billing.MapPost("/payments/recurrents/v0/recurrent-page-by-abonent", (JsonObject request, HttpRequest http) =>
             Guid.TryParse((string?)request["abonent-id"], out var abonentId) && abonents.ContainsKey(abonentId)
                 ? Results.Json(new JsonObject { ["recurrent-page-uri"] = $"{http.Scheme}://{http.Host}/payments/recurrent-page/{abonentId}" })
-                : Results.NotFound($"Abonent {(string?)request["abonent-id"]} not found"));
+                : NotFound($"Abonent {(string?)request["abonent-id"]} not found"));
         billing.MapGet("/onlinepayments/sessions/bill/{billId:guid}", (Guid billId, HttpRequest http) =>
         {
             if (!bills.ContainsKey(billId))
-                return Results.NotFound($"Bill {billId} not found");
+                return NotFound($"Bill {billId} not found");
             var paid = paidBills.ContainsKey(billId);
             return Results.Json(new JsonObject
             {
@@ -63,17 +63,19 @@ public static class BillingStandInServer
                 ["payment-state-desc"] = paid ? "paid" : "unpaid",
             });
         });
-        billing.MapGet("/provisioning/goods/{id:guid}", (Guid id) => goods.TryGetValue(id, out var good) ? Results.Json(good) : Results.NotFound($"Good {id} not found"));
+        billing.MapGet("/provisioning/goods/{id:guid}", (Guid id) => goods.TryGetValue(id, out var good) ? Results.Json(good) : NotFound($"Good {id} not found"));
         billing.MapGet("/orders/v1/bills/{id:guid}", (Guid id) =>
-            bills.TryGetValue(id, out var bill) ? Results.Json(new { bill.Id, bill.PayerId, Paid = paidBills.ContainsKey(id) }) : Results.NotFound($"Bill {id} not found"));
+            bills.TryGetValue(id, out var bill) ? Results.Json(new { bill.Id, bill.PayerId, Paid = paidBills.ContainsKey(id) }) : NotFound($"Bill {id} not found"));
         billing.MapPost("/abonents/v1/search", (JsonObject form) =>
             Results.Json(abonents.Values.Where(a => a.AccountId.ToString() == (string?)form["accountId"]).Select(a => new { a.Id, a.Name }).ToArray()));
         billing.MapGet("/abonents/v2/abonents/{id:guid}", (Guid id) =>
-            abonents.TryGetValue(id, out var a) ? Results.Json(new { AbonentId = a.Id, a.Type, a.NaturalId, a.Name }) : Results.NotFound($"Abonent {id} not found"));
+            abonents.TryGetValue(id, out var a) ? Results.Json(new { AbonentId = a.Id, a.Type, a.NaturalId, a.Name }) : NotFound($"Abonent {id} not found"));
         billing.MapGet("/abonents/v2/abonents/{id:guid}/marks", (Guid id) =>
-            abonents.TryGetValue(id, out var a) ? Results.Json(a.Marks ?? []) : Results.NotFound($"Abonent {id} not found"));
+            abonents.TryGetValue(id, out var a) ? Results.Json(a.Marks ?? []) : NotFound($"Abonent {id} not found"));
 
         app.StartAsync().GetAwaiter().GetResult();
         return app;
     }
+
+    private static IResult NotFound(string message) => Results.Text(message, statusCode: 404);
 }

@@ -6,7 +6,6 @@ using TelnoVik.Talk.MongoDb.Extensions;
 using TelnoVik.Talk.SpeechCore.Entities;
 using TelnoVik.Talk.SpeechCore.Extensions;
 using TelnoVik.Talk.SpeechCoreClient;
-using TelnoVik.Talk.SpeechCoreClient.Models.Request;
 
 namespace TelnoVik.Talk.SpeechCore.Services;
 

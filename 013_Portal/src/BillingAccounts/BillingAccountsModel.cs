@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
-using Portal.Client.Base.Response.v1_0.Searching;
 using Vostok.Logging.Abstractions;
 
 namespace Portal.BillingAccounts

@@ -1,6 +1,5 @@
 using System.Linq;
 using Portal.Client.Base.Request.v1_0.Searching;
-using Portal.Client.Base.Response.v1_0.Searching;
 
 namespace Portal.BillingAccounts
 {

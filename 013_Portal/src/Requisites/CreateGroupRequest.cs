@@ -19,7 +19,7 @@ namespace Portal.Requisites
                 Requisites["base/name"] = name;
         }
 
-        [JsonConstructor]
+        [Newtonsoft.Json.JsonConstructor]
         public CreateGroupRequest(Guid groupId, Requisites requisites)
         {
             GroupId = groupId;

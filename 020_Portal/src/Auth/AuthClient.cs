@@ -92,7 +92,7 @@ namespace Portal.Auth
             return GetSessionIdIfSuccessful(result);
         }
 
-        public Task<OperationResult<DataModel.Auth.Responses.SessionResponse>> ApproveUserRegisterAsync2(ApproveEmailRequest approveEmailRequest, TimeSpan? timeout = null)
+        public Task<OperationResult<SessionResponse>> ApproveUserRegisterAsync2(ApproveEmailRequest approveEmailRequest, TimeSpan? timeout = null)
         {
             if (approveEmailRequest == null)
                 throw new ArgumentNullException(nameof(approveEmailRequest));
@@ -166,13 +166,13 @@ namespace Portal.Auth
         /// Unlike most "2" methods this one is async, so a null request faults the returned task
         /// instead of throwing straight to the caller.
         /// </summary>
-        public async Task<OperationResult<DataModel.Auth.Responses.SessionResponse>> AuthByPassAsync2(AuthByPassRequest authByPassRequest, TimeSpan? timeout = null)
+        public async Task<OperationResult<SessionResponse>> AuthByPassAsync2(AuthByPassRequest authByPassRequest, TimeSpan? timeout = null)
         {
             if (authByPassRequest == null)
                 throw new ArgumentNullException(nameof(authByPassRequest));
             
             var request = factory.AuthByPassRequest(authByPassRequest);
-            return await sender.SendAsync<DataModel.Auth.Responses.SessionResponse>(request, RequestStrategy.Forking3, log, timeout).ConfigureAwait(false);
+            return await sender.SendAsync<SessionResponse>(request, RequestStrategy.Forking3, log, timeout).ConfigureAwait(false);
         }
 
         public async Task<OperationResult<byte[]>> AuthByCertAsync(AuthByCertRequest authByCertRequest, TimeSpan? timeout = null)
@@ -252,7 +252,7 @@ namespace Portal.Auth
             return GetSessionIdIfSuccessful(result);
         }
 
-        public Task<OperationResult<DataModel.Auth.Responses.SessionResponse>> ApproveCertAsync2(ApproveCertRequest approveCertRequest, TimeSpan? timeout = null)
+        public Task<OperationResult<SessionResponse>> ApproveCertAsync2(ApproveCertRequest approveCertRequest, TimeSpan? timeout = null)
         {
             if (approveCertRequest == null)
                 throw new ArgumentNullException(nameof(approveCertRequest));
@@ -326,7 +326,7 @@ namespace Portal.Auth
             return GetSessionIdIfSuccessful(result);
         }
 
-        public Task<OperationResult<DataModel.Auth.Responses.SessionResponse>> AuthByIpAsync2(
+        public Task<OperationResult<SessionResponse>> AuthByIpAsync2(
             DataModel.Auth.Requests.AuthByIpRequest authByIpRequest, TimeSpan? timeout = null)
         {
             // Both SessionId and IpAddress must be non-empty. RefreshToken is optional and passed
@@ -365,7 +365,7 @@ namespace Portal.Auth
             return GetSessionIdIfSuccessful(result);
         }
 
-        public Task<OperationResult<DataModel.Auth.Responses.SessionResponse>> ApproveUnconfirmedEmail(ApproveUnconfirmedEmailRequest request, TimeSpan? timeout = null)
+        public Task<OperationResult<SessionResponse>> ApproveUnconfirmedEmail(ApproveUnconfirmedEmailRequest request, TimeSpan? timeout = null)
         {
             if (request == null)
                 throw new ArgumentNullException(nameof(request));
@@ -375,7 +375,7 @@ namespace Portal.Auth
             return sender.SendAsync<SessionResponse>(apiRequest, RequestStrategy.Sequential2, log, timeout);
         }
 
-        public Task<OperationResult<DataModel.Auth.Responses.SessionResponse>> ApproveEmailAsync2(ApproveEmailRequest approveEmailRequest, TimeSpan? timeout = null)
+        public Task<OperationResult<SessionResponse>> ApproveEmailAsync2(ApproveEmailRequest approveEmailRequest, TimeSpan? timeout = null)
         {
             if (approveEmailRequest == null)
                 throw new ArgumentNullException(nameof(approveEmailRequest));
@@ -475,11 +475,11 @@ namespace Portal.Auth
             TimeSpan? timeout = null) 
             => sessionsClient.DeleteAllSessionsAsync(deleteAllSessionsRequest, timeout);
 
-        public Task<OperationResult> BatchDeleteSessionsAsync(BatchDeleteSessionsRequest batchDeleteSessionsRequest,
+        public Task<OperationResult> BatchDeleteSessionsAsync(DataModel.Auth.Requests.BatchDeleteSessionsRequest batchDeleteSessionsRequest,
             TimeSpan? timeout = null) 
             => sessionsClient.BatchDeleteSessionsAsync(batchDeleteSessionsRequest, timeout);
         
-        public Task<OperationResult<DataModel.Auth.Responses.SessionResponse>> RefreshSession(RefreshSessionRequest refreshSessionRequest, TimeSpan? timeout = null)
+        public Task<OperationResult<SessionResponse>> RefreshSession(RefreshSessionRequest refreshSessionRequest, TimeSpan? timeout = null)
             => sessionsClient.RefreshSession(refreshSessionRequest, timeout);
 
         public Task<OperationResult> SetPassword(Guid userId, string password, string sessionId = null, string oldPassword = null, TimeSpan? timeout = null)

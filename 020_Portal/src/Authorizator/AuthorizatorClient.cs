@@ -166,7 +166,7 @@ namespace Portal.Authorizator
         /// Admin as the minimal level and the default object type are both left out of the query,
         /// so they reach the service as absent.
         /// </summary>
-        public Task<OperationResult<Identifier[]>> GetAdminsAsync(AuthorizatorObjectType objectType = default(AuthorizatorObjectType), AuthorizatorAccessLevel minimalLevel = AuthorizatorAccessLevel.Admin, TimeSpan? timeout = null, string sessionId = null)
+        public Task<OperationResult<Identifier[]>> GetAdminsAsync(AuthorizatorObjectType objectType = default(AuthorizatorObjectType), AuthorizatorAccessLevel minimalLevel = AuthorizatorAccessLevel.ReadWrite, TimeSpan? timeout = null, string sessionId = null)
         {
             return sender.SendAsync<Identifier[]>(factory.BuildGetAdmins(objectType, minimalLevel, sessionId), RequestStrategy.MinimalTimeFirstFireForking3, log, timeout);
         }

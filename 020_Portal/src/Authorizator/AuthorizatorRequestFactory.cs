@@ -119,7 +119,7 @@ namespace Portal.Authorizator
             var builder = builderFactory.CreateRequestBuilderWithSessionId("GET", AuthorizatorPaths.Admins(), sessionId);
             if (objectType != default(AuthorizatorObjectType)) builder.AppendToQuery("objectType", objectType);
             // Admin is treated as the implied minimum, so only other levels are sent.
-            if (minimalLevel != AuthorizatorAccessLevel.Admin) builder.AppendToQuery("accessLevel", minimalLevel);
+            if (minimalLevel != AuthorizatorAccessLevel.ReadWrite) builder.AppendToQuery("accessLevel", minimalLevel);
             return builder.Build();
         }
     }

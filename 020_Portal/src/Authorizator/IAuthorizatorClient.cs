@@ -106,19 +106,19 @@ namespace Portal.Authorizator
         /// Создает/удаляет администратора.
         /// </summary>
         [ItemNotNull]
-        Task<OperationResult> CreateAdminAsync([NotNull] Identifier subjectId, AuthorizatorAccessLevel level, AuthorizatorObjectType objectType = AuthorizatorObjectType.Undefined, TimeSpan? timeout = null, string sessionId = null);
+        Task<OperationResult> CreateAdminAsync([NotNull] Identifier subjectId, AuthorizatorAccessLevel level, AuthorizatorObjectType objectType = AuthorizatorObjectType.Unknown, TimeSpan? timeout = null, string sessionId = null);
         /// <summary>
         /// The level and object type must match the ones used in CreateAdminAsync. The object type
         /// defaults to Undefined in both calls.
         /// </summary>
         [ItemNotNull]
-        Task<OperationResult> DeleteAdminAsync([NotNull] Identifier subjectId, AuthorizatorObjectType objectType = AuthorizatorObjectType.Undefined, TimeSpan? timeout = null, string sessionId = null);
+        Task<OperationResult> DeleteAdminAsync([NotNull] Identifier subjectId, AuthorizatorObjectType objectType = AuthorizatorObjectType.Unknown, TimeSpan? timeout = null, string sessionId = null);
 
         /// <summary>
         /// Unlike the other calls, this one has neither NotNull on the subject nor ItemNotNull on
         /// the task, so callers should not assume either.
         /// </summary>
-        Task<OperationResult<AuthorizatorAccessLevel>> GetAdminPermissionsAsync(Identifier subjectId, AuthorizatorObjectType objectType = AuthorizatorObjectType.Undefined, TimeSpan? timeout = null, string sessionId = null);
+        Task<OperationResult<AuthorizatorAccessLevel>> GetAdminPermissionsAsync(Identifier subjectId, AuthorizatorObjectType objectType = AuthorizatorObjectType.Unknown, TimeSpan? timeout = null, string sessionId = null);
         /// <summary>
         /// Метод для получения всех прав, связанных с указанным идентификатором субъекта.
         /// </summary>
@@ -145,8 +145,8 @@ namespace Portal.Authorizator
         /// <param name="timeout">Максимальное время, в течение которого ожидается ответ от запроса</param>
         /// <param name="sessionId">Идентификатор сессии</param>
         [ItemNotNull]
-        Task<OperationResult<Identifier[]>> GetAdminsAsync(AuthorizatorObjectType objectType = AuthorizatorObjectType.Undefined,
-                                                           AuthorizatorAccessLevel minimalLevel = AuthorizatorAccessLevel.FullControl,
+        Task<OperationResult<Identifier[]>> GetAdminsAsync(AuthorizatorObjectType objectType = AuthorizatorObjectType.Unknown,
+                                                           AuthorizatorAccessLevel minimalLevel = AuthorizatorAccessLevel.ReadWrite,
                                                            TimeSpan? timeout = null, string sessionId = null);
     }
 }

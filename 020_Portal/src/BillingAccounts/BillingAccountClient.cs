@@ -129,13 +129,13 @@ namespace Portal.BillingAccounts
         /// <summary>
         /// Event reads ignore the session id; the event client builds these requests without one.
         /// </summary>
-        public Task<OperationResult<EventsResponse<BillingAccountsEvent>>> GetNewsAsync(
+        public Task<OperationResult<EventsResponse<DataModel.BillingAccounts.Responses.BillingAccountsEvent>>> GetNewsAsync(
             BillingAccountsEventRequest newsRequest, TimeSpan? timeout = null)
         {
             return eventClient.GetNewsAsync(newsRequest, timeout);
         }
 
-        public Task<OperationResult<EventsResponse<BillingAccountsEvent>>> GetNewsAsync(
+        public Task<OperationResult<EventsResponse<DataModel.BillingAccounts.Responses.BillingAccountsEvent>>> GetNewsAsync(
             Guid accountId, BillingAccountsEventRequest newsRequest, TimeSpan? timeout = null)
         {
             return eventClient.GetNewsAsync(accountId, newsRequest, timeout);

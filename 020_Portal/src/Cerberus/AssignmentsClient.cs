@@ -28,14 +28,14 @@ namespace Portal.Cerberus
         public Task<OperationResult<PrincipalAssignments>> GetPrincipalAssignments(GetPrincipalAssignmentsRequest request, System.TimeSpan? timeout = null, string sessionId = null)
         {
             // Reading is idempotent, so two parallel attempts are allowed.
-            return sender.SendAsync(factory.GetPrincipalRoles(request, sessionId), RequestStrategy.Forking2, log, timeout);
+            return sender.SendAsync<PrincipalAssignments>(factory.GetPrincipalRoles(request, sessionId), RequestStrategy.Forking2, log, timeout);
         }
 
         public Task<OperationResult<RolesNamesList>> UpdatePrincipalAssignments(UpdatePrincipalAssignmentsRequest request, System.TimeSpan? timeout = null, string sessionId = null)
         {
             // An update is sent sequentially to at most two replicas so parallel copies do not
             // apply the change concurrently.
-            return sender.SendAsync(factory.UpdatePrincipalRoles(request, sessionId), RequestStrategy.Sequential2, log, timeout);
+            return sender.SendAsync<RolesNamesList>(factory.UpdatePrincipalRoles(request, sessionId), RequestStrategy.Sequential2, log, timeout);
         }
     }
 }

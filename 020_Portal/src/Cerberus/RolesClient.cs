@@ -73,11 +73,11 @@ namespace Portal.Cerberus
         /// The search request also returns the objects each role is permitted on. It is a read, so
         /// it is forked.
         /// </summary>
-        public Task<OperationResult<SearchResponse<RolePermissions>>> SearchAsync(SearchRolesWithPermittedObjectsRequest request,
+        public Task<OperationResult<Portal.DataModel.Cerberus.SearchResponse<RolePermissions>>> SearchAsync(SearchRolesWithPermittedObjectsRequest request,
             TimeSpan? timeout = null, string sessionId = null)
         {
             return sender
-                .SendAsync<SearchResponse<RolePermissions>>(factory.SearchWithPermittedObjects(request, sessionId),
+                .SendAsync<Portal.DataModel.Cerberus.SearchResponse<RolePermissions>>(factory.SearchWithPermittedObjects(request, sessionId),
                     RequestStrategy.Forking2, log, timeout);
         }
     }

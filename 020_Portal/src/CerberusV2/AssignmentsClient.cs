@@ -34,14 +34,14 @@ namespace Portal.CerberusV2
         public Task<OperationResult<PrincipalAssignments>> GetPrincipalAssignments(GetPrincipalAssignmentsRequest request, TimeSpan? timeout = null, string sessionId = null)
         {
             // The read is sent with a forking strategy, so more than one replica may be asked.
-            return sender.SendAsync(factory.GetPrincipalRoles(request, sessionId), RequestStrategy.Forking2, log, timeout);
+            return sender.SendAsync<PrincipalAssignments>(factory.GetPrincipalRoles(request, sessionId), RequestStrategy.Forking2, log, timeout);
         }
 
         public Task<OperationResult<RolesNamesList>> UpdatePrincipalAssignments(UpdatePrincipalAssignmentsRequest request, TimeSpan? timeout = null, string sessionId = null)
         {
             // The update uses a sequential strategy, so it goes to replicas one after another
             // rather than in parallel.
-            return sender.SendAsync(factory.UpdatePrincipalRoles(request, sessionId), RequestStrategy.Sequential2, log, timeout);
+            return sender.SendAsync<RolesNamesList>(factory.UpdatePrincipalRoles(request, sessionId), RequestStrategy.Sequential2, log, timeout);
         }
     }
 }

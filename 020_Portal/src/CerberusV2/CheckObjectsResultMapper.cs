@@ -17,14 +17,14 @@ namespace Portal.CerberusV2
 		{
 			// Only these three codes are mapped. Other codes are left to the handler that calls
 			// this mapper.
-			return (response.Code == ResponseCode.OK || response.Code == ResponseCode.Unauthorized || response.Code == ResponseCode.Forbidden);
+			return (response.Code == ResponseCode.Ok || response.Code == ResponseCode.Unauthorized || response.Code == ResponseCode.Forbidden);
 		}
 
 		public CheckObjectsResult Map(Response response)
 		{
 			switch (response.Code)
 			{
-				case ResponseCode.OK:
+				case ResponseCode.Ok:
 					// The whole 200 body is deserialized and stored in the successful result
 					// together with the status code.
 					var checkObjectsResponse = JsonSerializer.Instance.Deserialize<CheckObjectsResponse>(response.Content.ToMemoryStream());

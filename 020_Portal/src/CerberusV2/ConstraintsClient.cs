@@ -8,6 +8,8 @@ using Portal.Common.CerberusV2_1;
 using Portal.DataModel.Cerberus;
 using Portal.DataModel.CerberusV2_1;
 using Vostok.Logging.Abstractions;
+using AuthModeConstraints = Portal.DataModel.CerberusV2_1.AuthModeConstraints;
+using SetAuthConstraintsRequest = Portal.Common.CerberusV2_1.SetAuthConstraintsRequest;
 
 namespace Portal.CerberusV2
 {

@@ -37,25 +37,25 @@ namespace Portal.CerberusV2
         public Task<OperationResult<Portal.DataModel.Cerberus.SearchResponse<CerberusEvent>>> SearchByObject(
             SearchEventsByObjectRequest request, TimeSpan? timeout = null, string sessionId = null)
         {
-            return sender.SendAsync(factory.SearchByObject(request, sessionId), RequestStrategy.Forking2, log, timeout);
+            return sender.SendAsync<Portal.DataModel.Cerberus.SearchResponse<CerberusEvent>>(factory.SearchByObject(request, sessionId), RequestStrategy.Forking2, log, timeout);
         }
 
         public Task<OperationResult<Portal.DataModel.Cerberus.SearchResponse<CerberusEvent>>> SearchByPrincipal(
             SearchEventsByPrincipalRequest request, TimeSpan? timeout = null, string sessionId = null)
         {
-            return sender.SendAsync(factory.SearchByPrincipal(request, sessionId), RequestStrategy.Forking2, log, timeout);
+            return sender.SendAsync<Portal.DataModel.Cerberus.SearchResponse<CerberusEvent>>(factory.SearchByPrincipal(request, sessionId), RequestStrategy.Forking2, log, timeout);
         }
 
         public Task<OperationResult<Portal.DataModel.Cerberus.SearchResponse<CerberusEvent>>> SearchByRole(SearchEventsByRoleRequest request,
             TimeSpan? timeout = null, string sessionId = null)
         {
-            return sender.SendAsync(factory.SearchByRole(request, sessionId), RequestStrategy.Forking2, log, timeout);
+            return sender.SendAsync<Portal.DataModel.Cerberus.SearchResponse<CerberusEvent>>(factory.SearchByRole(request, sessionId), RequestStrategy.Forking2, log, timeout);
         }
 
         public Task<OperationResult<Portal.DataModel.Cerberus.SearchResponse<CerberusEvent>>> SearchByService(
             SearchEventsByServiceRequest request, TimeSpan? timeout = null, string sessionId = null)
         {
-            return sender.SendAsync(factory.SearchByService(request, sessionId), RequestStrategy.Forking2, log, timeout);
+            return sender.SendAsync<Portal.DataModel.Cerberus.SearchResponse<CerberusEvent>>(factory.SearchByService(request, sessionId), RequestStrategy.Forking2, log, timeout);
         }
     }
 }

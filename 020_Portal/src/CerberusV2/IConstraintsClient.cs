@@ -6,6 +6,8 @@ namespace Portal.CerberusV2
     using Portal.Common.CerberusV2_1;
     using Portal.DataModel.Cerberus;
     using Portal.DataModel.CerberusV2_1;
+    using AuthModeConstraints = Portal.DataModel.CerberusV2_1.AuthModeConstraints;
+    using SetAuthConstraintsRequest = Portal.Common.CerberusV2_1.SetAuthConstraintsRequest;
 
     /// <summary>
     /// A client for auth-constraints support

@@ -51,7 +51,7 @@ namespace Portal.CerberusV2
         {
             // The searches are reads and use Forking2. The create, set and delete calls below use
             // Sequential1.
-            return sender.SendAsync(factory.SearchByCerberusId(byCerberusIdRequest, sessionId), RequestStrategy.Forking2, log, timeout);
+            return sender.SendAsync<GetIntegrationsResponse>(factory.SearchByCerberusId(byCerberusIdRequest, sessionId), RequestStrategy.Forking2, log, timeout);
         }
 
         public Task<OperationResult<GetIntegrationsResponse>> SearchByTypesAsync(
@@ -59,7 +59,7 @@ namespace Portal.CerberusV2
         {
             // The parameter name byCerberusIdRequest is kept as is, but it carries the
             // search-by-types request.
-            return sender.SendAsync(factory.SearchByTypes(byCerberusIdRequest, sessionId), RequestStrategy.Forking2, log, timeout);
+            return sender.SendAsync<GetIntegrationsResponse>(factory.SearchByTypes(byCerberusIdRequest, sessionId), RequestStrategy.Forking2, log, timeout);
         }
 
         public Task<Portal.ClientEx.Cerberus.V2_2.CreatePandoraResourceResult> CreateAsync(
@@ -99,7 +99,7 @@ namespace Portal.CerberusV2
         public Task<OperationResult<Portal.DataModel.CerberusV2.GetIntegrationsResponse>> SearchAsync(
             SearchIntegrationsRequest request, TimeSpan? timeout = null, string sessionId = null)
         {
-            return sender.SendAsync(factoryLegacy.Search(request, sessionId), RequestStrategy.Forking2, log, timeout);
+            return sender.SendAsync<Portal.DataModel.CerberusV2.GetIntegrationsResponse>(factoryLegacy.Search(request, sessionId), RequestStrategy.Forking2, log, timeout);
         }
 
         /// <summary>

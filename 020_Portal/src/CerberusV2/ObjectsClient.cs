@@ -38,7 +38,7 @@ namespace Portal.CerberusV2
         public Task<OperationResult<SearchObjectsResponse>> SearchAsync(
             SearchByPrefixRequest request, TimeSpan? timeout = null, string sessionId = null)
         {
-            return sender.SendAsync(factory.Search(request, sessionId), RequestStrategy.Forking2, log, timeout);
+            return sender.SendAsync<SearchObjectsResponse>(factory.Search(request, sessionId), RequestStrategy.Forking2, log, timeout);
         }
 
         /// <summary>
@@ -47,7 +47,7 @@ namespace Portal.CerberusV2
         public Task<OperationResult<SearchResponse<Portal.DataModel.CerberusV2.Object>>> SearchAsync(
             SearchChildrenRequest request, TimeSpan? timeout = null, string sessionId = null)
         {
-            return sender.SendAsync(factory.Search(request, sessionId), RequestStrategy.Forking2, log, timeout);
+            return sender.SendAsync<SearchResponse<Portal.DataModel.CerberusV2.Object>>(factory.Search(request, sessionId), RequestStrategy.Forking2, log, timeout);
         }
     }
 }

@@ -4,6 +4,8 @@ using Portal.Common;
 using Portal.DataModel.Cerberus;
 using Portal.DataModel.CerberusV2;
 using Vostok.Clusterclient.Core.Model;
+using GetPrincipalPermissionsRequest = Portal.DataModel.CerberusV2.GetPrincipalPermissionsRequest;
+using SetPermissionsRequest = Portal.DataModel.CerberusV2.SetPermissionsRequest;
 
 namespace Portal.CerberusV2
 {

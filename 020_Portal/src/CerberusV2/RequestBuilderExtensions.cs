@@ -5,6 +5,7 @@ using Portal.ClientEx.Common.ClusterClient;
 using Portal.DataModel.Cerberus;
 using Portal.DataModel.CerberusV2;
 using Object = Portal.DataModel.CerberusV2.Object;
+using IPaginationRequest = Portal.DataModel.CerberusV2.IPaginationRequest;
 
 namespace Portal.CerberusV2
 {

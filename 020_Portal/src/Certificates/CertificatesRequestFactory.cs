@@ -1,8 +1,8 @@
-using Portal.Certificates.Rest.Parameters.Request;
 using Portal.Common;
 using Vostok.Clusterclient.Core.Model;
 using Portal.Requisites;
 
+using Portal.Certificates.Rest.Parameters.Request;
 namespace Portal.Certificates
 {
 	/// <summary>

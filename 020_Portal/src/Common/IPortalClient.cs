@@ -26,7 +26,7 @@ namespace Portal.Common
         IAccountsClient Accounts { get; }
         IBillingAccountClient BillingAccount { get; }
         IScenariosClient Scenarios { get; }
-        IPermissionsClient Permissions { get; }
+        ClientEx.Permissions.IPermissionsClient Permissions { get; }
         IPredictorClient Predictor { get; }
         IMasterApiKeyClient ApiKeyClient { get; }
         ICerberusClient Cerberus { get; }

@@ -19,6 +19,8 @@ using Portal.ClientEx.Permissions;
 using Portal.ClientEx.Requisites.Core;
 using Portal.Requisites;
 using Vostok.Logging.Abstractions;
+using IPermissionsClient = Portal.ClientEx.Permissions.IPermissionsClient;
+using PermissionsClient = Portal.ClientEx.Permissions.PermissionsClient;
 
 namespace Portal.Common
 {

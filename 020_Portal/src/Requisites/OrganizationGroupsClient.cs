@@ -87,12 +87,12 @@ namespace Portal.Requisites
             };
             // Read calls fork across replicas (Forking3) since repeating a read has no side
             // effects.
-            return sender.SendAsync(factory.GetOrganizationsInGroupRequest(request, sessionId), RequestStrategy.Forking3, log, timeout);
+            return sender.SendAsync<IList<Guid>>(factory.GetOrganizationsInGroupRequest(request, sessionId), RequestStrategy.Forking3, log, timeout);
         }
 
         public Task<OperationResult<IList<Group>>> GetGroupsOfOrganizationAsync(Guid organizationId, TimeSpan? timeout = null, string sessionId = null)
         {
-            return sender.SendAsync(factory.GetGroupsOfOrganizationRequest(organizationId, sessionId), RequestStrategy.Forking3, log, timeout);
+            return sender.SendAsync<IList<Group>>(factory.GetGroupsOfOrganizationRequest(organizationId, sessionId), RequestStrategy.Forking3, log, timeout);
         }
 
         public Task<OperationResult> DeleteAsync(Guid groupId, TimeSpan? timeout = null, string sessionId = null)
@@ -106,7 +106,7 @@ namespace Portal.Requisites
 
         public Task<OperationResult<Group>> GetAsync(Guid groupId, TimeSpan? timeout = null, string sessionId = null)
         {
-            return sender.SendAsync(factory.GetOrganizationGroupRequest(groupId, sessionId),
+            return sender.SendAsync<Group>(factory.GetOrganizationGroupRequest(groupId, sessionId),
                                     RequestStrategy.Forking3,
                                     log,
                                     timeout);
@@ -117,14 +117,14 @@ namespace Portal.Requisites
         /// </summary>
         public Task<OperationResult<SearchResponse<Group>>> SearchAsync(SearchRequest request, TimeSpan? timeout = null, string sessionId = null)
         {
-                return sender.SendAsync(
+                return sender.SendAsync<SearchResponse<Group>>(
                     factory.SearchOrganizationGroupsRequest(request, sessionId),
                     RequestStrategy.Forking2, log, timeout);
         }
 
         public Task<OperationResult<IList<Group>>> BatchGetAsync(BatchGetRequest request, TimeSpan? timeout = null, string sessionId = null)
         {
-            return sender.SendAsync(
+            return sender.SendAsync<IList<Group>>(
                 factory.BatchGetOrganizationGroupsRequest(request, sessionId),
                 RequestStrategy.Forking2, log, timeout);
         }

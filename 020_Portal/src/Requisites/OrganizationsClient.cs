@@ -62,7 +62,7 @@ namespace Portal.Requisites
                 IgnoreDeletedFlag = ignoreDeletedFlag,
                 IgnoreAliasHandling = ignoreAliasHandling
             };
-            return sender.SendAsync(factory.GetOrganizationRequest(request, sessionId),
+            return sender.SendAsync<Organization>(factory.GetOrganizationRequest(request, sessionId),
                                     RequestStrategy.Forking3,
                                     log,
                                     timeout);
@@ -76,7 +76,7 @@ namespace Portal.Requisites
         {
                 // ignoreDeletedFlag goes to the factory separately from the SearchRequest, which
                 // carries no such flag here.
-                return sender.SendAsync(
+                return sender.SendAsync<SearchResponse<Organization>>(
                     factory.SearchOrganizationsRequest(request, ignoreDeletedFlag, sessionId),
                     RequestStrategy.Forking2, log, timeout);
         }
@@ -145,7 +145,7 @@ namespace Portal.Requisites
         /// </summary>
         public Task<OperationResult<IList<Organization>>> BatchGet(BatchGetCustomizableRequest request, TimeSpan? timeout = null, string sessionId = null)
         {
-            return sender.SendAsync(
+            return sender.SendAsync<IList<Organization>>(
                 factory.BatchGetOrganizationsRequest(request, sessionId),
                 RequestStrategy.Forking2, log, timeout);
         }

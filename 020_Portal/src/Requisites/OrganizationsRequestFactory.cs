@@ -5,7 +5,7 @@ using Portal.Requisites.Requests;
 using Vostok.Clusterclient.Core.Model;
 using Portal.DataModel.Requisites.Requests.Append;
 using Portal.DataModel.Requisites.Requests.Remove;
-using PatchOrganizationRequest = Portal.Requisites.Requests.PatchOrganizationRequest;
+using PatchOrganizationRequest = Portal.Requisites.PatchOrganizationRequest;
 
 namespace Portal.Requisites
 {

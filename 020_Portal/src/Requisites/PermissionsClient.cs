@@ -61,7 +61,7 @@ namespace Portal.Requisites
             TimeSpan? timeout = null,
             string sessionId = null)
         {
-            return sender.SendAsync(factory.GetPermissionsBySubjectRequest(subject, sessionId), RequestStrategy.Forking3, log, timeout);
+            return sender.SendAsync<IList<Permission>>(factory.GetPermissionsBySubjectRequest(subject, sessionId), RequestStrategy.Forking3, log, timeout);
         }
 
         /// <summary>

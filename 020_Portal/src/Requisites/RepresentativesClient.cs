@@ -40,7 +40,7 @@ namespace Portal.Requisites
         /// </summary>
         public Task<OperationResult<Representative>> GetAsync(Guid userId, Guid organizationId, TimeSpan? timeout = null, string sessionId = null)
         {
-            return sender.SendAsync(factory.GetRepresentativeRequest(userId, organizationId, sessionId),
+            return sender.SendAsync<Representative>(factory.GetRepresentativeRequest(userId, organizationId, sessionId),
                                     RequestStrategy.Forking3,
                                     log,
                                     timeout);
@@ -48,7 +48,7 @@ namespace Portal.Requisites
 
         public Task<OperationResult<IList<Representative>>> BatchGet(BatchGetRepresentativesRequest request, TimeSpan? timeout = null, string sessionId = null)
         {
-            return sender.SendAsync(
+            return sender.SendAsync<IList<Representative>>(
                 factory.BatchGetRepresentativesRequest(request, sessionId),
                 RequestStrategy.Forking2, log, timeout);
         }
@@ -67,7 +67,7 @@ namespace Portal.Requisites
         {
             // ConfigureAwait(false) keeps the continuation off the caller's synchronization
             // context, which library code should not depend on.
-            var operationResult = await sender.SendAsync(factory.SearchByUserRequest(userId, request, ignoreDeletedFlag, sessionId),
+            var operationResult = await sender.SendAsync<SearchResponse<Representative>>(factory.SearchByUserRequest(userId, request, ignoreDeletedFlag, sessionId),
                                                    RequestStrategy.Forking2, log, timeout).ConfigureAwait(false);
             return MapToObsoleteRequest(operationResult);
         }
@@ -78,7 +78,7 @@ namespace Portal.Requisites
         /// </summary>
         public Task<OperationResult<SearchResponse<Representative>>> SearchByUserAsync(SearchRepresentativeRequest request, TimeSpan? timeout = null, string sessionId = null)
         {
-            return sender.SendAsync(factory.SearchByUserRequest(request.EntityId, request, request.IgnoreDeletedFlag, sessionId),
+            return sender.SendAsync<SearchResponse<Representative>>(factory.SearchByUserRequest(request.EntityId, request, request.IgnoreDeletedFlag, sessionId),
                                          RequestStrategy.Forking2, log, timeout);
         }
 
@@ -90,7 +90,7 @@ namespace Portal.Requisites
             string sessionId = null,
             bool? ignoreDeletedFlag = false)
         {
-            var operationResult = await sender.SendAsync(factory.SearchByOrganizationRequest(organizationId, request, ignoreDeletedFlag,
+            var operationResult = await sender.SendAsync<SearchResponse<Representative>>(factory.SearchByOrganizationRequest(organizationId, request, ignoreDeletedFlag,
                                                                        sessionId)
                                                     , RequestStrategy.Forking2, log, timeout).ConfigureAwait(false);
             return MapToObsoleteRequest(operationResult);
@@ -102,7 +102,7 @@ namespace Portal.Requisites
         /// </summary>
         public Task<OperationResult<SearchResponse<Representative>>> SearchByOrganizationAsync(SearchRepresentativeRequest request, TimeSpan? timeout = null, string sessionId = null)
         {
-            return sender.SendAsync(factory.SearchByOrganizationRequest(request.EntityId, request,
+            return sender.SendAsync<SearchResponse<Representative>>(factory.SearchByOrganizationRequest(request.EntityId, request,
                                                                         request.IgnoreDeletedFlag, sessionId),
                                     RequestStrategy.Forking2, log, timeout);
         }

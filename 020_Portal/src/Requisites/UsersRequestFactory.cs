@@ -5,7 +5,7 @@ using Portal.Requisites.Requests;
 using Vostok.Clusterclient.Core.Model;
 using Portal.DataModel.Requisites.Requests.Append;
 using Portal.DataModel.Requisites.Requests.Remove;
-using PatchUserRequest = Portal.Requisites.Requests.PatchUserRequest;
+using PatchUserRequest = Portal.Requisites.PatchUserRequest;
 
 namespace Portal.Requisites
 {

@@ -7,7 +7,6 @@ using Portal.Common;
 using Portal.DataModel.Auth;
 using Portal.Requisites;
 using Vostok.Clusterclient.Core.Model;
-using CommonRequestBuilderExtensions = Vostok.Clusterclient.Core.Model.RequestBuilderExtensions;
 
 namespace Portal.Sessions
 {

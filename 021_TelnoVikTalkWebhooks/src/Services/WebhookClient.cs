@@ -5,9 +5,9 @@ using System.Text.Unicode;
 
 using Microsoft.Extensions.Logging;
 
-using TelnoVik.Talk.Client.Common;
-using TelnoVik.Talk.Client.Common.Configuration;
-using TelnoVik.Talk.Client.Common.Entities;
+using Talk.Platform.Client.Common;
+using Talk.Platform.Client.Common.Configuration;
+using Talk.Platform.Client.Common.Entities;
 using Talk.Platform.Common;
 using TelnoVik.Talk.Common.Exceptions;
 using TelnoVik.Talk.Webhooks.Common.Events;
@@ -62,8 +62,8 @@ public class WebhookClient : IWebhookClient
                                        .ToArray();
 
             var response = await sender.Post(
-                               clientConfig, "", webhookEventBase, headers: customHeaders, useRetryPolicy: true,
-                               serializerOptions: SerializerOptions);
+                               clientConfig, "", new WebhookEventRequest(webhookEventBase, SerializerOptions), headers: customHeaders,
+                               withRetries: true);
 
             _logger.LogInformation(
                 "Доставили событие {WebhookEventType} по вебхуку {WebhookId}. Код ответа сервера клиента {WebhookResponseCode}",
@@ -76,7 +76,7 @@ public class WebhookClient : IWebhookClient
     }
 
     private static TalkApiClientConfiguration CreateClientConfig(Uri uri, bool ignoreSslCertificateErrors) =>
-        new(uri, null, AuthTokenType.None, TimeSpan.FromSeconds(5), ignoreSslCertificateErrors);
+        new(uri, null, TimeSpan.FromSeconds(5), useCertificateValidation: !ignoreSslCertificateErrors);
 
     public async Task SendActivationKey(Webhook webhook)
     {
@@ -89,7 +89,7 @@ public class WebhookClient : IWebhookClient
         var apiResult = await sender.SendWithoutExceptions<WebhookActivationKeyRequest, string>(
                             clientConfig, HttpMethod.Post, "", new WebhookActivationKeyRequest(webhook.ActivationKey),
                             webhook.CustomHeaders?.Select(kvp => (kvp.Key, kvp.Value)).ToArray(),
-                            useRetryPolicy: true);
+                            withRetries: true);
 
         if (apiResult.IsSuccessful == false)
             throw new BadRequestException(

@@ -36,14 +36,14 @@ internal static class SpeechCoreClientExtensions
         string? errorMessage,
         DateTime? startedAt = null)
     {
-        // Queued and InProgress both map to InProgress, and the error message is kept only for
+        // Pending and InProgress both map to InProgress, and the error message is kept only for
         // Failed; unknown values throw.
         return processingStepStatus switch
         {
             ProcessingStepStatus.Success => new SummaryResult {Status = SummaryStatus.Success, StartedAt = startedAt},
             ProcessingStepStatus.Failed => new SummaryResult
                 {Status = SummaryStatus.Failed, Error = errorMessage, StartedAt = startedAt},
-            ProcessingStepStatus.InProgress or ProcessingStepStatus.Queued => new SummaryResult
+            ProcessingStepStatus.InProgress or ProcessingStepStatus.Pending => new SummaryResult
                 {Status = SummaryStatus.InProgress, StartedAt = startedAt},
             _ => throw new ArgumentOutOfRangeException(nameof(processingStepStatus), processingStepStatus, null)
         };
@@ -59,7 +59,7 @@ internal static class SpeechCoreClientExtensions
             {
                 Error = transcribingMeta.Error?.Message, Status = TranscribingStatus.Failed
             },
-            _ => new TranscribingResult {Status = transcribingMeta?.Status}
+            _ => new TranscribingResult {Status = (TranscribingStatus?)transcribingMeta?.Status}
         };
     }
 }

@@ -52,15 +52,15 @@ internal class SpeechCoreSummarizationProvider : ISpeechCoreSummarizationProvide
     }
 
     /// <summary>
-    /// The action's result is returned without being awaited here, so a fault inside a returned
-    /// task is not caught and does not invalidate the session.
+    /// The action's task is awaited here, so a fault inside it is caught and invalidates the
+    /// session too.
     /// </summary>
-    private async Task<T> Execute<T>(Func<ISummarizationV2, T> action)
+    private async Task<T> Execute<T>(Func<ISummarizationV2, Task<T>> action)
     {
         try
         {
             _currentPortalSession = await _sessionProvider.GetSession();
-            return action.Invoke(_client);
+            return await action.Invoke(_client);
         }
         catch (Exception)
         {

@@ -1,8 +1,6 @@
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 
-using TelnoVik.Talk.Client.Common;
-
 namespace TelnoVik.Talk.BroadcastingService.Client.Configuration;
 
 public static class ClientConfigurationExtensions

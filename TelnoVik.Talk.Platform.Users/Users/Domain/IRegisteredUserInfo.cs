@@ -22,4 +22,5 @@ public interface IRegisteredUserInfo
     bool Removed { get; }
     bool DeletedBySelf { get; }
     AvatarInfo? GetAvatarInfo();
+    bool Inactive();
 }

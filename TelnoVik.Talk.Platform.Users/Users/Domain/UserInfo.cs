@@ -8,7 +8,7 @@ public class UserInfo
     public string? UserId { get; set; }
     public string? Surname { get; set; }
     public string? Firstname { get; set; }
-    public string? Key { get; set; }
+    public string? UserKey { get; set; }
     public string? Login { get; set; }
     public string? AnonymousId { get; set; }
     public string? AnonymousName { get; set; }
@@ -16,7 +16,7 @@ public class UserInfo
     public bool IsAnonymous => UserId == null;
 
     public static UserInfo Create(string userId, string? surname, string? firstname, string? key, string? login) =>
-        new() { UserId = userId, Surname = surname, Firstname = firstname, Key = key, Login = login };
+        new() { UserId = userId, Surname = surname, Firstname = firstname, UserKey = key, Login = login };
 
     public static UserInfo CreateAnonymous(string? anonymousName, string? anonymousId) =>
         new() { AnonymousName = anonymousName, AnonymousId = anonymousId };

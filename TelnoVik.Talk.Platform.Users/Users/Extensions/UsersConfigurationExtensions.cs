@@ -17,5 +17,5 @@ public static class UsersConfigurationExtensions
     public static LogContextScope CreateLogContextScope(this UserInfo user) =>
         user.IsAnonymous
             ? LogContextScope.Create(("anonymousId", user.AnonymousId!), ("anonymousName", user.AnonymousName!))
-            : LogContextScope.Create(("userId", user.UserId!), ("userKey", user.Key!), ("userLogin", user.Login!));
+            : LogContextScope.Create(("userId", user.UserId!), ("userKey", user.UserKey!), ("userLogin", user.Login!));
 }

@@ -60,7 +60,7 @@ namespace Portal.DataModel.CerberusV2
             return this;
         }
 
-        public CheckConstraintsRequestBuilder WithPasswordStrength(Auth.PasswordStrengthLevel passwordStrength)
+        public CheckConstraintsRequestBuilder WithPasswordStrength(Portal.Auth.PasswordStrengthLevel passwordStrength)
         {
             constants.RequiredPasswordStrength = passwordStrength;
             return this;

@@ -15,7 +15,7 @@ namespace Portal.DataModel.CerberusV2_1
         public List<CerberusAuthModes> Allowed { get; set; }
 
         [JsonConverter(typeof(StringEnumConverter))]
-        public Auth.PasswordStrengthLevel RequiredPasswordStrength { get; set; }
+        public Portal.Auth.PasswordStrengthLevel RequiredPasswordStrength { get; set; }
 
         [JsonProperty(ItemConverterType = typeof(StringEnumConverter))]
         public List<CerberusAuthModes> AuthModesWithSecondFactor { get; set; }

@@ -578,7 +578,7 @@ namespace Portal.Enigma.Client
                 requestBuilder = requestBuilder.AppendToQuery("digestMethod", request.DigestMethod);
             if (!string.IsNullOrEmpty(request.SignatureMethod))
                 requestBuilder = requestBuilder.AppendToQuery("signatureMethod", request.SignatureMethod);
-            if (request.CanonicalizationMethod != CanonicalizationMethod.Default)
+            if (request.CanonicalizationMethod != CanonicalizationMethod.None)
                 requestBuilder.AppendToQuery("canonicalizationMethod", request.CanonicalizationMethod.ToString());
 
             var httpRequest = requestBuilder.Build().WithContent(request.XmlStream);
@@ -596,7 +596,7 @@ namespace Portal.Enigma.Client
         public Task<OperationResult<string>> SignXml(Stream xmlStream,
             string thumbprint,
             string elementUri = "",
-            CanonicalizationMethod canonicalizationMethod = CanonicalizationMethod.Default,
+            CanonicalizationMethod canonicalizationMethod = CanonicalizationMethod.None,
             TimeSpan? timeout = null)
         {
             var request = new SignXmlRequest
@@ -613,14 +613,14 @@ namespace Portal.Enigma.Client
         public Task<OperationResult<string>> SignXml(byte[] xmlBytes,
             string thumbprint, 
             string elementUri = "",
-            CanonicalizationMethod canonicalizationMethod = CanonicalizationMethod.Default,
+            CanonicalizationMethod canonicalizationMethod = CanonicalizationMethod.None,
             TimeSpan? timeout = null) =>
                 SignXml(new MemoryStream(xmlBytes), thumbprint, elementUri, canonicalizationMethod, timeout);
 
         public Task<OperationResult<string>> SignXml(XmlDocument xmlDocument,
             string thumbprint, 
             string elementUri = "",
-            CanonicalizationMethod canonicalizationMethod = CanonicalizationMethod.Default,
+            CanonicalizationMethod canonicalizationMethod = CanonicalizationMethod.None,
             TimeSpan? timeout = null) =>
                 SignXml(GetXmlStream(xmlDocument), thumbprint, elementUri, canonicalizationMethod, timeout);
 
@@ -628,7 +628,7 @@ namespace Portal.Enigma.Client
         public Task<OperationResult<string>> SignXml(string xmlString,
             string thumbprint, 
             string elementUri = "",
-            CanonicalizationMethod canonicalizationMethod = CanonicalizationMethod.Default,
+            CanonicalizationMethod canonicalizationMethod = CanonicalizationMethod.None,
             TimeSpan? timeout = null) =>
                 SignXml(GetXmlStream(xmlString), thumbprint, elementUri, canonicalizationMethod, timeout);
 
@@ -673,7 +673,7 @@ namespace Portal.Enigma.Client
         public Task<OperationResult<GetXmlTemplateWithDataForSignResponse>> GetXmlTemplateWithDataForSign(Stream xml, 
             string thumbprint, 
             string elementUri = "", 
-            CanonicalizationMethod canonicalizationMethod = CanonicalizationMethod.Default,
+            CanonicalizationMethod canonicalizationMethod = CanonicalizationMethod.None,
             TimeSpan? timeout = null)
         {
             // These legacy template methods delegate to the Xml client, which always uses the
@@ -692,7 +692,7 @@ namespace Portal.Enigma.Client
         public Task<OperationResult<GetXmlTemplateWithDataForSignDriveResponse>> GetXmlTemplateWithDataForSignDrive(Stream xml,
             string thumbprint,
             string elementUri = "",
-            CanonicalizationMethod canonicalizationMethod = CanonicalizationMethod.Default,
+            CanonicalizationMethod canonicalizationMethod = CanonicalizationMethod.None,
             TimeSpan? timeout = null,
             string? sessionId = null)
         {

@@ -194,22 +194,22 @@ namespace Portal.Enigma.Client
         Task<OperationResult<string>> SignXml(SignXmlRequest request, TimeSpan? timeout = null);
 
         /// <summary>
-        /// An empty elementUri and CanonicalizationMethod.Unknown are the defaults, so callers need
+        /// An empty elementUri and CanonicalizationMethod.None are the defaults, so callers need
         /// not name an element or a method.
         /// </summary>
-        Task<OperationResult<string>> SignXml(byte[] xmlBytes, string thumbprint, string elementUri = "", CanonicalizationMethod canonicalizationMethod = CanonicalizationMethod.Unknown, TimeSpan? timeout = null);
+        Task<OperationResult<string>> SignXml(byte[] xmlBytes, string thumbprint, string elementUri = "", CanonicalizationMethod canonicalizationMethod = CanonicalizationMethod.None, TimeSpan? timeout = null);
 
         Task<OperationResult<string>> SignXml(
             Stream xmlStream,
             string thumbprint,
             string elementUri = "",
-            CanonicalizationMethod canonicalizationMethod = CanonicalizationMethod.Unknown,
+            CanonicalizationMethod canonicalizationMethod = CanonicalizationMethod.None,
             TimeSpan? timeout = null);
 
-        Task<OperationResult<string>> SignXml(XmlDocument xmlDocument, string thumbprint, string elementUri = "", CanonicalizationMethod canonicalizationMethod = CanonicalizationMethod.Unknown, TimeSpan? timeout = null);
+        Task<OperationResult<string>> SignXml(XmlDocument xmlDocument, string thumbprint, string elementUri = "", CanonicalizationMethod canonicalizationMethod = CanonicalizationMethod.None, TimeSpan? timeout = null);
 
         [Obsolete("Use SignXml(Stream ...) or SignXml(XmlDocument ...) or SignXml(byte[]...) instead")]
-        Task<OperationResult<string>> SignXml(string xmlString, string thumbprint, string elementUri = "", CanonicalizationMethod canonicalizationMethod = CanonicalizationMethod.Unknown, TimeSpan? timeout = null);
+        Task<OperationResult<string>> SignXml(string xmlString, string thumbprint, string elementUri = "", CanonicalizationMethod canonicalizationMethod = CanonicalizationMethod.None, TimeSpan? timeout = null);
 
         [Obsolete("Поддержка этого метода в Enigma прекращается, используйте Enigma.Public")]
         Task<OperationResult<VerifyXmlSignatureResponse>> VerifyXmlSignature(
@@ -236,7 +236,7 @@ namespace Portal.Enigma.Client
             Stream xml,
             string thumbprint,
             string elementUri = "",
-            CanonicalizationMethod canonicalizationMethod = CanonicalizationMethod.Unknown,
+            CanonicalizationMethod canonicalizationMethod = CanonicalizationMethod.None,
             TimeSpan? timeout = null);
 
         [Obsolete("Поддержка этого клиента в Enigma прекращена, используйте Enigma.Public")]
@@ -244,7 +244,7 @@ namespace Portal.Enigma.Client
             Stream xml,
             string thumbprint,
             string elementUri = "",
-            CanonicalizationMethod canonicalizationMethod = CanonicalizationMethod.Unknown,
+            CanonicalizationMethod canonicalizationMethod = CanonicalizationMethod.None,
             TimeSpan? timeout = null,
             string sessionId = null);
 

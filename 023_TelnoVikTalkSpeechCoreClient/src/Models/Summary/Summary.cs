@@ -27,14 +27,14 @@ public class Summary
                 HiddenStatus = x.HiddenStatus == null ? null : new SummaryHiddenStatus(x.HiddenStatus),
             })
             .ToArray();
-        // A missing status is treated as Failed, and Queued is reported as InProgress; any other
+        // A missing status is treated as Failed, and Pending is reported as InProgress; any other
         // status value throws.
         Status = (summarizationDto.Status ?? ProcessingStepStatus.Failed) switch
         {
             ProcessingStepStatus.Success => SummaryStatus.Success,
             ProcessingStepStatus.InProgress => SummaryStatus.InProgress,
             ProcessingStepStatus.Failed => SummaryStatus.Failed,
-            ProcessingStepStatus.Queued => SummaryStatus.InProgress,
+            ProcessingStepStatus.Pending => SummaryStatus.InProgress,
             _ => throw new ArgumentOutOfRangeException()
         };
 

@@ -8,7 +8,7 @@ public class TranscribingResult
     /// <summary>
     /// Общий статус транскрибации
     /// </summary>
-    public TranscribingStatus Status { get; init; }
+    public TranscribingStatus? Status { get; init; }
 
     /// <summary>
     /// Ошибка (необязательное поле)

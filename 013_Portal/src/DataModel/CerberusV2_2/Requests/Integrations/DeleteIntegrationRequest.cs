@@ -3,6 +3,8 @@ using Portal.DataModel.CerberusV2_2.Entities.Integrations.ExternalTarget;
 using Portal.DataModel.CerberusV2_2.Entities.Integrations.PandoraResource;
 
 using System;
+using IExternalTargetId = Portal.DataModel.CerberusV2_2.Entities.Integrations.ExternalTarget.IExternalTargetId;
+using PandoraResourceId = Portal.DataModel.CerberusV2_2.Entities.Integrations.PandoraResource.PandoraResourceId;
 
 namespace Portal.DataModel.CerberusV2_2.Requests.Integrations
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Portal.DataModel.CerberusV2;
+using Object = Portal.DataModel.CerberusV2.Object;
 
 namespace Portal.DataModel.CerberusV2_2.Requests.Integrations.Create
 {

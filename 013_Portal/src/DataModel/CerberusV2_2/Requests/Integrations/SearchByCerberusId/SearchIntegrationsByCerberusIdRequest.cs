@@ -1,6 +1,9 @@
 using Portal.DataModel.CerberusV2;
 using Portal.DataModel.CerberusV2_2.Entities.Integrations.CerberusTarget;
 using Portal.DataModel.CerberusV2_2.Entities.Integrations.ExternalTarget;
+using CerberusTargetType = Portal.DataModel.CerberusV2_2.Entities.Integrations.CerberusTarget.CerberusTargetType;
+using ExternalTargetType = Portal.DataModel.CerberusV2_2.Entities.Integrations.ExternalTarget.ExternalTargetType;
+using Object = Portal.DataModel.CerberusV2.Object;
 
 namespace Portal.DataModel.CerberusV2_2.Requests.Integrations.SearchByCerberusId
 {

@@ -1,5 +1,7 @@
 using Portal.DataModel.CerberusV2;
 using Portal.DataModel.CerberusV2_2.Entities.Integrations.CerberusTarget;
+using CerberusTargetType = Portal.DataModel.CerberusV2_2.Entities.Integrations.CerberusTarget.CerberusTargetType;
+using Object = Portal.DataModel.CerberusV2.Object;
 
 namespace Portal.DataModel.CerberusV2_2.Requests.Integrations.SearchByCerberusId
 {

@@ -1,6 +1,7 @@
 using Portal.DataModel.CerberusV2;
 using Portal.DataModel.CerberusV2_2.Entities.Integrations.PandoraResource;
 using Portal.DataModel.CerberusV2_2.Entities.Integrations.Updates;
+using PandoraResourceId = Portal.DataModel.CerberusV2_2.Entities.Integrations.PandoraResource.PandoraResourceId;
 
 
 namespace Portal.DataModel.CerberusV2_2.Requests.Integrations.SetOperations

@@ -5,6 +5,7 @@ using System.Linq;
 using Portal.DataModel.CerberusV2;
 using Portal.DataModel.CerberusV2_2.Entities.Integrations.PandoraResource;
 using Portal.DataModel.CerberusV2_2.Entities.Integrations.Updates;
+using PandoraResourceId = Portal.DataModel.CerberusV2_2.Entities.Integrations.PandoraResource.PandoraResourceId;
 
 namespace Portal.DataModel.CerberusV2_2.Requests.Integrations.SetRoles
 {

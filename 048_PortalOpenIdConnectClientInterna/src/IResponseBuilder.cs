@@ -1,0 +1,9 @@
+using Vostok.Clusterclient.Core.Model;
+
+namespace Portal.OpenIdConnect.Client.Internal
+{
+	internal interface IResponseBuilder
+	{
+		TResponse BuildResponse<TResponse>(Content content);
+	}
+}
