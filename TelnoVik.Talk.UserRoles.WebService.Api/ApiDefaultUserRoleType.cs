@@ -7,5 +7,7 @@ public enum ApiDefaultUserRoleType
 {
     None,
     Admin,
-    Guest
+    Guest,
+    User,
+    AnonymousUser
 }

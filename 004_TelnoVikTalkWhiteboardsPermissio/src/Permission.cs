@@ -43,8 +43,8 @@ public static class Permission
     /// </summary>
     internal static readonly string[] ContentEditorPermissions =
     [
-        Read.Id,
-        AccessRead.Id,
+        Read.PermissionId,
+        AccessRead.PermissionId,
     ];
 
     /// <summary>
@@ -54,9 +54,9 @@ public static class Permission
     internal static readonly string[] EditorPermissions = ContentEditorPermissions
         .Concat(
             [
-                Edit.Id,
-                Copy.Id,
-                AccessEdit.Id,
+                Edit.PermissionId,
+                Copy.PermissionId,
+                AccessEdit.PermissionId,
             ])
         .ToArray();
 
@@ -67,15 +67,15 @@ public static class Permission
     internal static readonly string[] OwnerPermissions = EditorPermissions
         .Concat(
             [
-                MetaInformationEdit.Id,
-                Delete.Id,
-                AccessRequestRead.Id,
-                AccessRequestEdit.Id,
+                MetaInformationEdit.PermissionId,
+                Delete.PermissionId,
+                AccessRequestRead.PermissionId,
+                AccessRequestEdit.PermissionId,
             ])
         .ToArray();
 
     /// <summary>
     /// Viewers get only read, not access read, which sets them apart from content editors.
     /// </summary>
-    internal static readonly string[] ViewerPermissions = [Read.Id];
+    internal static readonly string[] ViewerPermissions = [Read.PermissionId];
 }

@@ -13,12 +13,12 @@ namespace TelnoVik.Talk.Federations.Permissions
         /// Domain-level rights use the "domain." prefix on the general id.
         /// </summary>
         public const string DomainFederationsWritePermissionId = "domain.federations.write";
-        public static readonly PermissionDescription DomainFederationsWrite = PermissionDescriptionMap.AddPermission(DomainFederationsWritePermissionId, appName: "talk");
+        public static readonly PermissionDescription DomainFederationsWrite = PermissionDescriptionMap.AddPermission(DomainFederationsWritePermissionId, productId: "talk");
         public const string DomainFederationsReadPermissionId = "domain.federations.read";
-        public static readonly PermissionDescription DomainFederationsRead = PermissionDescriptionMap.AddPermission(DomainFederationsReadPermissionId, appName: "talk");
+        public static readonly PermissionDescription DomainFederationsRead = PermissionDescriptionMap.AddPermission(DomainFederationsReadPermissionId, productId: "talk");
         public const string FederationsReadPermissionId = "federations.read";
-        public static readonly PermissionDescription FederationsRead = PermissionDescriptionMap.AddPermission(FederationsReadPermissionId, appName: "talk");
+        public static readonly PermissionDescription FederationsRead = PermissionDescriptionMap.AddPermission(FederationsReadPermissionId, productId: "talk");
         public const string FederationsWritePermissionId = "federations.write";
-        public static readonly PermissionDescription FederationsWrite = PermissionDescriptionMap.AddPermission(FederationsWritePermissionId, appName: "talk");
+        public static readonly PermissionDescription FederationsWrite = PermissionDescriptionMap.AddPermission(FederationsWritePermissionId, productId: "talk");
     }
 }

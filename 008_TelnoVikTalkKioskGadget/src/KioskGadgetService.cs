@@ -72,7 +72,7 @@ public class KioskGadgetService : IKioskGadgetService, IDisposable
         return kioskGadgets;
     }
 
-    public async Task<(List<KioskGadget> kioskGadgets, bool hasMore)> GetAllByPage(string offset, int batchSize = 15)
+    public async Task<(List<KioskGadget> Gadgets, bool HaveNextBatch)> GetAllByPage(string offset, int batchSize = 15)
     {
         // An empty cursor becomes 24 zeros, the width of an ObjectId hex string, so the first page
         // starts below every id under ordinal string comparison.

@@ -7,8 +7,8 @@ namespace TelnoVik.Talk.Permissions.Abstractions.Entities;
 /// </summary>
 public class PredefinedUserRole : UserRoleDescription
 {
-    public PredefinedUserRole(string roleId, string title, string description, bool clientVisible, params PermissionGroupDescription[] permissionsGroups)
-        : base(roleId, title, clientVisible, permissionsGroups.Select(x => new PermissionValue(x)).ToArray())
+    public PredefinedUserRole(string roleId, string name, string description, bool showInApi, params PermissionGroupDescription[] permissionsGroups)
+        : base(roleId, name, showInApi, permissionsGroups.Select(x => new PermissionValue(x)).ToArray())
     {
         Description = description;
     }
@@ -17,14 +17,14 @@ public class PredefinedUserRole : UserRoleDescription
     /// This overload is picked for constructor-visible groups. It builds the same permission values
     /// as the others.
     /// </summary>
-    public PredefinedUserRole(string roleId, string title, string description, bool clientVisible, params ConstructorVisiblePermissionGroupDescription[] permissionsGroups)
-        : base(roleId, title, clientVisible, permissionsGroups.Select(x => new PermissionValue(x)).ToArray())
+    public PredefinedUserRole(string roleId, string name, string description, bool showInApi, params ConstructorVisiblePermissionGroupDescription[] permissionsGroups)
+        : base(roleId, name, showInApi, permissionsGroups.Select(x => new PermissionValue(x)).ToArray())
     {
         Description = description;
     }
 
-    public PredefinedUserRole(string roleId, string title, string description, bool clientVisible, params PermissionDescription[] permissions)
-        : base(roleId, title, clientVisible, permissions.Select(x => new PermissionValue(x)).ToArray())
+    public PredefinedUserRole(string roleId, string name, string description, bool showInApi, params PermissionDescription[] permissions)
+        : base(roleId, name, showInApi, permissions.Select(x => new PermissionValue(x)).ToArray())
     {
         Description = description;
     }

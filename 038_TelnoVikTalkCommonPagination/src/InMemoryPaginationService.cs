@@ -33,7 +33,7 @@ public class InMemoryPaginationService<TEntity>
         if (string.IsNullOrEmpty(pageTokenStr))
             return PageToken<TMember>.Create(memberSelector, true);
         var pageToken = _encryptionService.UnprotectValue<PageToken<TMember>>(pageTokenStr) ?? throw CreateBadRequestException();
-        if (memberSelector.GetMemberName() != pageToken.MemberName)
+        if (ExpressionHelper.GetMemberName(memberSelector) != pageToken.MemberName)
             throw CreateBadRequestException();
 
         return pageToken;
@@ -48,7 +48,7 @@ public class InMemoryPaginationService<TEntity>
         PageToken<TMember> pageToken,
         Expression<Func<TEntity, TMember>> memberSelector,
         int take,
-        bool ascendingOrder,
+        bool ascendingOrder = true,
         IHashEvaluator? hashEvaluator = null)
     {
         try

@@ -69,8 +69,8 @@ public class PageToken<TMember>
     {
         if (entity is null)
             return null;
-        var memberValue = memberSelector.GetMemberValue(entity);
-        var memberName = memberSelector.GetMemberName();
+        var memberValue = ExpressionHelper.GetMemberValue(entity, memberSelector);
+        var memberName = ExpressionHelper.GetMemberName(memberSelector);
         var lastObjectId = memberIsUnique ? null : entity.Id;
         return new PageToken<TMember>(memberName, memberIsUnique, memberValue, lastObjectId, version, isPrev);
     }
@@ -84,15 +84,15 @@ public class PageToken<TMember>
         if (entity is null)
             return null;
 
-        var memberValue = memberSelector.GetMemberValue(entity);
-        var memberName = memberSelector.GetMemberName();
+        var memberValue = ExpressionHelper.GetMemberValue(entity, memberSelector);
+        var memberName = ExpressionHelper.GetMemberName(memberSelector);
 
         return new PageToken<TMember>(memberName, true, memberValue, null, version, isPrev);
     }
 
     public static PageToken<TMember> Create<TEntity>(Expression<Func<TEntity, TMember>> memberSelector, bool memberIsUnique)
     {
-        var memberName = memberSelector.GetMemberName();
+        var memberName = ExpressionHelper.GetMemberName(memberSelector);
         return new PageToken<TMember>(memberName, memberIsUnique);
     }
 }

@@ -35,7 +35,7 @@ public class PaginationService<TEntity>(IEncryptionService encryptionService) : 
         if (string.IsNullOrEmpty(pageTokenStr))
             return PageToken<TMember>.Create(memberSelector, memberIsUnique);
         var pageToken = encryptionService.UnprotectValue<PageToken<TMember>>(pageTokenStr) ?? throw CreateBadRequestException();
-        if (memberSelector.GetMemberName() != pageToken.MemberName)
+        if (ExpressionHelper.GetMemberName(memberSelector) != pageToken.MemberName)
             throw CreateBadRequestException();
 
         return pageToken;

@@ -23,7 +23,7 @@ public class CachedFederationsProvider : IFederationsProvider
         var cacheKey = GetDomainCacheKey(domainId);
         // Caches the full list, removed federations included, under the same key that GetByKeys
         // reads.
-        return await Get(cacheKey, async () => await _federationsService.Get(domainId, null, true));
+        return await Get(cacheKey, async () => await _federationsService.Get(domainId, status: null, true));
     }
 
     [NotNull]

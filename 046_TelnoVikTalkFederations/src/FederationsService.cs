@@ -159,11 +159,11 @@ namespace TelnoVik.Talk.Federations
             // stays untouched.
             if (!federation.CanDelete())
                 throw new BadRequestException(
-                    errorCode : ErrorCodes.Federations.InvalidStatusError,
-                    description : $"Нельзя удалить федерацию в текущем статусе",
-                    loggingLevel : LogLevel.Warning,
-                    loggingMessageTemplate : "Нельзя удалить федерацию {federationKey} в статусе {federationStatus}",
-                    loggingMessageParameters : new object[] {federationKey, federation.Status}
+                    uiErrorCode : ErrorCodes.Federations.InvalidStatusError,
+                    uiMessage : $"Нельзя удалить федерацию в текущем статусе",
+                    logSeverity : LogLevel.Warning,
+                    logMessageTemplate : "Нельзя удалить федерацию {federationKey} в статусе {federationStatus}",
+                    logMessageParameters : new object[] {federationKey, federation.Status}
                 );
 
             KeyValuePair<Expression<Func<Federation, object>>, object>[] updateExpressions =

@@ -14,12 +14,9 @@ using TelnoVik.Talk.AuditLog;
 using Talk.Platform.Common;
 using TelnoVik.Talk.Common.Extensions;
 using TelnoVik.Talk.Kiosk.Domain;
-using TelnoVik.Talk.Kiosk.Domain.Placement;
 using TelnoVik.Talk.Kiosk.Gadget;
-using TelnoVik.Talk.Kiosk.Domain.Tasks;
 using TelnoVik.Talk.Kiosk.Exceptions;
 using TelnoVik.Talk.Kiosk.Exceptions.Groups;
-using TelnoVik.Talk.Kiosk.Exceptions.KioskTasks;
 using TelnoVik.Talk.Kiosk.Exceptions.TempKeys;
 using TelnoVik.Talk.Kiosk.Services;
 using TelnoVik.Talk.MongoDb.Extensions;
@@ -31,7 +28,6 @@ using TelnoVik.Talk.Platform.Users.Domain;
 using TelnoVik.Talk.Platform.Users.Services;
 using Normativ.PublicApi.Client.Core.ProductionCalendarModel;
 using TelnoVik.Talk.Kiosk.Api;
-using TelnoVik.Talk.MongoDb.Extensions.NonSpecific;
 using Kontur.Utilities.Convertions.Time;
 using TelnoVik.Talk.Common.Log;
 
@@ -61,7 +57,7 @@ public class KioskDaemonService : IKioskDaemonService, IDisposable
         _log = log;
         _userRolesService = userRolesService;
         _kioskGadgetService = kioskGadgetService;
-        _kioskDaemonBatching = new DbEntitiesBatchingProcessor<KioskDaemon>(KioskBatchUpdateProcess, 1.Minutes(), useSemaphoreSlim: true, _log);
+        _kioskDaemonBatching = new DbEntitiesBatchingProcessor<KioskDaemon>(KioskBatchUpdateProcess, 1.Minutes(), autoClearAfterProcess: true, _log);
         _kioskGroupService = kioskGroupService;
         _kioskTempKeyRepository = kioskTempKeyRepository;
         _kioskRecurrenceEventCancellationRepository = kioskRecurrenceEventCancellationRepository;
@@ -227,7 +223,7 @@ public class KioskDaemonService : IKioskDaemonService, IDisposable
         return true;
     }
 
-    public async Task<(bool IsSuccessful, IReadOnlyCollection<string> kioskIds)> TryApplyMassUpdate(
+    public async Task<(bool Applied, IReadOnlyCollection<string> AffectedKioskIds)> TryApplyMassUpdate(
         UserDomain domain,
         Owner owner,
         HashSet<string> kioskIds,
@@ -455,7 +451,7 @@ public class KioskDaemonService : IKioskDaemonService, IDisposable
         return await kiosks.ToListAsync();
     }
 
-    public async Task<(IReadOnlyCollection<KioskDaemon> Kiosks, bool HasMore)> Search(UserDomain domain, SearchKioskRequest searchKioskRequest)
+    public async Task<(IReadOnlyCollection<KioskDaemon> Items, bool HasMore)> Search(UserDomain domain, SearchKioskRequest searchKioskRequest)
     {
         var kiosks = SearchInternal(domain, searchKioskRequest)
             .OrderBy(x => x.Priority)
@@ -481,7 +477,7 @@ public class KioskDaemonService : IKioskDaemonService, IDisposable
         return await _kioskDaemonRepository.GetAll().Where(x => x.DomainId == domain.Id).Select(x => x.Version).Distinct().ToListAsync();
     }
 
-    public async Task<(IReadOnlyCollection<KioskDaemon> Kiosks, bool HasMore)> GetAllByPage(string offset, int batchSize = 15)
+    public async Task<(IReadOnlyCollection<KioskDaemon> Items, bool HasMore)> GetAllByPage(string offset, int batchSize = 15)
     {
         // Twenty-four zeros sort before any ObjectId hex string, so an empty offset starts from
         // the first kiosk. Paging is by keyset, ascending by Id.

@@ -19,7 +19,7 @@ namespace TelnoVik.Talk.Whiteboards
             var key = GetKey(whiteboardKey);
             // A board's counter starts at 0 when it has no cache entry. The code uses the value
             // from before the 1000 step, so successive calls give 0, 1000, 2000.
-            var indexBase = _memoryCache.GetOrCreate(key, _ => new ValueTask<int>(default), _expireIndexBaseTimespan).GetAwaiter().GetResult();
+            var indexBase = _memoryCache.GetOrCreate(key, _ => new ValueTask<int>(0), _expireIndexBaseTimespan).GetAwaiter().GetResult();
             _memoryCache.Set(key, indexBase + IndexIncrementor).GetAwaiter().GetResult();
             return Generate(indexBase);
         }

@@ -1,4 +1,3 @@
-using Backyard;
 using Backyard.Modules;
 using Microsoft.Extensions.DependencyInjection;
 using MongoDB.Bson;

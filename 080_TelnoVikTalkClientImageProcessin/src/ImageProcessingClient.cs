@@ -1,9 +1,9 @@
 using Microsoft.Extensions.Logging;
 
-using TelnoVik.Talk.Client.Common;
-using TelnoVik.Talk.Client.Common.Configuration;
-using TelnoVik.Talk.Client.Common.Entities;
-using TelnoVik.Talk.Client.Common.Requests.Stream;
+using Talk.Platform.Client.Common;
+using Talk.Platform.Client.Common.Configuration;
+using Talk.Platform.Client.Common.Entities;
+using Talk.Platform.Client.Common.Requests.Stream;
 using TelnoVik.Talk.Client.ImageProcessing.Configuration;
 using TelnoVik.Talk.Client.ImageProcessing.Model;
 
@@ -63,12 +63,12 @@ internal class ImageProcessingClient : IImageProcessingClient
             config,
             "/api/image/convert",
             request,
-            swallowErrorResponse: true,
+            asStream: true,
             queryParameters: [("format", format.ToString().ToLowerInvariant())]
         );
 
-        // The error is logged before EnsureSuccessful, because swallowErrorResponse keeps the
-        // sender from surfacing it and the check below throws without this message.
+        // The error is logged before EnsureSuccessful, because the sender only returns it in the
+        // response and the check below throws without this message.
         if (!response.IsSuccessful)
             _logger.LogWarning("Ошибка конвертирования изображения: {errorMessage}", response.Error);
 
@@ -84,7 +84,7 @@ internal class ImageProcessingClient : IImageProcessingClient
     private TalkApiClientConfiguration EnsureClientConfiguration()
         => _clientConfiguration ??=
                new TalkApiClientConfiguration(
-                baseUri: _serviceConfiguration.ServiceUrl,
+                url: _serviceConfiguration.ServiceUrl,
                 apiKey: _serviceConfiguration.ApiKey,
                 timeout: TimeSpan.FromSeconds(60)
                );

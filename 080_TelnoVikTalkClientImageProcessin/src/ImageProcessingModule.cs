@@ -2,7 +2,7 @@ using Backyard.Modules;
 
 using Microsoft.Extensions.DependencyInjection;
 
-using TelnoVik.Talk.Client.Common;
+using Talk.Platform.Client.Common;
 
 namespace TelnoVik.Talk.Client.ImageProcessing;
 

@@ -23,6 +23,11 @@ namespace Vostok.Clusterclient.Topology.SD
             this.application = application;
         }
 
+        public ServiceDiscoveryClusterProvider(IServiceLocator locator, string environment, string application, ILog log)
+            : this(locator, environment, application)
+        {
+        }
+
         public IList<Uri> GetCluster() => locator.Locate(environment, application)?.Replicas.ToList() ?? new List<Uri>();
     }
 

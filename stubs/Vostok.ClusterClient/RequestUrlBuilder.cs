@@ -41,7 +41,11 @@ public class RequestUrlBuilder
         return this;
     }
 
-    public Uri Build() => new(query.Length == 0 ? path.ToString() : $"{path}?{query}", UriKind.RelativeOrAbsolute);
+    public Uri Build()
+    {
+        var url = query.Length == 0 ? path.ToString() : $"{path}?{query}";
+        return new Uri(url, url.Length == 0 ? UriKind.Relative : UriKind.RelativeOrAbsolute);
+    }
 
     public override string ToString() => Build().OriginalString;
 

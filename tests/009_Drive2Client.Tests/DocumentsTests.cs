@@ -56,6 +56,18 @@ public class DocumentsTests(Drive2StandInFixture drive) : IClassFixture<Drive2St
         Assert.Throws<Drive2ClientException>(() => missing.OkResult);
     }
 
+    [Fact]
+    public async Task Document_is_read_by_a_link_only_from_a_whitelisted_host()
+    {
+        var path = In(NewFolder(), "linked");
+        (await documents.WriteAsync(new WriteDocumentRequest(path, new Dictionary<string, DriveDocumentValue> { ["n"] = 1 }))).EnsureSuccess();
+
+        var byDrive1Link = await documents.GetAsync(new GetDocumentByUrlRequest(new Uri($"{drive.BaseUrl}v1/contents/{path}/metadata")));
+
+        Assert.Equal(1, byDrive1Link.OkResult.Fields["n"].Value);
+        await Assert.ThrowsAsync<Drive2ClientException>(() => documents.GetAsync(new GetDocumentByUrlRequest(new Uri($"http://example.org/drive/v2/documents/{path}"))));
+    }
+
     [Theory]
     [InlineData(1)]
     [InlineData(3)]

@@ -16,6 +16,7 @@ public sealed class Drive2StandInFixture : IAsyncLifetime
     private Process process = null!;
 
     public IDrive2Client Client { get; private set; } = null!;
+    public string BaseUrl { get; private set; } = null!;
 
     public async Task InitializeAsync()
     {
@@ -50,7 +51,8 @@ public sealed class Drive2StandInFixture : IAsyncLifetime
             }
         }
 
-        Client = Drive2Client.Get(new Uri($"http://127.0.0.1:{port}/drive/"), new AuthProvider(() => "test-session"), new SilentLog());
+        BaseUrl = $"http://127.0.0.1:{port}/drive/";
+        Client = Drive2Client.Get(new Uri(BaseUrl), new AuthProvider(() => "test-session"), new SilentLog());
     }
 
     public async Task DisposeAsync()

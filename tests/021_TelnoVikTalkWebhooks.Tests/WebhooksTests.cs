@@ -1,6 +1,7 @@
 using System.Net;
 using System.Net.Sockets;
 using System.Text.Json;
+using System.Threading.Channels;
 using Backyard.Modules;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
@@ -109,11 +110,12 @@ public sealed class WebhooksTests : IDisposable
     private sealed record Received(string? Signature, JsonElement Body);
 
     /// <summary>
-    /// A local webhook receiver: answers 200 to every POST and hands over what came.
+    /// A local webhook receiver: answers 200 to every POST and queues what came.
     /// </summary>
     private sealed class Listener : IDisposable
     {
         private readonly HttpListener _http = new();
+        private readonly Channel<Received> _received = Channel.CreateUnbounded<Received>();
 
         public Listener()
         {
@@ -123,17 +125,23 @@ public sealed class WebhooksTests : IDisposable
             probe.Stop();
             _http.Prefixes.Add(Url);
             _http.Start();
+            _ = Task.Run(Serve);
         }
 
         public string Url { get; }
 
-        public async Task<Received> Next()
+        public Task<Received> Next() => _received.Reader.ReadAsync().AsTask().WaitAsync(TimeSpan.FromSeconds(10));
+
+        private async Task Serve()
         {
-            var context = await _http.GetContextAsync().WaitAsync(TimeSpan.FromSeconds(10));
-            var body = await JsonDocument.ParseAsync(context.Request.InputStream);
-            context.Response.StatusCode = 200;
-            context.Response.Close();
-            return new Received(context.Request.Headers["X-Signature"], body.RootElement);
+            while (_http.IsListening)
+            {
+                var context = await _http.GetContextAsync();
+                var body = await JsonDocument.ParseAsync(context.Request.InputStream);
+                await _received.Writer.WriteAsync(new Received(context.Request.Headers["X-Signature"], body.RootElement));
+                context.Response.StatusCode = 200;
+                context.Response.Close();
+            }
         }
 
         public void Dispose() => _http.Close();

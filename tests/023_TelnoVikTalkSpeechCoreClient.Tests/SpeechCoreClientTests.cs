@@ -11,7 +11,7 @@ using Xunit;
 
 namespace TelnoVik.Talk.SpeechCoreClient.Tests;
 
-public class SpeechCoreClientTests(SpeechCoreFixture fixture) : IClassFixture<SpeechCoreFixture>
+public class SpeechCoreClientTests(SpeechCoreFixture<TestModule> fixture) : IClassFixture<SpeechCoreFixture<TestModule>>
 {
     private ISpeechCoreClient Client => fixture.Services.GetRequiredService<ISpeechCoreClient>();
 

@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
+using Backyard.Data.MongoDb;
 using Backyard.Modules;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
@@ -25,9 +26,10 @@ public class TestModule : IModule
 
 /// <summary>
 /// Starts the Drive2 and SpeechCore stand-ins (node, stubs/) on free ports and the SpeechCore client module on
-/// MongoDB (the mongo stand-in on 127.0.0.1:27017, or MONGO_URL), with a fixed portal session.
+/// MongoDB (the mongo stand-in on 127.0.0.1:27017, or MONGO_URL), with a fixed portal session; TModule names the
+/// modules under test.
 /// </summary>
-public sealed class SpeechCoreFixture : IAsyncLifetime
+public sealed class SpeechCoreFixture<TModule> : IAsyncLifetime where TModule : IModule, new()
 {
     private readonly List<Process> processes = [];
 
@@ -47,9 +49,10 @@ public sealed class SpeechCoreFixture : IAsyncLifetime
         await WaitListening(speechCorePort);
 
         var mongo = Environment.GetEnvironmentVariable("MONGO_URL") ?? "mongodb://127.0.0.1:27017/?directConnection=true";
+        var database = mongo.Replace("/?", $"/speechcore_tests_{Guid.NewGuid():N}?");
         var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string?>
         {
-            ["MongoDb:CommonConnectionString"] = mongo.Replace("/?", $"/speechcore_tests_{Guid.NewGuid():N}?"),
+            ["MongoDb:CommonConnectionString"] = database,
             ["SpeechCoreSettings:ServiceAuthorPortalUserId"] = Guid.NewGuid().ToString(),
             ["SpeechCoreSettings:ServiceUrl"] = $"http://127.0.0.1:{speechCorePort}/",
             ["SpeechCoreSettings:Drive2"] = $"http://127.0.0.1:{Drive2Port}/drive/",
@@ -63,11 +66,12 @@ public sealed class SpeechCoreFixture : IAsyncLifetime
             ["PortalService:PortalApiKey"] = "test-api-key",
         }).Build();
         var services = new ServiceCollection().AddLogging()
+            .AddMongoDbContext(database)
             .AddTranscriptMongoDbContext(configuration)
             .AddSpeechCoreSettings(configuration)
             .AddOptions<PortalServiceConfiguration>(configuration, PortalServiceConfiguration.SectionName)
             .AddSingleton<ILog>(new SilentLog());
-        new ModuleManager(services, new DefaultServiceProviderFactory()).Configure<TestModule>();
+        new ModuleManager(services, new DefaultServiceProviderFactory()).Configure<TModule>();
         services.AddSingleton<IPortalSessionProviderFactory, FixedSession>();
         Services = services.BuildServiceProvider();
     }

@@ -10,10 +10,14 @@ using TelnoVik.Talk.MongoDb.Extensions;
 
 namespace TelnoVik.Talk.Broadcasting.HostPool.Tests;
 
+/// <summary>
+/// Needs the mongo stand-in on 127.0.0.1:27017; each test gets a database of its own.
+/// </summary>
 public class BroadcastingHostPoolServiceTests
 {
-    [Fact]
-    public async Task HostPool_CountsFreeMcus_AndListsConnectedHosts()
+    private readonly IBroadcastingHostPoolService _pool = Build();
+
+    private static IBroadcastingHostPoolService Build()
     {
         var url = new MongoUrlBuilder(Environment.GetEnvironmentVariable("MONGO_URL") ?? "mongodb://127.0.0.1:27017/?directConnection=true")
         {
@@ -27,14 +31,33 @@ public class BroadcastingHostPoolServiceTests
         new CommonModule().ConfigureDependencies(services);
         services.AddMongoDbContext(configuration).AddAuditLogSettings(configuration);
         new BroadcastingHostPoolModule().ConfigureDependencies(services);
-        var pool = services.BuildServiceProvider().GetRequiredService<IBroadcastingHostPoolService>();
+        return services.BuildServiceProvider().GetRequiredService<IBroadcastingHostPoolService>();
+    }
 
-        var host = await pool.CreateHost(new BroadcastingHostInfo(true, 80, 100, 10, 5, ["video"], "mcu-1"));
-        await pool.UpdateStatistics(host, new BroadcastingHostStatistics(35, 2));
-        await pool.SetAsConnectedClientHost("mcu-1");
+    [Fact]
+    public async Task HostPool_CountsFreeMcus_AndListsConnectedHosts()
+    {
+        var host = await _pool.CreateHost(new BroadcastingHostInfo(true, 80, 100, 10, 5, ["video"], "mcu-1"));
+        await _pool.UpdateStatistics(host, new BroadcastingHostStatistics(35, 2));
+        await _pool.SetAsConnectedClientHost("mcu-1");
 
-        Assert.Equal(4, await pool.CalculateAvailableMcuCount());
-        Assert.Equal(2, await pool.CalculateActiveMcuCount());
-        Assert.Equal("mcu-1", Assert.Single(await pool.GetConnectedClientHosts()).HostName);
+        Assert.Equal(4, await _pool.CalculateAvailableMcuCount());
+        Assert.Equal(2, await _pool.CalculateActiveMcuCount());
+        Assert.Equal("mcu-1", Assert.Single(await _pool.GetConnectedClientHosts()).HostName);
+    }
+
+    [Fact]
+    public async Task Deactivated_host_leaves_the_pool_capacity()
+    {
+        await _pool.CreateHost(new BroadcastingHostInfo(true, 90, 100, 30, 5, [], "mcu-1"));
+        var second = await _pool.CreateHost(new BroadcastingHostInfo(true, 80, 100, 20, 5, [], "mcu-2"));
+        await _pool.SetAsConnectedClientHost("mcu-2");
+        await _pool.UpdateStatistics(second, new BroadcastingHostStatistics(10, 1));
+
+        await _pool.SetActiveProperties(second, false);
+
+        Assert.Equal(3, await _pool.CalculateAvailableMcuCount());
+        Assert.Empty(await _pool.GetConnectedClientHosts());
+        Assert.Equal(0, (await _pool.GetByHostName("mcu-2"))!.CurrentCpuUsage);
     }
 }

@@ -10,7 +10,7 @@ public static class TranscriptExtensions
     /// Collects chunk speakers, each track's user key and its speaker id, without nulls or
     /// duplicates; with no tracks the result is empty.
     /// </summary>
-    public static string[] GetUserKeys(this Transcript transcript)
+    public static string[] GetUserKeys(this SpeechCoreClient.Models.Transcript.Transcript transcript)
     {
         return transcript.Tracks
                    ?.SelectMany(track => (track.Chunks?.Select(c => c.SpeakerId) ?? Array.Empty<string?>()).Concat([track.GetUserKey(), track.SpeakerId]))
@@ -20,7 +20,7 @@ public static class TranscriptExtensions
                ?? Array.Empty<string>();
     }
 
-    public static string? GetUserKey(this Transcript.Track track)
+    public static string? GetUserKey(this SpeechCoreClient.Models.Transcript.Transcript.Track track)
     {
         // A diarized track id is read as the user key followed by "::", e.g. "u1::2" gives "u1".
         return track.IsDiarized ? track.Id.Split("::")[0] : track.Id;
@@ -30,5 +30,5 @@ public static class TranscriptExtensions
     /// Picks the short summary type, with highlights when the entry's flag is set.
     /// </summary>
     public static SummaryType GetShortSummaryType(this Transcription transcription) =>
-        transcription.UseShortSummaryWithHighlights ? SummaryType.HighlightedShort : SummaryType.Short;
+        transcription.UseShortSummaryWithHighlights ? SummaryType.ShortWithHighlights : SummaryType.Short;
 }

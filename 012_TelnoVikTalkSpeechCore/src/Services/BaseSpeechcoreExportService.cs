@@ -26,7 +26,7 @@ namespace TelnoVik.Talk.SpeechCore.Services
         /// transcription has no Guid id yet, or on any exception, so callers cannot tell these
         /// cases apart.
         /// </summary>
-        public async Task<(string FileName, Stream stream)?> ExportByRecordingKey(string domainId, string recordKey)
+        public async Task<(string fileName, Stream fileStream)?> ExportByRecordingKey(string domainId, string recordKey)
         {
             var recording = await RecordingsService.GetByKey(domainId, recordKey, false);
             if (recording == null)
@@ -56,7 +56,7 @@ namespace TelnoVik.Talk.SpeechCore.Services
         /// Builds the output file; the returned stream must be positioned at the start for the
         /// caller to read it.
         /// </summary>
-        protected abstract Task<(string FileName, Stream stream)?> ExportEntityToFile(ConferenceRecording recording, Transcription transcription);
+        protected abstract Task<(string fileName, Stream stream)?> ExportEntityToFile(ConferenceRecording recording, Transcription transcription);
 
         /// <summary>
         /// Заменяет символы, запрещенные в названии файла, на пустые строки

@@ -28,7 +28,7 @@ public interface ITranscriptionService
     /// <summary>
     /// Takes pairs of recording id and optional version; a null version is passed through as is.
     /// </summary>
-    Task<IDictionary<string, Transcription>> GetByRecordingKeys(IList<(string RecordingId, int? RecordingVersion)> recordingKeyVersion);
+    Task<IDictionary<string, Transcription>> GetByRecordingKeys(IList<(string recordingKey, int? recordingVersion)> recordingKeyVersion);
     Task<List<Transcription>> GetByStatus(TranscribeStatus status);
     Task<int> GetCountByStatus(TranscribeStatus status);
     Task<List<Transcription>> GetReadyToRecreateSummarization(TimeSpan pendingTimeout);

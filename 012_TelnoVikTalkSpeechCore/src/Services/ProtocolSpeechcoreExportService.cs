@@ -30,7 +30,7 @@ namespace TelnoVik.Talk.SpeechCore.Services
         /// Fetches the protocol summary and writes a text file: heading, participants, visible
         /// chunks, then a closing notice.
         /// </summary>
-        protected override async Task<(string FileName, Stream stream)?> ExportEntityToFile(ConferenceRecording recording, Transcription transcription)
+        protected override async Task<(string fileName, Stream stream)?> ExportEntityToFile(ConferenceRecording recording, Transcription transcription)
         {
             var summary = await _speechCoreClient.GetSummary(transcription.SpeechCoreRecordGuid, SummaryType.Protocol);
             // The stream is not disposed here; it is returned to the caller, and leaveOpen keeps

@@ -1,10 +1,12 @@
 namespace Portal.Auth
 {
+    /// <summary>
+    /// The numeric code in a certificate sign-in error body.
+    /// </summary>
     public enum AuthByCertError
     {
-        Unknown,
-        CertificateNotFound,
-        CertificateNotTrusted,
-        CertificateExpired
+        UntrustedHeuristic = 400,
+        UntrustedCertificate = 403,
+        UserNotFound = 404
     }
 }

@@ -14,6 +14,14 @@ namespace Portal.BillingAccounts
     }
 
     /// <summary>
+    /// Accounts returned by a batch get.
+    /// </summary>
+    public class BatchGetResponse
+    {
+        public IList<Account> Items { get; set; }
+    }
+
+    /// <summary>
     /// An account as the v2.1 API returns it: a list of fields.
     /// </summary>
     public class AccountResponse : List<Field>

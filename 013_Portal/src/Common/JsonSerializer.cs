@@ -61,6 +61,8 @@ namespace Portal.Common
                 return serializer.Deserialize<T>(reader);
         }
 
+        public T Deserialize<T>(JsonReader reader) => serializer.Deserialize<T>(reader);
+
         public ISerializedVariables CreateVariables(Stream inputStream) => CreateVariables(new StreamReader(inputStream).ReadToEnd());
 
         public ISerializedVariables CreateVariables(string inputString) => new Variables(JObject.Parse(inputString), serializer);

@@ -1,10 +1,10 @@
 using System;
 using System.Threading.Tasks;
-using Portal.ApiKeys.Contract;
 using Portal.ClientEx.ApiKeys;
 using Portal.ClientEx.Common.Caching;
 using Portal.ClientEx.Common.ClusterClient;
 using Portal.ClientEx.ApiKeys.Core;
+using Portal.Common;
 
 namespace Portal.ApiKeys
 {
@@ -38,14 +38,13 @@ namespace Portal.ApiKeys
             var expirationTimeout = expireTimeout ?? DefaultExpirationTimeout;
             var keepCacheAliveTimeout = aliveTimeout ?? DefaultAliveTimeout;
 
-            // Each cache holds up to 10,000 entries. The 0.2 jitter probability spreads refreshes
-            // out, so entries loaded together do not all expire at once.
+            // Each cache holds up to 10,000 entries; when full, a 0.2 fraction of them is trimmed.
             resolveKeyCache = new FailoverCache<ResolveKeyRequestV2, Common.OperationResult<ResolvedApiKey>>(
                 new FailoverCacheSettings(
                     expirationTimeout,
                     keepCacheAliveTimeout, 
                     10_000, 
-                    jitterProbability: 0.2),
+                    trimFraction: 0.2),
                 new ApiKeyCacheValueFactory(client),
                 new ApiKeyRequestEqualityComparer());
 
@@ -55,7 +54,7 @@ namespace Portal.ApiKeys
                     expirationTimeout,
                     keepCacheAliveTimeout, 
                     10_000, 
-                    jitterProbability: 0.2),
+                    trimFraction: 0.2),
                 new ClientCacheValueFactory(client),
                 new ResolveClientRequestEqualityComparer());
         }     

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Portal.ClientEx.ApiKeys.Core;
+using Portal.Common;
 
 namespace Portal.ApiKeys
 {

@@ -17,9 +17,9 @@ namespace Portal.ApiKeys
         public async Task<CacheFactoryResult<Common.OperationResult<ClientInfo>>> CreateAsync(ResolveClientRequest request)
         {
             var result = await apiKeyClient.ResolveClientAsync(request).ConfigureAwait(false);
-            // NotFound is kept alongside successes, so repeated lookups of a missing client do not
+            // ClientNotFound is kept alongside successes, so repeated lookups of a missing client do not
             // hit the service each time. Other errors are not stored.
-            var shouldBeCached = result.IsSuccessful() || result.ServiceErrorStatus == Common.ErrorStatus.NotFound;
+            var shouldBeCached = result.IsSuccessful() || result.ServiceErrorStatus == Common.ErrorStatus.ClientNotFound;
             return new CacheFactoryResult<Common.OperationResult<ClientInfo>>(shouldBeCached, result);
         }
     }

@@ -28,11 +28,11 @@ namespace Portal.Auth
                 // being tried.
                 if (JsonSerializer.Instance.TryDeserialize(response.Content.ToMemoryStream(), out AuthErrorResponse apiErrorResponse) && !string.IsNullOrEmpty(apiErrorResponse.ErrorMessage))
                 {
-                    // A missing or unrecognised code string falls back to InternalServerError
+                    // A missing or unrecognised code string falls back to UnknownError
                     // instead of failing.
                     if (!Enum.TryParse(apiErrorResponse.Code, out ErrorStatus errorStatus))
                     {
-                        errorStatus = ErrorStatus.InternalServerError;
+                        errorStatus = ErrorStatus.UnknownError;
                     }
 
                     return resultFactory.CreateServiceError((int)response.Code, errorStatus, new List<string> { apiErrorResponse.ErrorMessage });
@@ -50,7 +50,7 @@ namespace Portal.Auth
                 if (JsonSerializer.Instance.TryDeserialize(response.Content.ToMemoryStream(), out AuthErrorResponse2 apiErrorResponse2))
                 {
                     if (!Enum.TryParse(apiErrorResponse2.Code, out ErrorStatus ers))
-                        ers = ErrorStatus.InternalServerError;
+                        ers = ErrorStatus.UnknownError;
 
                     var messages = apiErrorResponse2.Message == null
                         ? new List<string>()

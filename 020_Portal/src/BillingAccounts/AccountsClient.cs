@@ -10,6 +10,7 @@ using Portal.Common;
 using Portal.DataModel.BillingAccounts;
 using Portal.DataModel.BillingAccounts.Responses;
 using Vostok.Logging.Abstractions;
+using SearchRequest = Portal.Client.Base.Request.v1_0.Searching.SearchRequest;
 
 namespace Portal.BillingAccounts
 {

@@ -1,6 +1,7 @@
 using Kontur.Rest.Filter;
 using Portal.ClientEx.Common.ClusterClient;
 using Portal.Common;
+using SearchRequest = Portal.Client.Base.Request.v1_0.Searching.SearchRequest;
 
 namespace Portal.BillingAccounts
 {

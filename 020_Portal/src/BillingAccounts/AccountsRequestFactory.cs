@@ -4,6 +4,7 @@ using Portal.BillingAccounts;
 using Portal.Common;
 using static Portal.BillingAccounts.AccountsRequestBuilderExtensions;
 using Portal.ClientEx.Events;
+using SearchRequest = Portal.Client.Base.Request.v1_0.Searching.SearchRequest;
 
 namespace Portal.BillingAccounts
 {

@@ -20,7 +20,7 @@ namespace Portal.BillingAccounts
 
             // The raw body text is kept as the single message so unparseable responses are still
             // visible to the caller.
-            return resultFactory.CreateServiceError((int) response.Code, ErrorStatus.ResponseMapping,
+            return resultFactory.CreateServiceError((int) response.Code, ErrorStatus.UnknownError,
                 new List<string> { response.Content.ToString() });
         }
     }

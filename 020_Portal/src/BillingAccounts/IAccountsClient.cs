@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Portal.Common;
 using Portal.DataModel.BillingAccounts.Responses;
+using SearchRequest = Portal.Client.Base.Request.v1_0.Searching.SearchRequest;
 
 namespace Portal.BillingAccounts
 {

@@ -6,6 +6,7 @@ using Portal.Common;
 using Portal.DataModel.Cerberus;
 using Portal.DataModel.CerberusV2;
 using Vostok.Logging.Abstractions;
+using Portal.ClientEx.Common.PortalClient;
 
 namespace Portal.Cerberus
 {

@@ -7,6 +7,7 @@ using Portal.DataModel.Cerberus.Entities;
 using Vostok.Logging.Abstractions;
 using Portal.Common;
 using System.Threading.Tasks;
+using Portal.ClientEx.Common.PortalClient;
 
 namespace Portal.Cerberus
 {

@@ -42,12 +42,12 @@ namespace Portal.Cerberus
             // replaced with "Субъект" in its messages. When no response code is present, 404 is
             // used. Any other failure passes through unchanged.
             if (!result.IsSuccessful())
-                return result.ServiceErrorStatus == ErrorStatus.CerberusPrincipalNotFound
+                return result.ServiceErrorStatus == ErrorStatus.PrincipalNotFound
                     ? OperationResult<IList<ServiceModel>>.CreateServiceError(
                         result.ServiceResponseCode ?? 404,
-                        ErrorStatus.Cerberus_SubjectNotFound,
+                        ErrorStatus.PrincipalNotFound,
                         result.ServiceErrorMessages.Select(message => message.Replace("Принципал", "Субъект")).ToList())
-                    : new OperationResult<IList<ServiceModel>>(result);
+                    : new OperationResult<IList<ServiceModel>>(result, null);
 
             var response = result.Response.Assignments.Select(item => new ServiceModel
             {
@@ -76,10 +76,10 @@ namespace Portal.Cerberus
             return result.IsSuccessful()
                 ? new OperationResult(result.Status, 201,
                     result.ServiceErrorStatus, result.ServiceErrorMessages)
-                : result.ServiceErrorStatus == ErrorStatus.CerberusPrincipalNotFound
+                : result.ServiceErrorStatus == ErrorStatus.PrincipalNotFound
                     ? OperationResult.CreateServiceError(
                         result.ServiceResponseCode ?? 404,
-                        ErrorStatus.Cerberus_SubjectNotFound,
+                        ErrorStatus.PrincipalNotFound,
                         result.ServiceErrorMessages.Select(message => message.Replace("Принципал", "Субъект")).ToList())
                     : result.WithoutResponse;
         }
@@ -102,10 +102,10 @@ namespace Portal.Cerberus
             return result.IsSuccessful()
                 ? new OperationResult(result.Status, 204,
                     result.ServiceErrorStatus, result.ServiceErrorMessages)
-                : result.ServiceErrorStatus == ErrorStatus.CerberusPrincipalNotFound
+                : result.ServiceErrorStatus == ErrorStatus.PrincipalNotFound
                     ? OperationResult.CreateServiceError(
                         result.ServiceResponseCode ?? 404,
-                        ErrorStatus.Cerberus_SubjectNotFound,
+                        ErrorStatus.PrincipalNotFound,
                         result.ServiceErrorMessages.Select(message => message.Replace("Принципал", "Субъект")).ToList())
                     : result.WithoutResponse;
         }
@@ -128,7 +128,7 @@ namespace Portal.Cerberus
             var result = await principalsClient.SearchPrincipals(principalsRequest, timeout, sessionId).ConfigureAwait(false);
 
             if (!result.IsSuccessful())
-                return new OperationResult<SearchResponse<UserModel>>(result);
+                return new OperationResult<SearchResponse<UserModel>>(result, null);
 
             var response = new SearchResponse<UserModel>
             {

@@ -6,6 +6,8 @@ using Portal.DataModel.CerberusV2;
 using Vostok.Clusterclient.Core.Model;
 using GetPrincipalPermissionsRequest = Portal.DataModel.CerberusV2.GetPrincipalPermissionsRequest;
 using SetPermissionsRequest = Portal.DataModel.CerberusV2.SetPermissionsRequest;
+using PrincipalPermittee = Portal.DataModel.CerberusV2.PrincipalPermittee;
+using RolePermittee = Portal.DataModel.CerberusV2.RolePermittee;
 
 namespace Portal.CerberusV2
 {

@@ -34,12 +34,12 @@ namespace Portal.CerberusV2
         {
             builder.AppendToQuery("cerberus-target-type", request.CerberusTarget.Type);
 
-            // Only subscription targets are supported. The target is cast to CerberusObjectId to
+            // Only object targets are supported. The target is cast to CerberusObjectId to
             // read its id, and any other type throws. Note that the target type has already been
             // appended to the query before the throw.
             var cerberusTargetId = request.CerberusTarget.Type switch
             {
-                CerberusTargetType.Subscription => ((CerberusObjectId)request.CerberusTarget).Id.ToString(),
+                CerberusTargetType.Object => ((CerberusObjectId)request.CerberusTarget).Id.ToString(),
                 _ => throw new ArgumentOutOfRangeException($"Unsupported request with cerberus target type {request.CerberusTarget.Type}")
             };
             

@@ -43,9 +43,9 @@ namespace Portal.Certificates
         public Task<OperationResult<Dictionary<string, string>>> RegisterAsync2(X509Certificate2 cert, TimeSpan? timeout = null, string sessionId = null)
         {
             // A certificate the builder cannot turn into a request becomes a local 400
-            // ValidationError and nothing is sent.
+            // IncorrectFormat error and nothing is sent.
             if (!RegisterRequestBuilder.TryCreateRegisterRequest(cert, out var request))
-                return Task.FromResult(OperationResult<Dictionary<string, string>>.CreateServiceError(400, ErrorStatus.ValidationError, notValidCertificateErrorMessages));
+                return Task.FromResult(OperationResult<Dictionary<string, string>>.CreateServiceError(400, ErrorStatus.IncorrectFormat, notValidCertificateErrorMessages));
             return RegisterAsync2(request, timeout, sessionId);
         }
 
@@ -66,7 +66,7 @@ namespace Portal.Certificates
             // A blank thumbprint is rejected locally with 400, the same as in UpdateAsync and
             // GetFieldsAsync.
             if (string.IsNullOrWhiteSpace(request.Thumbprint))
-                return Task.FromResult(OperationResult<Dictionary<string, string>>.CreateServiceError(400, ErrorStatus.ValidationError, badThumbprintErrorMessages));
+                return Task.FromResult(OperationResult<Dictionary<string, string>>.CreateServiceError(400, ErrorStatus.IncorrectFormat, badThumbprintErrorMessages));
 
             // A request carrying fields uses a single sequential attempt; a bare registration may
             // fork to three replicas.
@@ -92,14 +92,14 @@ namespace Portal.Certificates
         public Task<OperationResult> UpdateAsync(UpdateRequest request, TimeSpan? timeout = null, string sessionId = null)
         {
             if (string.IsNullOrWhiteSpace(request.Thumbprint))
-                return Task.FromResult(OperationResult.CreateServiceError(400, ErrorStatus.ValidationError, badThumbprintErrorMessages));
+                return Task.FromResult(OperationResult.CreateServiceError(400, ErrorStatus.IncorrectFormat, badThumbprintErrorMessages));
             return clusterClientSender.SendAsync(factory.UpdateRequest(request, sessionId), RequestStrategy.Sequential1, log, timeout);
         }
 
         public Task<OperationResult<Dictionary<string, string>>> GetFieldsAsync(GetRequest request, TimeSpan? timeout = null, string sessionId = null)
         {
             if (string.IsNullOrWhiteSpace(request.Thumbprint))
-                return Task.FromResult(OperationResult<Dictionary<string, string>>.CreateServiceError(400, ErrorStatus.ValidationError, badThumbprintErrorMessages));
+                return Task.FromResult(OperationResult<Dictionary<string, string>>.CreateServiceError(400, ErrorStatus.IncorrectFormat, badThumbprintErrorMessages));
             return clusterClientSender.SendAsync<Dictionary<string, string>>(factory.GetRequest(request, sessionId), RequestStrategy.Forking3, log, timeout);
         }
 

@@ -14,7 +14,7 @@ namespace Portal.Certificates
             if (searchRequest.Skip.HasValue) builder.AppendToQuery("skip", searchRequest.Skip.Value);
             if (searchRequest.Take.HasValue) builder.AppendToQuery("take", searchRequest.Take.Value);
             // The query key "Filter" is capitalised, unlike the other keys.
-            if (searchRequest.Filter != null) builder.AppendToQuery("Filter", searchRequest.Filter.SerializeToString());
+            if (searchRequest.Filter != null) builder.AppendToQuery("Filter", searchRequest.Filter.SerializeToString(Kontur.Rest.Filter.FilterFieldFormatMode.Normal));
             if (searchRequest.Fields != null) SetFields(builder, searchRequest.Fields);
             if (!string.IsNullOrEmpty(searchRequest.SortBy)) builder.AppendToQuery("sort-by", searchRequest.SortBy);
             // Maps the enum to the service's "asc" and "desc" literals; any non-Ascending value

@@ -2,7 +2,6 @@ using Portal.Common;
 using Vostok.Clusterclient.Core.Model;
 using Portal.Requisites;
 
-using Portal.Certificates.Rest.Parameters.Request;
 namespace Portal.Certificates
 {
 	/// <summary>

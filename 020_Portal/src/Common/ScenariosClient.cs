@@ -55,7 +55,7 @@ namespace Portal.Common
                 var patchRequest = PatchRequest(request.UserId, request.FieldName, value, version);
                 var result = await requisitesClient.Users.PatchAsync(patchRequest).ConfigureAwait(false);
                 // Any error other than an outdated version is final and returned without retry.
-                if (result.IsSuccessful() || result.ServiceErrorStatus != ErrorStatus.DataIsOutdated)
+                if (result.IsSuccessful() || result.ServiceErrorStatus != ErrorStatus.RejectedByFilter)
                 {
                     return result;
                 }

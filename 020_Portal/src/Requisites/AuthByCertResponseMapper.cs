@@ -39,11 +39,11 @@ namespace Portal.Requisites
             var validationMessages = err.Message != null ? new List<string> {err.Message} : new List<string>();
             // An untrusted certificate needs both HTTP 403 and a 403 code in the body. A 403 whose
             // body code differs falls through to the generic service error below.
-            if (response.Code == ResponseCode.Forbidden && err.Code == 403)
+            if (response.Code == ResponseCode.Forbidden && err.Code == AuthByCertError.UntrustedCertificate)
                 return AuthByCertResult.CreateUntrustedCert(new AuthByCertResponse {TrustedThumbprints = err.TrustedThumbprints}, ErrorStatus.UntrustedCertificate, validationMessages, err.AggregateChainStatus);
             // A heuristic rejection likewise needs HTTP 400 and a 400 body code, and it carries
             // the trusted thumbprints back to the caller.
-            if (response.Code == ResponseCode.BadRequest && err.Code == 400)
+            if (response.Code == ResponseCode.BadRequest && err.Code == AuthByCertError.UntrustedHeuristic)
                 return AuthByCertResult.CreateUntrustedHeuristic(new AuthByCertResponse {TrustedThumbprints = err.TrustedThumbprints}, ErrorStatus.UntrustedHeuristic, validationMessages, err.AggregateChainStatus);
 
             // The numeric body code is parsed as an ErrorStatus name or value. A code with no
@@ -54,7 +54,7 @@ namespace Portal.Requisites
             }
 
             // A 404 body code always maps to UserNotFound, whatever the parse gave.
-            if (err.Code == 404)
+            if (err.Code == AuthByCertError.UserNotFound)
             {
                 status = ErrorStatus.UserNotFound;
             }

@@ -35,12 +35,12 @@ namespace Portal.Requisites
         }
 
         /// <summary>
-        /// A conflict is reported as a service error with ErrorStatus.Conflict and is the only
+        /// A conflict is reported as a service error with ErrorStatus.MergeConflict and is the only
         /// outcome that carries conflict details.
         /// </summary>
         public static MergeOrganizationsResult CreateConflict(int responseCode, IList<string>? errorMessages, EntityMergeConflicts? conflicts)
         {
-            return new MergeOrganizationsResult(OperationStatus.ServiceError, responseCode, ErrorStatus.Conflict, errorMessages, conflicts);
+            return new MergeOrganizationsResult(OperationStatus.ServiceError, responseCode, ErrorStatus.MergeConflict, errorMessages, conflicts);
         }
 
         public static MergeOrganizationsResult CreateServiceError(int responseCode, ErrorStatus errorStatus, IList<string>? errorMessages)

@@ -35,11 +35,11 @@ namespace Portal.Requisites
 
         /// <summary>
         /// The only factory that passes conflict data; it reports a service error with
-        /// ErrorStatus.Conflict.
+        /// ErrorStatus.MergeConflict.
         /// </summary>
         public static MergeUsersResult CreateConflict(int responseCode, IList<string> errorMessages, EntityMergeConflicts conflicts)
         {
-            return new MergeUsersResult(OperationStatus.ServiceError, responseCode, ErrorStatus.Conflict, errorMessages, conflicts);
+            return new MergeUsersResult(OperationStatus.ServiceError, responseCode, ErrorStatus.MergeConflict, errorMessages, conflicts);
         }
 
         public static MergeUsersResult CreateServiceError(int responseCode, ErrorStatus errorStatus, IList<string> errorMessages)

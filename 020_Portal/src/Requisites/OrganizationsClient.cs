@@ -4,12 +4,12 @@ using System.Threading.Tasks;
 using JetBrains.Annotations;
 using Portal.ClientEx.Common.ClusterClient;
 using Portal.Common;
-using Portal.Common.RequestFactory;
 using Portal.DataModel.Requisites.Requests.Remove;
 using Portal.Requisites.Requests;
 using Portal.Requisites.Responses;
 using Vostok.Logging.Abstractions;
 using SearchRequest = Portal.Common.SearchRequest;
+using Portal.ClientEx.Common.PortalClient;
 
 namespace Portal.Requisites
 {

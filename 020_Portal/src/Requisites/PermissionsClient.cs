@@ -4,8 +4,8 @@ using System.Threading.Tasks;
 using JetBrains.Annotations;
 using Portal.ClientEx.Common.ClusterClient;
 using Portal.Common;
-using Portal.Common.RequestFactory;
 using Vostok.Logging.Abstractions;
+using Portal.ClientEx.Common.PortalClient;
 
 namespace Portal.Requisites
 {

@@ -8,6 +8,7 @@ using Portal.Requisites.Requests;
 using Portal.Requisites.Responses;
 using Vostok.Logging.Abstractions;
 using SearchRequest = Portal.Common.SearchRequest;
+using Portal.ClientEx.Common.PortalClient;
 
 
 namespace Portal.Requisites

@@ -1,5 +1,4 @@
 using System;
-using Portal.ClientEx.Requisites.Requests;
 using Portal.Common;
 using Portal.Requisites.Requests;
 using Vostok.Clusterclient.Core.Model;

@@ -33,7 +33,7 @@ namespace Portal.Requisites
             // The sort direction is sent as "asc" only for Asc; every other value is sent as
             // "desc".
             if (searchRequest.SortDirection.HasValue)
-                builder.AppendToQuery("sort-direction", searchRequest.SortDirection.Value == SortDirection.Asc ? "asc" : "desc");
+                builder.AppendToQuery("sort-direction", searchRequest.SortDirection.Value == SortDirection.Ascending ? "asc" : "desc");
 
             // Filter and fields come last, after paging and sorting, and are themselves skipped
             // when null or empty.

@@ -1,5 +1,4 @@
 using System;
-using Portal.DataModel.Requisites.Permissions;
 
 namespace Portal.Requisites
 {
@@ -132,7 +131,7 @@ namespace Portal.Requisites
 
                 // A group subject resolves to the users-in-group path, so its permissions hang
                 // under "groups/{id}/users".
-                case PermissionSubjectType.UserGroup:
+                case PermissionSubjectType.UsersInGroup:
                     return UsersInGroup(subject.Id);
 
                 // Any other subject type, including an undefined enum value, throws, so no request
@@ -173,7 +172,7 @@ namespace Portal.Requisites
                     
                     // User groups can be named by one id or as all of them; there is no in-group
                     // form here.
-                    case PermissionObjectType.UserGroup:
+                    case PermissionObjectType.UsersGroup:
                         if (objects.IsUsersGroup())
                             return UsersGroup(objects.Id.Value);
                         
@@ -196,7 +195,7 @@ namespace Portal.Requisites
                         break;
                     
                     // Organization groups mirror user groups: one by id or all of them.
-                    case PermissionObjectType.OrganizationGroup:
+                    case PermissionObjectType.OrganizationsGroup:
                         if (objects.IsOrganizationsGroup())
                             return OrganizationsGroup(objects.Id.Value);
                         

@@ -1,6 +1,5 @@
 using System;
 using Portal.Common;
-using Portal.ClientEx.Requisites.Requests;
 using Portal.Requisites.Requests;
 using Vostok.Clusterclient.Core.Model;
 using Portal.DataModel.Requisites.Requests.Append;

@@ -15,7 +15,7 @@ namespace Portal.Sessions
     internal interface ISessionsClient
     {
         Task<OperationResult<SessionState>> GetSessionStateAsync(string sessionId, TimeSpan? timeout = null);
-        Task<OperationResult<int>> GetSessionsCountAsync(string sessionId, IList<string> excludeTypes, TimeSpan? timeout = null);
+        Task<OperationResult<int>> GetSessionsCountAsync(string sessionId, IList<string> excludeTypes = null, TimeSpan? timeout = null);
         Task<OperationResult> DeleteSessionAsync(string sessionId, TimeSpan? timeout = null);
         /// <summary>
         /// With exceptMe true, the session given by sessionId is kept and the user's other sessions

@@ -178,7 +178,7 @@ namespace Portal.Sessions
 
             if (result.Response.FactorTypesProvided < 2)
             {
-                var errorResult = OperationResultFactory.Instance.CreateServiceError(403, ErrorStatus.NotCompleted, new List<string>() { "Сессия не двухфакторная" });
+                var errorResult = OperationResultFactory.Instance.CreateServiceError(403, ErrorStatus.NotValid2Factor, new List<string>() { "Сессия не двухфакторная" });
                 return new OperationResult<SessionState>(errorResult, null);
             }
 

@@ -8,5 +8,6 @@ public enum WhiteboardLinkType
     /// </summary>
     View = 1,
     Edit,
-    SilentView
+    SilentView,
+    SyncDisabled
 }

@@ -17,12 +17,12 @@ namespace TelnoVik.Talk.Whiteboards.Server.Extensions
             if (!whiteboardLink.IsPermanent())
                 return true;
 
-            return whiteboard.LinkAccess?.Scope == ResourceLinkAccessScope.Public || CheckUserAccess(user, whiteboard);
+            return whiteboard.LinkAccess?.Scope == ResourceLinkAccessScope.Global || CheckUserAccess(user, whiteboard);
         }
 
         /// <summary>
         /// Anonymous users are always refused; non-members get in only when link access scope is
-        /// Link, and members always get in.
+        /// Domain, and members always get in.
         /// </summary>
         private static bool CheckUserAccess(WsUserInfo user, Whiteboard whiteboard)
         {
@@ -30,7 +30,7 @@ namespace TelnoVik.Talk.Whiteboards.Server.Extensions
                 return false;
 
             if (!whiteboard.UserIds.Contains(user.UserId))
-                return whiteboard.LinkAccess?.Scope is ResourceLinkAccessScope.Link;
+                return whiteboard.LinkAccess?.Scope is ResourceLinkAccessScope.Domain;
 
             return true;
         }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using TelnoVik.Talk.Actors.Entities;
 using Talk.Platform.Common.Actors;
+using TelnoVik.Talk.Permissions.Abstractions;
 using TelnoVik.Talk.Permissions.Abstractions.Entities;
 using TelnoVik.Talk.Resources.Access.LinkAccess;
 using TelnoVik.Talk.Resources.Entities;

@@ -12,7 +12,7 @@ public static class NormativApiClientConfigurationExtension
     {
         // ApiUrl binds from the "Normativ" section, while ApiKey is copied afterwards from
         // PortalSettings:PortalApiKey, so a key under "Normativ" is overwritten.
-        dependencies.AddOptions<NormativApiClientConfiguration>(configuration, "Normativ").Configure(opts =>
+        dependencies.AddOptions<NormativApiClientConfiguration>(configuration, "Normativ").Configure<NormativApiClientConfiguration>(opts =>
         {
             var portalConfigurationSection = configuration.GetSection("PortalSettings");
             opts.ApiKey = portalConfigurationSection.GetValue<string>("PortalApiKey");

@@ -1,7 +1,6 @@
 using Backyard.Data;
 
 using Talk.Platform.Common;
-using TelnoVik.Talk.Kiosk.Gadget.Data;
 using TelnoVik.Talk.Platform.UserDomains.Domain;
 
 namespace TelnoVik.Talk.Kiosk.Domain

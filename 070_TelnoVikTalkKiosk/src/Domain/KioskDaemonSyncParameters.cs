@@ -1,5 +1,3 @@
-using TelnoVik.Talk.Kiosk.Gadget.Data;
-
 namespace TelnoVik.Talk.Kiosk.Domain
 {
     /// <summary>

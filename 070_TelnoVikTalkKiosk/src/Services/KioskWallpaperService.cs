@@ -1,5 +1,7 @@
 using System.Text.Json;
 
+using Backyard.Data.Extensions;
+
 using Microsoft.Extensions.Logging;
 
 using MongoDB.Driver;

@@ -1,4 +1,5 @@
 using System;
+using TelnoVik.Talk.Permissions.Abstractions;
 using TelnoVik.Talk.Permissions.Abstractions.Entities;
 
 namespace TelnoVik.Talk.Permissions.Model;

@@ -11,7 +11,7 @@ using TelnoVik.Talk.Common.Log;
 using TelnoVik.Talk.DistributedCache;
 using TelnoVik.Talk.DistributedCache.Abstractions;
 using TelnoVik.Talk.Permissions.Abstractions.Entities;
-using TelnoVik.Talk.Permissions.Abstractions.Services;
+using TelnoVik.Talk.Permissions.Abstractions;
 using TelnoVik.Talk.Permissions.Model;
 using TelnoVik.Talk.Permissions.Utils;
 using TelnoVik.Talk.Platform.UserDomains.Applications;
@@ -179,7 +179,7 @@ public class ActorPermissionsService : IActorPermissionsService
         // are, even if their roles changed since.
         var actorsNotInCacheIds = actorsNotInCache.Where(x => x.Type == ActorType.RegisteredUser).Select(x => x.Id).ToArray();
         var usersRolesWithPermissionsMap = actorsNotInCacheIds.Any()
-                                               ? (await _userRolesService.GetRolesWithPermissionsByUserIds(domain, actorsNotInCacheIds))
+                                               ? (await _userRolesService.GetRolesWithPermissionsByUserIds(domain, actorsNotInCacheIds, includeClientInvisible: true))
                                                .ToDictionary(x => x.UserId, x => x.Roles)
                                                : new Dictionary<string, UserRoleDescription[]>();
 
@@ -422,8 +422,8 @@ public class ActorPermissionsService : IActorPermissionsService
     {
         var defaultUserRoleType = actor.Type switch
                                   {
-                                      ActorType.RegisteredUser => DefaultUserRoleType.DefaultUserRole,
-                                      ActorType.ServiceUser => DefaultUserRoleType.DefaultApplicationUserRole,
+                                      ActorType.RegisteredUser => DefaultUserRoleType.User,
+                                      ActorType.ServiceUser => DefaultUserRoleType.AnonymousUser,
                                       _ => (DefaultUserRoleType?)null
                                   };
         if (!defaultUserRoleType.HasValue)
@@ -460,7 +460,7 @@ public class ActorPermissionsService : IActorPermissionsService
     {
         // The domain default user role is cached for 30 minutes, the other default roles for 1
         // hour. Actor sets are cached for 3 minutes.
-        return defaultUserRoleType == DefaultUserRoleType.DefaultUserRole
+        return defaultUserRoleType == DefaultUserRoleType.User
                    ? _defaultUserRoleCacheTtl
                    : _otherDefaultRolesCacheTtl;
     }
@@ -471,7 +471,7 @@ public class ActorPermissionsService : IActorPermissionsService
     {
         // An externally supplied array, even an empty one, skips the per-user lookup. An empty
         // array means "no assigned roles".
-        var userRoleDescriptions = externalUserRoleDescriptions ?? await _userRolesService.GetRolesWithPermissionsByUserId(userActor.Domain, userActor.Entity.Id);
+        var userRoleDescriptions = externalUserRoleDescriptions ?? await _userRolesService.GetRolesWithPermissionsByUserId(userActor.Domain, userActor.Entity.Id, includeClientInvisible: true);
 
         if (userRoleDescriptions.Length == 0)
             return [];

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using TelnoVik.Talk.Actors.Entities;
+using TelnoVik.Talk.Permissions.Abstractions;
 using TelnoVik.Talk.Permissions.Abstractions.Entities;
 using TelnoVik.Talk.Platform.UserDomains.Domain;
 using TelnoVik.Talk.Resources;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using TelnoVik.Talk.AuditLog;
+using TelnoVik.Talk.Permissions.Abstractions;
 using TelnoVik.Talk.Permissions.Abstractions.Entities;
 using TelnoVik.Talk.Platform.UserDomains.Domain;
 using TelnoVik.Talk.Platform.Users.Domain;
@@ -38,7 +39,7 @@ public interface IUserRolesService
     Task<UserRoleDescription[]> GetRolesWithPermissionsByUserId(UserDomain domain, string userId, bool includeClientInvisible);
     Task<UsersRolesDescription[]> GetRolesWithPermissionsByUserIds(UserDomain domain, string[] userIds, bool includeClientInvisible);
     Task<UsersRolesInfo[]> GetRolesByUserIds(UserDomain domain, string[] userIds, bool includeClientInvisible);
-    Task<List<ApiUserRoleInfo>> GetUsersGroupRoles(UserDomain domain, string[] userIds, bool includeClientInvisible);
+    Task<List<ApiUserRoleInfo>> GetUsersGroupRoles(UserDomain domain, string[] userIds, bool useCache);
     /// <summary>
     /// The overload without a workspace looks up users across workspaces. The result is keyed by
     /// user id.

@@ -1,5 +1,5 @@
 using TelnoVik.Talk.Permissions.Abstractions.Entities;
-using TelnoVik.Talk.Permissions.Abstractions.Services;
+using TelnoVik.Talk.Permissions.Abstractions;
 using TelnoVik.Talk.Permissions.Utils;
 using TelnoVik.Talk.Platform.UserDomains.Domain;
 using TelnoVik.Talk.Platform.UserDomains.Extensions;

@@ -3,6 +3,7 @@ using Microsoft.Extensions.Logging;
 using TelnoVik.Talk.AuditLog;
 using TelnoVik.Talk.Common.Exceptions;
 using TelnoVik.Talk.DistributedCache.Abstractions;
+using TelnoVik.Talk.Permissions.Abstractions;
 using TelnoVik.Talk.Permissions.Abstractions.Entities;
 using TelnoVik.Talk.Permissions.Model;
 using TelnoVik.Talk.Permissions.Utils;
@@ -10,7 +11,6 @@ using TelnoVik.Talk.Platform.UserDomains.Domain;
 using TelnoVik.Talk.Platform.UserDomains.Extensions;
 using TelnoVik.Talk.Platform.UserDomains.Services;
 using TelnoVik.Talk.Platform.Users.Domain;
-using TelnoVik.Talk.Platform.Users.Domain.Extensions;
 using TelnoVik.Talk.Platform.Users.Services;
 using TelnoVik.Talk.UserRoles.WebService.Api;
 using TelnoVik.Talk.UserRoles.WebService.Client;
@@ -177,6 +177,16 @@ public class UserRolesService : IUserRolesService
                            Roles = u.Roles.ToUserRoleInfos(domain, includeClientInvisible),
                        })
                .ToArray();
+    }
+
+    public async Task<List<ApiUserRoleInfo>> GetUsersGroupRoles(UserDomain domain, string[] userIds, bool useCache)
+    {
+        var productIds = domain.GetProductIds().ToArray();
+        if (!useCache)
+            return await SendGetUsersRoles(domain, userIds, productIds, userRolesWebServiceClient.GetUsersGroupRoles);
+
+        return await cache.GetOrCreate($"usersGroupRoles_{domain.Id}_{string.Join(",", userIds)}",
+                   async _ => await SendGetUsersRoles(domain, userIds, productIds, userRolesWebServiceClient.GetUsersGroupRoles), CacheTtl);
     }
 
     private async Task<List<ApiUsersRolesInfo>> GetRolesByUserIdsInternal(UserDomain domain, string[] userIds, string[] productIds, bool includePermissions)

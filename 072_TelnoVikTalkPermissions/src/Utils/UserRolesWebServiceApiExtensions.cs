@@ -6,6 +6,7 @@ using Microsoft.Extensions.Logging;
 
 using TelnoVik.Talk.AuditLog;
 using TelnoVik.Talk.Platform.UserDomains.Domain;
+using TelnoVik.Talk.Permissions.Abstractions;
 using TelnoVik.Talk.Permissions.Abstractions.Entities;
 using TelnoVik.Talk.Permissions.Model;
 using TelnoVik.Talk.UserRoles.WebService.Api;
@@ -172,12 +173,12 @@ internal static class UserRolesWebServiceApiExtensions
     // NOTE Название типов от сервиса ролей, соответствия c ApiDefaultUserRoleType лучше не ломать: такие роли будут не найдены.
     public static ApiDefaultUserRoleType ToApiDefaultUserRoleType(this DefaultUserRoleType defaultUserRoleType)
     {
-        // Technical maps to None on the service side, so it has no distinct service type. Any
-        // value not listed throws rather than sending an unknown type.
+        // Each type maps to the service type of the same name. Any value not listed throws rather
+        // than sending an unknown type.
         return defaultUserRoleType switch
                {
-                   DefaultUserRoleType.Technical => ApiDefaultUserRoleType.None,
-                   DefaultUserRoleType.Administrator => ApiDefaultUserRoleType.Admin,
+                   DefaultUserRoleType.User => ApiDefaultUserRoleType.User,
+                   DefaultUserRoleType.AnonymousUser => ApiDefaultUserRoleType.AnonymousUser,
                    DefaultUserRoleType.Guest => ApiDefaultUserRoleType.Guest,
                    _ => throw new ArgumentOutOfRangeException(nameof(defaultUserRoleType), defaultUserRoleType, "Неизвестный тип дефолтной роли"),
                };

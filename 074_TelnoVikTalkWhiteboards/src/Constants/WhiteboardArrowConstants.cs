@@ -6,7 +6,7 @@ public static class WhiteboardArrowConstants
     /// The allowed range for relative attachment points, from -0.499 to 0.499. The ends are just
     /// inside plus or minus one half.
     /// </summary>
-    public static readonly (double, double) RelativePointRange = (-0.499, 0.499);
+    public static readonly (double min, double max) RelativePointRange = (-0.499, 0.499);
 
     /// <summary>
     /// String values stored for the start and end cap styles of an arrow.

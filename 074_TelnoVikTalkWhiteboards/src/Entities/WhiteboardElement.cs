@@ -13,7 +13,7 @@ public class WhiteboardElement : IHasPrimaryKey<string>
 
     public string ObjId { get; init; } = null!;
 
-    public WhiteboardKey BoardKey { get; init; } = null!;
+    public WhiteboardKey BoardKey { get; init; }
 
     /// <summary>
     /// Stored under the short field name "props", so renaming the property leaves the stored field

@@ -35,6 +35,6 @@ internal static class WhiteboardElementExtensions
             currentValue = nextValue;
         }
 
-        return ((currentValue as WhiteboardSimplePropertyValue<T>)?.Value)!;
+        return currentValue is WhiteboardSimplePropertyValue<T> leaf ? leaf.Value : default!;
     }
 }

@@ -1,7 +1,7 @@
 using TelnoVik.Talk.Resources;
 using TelnoVik.Talk.Whiteboards.Common.Models;
 using TelnoVik.Talk.Whiteboards.Entities;
-using TelnoVik.Talk.Whiteboards.Permissions.Roles;
+using static TelnoVik.Talk.Whiteboards.Permissions.Roles;
 
 namespace TelnoVik.Talk.Whiteboards.Extensions;
 
@@ -9,13 +9,13 @@ public static class WhiteboardLinkExtensions
 {
     public static string ToRole(this WhiteboardLink whiteboardLink)
     {
-        // Editor, Viewer and NoLink all map to the editor role id in lower case. Any other link
+        // Edit, View and SilentView all map to the editor role id in lower case. Any other link
         // type throws.
         return whiteboardLink.Type switch
                {
-                   WhiteboardLinkType.Editor
-                   or WhiteboardLinkType.Viewer
-                   or WhiteboardLinkType.NoLink => Editor.RoleId.ToLowerInvariant(),
+                   WhiteboardLinkType.Edit
+                   or WhiteboardLinkType.View
+                   or WhiteboardLinkType.SilentView => Editor.RoleId.ToLowerInvariant(),
 
                    _ => throw new ArgumentOutOfRangeException(nameof(whiteboardLink.Type))
                };

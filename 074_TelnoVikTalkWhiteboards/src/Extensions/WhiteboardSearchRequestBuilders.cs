@@ -28,6 +28,27 @@ public static class WhiteboardSearchRequestBuilders
         };
     }
 
+    /// <summary>
+    /// Recent boards are picked by keys before the search, so that membership adds no condition.
+    /// </summary>
+    public static FilterDefinition<Whiteboard> ApplyMembershipFilter(this WhiteboardSearchRequest searchRequest)
+    {
+        return searchRequest.Membership switch
+        {
+            WhiteboardMembership.All or WhiteboardMembership.Recent => Builders<Whiteboard>.Filter.Empty,
+            WhiteboardMembership.OwnedByUser => Builders<Whiteboard>.Filter.Eq(w => w.CreatedBy.Id, searchRequest.MemberId),
+            WhiteboardMembership.AvailableToUser => Builders<Whiteboard>.Filter.Eq(w => w.CreatedBy.Id, searchRequest.MemberId) | Builders<Whiteboard>.Filter.AnyEq(w => w.UserIds, searchRequest.MemberId),
+            _ => throw new BadRequestException($"Неизвестное значение параметра Membership = '{searchRequest.Membership}'", LogLevel.Warning, "Неизвестное значение параметра Membership = '{membership}'", new object[] { searchRequest.Membership })
+        };
+    }
+
+    public static FilterDefinition<Whiteboard> ApplyKeysExcludeFilter(this WhiteboardSearchRequest searchRequest)
+    {
+        return searchRequest.ExcludeKeys is { Length: > 0 }
+                   ? Builders<Whiteboard>.Filter.Nin(w => w.Key, searchRequest.ExcludeKeys)
+                   : Builders<Whiteboard>.Filter.Empty;
+    }
+
     public static FilterDefinition<Whiteboard> ApplyKeysConsiderationFilter(this WhiteboardSearchRequest searchRequest)
     {
         return searchRequest.KeysConsideration switch

@@ -1,5 +1,6 @@
 using TelnoVik.Talk.Whiteboards.Entities;
 using TelnoVik.Talk.Whiteboards.Models;
+using TelnoVik.Talk.Whiteboards.Properties;
 
 namespace TelnoVik.Talk.Whiteboards.Extensions;
 

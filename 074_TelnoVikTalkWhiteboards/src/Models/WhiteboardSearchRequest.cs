@@ -20,11 +20,11 @@ public record WhiteboardSearchRequest : ResourceSearchRequest, IValidatableObjec
     public IEnumerable<ValidationResult> Validate(ValidationContext validationContext)
     {
         // Recent boards cannot be filtered by keys. Any key, or any consideration other than
-        // DocumentKey, yields one error naming both members.
+        // Ignore, yields one error naming both members.
         if (Membership == WhiteboardMembership.Recent)
         {
             // Keys defaults to an empty array, but an explicit null here would throw.
-            if (Keys.Any() || KeysConsideration != WhiteboardKeysConsideration.DocumentKey)
+            if (Keys.Any() || KeysConsideration != WhiteboardKeysConsideration.Ignore)
                 yield return new ValidationResult("Нельзя использовать фильтрацию по ключам при запросе недавних досок", [nameof(Keys), nameof(KeysConsideration)]);
         }
     }

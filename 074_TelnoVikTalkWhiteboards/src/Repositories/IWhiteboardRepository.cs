@@ -11,5 +11,5 @@ public interface IWhiteboardRepository : IExtendedRepository<Whiteboard>
     /// <summary>
     /// Applies board changes to the block state as one batch.
     /// </summary>
-    Task ApplyBlockStateModifications(IEnumerable<IWhiteboardModification> modifications);
+    Task ApplyBlockStateModifications(params IEnumerable<IWhiteboardModification> modifications);
 }

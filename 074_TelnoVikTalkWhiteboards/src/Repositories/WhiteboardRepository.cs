@@ -24,7 +24,7 @@ public class WhiteboardRepository : ExtendedRepository<Whiteboard>, IWhiteboardR
         };
     }
 
-    public async Task ApplyBlockStateModifications(IEnumerable<IWhiteboardModification> modifications)
+    public async Task ApplyBlockStateModifications(params IEnumerable<IWhiteboardModification> modifications)
     {
         // Up to 20 batches run concurrently, so writes to the same whiteboard from different
         // batches may land in any order.

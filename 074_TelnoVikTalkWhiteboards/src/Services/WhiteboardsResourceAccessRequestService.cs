@@ -3,7 +3,6 @@ using MongoDB.Driver;
 using TelnoVik.Talk.MongoDb.Extensions;
 using TelnoVik.Talk.Resources;
 using TelnoVik.Talk.Resources.Access;
-using TelnoVik.Talk.Resources.Access.Entities;
 using TelnoVik.Talk.Resources.Access.Services;
 
 namespace TelnoVik.Talk.Whiteboards.Services;

@@ -5,17 +5,16 @@ using MongoDB.Driver;
 using TelnoVik.Talk.Actors.Entities;
 using Talk.Platform.Common.Actors;
 using TelnoVik.Talk.MongoDb.Extensions;
+using TelnoVik.Talk.Permissions.Abstractions;
 using TelnoVik.Talk.Permissions.Abstractions.Entities;
 using TelnoVik.Talk.Resources;
 using TelnoVik.Talk.Resources.Access;
-using TelnoVik.Talk.Resources.Access.Entities;
-using TelnoVik.Talk.Resources.Access.Helpers;
 using TelnoVik.Talk.Resources.Access.LinkAccess;
 using TelnoVik.Talk.Resources.Access.Services;
 using TelnoVik.Talk.Resources.Entities;
 using TelnoVik.Talk.UserRoles.WebService.Client;
 using TelnoVik.Talk.Whiteboards.Exceptions;
-using TelnoVik.Talk.Whiteboards.Permissions.Roles;
+using static TelnoVik.Talk.Whiteboards.Permissions.Roles;
 
 namespace TelnoVik.Talk.Whiteboards.Services;
 
@@ -70,7 +69,7 @@ public class WhiteboardsResourceAccessService : ResourceAccessService
 
     /// <summary>
     /// Throws WhiteboardNotFoundException for an unknown key. External users also get the
-    /// ContentEditor permissions when anyone with the link can edit. Distinct removes the
+    /// ContentEditor permissions when the link is open to everyone (Global). Distinct removes the
     /// duplicates that adding these can create.
     /// </summary>
     public override async Task<IReadOnlyCollection<string>> GetActorResourcePermissions(
@@ -86,7 +85,7 @@ public class WhiteboardsResourceAccessService : ResourceAccessService
         var permissions = (await base.GetActorResourcePermissions(domainId, resourceKey, actor, actorPermissions)).AsEnumerable();
         if (actor.Type != ActorType.ExternalUser)
             return permissions.ToArray();
-        if (whiteboard.LinkAccess is {Scope: ResourceLinkAccessScope.EveryoneWithLinkCanEdit})
+        if (whiteboard.LinkAccess is {Scope: ResourceLinkAccessScope.Global})
             permissions = permissions.Concat(ContentEditor.Permissions);
         return permissions.Distinct().ToArray();
     }

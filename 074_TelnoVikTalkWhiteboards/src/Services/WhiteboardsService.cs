@@ -19,7 +19,6 @@ using TelnoVik.Talk.Whiteboards.Entities;
 using TelnoVik.Talk.Whiteboards.Exceptions;
 using TelnoVik.Talk.Whiteboards.Extensions;
 using TelnoVik.Talk.Whiteboards.Helpers;
-using TelnoVik.Talk.Whiteboards.Infrastructure;
 using TelnoVik.Talk.Whiteboards.Models;
 using TelnoVik.Talk.Whiteboards.Properties;
 using TelnoVik.Talk.Whiteboards.Repositories;

@@ -1,4 +1,5 @@
 using Backyard.Data;
+using TelnoVik.Talk.Platform.Billing.Tariffs.Domain;
 
 namespace TelnoVik.Talk.Platform.UserDomains.Domain;
 
@@ -15,6 +16,10 @@ public class UserDomain : IHasPrimaryKey<string>
     public List<string> Addresses { get; set; } = [];
     public List<string> ProductIds { get; set; } = [];
     public DomainFeatures Features { get; set; } = new();
+    /// <summary>
+    /// The domain's paid tariffs, one per product.
+    /// </summary>
+    public List<Tariff> Tariffs { get; set; } = [];
     public bool IsRootDomain { get; set; }
     public bool IsKonturDomain { get; set; }
     public bool IsRemoved { get; set; }

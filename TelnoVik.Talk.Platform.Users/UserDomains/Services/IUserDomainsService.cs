@@ -1,3 +1,5 @@
+using TelnoVik.Talk.Platform.Billing.Common.Domain;
+using TelnoVik.Talk.Platform.Billing.Tariffs.Domain;
 using TelnoVik.Talk.Platform.UserDomains.Domain;
 
 namespace TelnoVik.Talk.Platform.UserDomains.Services;
@@ -22,4 +24,9 @@ public interface IUserDomainsService
     Task<DomainAddress> EnsurePublicDomainAddress(UserDomain domain);
 
     Task<bool> IsRootDomainId(string domainId);
+
+    /// <summary>
+    /// The domain's tariff for the product; null when it has none (unpaid).
+    /// </summary>
+    Task<Tariff?> GetDomainTariff(UserDomain domain, TalkProduct product);
 }

@@ -1,6 +1,8 @@
 using MongoDB.Driver;
 using MongoDB.Driver.Linq;
 using TelnoVik.Talk.MongoDb.Extensions;
+using TelnoVik.Talk.Platform.Billing.Common.Domain;
+using TelnoVik.Talk.Platform.Billing.Tariffs.Domain;
 using TelnoVik.Talk.Platform.UserDomains.Domain;
 using TelnoVik.Talk.Platform.UserDomains.Exceptions;
 
@@ -43,6 +45,9 @@ internal class UserDomainsService(IExtendedRepository<UserDomain> domains, IDoma
     }
 
     public async Task<bool> IsRootDomainId(string domainId) => (await GetDomainById(domainId))?.IsRootDomain == true;
+
+    public Task<Tariff?> GetDomainTariff(UserDomain domain, TalkProduct product) =>
+        Task.FromResult(domain.Tariffs.FirstOrDefault(t => t.Product == product));
 
     /// <summary>
     /// "https://Talk.Example.org:443/path" and "talk.example.org" name the same address.

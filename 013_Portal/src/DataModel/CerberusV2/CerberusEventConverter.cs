@@ -31,17 +31,17 @@ namespace Portal.DataModel.CerberusV2
 
             switch (type)
             {
-                case CerberusEventType.GrantPermissions:
-                case CerberusEventType.RemovePermissions:
-                case CerberusEventType.SetPermissions:
+                case CerberusEventType.CreatePrincipalPermission:
+                case CerberusEventType.DeletePrincipalPermission:
+                case CerberusEventType.UpdatePrincipalPermission:
                     // Uses a separate serializer rather than the one passed in, which keeps this
                     // converter from being called again on the same object. The event types
                     // grouped here all share one payload shape.
                     return Portal.Common.JsonSerializer.Instance.Deserialize<PrincipalPermissionEvent>(jObject.CreateReader());
 
-                case CerberusEventType.GrantRolePermissions:
-                case CerberusEventType.RemoveRolePermissions:
-                case CerberusEventType.SetRolePermissions:
+                case CerberusEventType.CreateRolePermission:
+                case CerberusEventType.DeleteRolePermission:
+                case CerberusEventType.UpdateRolePermission:
                     return Portal.Common.JsonSerializer.Instance.Deserialize<RolePermissionEvent>(jObject.CreateReader());
 
                 default:

@@ -15,7 +15,7 @@ namespace Portal.Authorizator.Result
         /// </summary>
         public static List<Identifier> GetObjectIds(this OperationResult operationResult)
         {
-            if (operationResult.ServiceErrorStatus != ErrorStatus.BadRequest && operationResult.ServiceErrorStatus != ErrorStatus.Forbidden ||
+            if (operationResult.ServiceErrorStatus != ErrorStatus.IncorrectRequest && operationResult.ServiceErrorStatus != ErrorStatus.AccessToObjectsDenied ||
                 operationResult.ServiceErrorMessages == null) return new List<Identifier>();
 
             var results = new List<Identifier>();

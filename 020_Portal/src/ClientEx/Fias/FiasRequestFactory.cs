@@ -93,7 +93,7 @@ namespace Portal.ClientEx.Fias
                 .CreateRequestBuilderWithoutSessionId(WebRequestMethods.Get, Prefix + $"houses/{request.FiasId}")
                 .SetVersion(request.Version)
                 .AppendToQuery("division", request.Division)
-                .AppendToQuery("schema", DataModel.Fias.Entitites.FiasSchema.ExtendedFias)
+                .AppendToQuery("schema", DataModel.Fias.Entitites.FiasSchema.Gar)
                 .Build();
         }
 
@@ -183,7 +183,7 @@ namespace Portal.ClientEx.Fias
                 .AppendToQuery("parentFiasId", request.ParentFiasId)
                 .AppendToQuery("limit", request.Limit)
                 .AppendToQuery("division", request.Division)
-                .AppendToQuery("schema", DataModel.Fias.Entitites.FiasSchema.ExtendedFias)
+                .AppendToQuery("schema", DataModel.Fias.Entitites.FiasSchema.Gar)
                 .AppendToQuery("suggestUnknownParts", request.SuggestUnknownParts)
                 .Build();
         }

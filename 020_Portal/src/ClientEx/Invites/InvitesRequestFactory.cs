@@ -121,7 +121,7 @@ namespace Portal.ClientEx.Invites
             // Accept, complete and decline pass a null session and are keyed only by the invite
             // key in the query.
             var builder = builderFactory
-                .CreateRequestBuilderWithSessionId("GET", InvitesPaths.AcceptInvitePath, sessionId: null)
+                .CreateRequestBuilderWithSessionId("GET", InvitesPaths.AcceptInvitePath, givenSessionId: null)
                 .AppendToQuery("invitekey", inviteKey)
                 .AppendToQuery("back", forceBackUrl);
             return builder.Build();
@@ -132,7 +132,7 @@ namespace Portal.ClientEx.Invites
             string forceBackUrl = null)
         {
             var builder = builderFactory
-                .CreateRequestBuilderWithSessionId("GET", InvitesPaths.CompleteInvitePath, sessionId: null)
+                .CreateRequestBuilderWithSessionId("GET", InvitesPaths.CompleteInvitePath, givenSessionId: null)
                 .AppendToQuery("invitekey", inviteKey)
                 .AppendToQuery("back", forceBackUrl);
             return builder.Build();
@@ -142,7 +142,7 @@ namespace Portal.ClientEx.Invites
             string inviteKey)
         {
             var builder = builderFactory
-                .CreateRequestBuilderWithSessionId("GET", InvitesPaths.DeclineInvitePath, sessionId: null)
+                .CreateRequestBuilderWithSessionId("GET", InvitesPaths.DeclineInvitePath, givenSessionId: null)
                 .AppendToQuery("invitekey", inviteKey);
             return builder.Build();
         }
@@ -164,7 +164,7 @@ namespace Portal.ClientEx.Invites
                 builder.AppendToQuery("sort-by", request.SortBy);
 
             if (request.SortDirection != null)
-                builder.AppendToQuery("sort-direction", request.SortDirection == SortDirection.Asc ? "asc" : "desc");
+                builder.AppendToQuery("sort-direction", request.SortDirection == SortDirection.Ascending ? "asc" : "desc");
 
             if (!String.IsNullOrEmpty(request.SenderConfigurationName))
                 builder.AppendToQuery("sender", request.SenderConfigurationName);

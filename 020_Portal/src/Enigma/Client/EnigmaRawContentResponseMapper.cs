@@ -34,7 +34,7 @@ internal class EnigmaRawContentResponseMapper : IResponseMapper<OperationResult<
                 {
                     // The body is read with the library's default encoding, not the charset from
                     // the header.
-                    return OperationResult<string>.CreateServiceError((int)response.Code, ErrorStatus.ResourceNotFound, new List<string> { response.Content.ToString() });
+                    return OperationResult<string>.CreateServiceError((int)response.Code, ErrorStatus.ObjectNotFound, new List<string> { response.Content.ToString() });
                 }
             default:
                 {

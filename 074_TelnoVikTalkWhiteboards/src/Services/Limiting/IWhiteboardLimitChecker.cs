@@ -12,5 +12,6 @@ namespace TelnoVik.Talk.Whiteboards.Services.Limiting
     {
         Task<WhiteboardLimit> GetDomainWhiteboardsLimit(UserDomain domain);
         Task<WhiteboardLimit> GetUserWhiteboardsLimit(UserDomain domain, string userId);
+        Task<WhiteboardLimit> GetUserWhiteboardsLimit(string userId);
     }
 }

@@ -2,6 +2,8 @@ using TelnoVik.Talk.Platform.Billing.Common.Domain;
 using TelnoVik.Talk.Platform.Billing.Tariffs.Domain;
 using TelnoVik.Talk.Platform.UserDomains.Domain;
 using TelnoVik.Talk.Platform.UserDomains.Services;
+using TelnoVik.Talk.Platform.Users.Exception;
+using TelnoVik.Talk.Platform.Users.Services;
 using TelnoVik.Talk.Users.FeatureLimits.Entities;
 using TelnoVik.Talk.Users.FeatureLimits.Services;
 using TelnoVik.Talk.Whiteboards.Services.Limiting.Limits;
@@ -10,9 +12,10 @@ namespace TelnoVik.Talk.Whiteboards.Services.Limiting;
 
 public class WhiteboardLimitChecker : IWhiteboardLimitChecker
 {
-    public WhiteboardLimitChecker(IUserDomainsService userDomainsService, IUserFeatureLimitsServiceProvider userFeatureLimitsServiceProvider)
+    public WhiteboardLimitChecker(IUserDomainsService userDomainsService, IUsersService usersService, IUserFeatureLimitsServiceProvider userFeatureLimitsServiceProvider)
     {
         _userDomainsService = userDomainsService;
+        _usersService = usersService;
         _userFeatureLimitsService = userFeatureLimitsServiceProvider.GetUserFeatureLimitService(UserFeatureLimitType.Whiteboard);
     }
 
@@ -54,6 +57,15 @@ public class WhiteboardLimitChecker : IWhiteboardLimitChecker
         return await GetLimitByTariff(domain);
     }
 
+    /// <summary>
+    /// The limit in the user's own domain.
+    /// </summary>
+    public async Task<WhiteboardLimit> GetUserWhiteboardsLimit(string userId)
+    {
+        var user = await _usersService.GetById(userId) ?? throw new UserNotFoundException(userId);
+        return await GetUserWhiteboardsLimit(await _userDomainsService.EnsureDomainById(user.DomainId), userId);
+    }
+
     private async Task<WhiteboardLimit> GetLimitByTariff(UserDomain domain)
     {
         var mainTariff = await _userDomainsService.GetDomainTariff(domain, TalkProduct.Talk);
@@ -79,5 +91,6 @@ public class WhiteboardLimitChecker : IWhiteboardLimitChecker
     }
 
     private readonly IUserDomainsService _userDomainsService;
+    private readonly IUsersService _usersService;
     private readonly IUserFeatureLimitsService _userFeatureLimitsService;
 }

@@ -36,7 +36,7 @@ namespace Portal.DataModel.Cerberus.Utilities
             // Only Role is built; other parsed kinds throw.
             switch (rolesType)
             {
-                case RolesType.Role:
+                case RolesType.List:
                     return new Role
                     {
                         Service = serviceName,

@@ -7,6 +7,7 @@ using Portal.DataModel.CerberusV2_2.Entities.Integrations.CerberusTarget;
 using Portal.DataModel.Common.Serialization.Converters;
 using Portal.DataModel.Common.Serialization.Json;
 using Object = Portal.DataModel.CerberusV2.Object;
+using CerberusTargetType = Portal.DataModel.CerberusV2_2.Entities.Integrations.CerberusTarget.CerberusTargetType;
 
 namespace Portal.DataModel.CerberusV2_2.Converters
 {

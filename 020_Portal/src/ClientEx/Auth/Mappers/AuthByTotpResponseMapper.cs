@@ -23,14 +23,14 @@ internal class AuthByTotpResponseMapper : IResponseMapper<AuthByTotpResult>
                 JsonSerializer.Instance.Deserialize<SessionResponse>(response.Content.ToString()));
         }
 
-        // A 403 without a body would fail deserialization, so it becomes a RemoteProblem error
+        // A 403 without a body would fail deserialization, so it becomes an UnknownError error
         // with a fixed message instead.
         if (!response.HasContent)
         {
             return AuthByTotpResult.CreateError(
                 null,
                 (int) response.Code,
-                ErrorStatus.RemoteProblem,
+                ErrorStatus.UnknownError,
                 new List<string>{"Неизвестная ошибка при обработке ответа. Ответ не имел контента."},
                 null);
         }

@@ -22,8 +22,8 @@ internal class SetPasswordResponseMapper : IResponseMapper<OperationResult>
 
         if (response.Code == ResponseCode.NotModified)
         {
-            // 304 is reported as an invalid reset code with no messages.
-            return OperationResult.CreateServiceError((int) response.Code, ErrorStatus.InvalidPasswordResetCode, new List<string>());
+            // 304 is reported as SamePasswordAlreadySet with no messages.
+            return OperationResult.CreateServiceError((int) response.Code, ErrorStatus.SamePasswordAlreadySet, new List<string>());
         }
 
         // Codes the success mapper accepts other than 200 end up here as unknown errors.

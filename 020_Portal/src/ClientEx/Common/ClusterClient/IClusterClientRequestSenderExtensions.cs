@@ -57,5 +57,18 @@ namespace Portal.ClientEx.Common.ClusterClient
         {
             return sender.SendAsync(request, strategy, OperationResultFactory<TResponse>.Instance, mapper, log, timeout);
         }
+
+        /// <summary>
+        /// One attempt on one replica; the mapper decides what counts as a success.
+        /// </summary>
+        public static Task<OperationResult<TResponse>> SendAsync<TResponse>(
+            this IClusterClientRequestSender sender,
+            Request request,
+            IResponseMapper<OperationResult<TResponse>> successfulMapper,
+            ILog log,
+            TimeSpan? timeout)
+        {
+            return sender.SendAsync(request, RequestStrategy.Sequential1, OperationResultFactory<TResponse>.Instance, successfulMapper, log, timeout);
+        }
     }
 }

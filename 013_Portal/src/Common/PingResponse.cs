@@ -1,0 +1,7 @@
+namespace Portal.Common
+{
+	public class PingResponse
+	{
+		public PingStatus Status { get; set; }
+	}
+}

@@ -1,0 +1,92 @@
+using Backyard.Data;
+using Backyard.Modules;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using MongoDB.Driver;
+using Talk.Platform.Common;
+using TelnoVik.Talk.DistributedCache;
+using TelnoVik.Talk.DistributedCache.Abstractions;
+using TelnoVik.Talk.Kiosk.Domain;
+using TelnoVik.Talk.Kiosk.Exceptions;
+using TelnoVik.Talk.Kiosk.Exceptions.TempKeys;
+using TelnoVik.Talk.MongoDb.Extensions;
+using TelnoVik.Talk.Normativ.Api.Client.Configuration;
+using TelnoVik.Talk.Platform.UserDomains.Domain;
+using TelnoVik.Talk.Platform.UserDomains.Extensions;
+using TelnoVik.Talk.Platform.Users.Domain;
+using TelnoVik.Talk.Platform.Users.Extensions;
+using TelnoVik.Talk.Platform.Users.Services;
+
+namespace TelnoVik.Talk.Kiosk.Tests;
+
+[DependsOn(typeof(KioskModule))]
+public class TestModule : IModule
+{
+    public static IConfiguration Configuration = null!;
+
+    public void ConfigureDependencies(IServiceCollection dependencies)
+    {
+        dependencies.AddSingleton(Configuration)
+                    .AddMongoDbContext(Configuration)
+                    .AddMemoryCache()
+                    .AddSingleton<ITalkInMemoryCache, TalkInMemoryCache>()
+                    .AddSingleton(new NormativApiClientConfiguration { ApiUrl = "http://127.0.0.1:9" })
+                    .AddUsersSettings(Configuration)
+                    .AddDomainCacheSettings(Configuration, 5d);
+    }
+}
+
+public class KioskDaemonServiceTests
+{
+    public static ServiceProvider Build()
+    {
+        var url = new MongoUrlBuilder(Environment.GetEnvironmentVariable("MONGO_URL") ?? "mongodb://127.0.0.1:27017/?directConnection=true")
+        {
+            DatabaseName = "kiosk_tests_" + IdGenerator.Generate(8)
+        };
+        TestModule.Configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string?>
+        {
+            ["MongoDb:CommonConnectionString"] = url.ToString(),
+        }).Build();
+        var services = new ServiceCollection().AddLogging();
+        new ModuleManager(services, new DefaultServiceProviderFactory()).Configure<TestModule>();
+        return services.BuildServiceProvider();
+    }
+
+    public static async Task<UserDomain> AddDomain(IServiceProvider services, int maxKioskCount = 5)
+    {
+        var domain = new UserDomain
+        {
+            Id = IdGenerator.Generate(8), Title = "Test", Addresses = [$"{IdGenerator.Generate(6).ToLowerInvariant()}.talk.test"],
+            Features = new DomainFeatures { Enabled = [FeatureType.KioskMode], Kiosk = new KioskFeature { Available = true, Enabled = true, MaxKioskCount = maxKioskCount } },
+        };
+        await services.GetRequiredService<IExtendedRepository<UserDomain>>().AddAsync(domain);
+        return domain;
+    }
+
+    public static Task<KioskDaemon> CreateKiosk(IServiceProvider services, UserDomain domain, KioskDaemonStatus status = KioskDaemonStatus.Active) =>
+        services.GetRequiredService<IKioskDaemonService>().Create(domain, Owner.Create("admin", OwnerType.User), null!,
+            new KioskDaemonCreateParameters(" Переговорная ", "3 этаж", null, status, KioskConfiguration.Create()));
+
+    private static readonly KioskDaemonSyncParameters SyncParameters = new("pc-1", "2.0", "3.0", [], [], [], [], KioskPlatform.Electron, []);
+
+    [Fact]
+    public async Task Kiosk_Created_Synced_AndItsHeartbeatWritten()
+    {
+        await using var services = Build();
+        var kiosks = services.GetRequiredService<IKioskDaemonService>();
+        var domain = await AddDomain(services);
+
+        var kiosk = await CreateKiosk(services, domain);
+        var synced = await kiosks.Sync(domain, kiosk.Key.ToUpperInvariant(), null!, SyncParameters);
+        await kiosks.Heartbeat(domain, null!, kiosk.Token);
+        var repository = services.GetRequiredService<IKioskRepository>();
+        var beforeFlush = (await repository.GetById(kiosk.Id))!.LastActivityDate;
+        var user = await services.GetRequiredService<IUsersService>().GetById(kiosk.UserId);
+        await services.DisposeAsync();
+
+        Assert.Equal(("Переговорная", UserType.Kiosk), (user!.Firstname, user.Type));
+        Assert.Equal(("pc-1", "2.0", KioskDaemonStatus.Active), (synced!.MachineName, synced.Version, synced.Status));
+        Assert.True((await repository.GetById(kiosk.Id))!.LastActivityDate > beforeFlush);
+    }
+}

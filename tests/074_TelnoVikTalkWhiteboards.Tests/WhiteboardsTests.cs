@@ -1,0 +1,137 @@
+using Backyard.Data;
+using Backyard.Messaging;
+using Backyard.Modules;
+using MassTransit;
+using MassTransit.Testing;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using MongoDB.Driver;
+using TelnoVik.Talk.Common.Exceptions;
+using TelnoVik.Talk.DistributedCache;
+using TelnoVik.Talk.DistributedCache.Abstractions;
+using TelnoVik.Talk.MongoDb.Extensions;
+using TelnoVik.Talk.Platform.Billing.Common.Domain;
+using TelnoVik.Talk.Platform.Billing.Tariffs.Domain;
+using TelnoVik.Talk.Platform.UserDomains;
+using TelnoVik.Talk.Platform.UserDomains.Domain;
+using TelnoVik.Talk.Platform.UserDomains.Extensions;
+using TelnoVik.Talk.Platform.Users;
+using TelnoVik.Talk.Platform.Users.Extensions;
+using TelnoVik.Talk.Resources;
+using TelnoVik.Talk.Whiteboards.Entities;
+using TelnoVik.Talk.Whiteboards.Helpers;
+using TelnoVik.Talk.Whiteboards.Models;
+using TelnoVik.Talk.Whiteboards.Models.Modifications;
+using TelnoVik.Talk.Whiteboards.Properties.Values;
+using TelnoVik.Talk.Whiteboards.Services;
+using TelnoVik.Talk.Whiteboards.Services.Limiting.Events;
+
+namespace TelnoVik.Talk.Whiteboards.Tests;
+
+[DependsOn(typeof(WhiteboardsModule), typeof(UsersModule), typeof(UserDomainsModule))]
+public class TestModule : IModule
+{
+    public static IConfiguration Configuration = null!;
+
+    public void ConfigureDependencies(IServiceCollection dependencies)
+    {
+        dependencies.AddSingleton(Configuration)
+                    .AddMongoDbContext(Configuration["MongoDb:CommonConnectionString"]!)
+                    .AddMemoryCache()
+                    .AddSingleton<ITalkInMemoryCache, TalkInMemoryCache>()
+                    .AddUsersSettings(Configuration)
+                    .AddDomainCacheSettings(Configuration, 5d)
+                    .AddSingleton<IMessageSender, MassTransitMessageSender>()
+                    .AddMassTransitTestHarness();
+    }
+}
+
+public class WhiteboardsTests
+{
+    private static readonly IServiceProvider Services = Build();
+    private readonly IWhiteboardsService _whiteboards = Services.GetRequiredService<IWhiteboardsService>();
+
+    private static IServiceProvider Build()
+    {
+        var url = new MongoUrlBuilder(Environment.GetEnvironmentVariable("MONGO_URL") ?? "mongodb://127.0.0.1:27017/?directConnection=true")
+        {
+            DatabaseName = "whiteboards_tests_" + IdGenerator.Generate(8)
+        };
+        TestModule.Configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string?>
+        {
+            ["MongoDb:CommonConnectionString"] = url.ToString(),
+        }).Build();
+        var services = new ServiceCollection().AddLogging();
+        new ModuleManager(services, new DefaultServiceProviderFactory()).Configure<TestModule>();
+        var provider = services.BuildServiceProvider();
+        provider.GetRequiredService<ITestHarness>().Start().GetAwaiter().GetResult();
+        return provider;
+    }
+
+    private static UserDomain Domain(params Tariff[] tariffs) => new() { Id = IdGenerator.Generate(8), Title = "Test", Tariffs = [..tariffs] };
+
+    private static Whiteboard Board(UserDomain domain, string ownerId) => new()
+    {
+        Key = WhiteboardsHelper.CreateKey(),
+        Title = "Доска",
+        DomainId = domain.Id,
+        CreatedBy = new ResourceUserRef { Id = ownerId },
+        CreatedDate = DateTime.UtcNow,
+        ModifiedBy = new ResourceUserRef { Id = ownerId },
+        ModifiedDate = DateTime.UtcNow,
+    };
+
+    [Fact]
+    public async Task Whiteboard_Created_IsFound_AndItsElementUpdate_IsReadBack()
+    {
+        var domain = Domain(new Tariff(TalkProduct.Talk, "Standard"));
+        var board = Board(domain, IdGenerator.Generate(8));
+
+        var result = await _whiteboards.Create(domain, board);
+
+        Assert.False(result.Blocked);
+        Assert.Equal("Доска", (await _whiteboards.Get(domain.Id, board.Key))?.Title);
+
+        var elements = Services.GetRequiredService<IWhiteboardElementService>();
+        var boardKey = new WhiteboardKey(domain.Id, board.Key);
+        var elementKey = new WhiteboardElementKey(boardKey, "obj1");
+        var element = new WhiteboardElement
+        {
+            ObjId = "obj1",
+            BoardKey = boardKey,
+            Properties = { ["text"] = WhiteboardPropertyHelper.CreateProperty("obj1", "text", "sticker", "a") },
+        };
+        await elements.ApplyModifications([new WhiteboardElementInsert(elementKey, element)]);
+        var stored = Assert.Single(await elements.GetElements(boardKey));
+
+        await elements.ApplyModifications([new WhiteboardElementPropertyUpdate(elementKey, stored.Id, WhiteboardPropertyHelper.CreateProperty("obj1", "text", "sticker", "b"))]);
+
+        var text = Assert.Single(await elements.GetElements(boardKey)).Properties["text"].Value;
+        Assert.Equal("b", Assert.IsType<WhiteboardSimplePropertyValue<string>>(text).Value);
+    }
+
+    [Fact]
+    public async Task Create_OnBlockedTariff_IsRefused()
+    {
+        var domain = Domain(new Tariff(TalkProduct.Talk, "Legacy"));
+        var board = Board(domain, IdGenerator.Generate(8));
+
+        await Assert.ThrowsAsync<PaymentRequiredException>(() => _whiteboards.Create(domain, board));
+        Assert.Null(await _whiteboards.Get(domain.Id, board.Key));
+    }
+
+    [Fact]
+    public async Task Create_WithoutPaidTariff_BlocksOwnersActiveBoard_AndPublishesIt()
+    {
+        var domain = Domain();
+        var ownerId = IdGenerator.Generate(8);
+        var first = Board(domain, ownerId);
+
+        Assert.False((await _whiteboards.Create(domain, first)).Blocked);
+        Assert.True((await _whiteboards.Create(domain, Board(domain, ownerId))).Blocked);
+
+        Assert.True((await _whiteboards.Get(domain.Id, first.Key))!.IsBlocked);
+        var harness = Services.GetRequiredService<ITestHarness>();
+        Assert.True(await harness.Published.Any<WhiteboardsBlockedEvent>(m => m.Context.Message.WhiteboardKeys.Contains(first.Key)));
+    }
+}
