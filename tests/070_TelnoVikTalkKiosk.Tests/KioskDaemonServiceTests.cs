@@ -4,17 +4,20 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using MongoDB.Driver;
 using Talk.Platform.Common;
-using TelnoVik.Talk.DistributedCache;
-using TelnoVik.Talk.DistributedCache.Abstractions;
+using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Hosting.Internal;
+using TelnoVik.Talk.DistributedCache.Extensions;
 using TelnoVik.Talk.Kiosk.Domain;
 using TelnoVik.Talk.Kiosk.Exceptions;
 using TelnoVik.Talk.Kiosk.Exceptions.TempKeys;
 using TelnoVik.Talk.MongoDb.Extensions;
 using TelnoVik.Talk.Normativ.Api.Client.Configuration;
+using TelnoVik.Talk.Permissions.Extensions;
 using TelnoVik.Talk.Platform.UserDomains.Domain;
 using TelnoVik.Talk.Platform.UserDomains.Extensions;
 using TelnoVik.Talk.Platform.Users.Domain;
 using TelnoVik.Talk.Platform.Users.Extensions;
+using TelnoVik.Talk.UserRoles.WebService.Client.Extensions;
 using TelnoVik.Talk.Platform.Users.Services;
 
 namespace TelnoVik.Talk.Kiosk.Tests;
@@ -28,8 +31,9 @@ public class TestModule : IModule
     {
         dependencies.AddSingleton(Configuration)
                     .AddMongoDbContext(Configuration)
-                    .AddMemoryCache()
-                    .AddSingleton<ITalkInMemoryCache, TalkInMemoryCache>()
+                    .AddCacheConfiguration(Configuration, new HostingEnvironment { ApplicationName = "tests", EnvironmentName = Environments.Development })
+                    .AddUserRolesWebServiceClientSettings(Configuration, "tests")
+                    .AddPermissionSettings(Configuration)
                     .AddSingleton(new NormativApiClientConfiguration { ApiUrl = "http://127.0.0.1:9" })
                     .AddUsersSettings(Configuration)
                     .AddDomainCacheSettings(Configuration, 5d);
@@ -47,6 +51,8 @@ public class KioskDaemonServiceTests
         TestModule.Configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string?>
         {
             ["MongoDb:CommonConnectionString"] = url.ToString(),
+            ["Cache:KeyPrefix"] = url.DatabaseName + ":",
+            ["UserRolesWebService:Url"] = "http://127.0.0.1:9",
         }).Build();
         var services = new ServiceCollection().AddLogging();
         new ModuleManager(services, new DefaultServiceProviderFactory()).Configure<TestModule>();
@@ -88,5 +94,51 @@ public class KioskDaemonServiceTests
         Assert.Equal(("Переговорная", UserType.Kiosk), (user!.Firstname, user.Type));
         Assert.Equal(("pc-1", "2.0", KioskDaemonStatus.Active), (synced!.MachineName, synced.Version, synced.Status));
         Assert.True((await repository.GetById(kiosk.Id))!.LastActivityDate > beforeFlush);
+    }
+
+    [Fact]
+    public async Task TempKey_IsAccepted_UntilANewerOneIsIssued()
+    {
+        await using var services = Build();
+        var kiosks = services.GetRequiredService<IKioskDaemonService>();
+        var tempKeys = services.GetRequiredService<IRepository<KioskTempKey>>();
+        var domain = await AddDomain(services);
+        var kiosk = await CreateKiosk(services, domain, KioskDaemonStatus.NotActivated);
+        await tempKeys.AddAsync(KioskTempKey.Create("111111", domain.Id, DateTime.UtcNow.AddMinutes(-1), kiosk.Id));
+
+        Assert.Equal(kiosk.Id, (await kiosks.EnsureByCode(domain.Id, "111111"))!.Id);
+
+        await tempKeys.AddAsync(KioskTempKey.Create("222222", domain.Id, DateTime.UtcNow, kiosk.Id));
+        await Assert.ThrowsAsync<KioskTempKeyExpiredException>(() => kiosks.EnsureByCode(domain.Id, "111111"));
+        await Assert.ThrowsAsync<KioskTempKeyNotFoundException>(() => kiosks.EnsureByCode(domain.Id, "333333"));
+        Assert.Equal(kiosk.Id, (await kiosks.EnsureByCode(domain.Id, "222222"))!.Id);
+    }
+
+    [Fact]
+    public async Task Kiosks_OverTheTariffLimit_AreRefused_AndBlockedOnSync()
+    {
+        await using var services = Build();
+        var kiosks = services.GetRequiredService<IKioskDaemonService>();
+        var domain = await AddDomain(services, maxKioskCount: 1);
+        var kiosk = await CreateKiosk(services, domain);
+
+        await Assert.ThrowsAsync<KioskTariffException>(() => CreateKiosk(services, domain));
+        await CreateKiosk(services, domain, KioskDaemonStatus.Blocked);
+
+        domain.Features.Kiosk!.MaxKioskCount = 0;
+        await Assert.ThrowsAsync<KioskTariffException>(() => kiosks.Sync(domain, kiosk.Key, kiosk.Token, SyncParameters));
+        Assert.Equal(KioskDaemonStatus.Blocked, (await kiosks.GetById(domain.Id, kiosk.Id))!.Status);
+    }
+
+    [Theory]
+    [InlineData(KioskDaemonStatus.NotActivated, typeof(KioskNotActivatedException))]
+    [InlineData(KioskDaemonStatus.Blocked, typeof(KioskDisabledException))]
+    public async Task Heartbeat_OfAnInactiveKiosk_IsRefused(KioskDaemonStatus status, Type exception)
+    {
+        await using var services = Build();
+        var domain = await AddDomain(services);
+        var kiosk = await CreateKiosk(services, domain, status);
+
+        await Assert.ThrowsAsync(exception, () => services.GetRequiredService<IKioskDaemonService>().Heartbeat(domain, kiosk.Key, kiosk.Token));
     }
 }

@@ -6,6 +6,7 @@ using MassTransit.Testing;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using MongoDB.Driver;
+using Talk.Platform.Common.Extensions;
 using TelnoVik.Talk.Common.Exceptions;
 using TelnoVik.Talk.DistributedCache;
 using TelnoVik.Talk.DistributedCache.Abstractions;
@@ -18,6 +19,8 @@ using TelnoVik.Talk.Platform.UserDomains.Extensions;
 using TelnoVik.Talk.Platform.Users;
 using TelnoVik.Talk.Platform.Users.Extensions;
 using TelnoVik.Talk.Resources;
+using TelnoVik.Talk.Users.FeatureLimits.Entities;
+using TelnoVik.Talk.Users.FeatureLimits.Services;
 using TelnoVik.Talk.Whiteboards.Entities;
 using TelnoVik.Talk.Whiteboards.Helpers;
 using TelnoVik.Talk.Whiteboards.Models;
@@ -36,11 +39,12 @@ public class TestModule : IModule
     public void ConfigureDependencies(IServiceCollection dependencies)
     {
         dependencies.AddSingleton(Configuration)
-                    .AddMongoDbContext(Configuration["MongoDb:CommonConnectionString"]!)
+                    .AddMongoDbContext(Configuration)
                     .AddMemoryCache()
                     .AddSingleton<ITalkInMemoryCache, TalkInMemoryCache>()
                     .AddUsersSettings(Configuration)
                     .AddDomainCacheSettings(Configuration, 5d)
+                    .AddSecretSettings(Configuration)
                     .AddSingleton<IMessageSender, MassTransitMessageSender>()
                     .AddMassTransitTestHarness();
     }
@@ -60,6 +64,7 @@ public class WhiteboardsTests
         TestModule.Configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string?>
         {
             ["MongoDb:CommonConnectionString"] = url.ToString(),
+            ["Secret:SecretKey"] = Convert.ToBase64String(new byte[16]),
         }).Build();
         var services = new ServiceCollection().AddLogging();
         new ModuleManager(services, new DefaultServiceProviderFactory()).Configure<TestModule>();
@@ -89,7 +94,7 @@ public class WhiteboardsTests
 
         var result = await _whiteboards.Create(domain, board);
 
-        Assert.False(result.Blocked);
+        Assert.False(result.BlockageOccured);
         Assert.Equal("Доска", (await _whiteboards.Get(domain.Id, board.Key))?.Title);
 
         var elements = Services.GetRequiredService<IWhiteboardElementService>();
@@ -127,11 +132,27 @@ public class WhiteboardsTests
         var ownerId = IdGenerator.Generate(8);
         var first = Board(domain, ownerId);
 
-        Assert.False((await _whiteboards.Create(domain, first)).Blocked);
-        Assert.True((await _whiteboards.Create(domain, Board(domain, ownerId))).Blocked);
+        Assert.False((await _whiteboards.Create(domain, first)).BlockageOccured);
+        Assert.True((await _whiteboards.Create(domain, Board(domain, ownerId))).BlockageOccured);
 
         Assert.True((await _whiteboards.Get(domain.Id, first.Key))!.IsBlocked);
         var harness = Services.GetRequiredService<ITestHarness>();
         Assert.True(await harness.Published.Any<WhiteboardsBlockedEvent>(m => m.Context.Message.WhiteboardKeys.Contains(first.Key)));
+    }
+
+    [Fact]
+    public async Task Create_ByLicensedUser_InLicensedDomain_BlocksNothing()
+    {
+        var domain = Domain();
+        domain.Features.Whiteboard.LicenseCount.Limit = 1;
+        var ownerId = MongoDB.Bson.ObjectId.GenerateNewId().ToString();
+        await Services.GetRequiredService<IUserFeatureLimitsServiceProvider>().GetUserFeatureLimitService(UserFeatureLimitType.Whiteboard)
+                      .SetUserFeatureLimit(domain.Id, ownerId, new WhiteboardsUserFeatureLimitDefinition { UnlimitedWhiteboards = true });
+        var first = Board(domain, ownerId);
+
+        await _whiteboards.Create(domain, first);
+        Assert.False((await _whiteboards.Create(domain, Board(domain, ownerId))).BlockageOccured);
+
+        Assert.False((await _whiteboards.Get(domain.Id, first.Key))!.IsBlocked);
     }
 }

@@ -8,4 +8,5 @@ public enum WhiteboardOpenMode
     View = 1,  // Просмотр
     Edit = 2,  // Редактирование
     SilentView = 3,  // Просмотр без присутствия
+    SyncDisabled = 4,
 }
