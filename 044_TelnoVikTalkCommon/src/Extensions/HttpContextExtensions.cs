@@ -24,6 +24,8 @@ public static class HttpContextExtensions
         return string.IsNullOrEmpty(userAgent) ? null : userAgent;
     }
 
+    public static string? GetAppPlatform(this HttpContext context) => ValueOrNull(context.Request.Headers["X-App-Platform"]);
+
     /// <summary>
     /// Location as the fronting proxy resolved it into request headers; parts it did not send stay null.
     /// </summary>

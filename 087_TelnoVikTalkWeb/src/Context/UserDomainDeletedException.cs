@@ -9,4 +9,4 @@ namespace TelnoVik.Talk.Web.Context;
 /// Not-found error carrying the domain id in its details and log parameters.
 /// </summary>
 public class UserDomainDeletedException(string domainId)
-    : NotFoundException(ErrorCodes.Domains.DomainDeleted, new Dictionary<string, object> { { "domainId", domainId } }, $"Пространство {domainId} удалено", logTemplate: "Пространство {domainId} удалено", logParameters: new object[] { domainId });
+    : NotFoundException(ErrorCodes.Domains.DomainDeleted, new Dictionary<string, object> { { "domainId", domainId } }, $"Пространство {domainId} удалено", Microsoft.Extensions.Logging.LogLevel.Trace, logMessageTemplate: "Пространство {domainId} удалено", logMessageParameters: new object[] { domainId });

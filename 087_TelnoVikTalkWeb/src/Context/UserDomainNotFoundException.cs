@@ -9,4 +9,4 @@ namespace TelnoVik.Talk.Web.Context;
 /// Not-found error keyed by the domain name; callers pass the request host.
 /// </summary>
 public class UserDomainNotFoundException(string domainName)
-    : NotFoundException(ErrorCodes.Domains.DomainNotFound, new Dictionary<string, object> { { "domainName", domainName } }, $"Пространство {domainName} не найдено", logTemplate: "Пространство {domainName} не найдено", logParameters: new object[] { domainName });
+    : NotFoundException(ErrorCodes.Domains.DomainNotFound, new Dictionary<string, object> { { "domainName", domainName } }, $"Пространство {domainName} не найдено", Microsoft.Extensions.Logging.LogLevel.Trace, logMessageTemplate: "Пространство {domainName} не найдено", logMessageParameters: new object[] { domainName });
