@@ -5,5 +5,5 @@ namespace TelnoVik.Talk.WebSockets;
 /// </summary>
 public enum DisconnectReason
 {
-    AccessRevoked
+    AccessDenied
 }

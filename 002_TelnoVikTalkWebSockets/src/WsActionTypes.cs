@@ -4,8 +4,12 @@ namespace TelnoVik.Talk.WebSockets;
 /// Wire names of actions; clients send and match these exact strings, so renaming any of them
 /// breaks compatibility.
 /// </summary>
-public static class WsActionTypes
+public static class WsActions
 {
+    public const string Connect = "connect";
+    public const string Authenticate = "authenticate";
+    public const string Ping = "ping";
+
     /// <summary>
     /// Conference chat requests and the events pushed back to members.
     /// </summary>

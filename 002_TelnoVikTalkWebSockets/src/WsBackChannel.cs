@@ -139,7 +139,7 @@ public class WsBackChannel
     {
         switch (reason)
         {
-        case DisconnectReason.AccessRevoked:
+        case DisconnectReason.AccessDenied:
             return (WebSocketCloseStatus.PolicyViolation, "Access revoked");
         default:
             throw new ArgumentOutOfRangeException(nameof(reason), reason, null);

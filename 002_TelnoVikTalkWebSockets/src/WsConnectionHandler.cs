@@ -3,6 +3,7 @@ using System.Text.Json;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using TelnoVik.Talk.AuditLog.Context;
+using Talk.Platform.Common.Actors;
 using Talk.Platform.Common.Data;
 using TelnoVik.Talk.Common.Exceptions;
 using TelnoVik.Talk.Common.Extensions;
@@ -12,7 +13,6 @@ using TelnoVik.Talk.EventBus.Client;
 using TelnoVik.Talk.TelemetryMetrics;
 using TelnoVik.Talk.WebSockets.Authorization;
 using TelnoVik.Talk.WebSockets.Data;
-using TelnoVik.Talk.WebSockets.RequestHandlers;
 
 namespace TelnoVik.Talk.WebSockets;
 
@@ -189,7 +189,7 @@ public class WsConnectionHandler : IWsConnectionHandler
                     var auditData = BuildAuditData(wsContext, wsSession);
                     using (AuditContextScope.Create(auditData))
                     {
-                        if (request.Action == WsActions.ChangeName)
+                        if (request.Action == WsActions.Room.ChangeName)
                         {
                             await ChangeAnonymousName(request, wsSession);
                             var response = request.CreateResponse(new { success = true });
@@ -205,7 +205,7 @@ public class WsConnectionHandler : IWsConnectionHandler
                             return;
                         }
 
-                        if (request.Action == WsActions.SetDeviceType)
+                        if (request.Action == WsActions.Client.SetDeviceType)
                         {
                             var setDeviceTypeData = request.ReadData<WsSetDeviceTypeRequest>();
                             wsSession.SetDeviceType(GetDeviceType(setDeviceTypeData.DeviceType));
@@ -281,13 +281,13 @@ public class WsConnectionHandler : IWsConnectionHandler
             {
                 actorId = userInfo.UserKey;
                 actorSid = userInfo.UserId;
-                actorType = nameof(Users.Data.UserType.User);
+                actorType = nameof(ActorType.User);
                 email = userInfo.Email;
             }
             else
             {
                 actorId = userInfo.AnonymousId;
-                actorType = nameof(Users.Data.UserType.Anonymous);
+                actorType = nameof(ActorType.Anonymous);
             }
         }
 
@@ -307,7 +307,7 @@ public class WsConnectionHandler : IWsConnectionHandler
     private IWsAuthenticator GetAuthenticator(WsRequest request)
     {
         var auth = request.ReadData<WsAuthenticateRequestData>();
-        var type = string.IsNullOrEmpty(auth.ApiKey) ? AuthenticatorType.Token : AuthenticatorType.ApiKey;
+        var type = string.IsNullOrEmpty(auth.ApiKey) ? AuthenticatorType.Jwt : AuthenticatorType.ApiKey;
         return _serviceProvider.GetRequiredKeyedService<IWsAuthenticator>(type);
     }
 

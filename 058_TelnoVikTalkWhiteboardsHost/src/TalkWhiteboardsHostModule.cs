@@ -1,7 +1,9 @@
 using Backyard.Modules;
 using Backyard.Telemetry.AspNetCore;
+using Backyard.Telemetry.Graphite;
 using Backyard.Telemetry.System;
 using Microsoft.Extensions.DependencyInjection;
+using TelnoVik.Talk.Email;
 using TelnoVik.Talk.ExternalMessengerLinks;
 using TelnoVik.Talk.Messaging;
 using TelnoVik.Talk.Messaging.Extensions.Endpoints;
@@ -14,6 +16,7 @@ using TelnoVik.Talk.Web.Context;
 using TelnoVik.Talk.WebSockets;
 using TelnoVik.Talk.Whiteboards.Host.Consumers;
 using TelnoVik.Talk.Whiteboards.Host.WsHandlers;
+using TelnoVik.Talk.Whiteboards.Permissions;
 using TelnoVik.Talk.Whiteboards.Server;
 using TelnoVik.Talk.WebSockets.Extensions;
 
@@ -25,6 +28,7 @@ namespace TelnoVik.Talk.Whiteboards.Host;
 /// </summary>
 [DependsOn(
     typeof(OpenTelemetryMetricsModule),
+    typeof(GraphiteTelemetryModule),
     typeof(AspNetCoreTelemetryModule),
     typeof(SystemTelemetryModule),
     typeof(UsersModule),
@@ -35,6 +39,8 @@ namespace TelnoVik.Talk.Whiteboards.Host;
     typeof(WebContextModule),
     typeof(WsModule),
     typeof(WhiteboardsModule),
+    typeof(WhiteboardsPermissionsModule),
+    typeof(EmailModule),
     typeof(ExternalMessengerLinksModule),
     typeof(VostokThrottlingModule)
 )]

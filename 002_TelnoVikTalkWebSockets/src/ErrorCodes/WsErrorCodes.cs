@@ -1,9 +1,9 @@
-namespace TelnoVik.Talk.WebSockets.ErrorCodes;
+namespace TelnoVik.Talk.WebSockets;
 
 /// <summary>
 /// Numeric error codes sent to clients; values are part of the protocol and must not change.
 /// </summary>
-public static class WsErrorCodes
+public static class WsRequestErrorCodes
 {
     public const int Unknown = -1;
 
@@ -11,8 +11,8 @@ public static class WsErrorCodes
     /// Client is usually asked to sign in again.
     /// </summary>
     public const int AuthFailed = 2; // не удалось авторизовать пользователя (обычно просят перелогинится)
-    public const int ActionNotFound = 4;
-    public const int AccessDeny = 9;
+    public const int UnknownAction = 4;
+    public const int AccessForbidden = 9;
     /// <summary>
     /// No handler registered for the requested action.
     /// </summary>
@@ -38,11 +38,8 @@ public static class WsErrorCodes
     /// <summary>
     /// Whiteboard codes sit in the 51-54 range, below the chat code 55.
     /// </summary>
-    public static class Whiteboard
-    {
-        public const int BoardNotFound = 51;
-        public const int ServerNotFound = 52;
-        public const int ServerStopping = 53;
-        public const int ElementsLimitExceeded = 54;
-    }
+    public const int ResourceNotFound = 51;
+    public const int ServerNotFound = 52;
+    public const int ServerStopping = 53;
+    public const int WhiteboardTooLarge = 54;
 }

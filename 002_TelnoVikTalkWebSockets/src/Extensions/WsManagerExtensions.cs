@@ -12,7 +12,7 @@ public static class WsManagerExtensions
     /// <summary>
     /// Each path gets its own branch running the socket middleware.
     /// </summary>
-    public static IApplicationBuilder MapWebSocketManager(this IApplicationBuilder app, PathString[] paths)
+    public static IApplicationBuilder MapWebSocketManager(this IApplicationBuilder app, params PathString[] paths)
     {
         foreach (var path in paths)
         {
@@ -26,12 +26,13 @@ public static class WsManagerExtensions
     /// The action name is the dictionary key, so registering the same action twice throws when the
     /// options are built.
     /// </summary>
-    public static void RegisterWsHandlers<T>(this IServiceCollection services, string actionType)
+    public static IServiceCollection RegisterWsHandlers<T>(this IServiceCollection services, string actionType)
         where T : IWsRequestHandler
     {
         services.Configure<WsHandlerRegistration>(opts => opts.Types.Add(actionType, typeof(T)));
         // TryAdd keeps an existing registration of the handler type instead of replacing it.
         services.TryAddScoped(typeof(T));
+        return services;
     }
 
     /// <summary>

@@ -28,7 +28,7 @@ public class WhiteboardActivityService : IWhiteboardActivityService
 
         // The periodic flush is started from the constructor with no cancellation, so it runs for
         // the life of the process.
-        TelnoVik.Talk.Common.Extensions.TaskExtensions.RunPeriodicTask(FlushRecentWhiteboards, FlushInterval, CancellationToken.None);
+        global::Talk.Platform.Common.Extensions.TaskExtensions.RunPeriodicTask(FlushRecentWhiteboards, FlushInterval, CancellationToken.None);
     }
 
     public async Task JoinToWhiteboard(string domainId, string whiteboardKey, string userId)

@@ -1,5 +1,7 @@
 using System;
 
+using TelnoVik.Talk.WebSockets;
+
 namespace TelnoVik.Talk.Whiteboards.Server.Exceptions
 {
     /// <summary>
@@ -8,6 +10,11 @@ namespace TelnoVik.Talk.Whiteboards.Server.Exceptions
     public class WhiteboardUpdateSessionException : Exception
     {
         public int ErrorCode { get; }
+
+        public WhiteboardUpdateSessionException(string message)
+            : this(message, WsRequestErrorCodes.Unknown)
+        {
+        }
 
         public WhiteboardUpdateSessionException(string message, int errorCode)
             : base(message)

@@ -5,6 +5,7 @@ using Microsoft.Extensions.Options;
 using TelnoVik.Talk.Common.Host.BackgroundService;
 using TelnoVik.Talk.TelemetryMetrics;
 using TelnoVik.Talk.Whiteboards.Models;
+using TelnoVik.Talk.Whiteboards.Properties;
 using TelnoVik.Talk.Whiteboards.Server.Configuration;
 using TelnoVik.Talk.Whiteboards.Server.Entities;
 using TelnoVik.Talk.Whiteboards.Server.Helpers;
@@ -198,7 +199,7 @@ public class WhiteboardUpdateSender : StopDependsBackgroundService
             // Each server gets its own wrapper carrying its link key, while the update list itself
             // is shared among them.
             var prepared = new WhiteboardUpdateGroup(server.WhiteboardLinkKey, updateGroup.Update);
-            await server.Send("board_update", prepared, sessionId: updateGroup.SessionId);
+            await server.Send("board_update", prepared, senderSessionId: updateGroup.SessionId);
         }
     }
 

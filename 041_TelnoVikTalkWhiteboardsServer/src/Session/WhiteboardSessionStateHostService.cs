@@ -1,3 +1,6 @@
+using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Logging;
+
 using TelnoVik.Talk.Whiteboards.Models;
 using TelnoVik.Talk.Whiteboards.Properties;
 using TelnoVik.Talk.Whiteboards.Server.Configuration;

@@ -1,5 +1,9 @@
+using Microsoft.Extensions.Logging;
+
 using MongoDB.Driver;
 
+using TelnoVik.Talk.Common.Host.BackgroundService;
+using TelnoVik.Talk.TelemetryMetrics;
 using TelnoVik.Talk.Whiteboards.Models;
 using TelnoVik.Talk.Whiteboards.Models.Modifications;
 using TelnoVik.Talk.Whiteboards.Properties;
@@ -41,8 +45,8 @@ public partial class WhiteboardUpdateStoreHostedService : StopDependsBackgroundS
     {
         try
         {
-            var storeTask = TelnoVik.Talk.Common.Extensions.TaskExtensions.RunPeriodicTask(Store, _configuration.BulkInterval, stoppingToken);
-            var updateBoardsModifiedDateTask = TelnoVik.Talk.Common.Extensions.TaskExtensions.RunPeriodicTask(UpdateBoardsModifiedDate, _configuration.UpdateModifiedDateInterval, stoppingToken);
+            var storeTask = global::Talk.Platform.Common.Extensions.TaskExtensions.RunPeriodicTask(Store, _configuration.BulkInterval, stoppingToken);
+            var updateBoardsModifiedDateTask = global::Talk.Platform.Common.Extensions.TaskExtensions.RunPeriodicTask(UpdateBoardsModifiedDate, _configuration.UpdateModifiedDateInterval, stoppingToken);
             // The outer await waits for whichever loop ends first; the inner await rethrows its
             // exception, so a cancelled loop lands in the catch below.
             await await Task.WhenAny(storeTask, updateBoardsModifiedDateTask);

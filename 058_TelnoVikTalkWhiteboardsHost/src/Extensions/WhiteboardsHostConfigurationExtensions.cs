@@ -1,8 +1,11 @@
 using TelnoVik.Talk.AuditLog.Extensions;
 using TelnoVik.Talk.DistributedCache.Extensions;
+using TelnoVik.Talk.Email.Extensions;
 using TelnoVik.Talk.EventBus.Client.Extensions;
+using TelnoVik.Talk.Kiosk.Extensions;
 using TelnoVik.Talk.Metrics.Extensions;
 using TelnoVik.Talk.Normativ.Api.Client.Extensions;
+using TelnoVik.Talk.Ntp.Extensions;
 using TelnoVik.Talk.Permissions.Extensions;
 using TelnoVik.Talk.Platform.Billing.Extensions;
 using TelnoVik.Talk.Platform.UserDomains.Applications.Extensions;
@@ -46,6 +49,9 @@ internal static class WhiteboardsHostConfigurationExtensions
                .AddBillingSettings(configuration)
                .AddDomainApplicationSettings(configuration)
                .AddUsersSettings(configuration)
-               .AddNormativApiClientSettings(configuration);
+               .AddNormativApiClientSettings(configuration)
+               .AddNtpSettings(configuration)
+               .AddKioskSettings(configuration)
+               .AddEmailSettings(configuration);
     }
 }

@@ -437,9 +437,9 @@ internal class WhiteboardWsHandler : WsRequestHandler
                          .Where(p => !replayAfter.HasValue || (p.ModifyDate >= replayAfter.Value))
                          .OfType<WhiteboardPropertyBase>()
                          .ToList();
-        // ignoreIfExists keeps this property from overwriting an isCurrent value the client
-        // already holds.
-        updateData.Add(WhiteboardPropertyHelper.CreateProperty(member.SessionHash, "isCurrent", "member", false, ignoreIfExists: true));
+        // Revision 0 without a nonce loses every merge, which keeps this property from overwriting
+        // an isCurrent value the client already holds.
+        updateData.Add(WhiteboardPropertyHelper.CreateProperty(member.SessionHash, "isCurrent", "member", withNonce: false, rev: 0, false));
 
         var updateGroup = new WhiteboardUpdateGroup(domainId, request.SessionId, whiteboardLinkKey, updateData);
         await member.Send("board_update", updateGroup);

@@ -163,12 +163,12 @@ public class WhiteboardMemberState
 
     private WhiteboardSingleProperty CreateProperty<T>(string propertyName, int rev, T value)
     {
-        return WhiteboardPropertyHelper.CreateProperty(_sessionHash, propertyName, Type, isEphemeral: false, rev, value);
+        return WhiteboardPropertyHelper.CreateProperty(_sessionHash, propertyName, Type, withNonce: false, rev, value);
     }
 
     private WhiteboardSingleProperty CreateProperty<T>(string propertyName, int rev, T[] value)
     {
-        return WhiteboardPropertyHelper.CreateProperty(_sessionHash, propertyName, Type, isEphemeral: false, rev, value);
+        return WhiteboardPropertyHelper.CreateProperty(_sessionHash, propertyName, Type, withNonce: false, rev, value);
     }
 
     public static class Properties

@@ -156,7 +156,7 @@ public class WhiteboardSpotlightState
 
     private WhiteboardSingleProperty CreateProperty<T>(string propertyName, int rev, T value)
     {
-        return WhiteboardPropertyHelper.CreateProperty(_spotlightObjId, propertyName, Type, isEphemeral: true, rev, value);
+        return WhiteboardPropertyHelper.CreateProperty(_spotlightObjId, propertyName, Type, withNonce: true, rev, value);
     }
 
     private readonly ConcurrentDictionary<string, WhiteboardSingleProperty> _properties = new();
