@@ -91,7 +91,7 @@ public class WsBackChannel
     }
 
     /// <summary>
-    /// Only AccessRevoked is mapped; any other reason throws before the socket is touched.
+    /// Only AccessDenied is mapped; any other reason throws before the socket is touched.
     /// </summary>
     public Task Disconnect(DisconnectReason reason, CancellationToken cancellationToken = default)
     {

@@ -15,6 +15,7 @@ using MongoDB.Driver;
 using Talk.Platform.Common.Data;
 using TelnoVik.Talk.DistributedCache;
 using TelnoVik.Talk.DistributedCache.Abstractions;
+using TelnoVik.Talk.EventBus.Client.Extensions;
 using TelnoVik.Talk.MongoDb.Extensions;
 using TelnoVik.Talk.Platform.UserDomains;
 using TelnoVik.Talk.Platform.UserDomains.Domain;
@@ -54,6 +55,7 @@ public class TestModule : IModule
                     .AddDomainCacheSettings(Configuration, 5d)
                     .AddWebSocketsSettings(Configuration)
                     .AddThrottlingSettings(Configuration)
+                    .AddEventBusSettings(Configuration, "websockets-tests")
                     .RegisterWsHandlers<EchoHandler>("echo");
     }
 }
@@ -76,16 +78,15 @@ public class WsConnectionHandlerTests
             ["SignInTokens:Secret"] = "test-secret",
             ["WebSockets:ApiKey"] = ApiKey,
             ["WebSockets:MaxMessageSizeInBytes"] = "8192",
+            ["EventBus:ServiceUrl"] = "http://127.0.0.1:9/",
+            ["EventBus:WebSocketUrl"] = "ws://127.0.0.1:9/",
         }).Build();
         var host = new HostBuilder()
                    .ConfigureWebHost(web => web.UseTestServer()
                                                .ConfigureServices(services => new ModuleManager(services, new DefaultServiceProviderFactory()).Configure<TestModule>())
                                                .Configure(app => app.UseWebSockets().MapWebSocketManager("/ws")))
-                   .ConfigureLogging(l => l.AddSimpleConsole())
                    .Build();
-        Console.WriteLine("DBG built");
         host.Start();
-        Console.WriteLine("DBG started");
         return host;
     }
 
@@ -97,7 +98,7 @@ public class WsConnectionHandlerTests
         var request = JsonSerializer.SerializeToUtf8Bytes(new { a = action, reqId = IdGenerator.Generate(6), data, session });
         await socket.SendAsync(request, WebSocketMessageType.Text, true, CancellationToken.None);
         var buffer = new byte[16384];
-        var result = await socket.ReceiveAsync(buffer, CancellationToken.None);
+        var result = await socket.ReceiveAsync(buffer, new CancellationTokenSource(TimeSpan.FromSeconds(10)).Token);
         return JsonDocument.Parse(Encoding.UTF8.GetString(buffer, 0, result.Count)).RootElement;
     }
 
@@ -234,7 +235,7 @@ public class WsConnectionHandlerTests
         var socket = await Open();
 
         await socket.SendAsync(new byte[20000], WebSocketMessageType.Text, true, CancellationToken.None);
-        var result = await socket.ReceiveAsync(new byte[1024], CancellationToken.None);
+        var result = await socket.ReceiveAsync(new byte[1024], new CancellationTokenSource(TimeSpan.FromSeconds(10)).Token);
 
         Assert.Equal(WebSocketMessageType.Close, result.MessageType);
         Assert.Equal(WebSocketCloseStatus.MessageTooBig, result.CloseStatus);

@@ -40,7 +40,8 @@ public class WhiteboardsHostTests(HostFixture host)
         Assert.Null(ErrorCode(await second.Request("board_open", new { boardId })));
 
         Assert.Null(ErrorCode(await first.Request("board_update", Sticker(boardId, "obj1", "hello"))));
-        await second.Next("board_update", d => HasElement(d, "obj1"));
+        // The server relays a member's update to the others as {"type", "value"} (041 WhiteboardServer.Send).
+        await second.Next(m => m.TryGetProperty("type", out var t) && t.GetString() == "board_update" && HasElement(m.GetProperty("value"), "obj1"));
         var boardKey = new WhiteboardKey(domain.Id, info.GetProperty("boardId").GetString()!);
         for (var attempt = 0; !(await host.Get<IWhiteboardElementService>().GetElements(boardKey)).Any(); attempt++)
         {
