@@ -1,6 +1,3 @@
-using System.Diagnostics;
-using System.Net;
-using System.Net.Sockets;
 using Backyard.Data.MongoDb;
 using Backyard.Modules;
 using Microsoft.Extensions.Configuration;
@@ -11,6 +8,7 @@ using TelnoVik.Talk.SpeechCore.Common.Extensions;
 using TelnoVik.Talk.SpeechCore.Transcript;
 using TelnoVik.Talk.SpeechCore.Transcript.Extensions;
 using TelnoVik.Talk.Common.Extensions;
+using TelnoVik.Talk.Tests.Shared;
 using Vostok.Logging.Abstractions;
 using Xunit;
 
@@ -31,22 +29,18 @@ public class TestModule : IModule
 /// </summary>
 public sealed class SpeechCoreFixture<TModule> : IAsyncLifetime where TModule : IModule, new()
 {
-    private readonly List<Process> processes = [];
+    private readonly List<NodeStandIn> standIns = [];
 
     public IServiceProvider Services { get; private set; } = null!;
     public int Drive2Port { get; private set; }
 
     public async Task InitializeAsync()
     {
-        var root = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(root.FullName, "Program.slnx")))
-            root = root.Parent ?? throw new DirectoryNotFoundException("Program.slnx not found above the test folder");
-        Drive2Port = FreePort();
-        var speechCorePort = FreePort();
-        Start(root.FullName, "stubs/drive2-standin/server.js", Drive2Port, new());
-        Start(root.FullName, "stubs/speechcore-standin/server.js", speechCorePort, new() { ["DRIVE2_URL"] = $"http://127.0.0.1:{Drive2Port}/drive/" });
-        await WaitListening(Drive2Port);
-        await WaitListening(speechCorePort);
+        var drive2 = await NodeStandIn.Start("drive2-standin");
+        Drive2Port = drive2.Port;
+        var speechCore = await NodeStandIn.Start("speechcore-standin", new() { ["DRIVE2_URL"] = $"http://127.0.0.1:{Drive2Port}/drive/" });
+        var speechCorePort = speechCore.Port;
+        standIns.AddRange([drive2, speechCore]);
 
         var mongo = Environment.GetEnvironmentVariable("MONGO_URL") ?? "mongodb://127.0.0.1:27017/?directConnection=true";
         var database = mongo.Replace("/?", $"/speechcore_tests_{Guid.NewGuid():N}?");
@@ -78,46 +72,8 @@ public sealed class SpeechCoreFixture<TModule> : IAsyncLifetime where TModule : 
 
     public async Task DisposeAsync()
     {
-        foreach (var process in processes)
-        {
-            process.Kill(true);
-            await process.WaitForExitAsync();
-        }
-    }
-
-    private void Start(string root, string script, int port, Dictionary<string, string> environment)
-    {
-        var startInfo = new ProcessStartInfo("node") { WorkingDirectory = root };
-        startInfo.ArgumentList.Add(script);
-        startInfo.ArgumentList.Add("--port");
-        startInfo.ArgumentList.Add(port.ToString());
-        foreach (var (key, value) in environment)
-            startInfo.Environment[key] = value;
-        processes.Add(Process.Start(startInfo)!);
-    }
-
-    private static int FreePort()
-    {
-        using var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        return ((IPEndPoint)listener.LocalEndpoint).Port;
-    }
-
-    private static async Task WaitListening(int port)
-    {
-        for (var attempt = 0; ; attempt++)
-        {
-            try
-            {
-                using var client = new TcpClient();
-                await client.ConnectAsync(IPAddress.Loopback, port);
-                return;
-            }
-            catch (SocketException) when (attempt < 100)
-            {
-                await Task.Delay(100);
-            }
-        }
+        foreach (var standIn in standIns)
+            await standIn.DisposeAsync();
     }
 
     private class FixedSession : IPortalSessionProviderFactory, IPortalSessionProvider

@@ -1,6 +1,4 @@
-using System.Diagnostics;
-using System.Net;
-using System.Net.Sockets;
+using TelnoVik.Talk.Tests.Shared;
 
 namespace TelnoVik.Talk.Focus.Tests;
 
@@ -11,45 +9,11 @@ public sealed class FocusStandIn : IAsyncLifetime
 {
     public const string ApiKey = "test-focus-key";
 
-    private Process _process = null!;
+    private NodeStandIn _standIn = null!;
 
-    public int Port { get; } = FreePort();
+    public int Port => _standIn.Port;
 
-    public async Task InitializeAsync()
-    {
-        var root = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(root.FullName, "Program.slnx")))
-            root = root.Parent!;
-        var startInfo = new ProcessStartInfo("node", Path.Combine(root.FullName, "stubs/focus-standin/server.js"));
-        startInfo.Environment["PORT"] = Port.ToString();
-        startInfo.Environment["FOCUS_API_KEY"] = ApiKey;
-        _process = Process.Start(startInfo)!;
+    public async Task InitializeAsync() => _standIn = await NodeStandIn.Start("focus-standin", new() { ["FOCUS_API_KEY"] = ApiKey });
 
-        for (var attempt = 0; ; attempt++)
-        {
-            try
-            {
-                using var client = new TcpClient();
-                await client.ConnectAsync(IPAddress.Loopback, Port);
-                return;
-            }
-            catch (SocketException) when (attempt < 100)
-            {
-                await Task.Delay(100);
-            }
-        }
-    }
-
-    public async Task DisposeAsync()
-    {
-        _process.Kill(true);
-        await _process.WaitForExitAsync();
-    }
-
-    private static int FreePort()
-    {
-        using var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        return ((IPEndPoint)listener.LocalEndpoint).Port;
-    }
+    public async Task DisposeAsync() => await _standIn.DisposeAsync();
 }

@@ -12,6 +12,7 @@ using TelnoVik.Talk.Platform.Users.Domain;
 using TelnoVik.Talk.Platform.Users.Services;
 using TelnoVik.Talk.Resources;
 using TelnoVik.Talk.SignInTokens;
+using TelnoVik.Talk.Tests.Shared;
 using TelnoVik.Talk.Whiteboards.Common.Models;
 using TelnoVik.Talk.Whiteboards.Entities;
 using TelnoVik.Talk.Whiteboards.Helpers;
@@ -27,15 +28,15 @@ public sealed class HostFixture : WebApplicationFactory<Program>, IAsyncLifetime
 {
     public const int ElementsLimit = 2;
 
-    private readonly List<StandIn> _standIns = [];
+    private readonly List<NodeStandIn> _standIns = [];
     private readonly Dictionary<string, string?> _settings = [];
 
     public async Task InitializeAsync()
     {
-        var eventBus = await StandIn.Start("eventbus-standin", new() { ["EVENTBUS_API_KEY"] = "test-eventbus-key" });
-        var userRoles = await StandIn.Start("userroles-standin", new() { ["USERROLES_API_KEY"] = "test-userroles-key" });
-        var normativ = await StandIn.Start("normativ-standin", new() { ["NORMATIV_API_KEY"] = "test-normativ-key" });
-        var ntp = await StandIn.Start("ntp-standin", new(), udp: true);
+        var eventBus = await NodeStandIn.Start("eventbus-standin", new() { ["EVENTBUS_API_KEY"] = "test-eventbus-key" });
+        var userRoles = await NodeStandIn.Start("userroles-standin", new() { ["USERROLES_API_KEY"] = "test-userroles-key" });
+        var normativ = await NodeStandIn.Start("normativ-standin", new() { ["NORMATIV_API_KEY"] = "test-normativ-key" });
+        var ntp = await NodeStandIn.Start("ntp-standin", new(), udp: true);
         _standIns.AddRange([eventBus, userRoles, normativ, ntp]);
         var mongo = new MongoUrlBuilder(Environment.GetEnvironmentVariable("MONGO_URL") ?? "mongodb://127.0.0.1:27017/?directConnection=true")
         {

@@ -1,6 +1,3 @@
-using System.Diagnostics;
-using System.Net;
-using System.Net.Sockets;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
@@ -9,6 +6,7 @@ using Normativ.PublicApi.Client.Core.ProductionCalendarModel;
 using TelnoVik.Talk.DistributedCache.Extensions;
 using TelnoVik.Talk.Normativ.Api.Client.Client;
 using TelnoVik.Talk.Normativ.Api.Client.Extensions;
+using TelnoVik.Talk.Tests.Shared;
 using Vostok.Logging.Abstractions;
 
 namespace TelnoVik.Talk.Normativ.Api.Client.Tests;
@@ -21,12 +19,11 @@ public class NormativApiClientTests
     [Fact]
     public async Task Reads_a_year_of_the_production_calendar_and_caches_it()
     {
-        var port = FreePort();
-        var standIn = StartStandIn(port);
+        var standIn = await NodeStandIn.Start("normativ-standin", new() { ["NORMATIV_API_KEY"] = "test-normativ-key" });
         var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string?>
         {
             ["Cache:KeyPrefix"] = $"normativ-test-{Guid.NewGuid():N}:",
-            ["Normativ:ApiUrl"] = $"http://127.0.0.1:{port}/",
+            ["Normativ:ApiUrl"] = $"http://127.0.0.1:{standIn.Port}/",
             ["PortalSettings:PortalApiKey"] = "test-normativ-key",
         }).AddEnvironmentVariables().Build();
         var services = new ServiceCollection().AddLogging().AddSingleton<ILog>(new SilentLog());
@@ -34,7 +31,6 @@ public class NormativApiClientTests
                 .AddNormativApiClientSettings(configuration);
         new NormativApiClientModule().ConfigureDependencies(services);
         var client = services.BuildServiceProvider().GetRequiredService<ITalkNormativApiClient>();
-        await WaitForPort(port);
 
         var days = await client.GetProductionCalendarDaysForYear(2024);
 
@@ -42,45 +38,9 @@ public class NormativApiClientTests
         Assert.True(days.Single(d => d.Date == new DateTime(2024, 6, 12)).Is(DayAttribute.Holiday));
         Assert.True(days.Single(d => d.Date == new DateTime(2024, 6, 11)).Is(DayAttribute.Reduced));
 
-        standIn.Kill(true);
-        await standIn.WaitForExitAsync();
+        await standIn.DisposeAsync();
         var cached = await client.GetProductionCalendarDaysForYear(2024);
 
         Assert.Equal(days.Select(d => d.Date), cached!.Select(d => d.Date));
-    }
-
-    private static Process StartStandIn(int port)
-    {
-        var root = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(root.FullName, "Program.slnx")))
-            root = root.Parent!;
-        var startInfo = new ProcessStartInfo("node", Path.Combine(root.FullName, "stubs/normativ-standin/server.js"));
-        startInfo.Environment["PORT"] = port.ToString();
-        startInfo.Environment["NORMATIV_API_KEY"] = "test-normativ-key";
-        return Process.Start(startInfo)!;
-    }
-
-    private static async Task WaitForPort(int port)
-    {
-        for (var attempt = 0; ; attempt++)
-        {
-            try
-            {
-                using var client = new TcpClient();
-                await client.ConnectAsync(IPAddress.Loopback, port);
-                return;
-            }
-            catch (SocketException) when (attempt < 100)
-            {
-                await Task.Delay(100);
-            }
-        }
-    }
-
-    private static int FreePort()
-    {
-        using var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        return ((IPEndPoint)listener.LocalEndpoint).Port;
     }
 }

@@ -1,12 +1,10 @@
 using System.Collections.Concurrent;
-using System.Diagnostics;
-using System.Net;
-using System.Net.Sockets;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using TelnoVik.Talk.Ntp;
 using TelnoVik.Talk.Ntp.Configuration;
+using TelnoVik.Talk.Tests.Shared;
 
 namespace TelnoVik.Talk.Ntp.Tests;
 
@@ -14,13 +12,13 @@ namespace TelnoVik.Talk.Ntp.Tests;
 public sealed class NtpModuleTests : IDisposable
 {
     private readonly ConcurrentQueue<string> errors = new();
-    private Process? standin;
+    private NodeStandIn? standin;
 
     [Fact]
     public async Task SyncJob_PublishesTheOffsetFromTheNtpServer()
     {
-        var port = StartStandin();
-        await using var services = await StartModule(port);
+        standin = await NodeStandIn.Start("ntp-standin", udp: true);
+        await using var services = await StartModule(standin.Port);
         var monitor = services.GetRequiredService<INtpInfoMonitor>();
 
         await WaitUntil(() => monitor.Get().IsSynchronized);
@@ -33,7 +31,7 @@ public sealed class NtpModuleTests : IDisposable
     [Fact]
     public async Task SyncJob_KeepsTheDefaultWhenTheServerDoesNotAnswer()
     {
-        await using var services = await StartModule(FreeUdpPort());
+        await using var services = await StartModule(NodeStandIn.FreeUdpPort());
         var monitor = services.GetRequiredService<INtpInfoMonitor>();
 
         await WaitUntil(() => !errors.IsEmpty);
@@ -53,24 +51,6 @@ public sealed class NtpModuleTests : IDisposable
         return services;
     }
 
-    private int StartStandin()
-    {
-        var port = FreeUdpPort();
-        var dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(dir.FullName, "stubs", "ntp-standin", "server.js")))
-            dir = dir.Parent!;
-        standin = Process.Start(new ProcessStartInfo("node", ["stubs/ntp-standin/server.js", "--port", port.ToString()])
-                                    {WorkingDirectory = dir.FullName, RedirectStandardOutput = true})!;
-        standin.StandardOutput.ReadLine();
-        return port;
-    }
-
-    private static int FreeUdpPort()
-    {
-        using var udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
-        return ((IPEndPoint)udp.Client.LocalEndPoint!).Port;
-    }
-
     private static async Task WaitUntil(Func<bool> condition)
     {
         for (var i = 0; i < 100 && !condition(); i++)
@@ -80,7 +60,6 @@ public sealed class NtpModuleTests : IDisposable
 
     public void Dispose()
     {
-        standin?.Kill();
         standin?.Dispose();
     }
 
