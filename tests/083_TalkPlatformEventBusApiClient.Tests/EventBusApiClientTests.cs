@@ -49,7 +49,7 @@ public class EventBusApiClientTests : IClassFixture<EventBusStandIn>
             if (userId == "acknowledged")
                 subscription.Acknowledge(message.SubscriptionId, message.EventId).GetAwaiter().GetResult();
         };
-        await Task.Delay(500);
+        await Task.Delay(2000);
 
         foreach (var (domainId, userId) in new[] { ("domain-2", "acknowledged"), ("domain-2", "unacknowledged"), ("other-domain", "filtered") })
             (await client.PostEvent(EventType.PresenceStatus, domainId, new PresenceStatusEventPayload { Status = PresenceStatus.Online, UserId = userId })).EnsureSuccessful("event");

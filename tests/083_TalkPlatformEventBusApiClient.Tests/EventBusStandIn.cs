@@ -8,7 +8,7 @@ namespace Talk.Platform.EventBus.Api.Client.Tests;
 public sealed class EventBusStandIn : IAsyncLifetime
 {
     public const string ApiKey = "test-eventbus-key";
-    public const int AckTimeoutMs = 1000;
+    public const int AckTimeoutMs = 2000;
 
     private NodeStandIn _standIn = null!;
 

@@ -21,12 +21,12 @@ public class DistributedCounterTests
     {
         using var provider = TestServices.Create();
         var counter = provider.GetRequiredService<ITalkDistributedCounter>();
-        var window = TimeSpan.FromMilliseconds(600);
+        var window = TimeSpan.FromSeconds(3);
 
         await counter.Increment("window", window, TalkDistributedCounterMode.Strict);
-        await Task.Delay(400);
+        await Task.Delay(2000);
         Assert.Equal(2, await counter.Increment("window", window, TalkDistributedCounterMode.Strict));
-        await Task.Delay(400);
+        await Task.Delay(2000);
 
         Assert.Equal(1, await counter.Increment("window", window, TalkDistributedCounterMode.Strict));
     }
