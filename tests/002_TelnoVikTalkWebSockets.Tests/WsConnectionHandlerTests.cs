@@ -78,6 +78,7 @@ public class WsConnectionHandlerTests
             ["SignInTokens:Secret"] = "test-secret",
             ["WebSockets:ApiKey"] = ApiKey,
             ["WebSockets:MaxMessageSizeInBytes"] = "8192",
+            ["Throttling:AllowedSecondsInExhaustion"] = "60",
             ["EventBus:ServiceUrl"] = "http://127.0.0.1:9/",
             ["EventBus:WebSocketUrl"] = "ws://127.0.0.1:9/",
         }).Build();

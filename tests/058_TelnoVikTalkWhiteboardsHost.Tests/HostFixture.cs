@@ -52,6 +52,7 @@ public sealed class HostFixture : WebApplicationFactory<Program>, IAsyncLifetime
         _settings["PortalSettings:PortalApiKey"] = "test-normativ-key";
         _settings["Ntp:Port"] = ntp.Port.ToString();
         _settings["Whiteboards:Host:SoftElementsPerBoardLimit"] = ElementsLimit.ToString();
+        _settings["Throttling:AllowedSecondsInExhaustion"] = "60";
         _settings["Cache:KeyPrefix"] = $"whiteboards-host-tests-{IdGenerator.Generate(8)}:";
     }
 
