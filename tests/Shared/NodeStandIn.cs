@@ -26,6 +26,18 @@ public sealed class NodeStandIn : IAsyncDisposable, IDisposable
     public static async Task<NodeStandIn> Start(string name, Dictionary<string, string>? environment = null, bool udp = false,
                                                 string script = "server.js", Func<int, string[]>? arguments = null)
     {
+        // A free port may be taken by another test process before node binds it; then node exits and another port is tried.
+        for (var start = 1; ; start++)
+        {
+            var standIn = await TryStart(name, environment, udp, script, arguments);
+            if (standIn != null || start == 3)
+                return standIn ?? throw new InvalidOperationException($"stand-in {name} did not start");
+        }
+    }
+
+    private static async Task<NodeStandIn?> TryStart(string name, Dictionary<string, string>? environment, bool udp, string script,
+                                                     Func<int, string[]>? arguments)
+    {
         var port = udp ? FreeUdpPort() : FreeTcpPort();
         var startInfo = new ProcessStartInfo("node") { WorkingDirectory = RepoRoot, RedirectStandardOutput = udp };
         startInfo.ArgumentList.Add(Path.Combine(RepoRoot, "stubs", name, script));
@@ -46,19 +58,24 @@ public sealed class NodeStandIn : IAsyncDisposable, IDisposable
             return standIn;
         }
 
-        for (var attempt = 0; ; attempt++)
+        for (var attempt = 0; !process.HasExited; attempt++)
         {
             try
             {
                 using var client = new TcpClient();
                 await client.ConnectAsync(IPAddress.Loopback, port);
-                return standIn;
+                await Task.Delay(200);
+                if (!process.HasExited)
+                    return standIn;
             }
             catch (SocketException) when (attempt < 100)
             {
                 await Task.Delay(100);
             }
         }
+
+        await standIn.DisposeAsync();
+        return null;
     }
 
     public async ValueTask DisposeAsync()
