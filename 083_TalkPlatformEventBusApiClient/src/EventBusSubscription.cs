@@ -196,9 +196,9 @@ namespace Talk.Platform.EventBus.Api.Client
         /// </summary>
         private async Task ReceiveLoop(CancellationToken cancellationToken)
         {
-            // Each message is decoded from a single ReceiveAsync result, so a message larger than
-            // 4096 bytes or split across frames is read in pieces.
+            // The frames of one message are gathered until EndOfMessage before it is decoded.
             var buffer = new byte[4096];
+            using var received = new MemoryStream();
 
             while (!cancellationToken.IsCancellationRequested)
             {
@@ -213,7 +213,13 @@ namespace Talk.Platform.EventBus.Api.Client
                         continue;
                     }
 
-                    var result = await _webSocket.ReceiveAsync(new ArraySegment<byte>(buffer), cancellationToken);
+                    received.SetLength(0);
+                    WebSocketReceiveResult result;
+                    do
+                    {
+                        result = await _webSocket.ReceiveAsync(new ArraySegment<byte>(buffer), cancellationToken);
+                        received.Write(buffer, 0, result.Count);
+                    } while (!result.EndOfMessage && result.MessageType != WebSocketMessageType.Close);
 
                     if (result.MessageType == WebSocketMessageType.Close)
                     {
@@ -222,7 +228,7 @@ namespace Talk.Platform.EventBus.Api.Client
                         continue;
                     }
 
-                    var json = Encoding.UTF8.GetString(buffer, 0, result.Count);
+                    var json = Encoding.UTF8.GetString(received.GetBuffer(), 0, (int)received.Length);
                     var message = json.Deserialize<JsonElement>();
 
                     // Messages without an action field are ignored.

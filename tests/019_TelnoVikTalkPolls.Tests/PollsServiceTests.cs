@@ -2,6 +2,7 @@ using Backyard.Data.MongoDb;
 using Backyard.Messaging;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
 using MongoDB.Bson;
 using MongoDB.Driver;
 using TelnoVik.Talk.Common.Exceptions;
@@ -36,7 +37,11 @@ public class PollsServiceTests
         new MongoDbModule().ConfigureDependencies(services);
         services.AddMongoDbContext(configuration);
         new PollModule().ConfigureDependencies(services);
-        return services.BuildServiceProvider().GetRequiredService<IPollsService>();
+        var provider = services.BuildServiceProvider();
+        var indexes = provider.GetServices<IHostedService>().OfType<BackgroundService>().Single();
+        indexes.StartAsync(CancellationToken.None).GetAwaiter().GetResult();
+        indexes.ExecuteTask!.GetAwaiter().GetResult();
+        return provider.GetRequiredService<IPollsService>();
     }
 
     private static Poll NewPoll(bool revoteDisabled = false, bool quiz = false) =>
@@ -62,6 +67,20 @@ public class PollsServiceTests
         Assert.Equal([typeof(PollCreatedEvent), typeof(PollVotesChangedEvent), typeof(PollVotesChangedEvent), typeof(PollVotesChangedEvent), typeof(PollCompletedEvent)],
                      Sender.For(poll.RoomName).Select(e => e.GetType()));
         await Assert.ThrowsAsync<BadRequestException>(() => Polls.AddVote(Vote.Create(poll.Id, "domain", ["yes"], Voter)));
+    }
+
+    [Fact]
+    public async Task Second_vote_of_the_same_user_is_not_stored()
+    {
+        var poll = NewPoll();
+        await Polls.CreatePoll(poll, showInOverlay: false);
+        await Polls.AddVote(Vote.Create(poll.Id, "domain", ["yes"], Voter));
+        await Polls.AddVote(Vote.Create(poll.Id, "domain", ["no"], Voter));
+
+        await Polls.RetractVote("domain", poll.Id, Voter);
+
+        Assert.Empty(await Polls.GetVotes("domain", poll.Id));
+        Assert.Equal(3, Sender.For(poll.RoomName).Length);
     }
 
     [Theory]

@@ -60,4 +60,15 @@ public class BroadcastingHostPoolServiceTests
         Assert.Empty(await _pool.GetConnectedClientHosts());
         Assert.Equal(0, (await _pool.GetByHostName("mcu-2"))!.CurrentCpuUsage);
     }
+
+    [Fact]
+    public void Stress_outside_0_to_100_is_refused()
+    {
+        var host = new BroadcastingHostInfo(true, 80, 100, 10, 5, [], "mcu-1");
+
+        Assert.Throws<ArgumentOutOfRangeException>(() => host.UpdateStress(150));
+        host.UpdateStress(50);
+
+        Assert.Equal(50, host.CurrentCpuUsage);
+    }
 }

@@ -64,6 +64,21 @@ public class EventBusApiClientTests : IClassFixture<EventBusStandIn>
     }
 
     [Fact]
+    public async Task An_event_larger_than_one_receive_buffer_reaches_the_subscriber()
+    {
+        var client = CreateClient(EventBusStandIn.ApiKey);
+        var received = new TaskCompletionSource<string>();
+        await using var subscription = await client.Subscribe("consumer-large", [EventType.PresenceStatus], new SubscribeFilters { DomainIds = ["domain-large"] });
+        subscription.OnEvent += (_, message) => received.TrySetResult(message.Payload.GetProperty("userId").GetString()!);
+        await Task.Delay(2000);
+
+        var userId = new string('u', 6000);
+        (await client.PostEvent(EventType.PresenceStatus, "domain-large", new PresenceStatusEventPayload { Status = PresenceStatus.Online, UserId = userId })).EnsureSuccessful("event");
+
+        Assert.Equal(userId, await received.Task.WaitAsync(TimeSpan.FromSeconds(10)));
+    }
+
+    [Fact]
     public async Task A_refused_api_key_comes_back_as_unauthenticated_access()
     {
         var client = CreateClient("wrong-key");

@@ -2,6 +2,7 @@ using Backyard.Data.MongoDb;
 using JetBrains.Annotations;
 using MongoDB.Bson.Serialization.IdGenerators;
 using MongoDB.Bson.Serialization.Serializers;
+using MongoDB.Driver;
 using TelnoVik.Talk.Polls.Models;
 
 namespace TelnoVik.Talk.Polls.Configuration;
@@ -52,5 +53,9 @@ internal class VoteMap : MongoClassMap<Vote>
 
         MapProperty(x => x.User)
             .SetIsRequired(true);
+
+        // One vote per voter and poll: PollsService.AddVote relies on the duplicate key error.
+        IndexModels.Add(new CreateIndexModel<Vote>(Builders<Vote>.IndexKeys.Ascending(x => x.PollId).Ascending(x => x.VotedUserId),
+                                                   new CreateIndexOptions { Unique = true }));
     }
 }

@@ -69,7 +69,7 @@ namespace TelnoVik.Talk.Broadcasting.HostPool.Domain
 
         public void UpdateStress(int stress)
         {
-            if (CurrentCpuUsage < 0 || CurrentCpuUsage > 100)
+            if (stress < 0 || stress > 100)
                 throw new ArgumentOutOfRangeException(nameof(stress));
             CurrentCpuUsage = stress;
         }
