@@ -1,11 +1,13 @@
 // Stand-in for the Portal services that the Portal clients (013/020/047) call: the Alwiss gateway topology,
-// requisites user get (requisites/v1.6/users/{id}) and API-key resolve (apikeys/v3.0/resolve-key).
-// Data comes from DATA_DIR (default ./data: users.json, apikeys.json) and is kept in memory.
+// requisites user get (requisites/v1.6/users/{id}) and API-key resolve (apikeys/v3.0/resolve-key), and for the sign-in
+// by login and password that SpeechCore's portal session provider calls (auth/v5.13/authenticate-by-pass).
+// Data comes from DATA_DIR (default ./data: users.json, apikeys.json, logins.json) and is kept in memory.
 // Listens on 127.0.0.1:PORT (default 18100); without PORT it also listens on every 127.0.0.1 port named in
 // stubs/cluster-config/topology/*, so clients that find the services by topology name reach it too.
 // Errors answer in the Portal's error body: {"ErrorStatus": "...", "ErrorMessages": [...]}.
 // Usage: node server.js
 const http = require('http');
+const crypto = require('crypto');
 const fs = require('fs');
 const path = require('path');
 
@@ -19,6 +21,7 @@ const serviceTypes = ['Addresses', 'Fias', 'Requisites', 'Certificates', 'Author
 const read = name => JSON.parse(fs.readFileSync(path.join(dataDir, name), 'utf8'));
 const users = new Map(read('users.json').map(u => [u.id.toLowerCase(), u]));
 const apiKeys = new Map(read('apikeys.json').map(k => [k.apiKey.toLowerCase(), k]));
+const logins = new Map(read('logins.json').map(l => [l.login.toLowerCase(), l]));
 
 function send(res, status, body) {
   res.writeHead(status, { 'content-type': 'application/json' });
@@ -58,6 +61,13 @@ async function handle(req, res) {
     if (missing.length) return error(res, 403, 'AccessDenied', `Missing claims: ${missing.join(', ')}.`);
     const { apiKey, ...resolved } = key;
     return send(res, 200, resolved);
+  }
+  if (req.method === 'POST' && p === '/auth/v5.13/authenticate-by-pass') {
+    let password;
+    try { password = JSON.parse(await readBody(req)); } catch { return error(res, 400, 'IncorrectFormat', 'Body is not JSON.'); }
+    const login = logins.get((url.searchParams.get('login') || '').toLowerCase());
+    if (!login || login.password !== password) return error(res, 401, 'WrongLoginOrPassword', 'Wrong login or password.');
+    return send(res, 200, { SessionId: crypto.randomUUID() });
   }
   return error(res, 404, 'IncorrectRequest', `No route ${req.method} ${p}.`);
 }
