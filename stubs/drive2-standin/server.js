@@ -1,6 +1,8 @@
 // Stand-in for the Drive2 document service that the Drive2 client (009) calls: documents kept in memory; write, read
 // (fields, content with ranges, multipart), patch, delete, search and count by the filters 064 builds (the string
-// filter DSL and the JSON FilterEx tree), and chunked (partial) uploads. Paths may carry a "/drive" prefix.
+// filter DSL and the JSON FilterEx tree), chunked (partial) uploads, copy and move, links (a key that reads the document
+// through GET v2/documents/{key}), and search/count on the views and news of the newsfeeds that definitions.json defines
+// (a view: a folder Path and a Filter; a newsfeed: a Mask of path segments, "*" for any). Paths may carry a "/drive" prefix.
 // Listens on 127.0.0.1:PORT (--port N, or PORT, default 18100). Usage: node server.js --port 18100
 const http = require('http');
 const crypto = require('crypto');
@@ -9,6 +11,9 @@ const portArg = process.argv.indexOf('--port');
 const port = Number(portArg > 0 ? process.argv[portArg + 1] : process.env.PORT || 18100);
 const documents = new Map(); // lower-cased path -> { path, fields, content: Buffer|null, type, createdAt, updatedAt }
 const uploads = new Map(); // upload id -> { mode, path, fields, deleted, contentType, parts: Map(offset -> Buffer), total }
+const links = new Map(); // link id -> lower-cased document path
+const news = []; // { path, operation } of every write, change and delete, in order
+const { Views: views, Newsfeeds: newsfeeds } = require('./definitions.json');
 
 const key = p => p.split('/').filter(Boolean).join('/').toLowerCase();
 const now = () => new Date().toISOString();
@@ -181,15 +186,46 @@ function matchFilterEx(node, doc) {
   return occurs === 2 ? !matched : matched;
 }
 
-function find(query) {
-  const root = key(prop(query, 'Path') || '');
-  const filter = prop(query, 'Filter');
-  const filterEx = prop(query, 'FilterEx');
-  const parsed = filter ? parseFilter(filter) : null;
+// A search or count, within the view it runs on (if any): the view's folder and both filters.
+function find(query, onView = {}) {
+  const root = key(prop(onView, 'Path') || prop(query, 'Path') || '');
+  const filters = [query, onView].map(q => ({ parsed: prop(q, 'Filter') ? parseFilter(prop(q, 'Filter')) : null, filterEx: prop(q, 'FilterEx') }));
   return [...documents.entries()]
     .filter(([k]) => !root || k.startsWith(root + '/'))
     .map(([, doc]) => doc)
-    .filter(doc => (!parsed || matchFilter(parsed, doc)) && (!filterEx || matchFilterEx(filterEx, doc)));
+    .filter(doc => filters.every(({ parsed, filterEx }) => (!parsed || matchFilter(parsed, doc)) && (!filterEx || matchFilterEx(filterEx, doc))));
+}
+
+function search(query, onView) {
+  const sortOn = prop(query, 'SortOn');
+  const descending = prop(query, 'SortOrder') === 1;
+  let found = find(query, onView);
+  if (sortOn) found.sort((a, b) => (descending ? -1 : 1) * compare(fieldValue(a, sortOn) || { Value: '' }, (fieldValue(b, sortOn) || { Value: '' }).Value));
+  const skip = prop(query, 'Skip') ?? 0;
+  const take = prop(query, 'Take') ?? 100;
+  return found.slice(skip, skip + take).map(doc => view(doc, prop(query, 'Projections')));
+}
+
+const recordWrite = doc => news.push({ path: doc.path, operation: { Write: { When: now(), Document: view(doc) } } });
+const recordDelete = path => news.push({ path, operation: { Delete: { DocumentPath: path } } });
+
+// Copies (or moves) the document at from, and with recursive its children, to the same places under to.
+function transfer(from, to, recursive, replace, move) {
+  const source = key(from);
+  const moved = [...documents.entries()].filter(([k]) => k === source || (recursive && k.startsWith(source + '/')));
+  if (!moved.some(([k]) => k === source)) return [404, `Document ${from} not found`];
+  const target = doc => to + doc.path.slice(from.length);
+  if (!replace && moved.some(([, doc]) => documents.has(key(target(doc))))) return [409, `Document ${to} already exists`];
+  for (const [k, doc] of moved) {
+    if (move) {
+      documents.delete(k);
+      recordDelete(doc.path);
+    }
+    const copy = move ? Object.assign(doc, { path: target(doc) }) : { ...doc, path: target(doc), fields: structuredClone(doc.fields), createdAt: now(), updatedAt: now() };
+    documents.set(key(copy.path), copy);
+    recordWrite(copy);
+  }
+  return [200];
 }
 
 function applyFields(doc, update, remove) {
@@ -213,11 +249,12 @@ async function handle(req, res) {
   const body = await readBody(req);
   const json = () => (body.length ? JSON.parse(body.toString()) : {});
   const docMatch = /^\/v2\/documents\/(.+)$/.exec(route);
-  const special = docMatch && ['search', 'count'].includes(docMatch[1]);
+  const special = docMatch && req.method === 'POST' && /^(search|count|copy|move|create-link|delete-link\/.+)$/.test(docMatch[1]);
+  const normal = p => String(p).split('/').filter(Boolean).join('/');
 
   if (docMatch && !special) {
     const path = decodeURIComponent(docMatch[1]).split('/').filter(Boolean).join('/');
-    const existing = documents.get(key(path));
+    const existing = documents.get(key(path)) || (req.method === 'GET' ? documents.get(links.get(path)) : undefined);
     if (req.method === 'PUT') {
       if (existing && q('replace-if-exists') !== 'true') return send(res, 409, `Document ${path} already exists`);
       const doc = { path, fields: {}, content: null, type: null, createdAt: now(), updatedAt: now() };
@@ -229,6 +266,7 @@ async function handle(req, res) {
         Object.assign(doc, { fields: JSON.parse(model.body.toString()), content: content.body, type: content.headers['content-type'] });
       }
       documents.set(key(path), doc);
+      recordWrite(doc);
       return send(res, 200, view(doc));
     }
     if (!existing) return send(res, 404, `Document ${path} not found`);
@@ -263,25 +301,67 @@ async function handle(req, res) {
       if (prop(p, 'Filter') && !matchFilter(parseFilter(prop(p, 'Filter')), existing)) return send(res, 412, 'Filter does not match');
       if (prop(p, 'FilterEx') && !matchFilterEx(prop(p, 'FilterEx'), existing)) return send(res, 412, 'Filter does not match');
       applyFields(existing, prop(p, 'FieldsToUpdate'), prop(p, 'FieldsToDelete'));
+      news.push({ path: existing.path, operation: { Change: { When: now(), DocumentName: existing.path, Patch: { UpdatedFields: prop(p, 'FieldsToUpdate'), DeletedFields: prop(p, 'FieldsToDelete') } } } });
       if (content) Object.assign(existing, { content: content.body, type: content.headers['content-type'] });
       return send(res, 200, view(existing));
     }
     if (req.method === 'DELETE') {
-      for (const k of [...documents.keys()]) if (k === key(path) || (q('recursive') === 'true' && k.startsWith(key(path) + '/'))) documents.delete(k);
+      for (const [k, doc] of [...documents.entries()]) if (k === key(path) || (q('recursive') === 'true' && k.startsWith(key(path) + '/'))) {
+        documents.delete(k);
+        recordDelete(doc.path);
+      }
       return send(res, 200);
     }
   }
-  if (req.method === 'POST' && route === '/v2/documents/search') {
-    const query = json();
-    const sortOn = prop(query, 'SortOn');
-    const descending = prop(query, 'SortOrder') === 1;
-    let found = find(query);
-    if (sortOn) found.sort((a, b) => (descending ? -1 : 1) * compare(fieldValue(a, sortOn) || { Value: '' }, (fieldValue(b, sortOn) || { Value: '' }).Value));
-    const skip = prop(query, 'Skip') ?? 0;
-    const take = prop(query, 'Take') ?? 100;
-    return send(res, 200, found.slice(skip, skip + take).map(doc => view(doc, prop(query, 'Projections'))));
-  }
+  if (req.method === 'POST' && route === '/v2/documents/search') return send(res, 200, search(json()));
   if (req.method === 'POST' && route === '/v2/documents/count') return send(res, 200, { Count: find(json()).length });
+  if (req.method === 'POST' && route === '/v2/documents/copy') {
+    const copy = json();
+    const [status, message] = transfer(normal(prop(copy, 'From')), normal(prop(copy, 'To')), q('copy-mode') === 'Recursive', q('replace-if-exists') === 'true', false);
+    return send(res, status, message);
+  }
+  if (req.method === 'POST' && route === '/v2/documents/move') {
+    const move = json();
+    const from = normal(prop(move, 'MoveRoot'));
+    const to = normal(`${prop(move, 'NewParent')}/${prop(move, 'NewRootName') ?? from.split('/').pop()}`);
+    const [status, message] = transfer(from, to, q('recursive') === 'true', q('replace-if-exists') === 'true', true);
+    return send(res, status, message);
+  }
+  if (req.method === 'POST' && route === '/v2/documents/create-link') {
+    const info = json();
+    const path = normal(prop(info, 'Path'));
+    if (!documents.has(key(path))) return send(res, 404, `Document ${path} not found`);
+    const id = (prop(info, 'Id') || crypto.randomUUID()).toString();
+    const linkId = prop(info, 'LinkType') === 0 ? id.toLowerCase() : id; // LinkType.LowerCased
+    links.set(linkId, key(path));
+    const prefix = url.pathname.startsWith('/drive/') ? '/drive' : '';
+    return send(res, 200, { Id: linkId, Uri: `http://${req.headers.host}${prefix}/v2/documents/${encodeURIComponent(linkId)}` });
+  }
+  const linkMatch = /^\/v2\/documents\/delete-link\/(.+)$/.exec(route);
+  if (req.method === 'POST' && linkMatch) {
+    const id = decodeURIComponent(linkMatch[1]);
+    links.delete(q('link-type') === 'LowerCased' ? id.toLowerCase() : id);
+    return send(res, 200);
+  }
+  const viewMatch = /^\/v2\/views\/([^/]+)\/(search|count)$/.exec(route);
+  if (req.method === 'POST' && viewMatch) {
+    const onView = views.find(v => v.Name === decodeURIComponent(viewMatch[1]));
+    if (!onView) return send(res, 404, `View ${viewMatch[1]} not found`);
+    const query = json();
+    if (viewMatch[2] === 'search') return send(res, 200, search(query, onView));
+    const skip = prop(query, 'Skip') ?? 0;
+    return send(res, 200, { Count: Math.max(0, Math.min(find(query, onView).length - skip, prop(query, 'Take') ?? Infinity)) });
+  }
+  const feedMatch = /^\/v2\/newsfeeds\/([^/]+)\/news$/.exec(route);
+  if (req.method === 'GET' && feedMatch) {
+    const feed = newsfeeds.find(f => f.Name === decodeURIComponent(feedMatch[1]));
+    if (!feed) return send(res, 404, `Newsfeed ${feedMatch[1]} not found`);
+    const mask = feed.Mask.split('/');
+    const covers = path => path.split('/').length === mask.length && path.split('/').every((s, i) => mask[i] === '*' || mask[i] === s);
+    const offset = Number(q('offset') || 0);
+    const limit = Number(q('limit') || 100);
+    return send(res, 200, news.filter(n => covers(n.path)).map((n, i) => ({ Offset: i, Operation: n.operation })).slice(offset, offset + limit));
+  }
 
   if (req.method === 'POST' && (route === '/v2/partial-uploads/init-create' || route === '/v2/partial-uploads/init-patch')) {
     const id = q('id');
@@ -321,6 +401,7 @@ async function handle(req, res) {
       documents.set(key(upload.path), doc);
     } else applyFields(doc, upload.fields, upload.deleted);
     Object.assign(doc, { content, type: upload.contentType });
+    recordWrite(doc);
     return send(res, 201, view(doc));
   }
   send(res, 404, `No route for ${req.method} ${url.pathname}`);

@@ -1,6 +1,7 @@
 using System.Text;
 using Drive2.Client.Core;
 using Drive2.ServiceModel;
+using Drive2.ServiceModel.Newsfeed;
 using Xunit;
 
 namespace Drive2.Client.Tests;
@@ -66,6 +67,68 @@ public class DocumentsTests(Drive2StandInFixture drive) : IClassFixture<Drive2St
 
         Assert.Equal(1, byDrive1Link.OkResult.Fields["n"].Value);
         await Assert.ThrowsAsync<Drive2ClientException>(() => documents.GetAsync(new GetDocumentByUrlRequest(new Uri($"http://example.org/drive/v2/documents/{path}"))));
+    }
+
+    [Fact]
+    public async Task Document_is_copied_and_moved()
+    {
+        var folder = NewFolder();
+        var beta = In(folder, "beta");
+        (await documents.WriteAsync(new WriteDocumentRequest(beta, new Dictionary<string, DriveDocumentValue> { ["n"] = 1 }, new ContentToUpload(Encoding.UTF8.GetBytes("hi"), "text/plain")))).EnsureSuccess();
+
+        (await documents.CopyAsync(new CopyDocumentRequest(new Copy(beta, In(folder, "gamma"))))).EnsureSuccess();
+        (await documents.MoveAsync(new MoveDocumentRequest(new Move(In(folder, "gamma"), In(folder, "archive"), "delta")))).EnsureSuccess();
+
+        var delta = await documents.GetDocumentAndContentAsync(new GetDocumentRequest(In(folder, "archive/delta")));
+        Assert.Equal(1, delta.OkResult.Document.Fields["n"].Value);
+        Assert.Equal("hi", Encoding.UTF8.GetString(delta.OkResult.Content!.ToArray()));
+        Assert.Equal(ErrorStatus.NotFound, (await documents.GetAsync(new GetDocumentRequest(In(folder, "gamma")))).ErrorResult.Status);
+        (await documents.GetAsync(new GetDocumentRequest(beta))).EnsureSuccess();
+    }
+
+    [Fact]
+    public async Task Document_is_read_by_a_public_link_until_the_link_is_deleted()
+    {
+        var path = In(NewFolder(), "shared");
+        (await documents.WriteAsync(new WriteDocumentRequest(path, new Dictionary<string, DriveDocumentValue> { ["n"] = 2 }))).EnsureSuccess();
+
+        var link = (await documents.CreatePublicLinkAsync(new CreateLinkRequest(new LinkInfo(path)))).OkResult;
+        Assert.Equal(2, (await documents.GetAsync(new GetDocumentByUrlRequest(link.Uri))).OkResult.Fields["n"].Value);
+
+        (await documents.DeletePublicLinkAsync(new DeletePublicLinkRequest(link.Id))).EnsureSuccess();
+        Assert.Equal(ErrorStatus.NotFound, (await documents.GetAsync(new GetDocumentByUrlRequest(link.Uri))).ErrorResult.Status);
+    }
+
+    [Fact]
+    public async Task View_searches_and_counts_its_own_documents()
+    {
+        var folder = NewFolder();
+        foreach (var (name, kind, pages) in new[] { ("a", "report", 3), ("b", "report", 12), ("c", "memo", 20) })
+            (await documents.WriteAsync(new WriteDocumentRequest(In(folder, name), new Dictionary<string, DriveDocumentValue> { ["kind"] = kind, ["pages"] = pages }))).EnsureSuccess();
+
+        var found = await drive.Client.Views.SearchDocumentsAsync(new SearchOnViewRequest("reports", new OnViewSearch { SortOn = "pages", SortOrder = SortOrder.Descending }));
+        var count = await drive.Client.Views.CountDocumentsAsync(new CountOnViewRequest("reports", new OnViewCount { Filter = DriveFilter.ByCustomField("pages").Less(10) }));
+
+        Assert.Equal([$"{folder}/b", $"{folder}/a"], found.OkResult.Select(d => d.Path.ToString()));
+        Assert.Equal(1, count.OkResult.Count);
+    }
+
+    [Fact]
+    public async Task Newsfeed_tells_writes_changes_and_deletes_of_the_documents_it_watches()
+    {
+        var path = In(NewFolder(), "watched");
+        (await documents.WriteAsync(new WriteDocumentRequest(path, new Dictionary<string, DriveDocumentValue> { ["n"] = 1 }))).EnsureSuccess();
+        (await documents.PatchAsync(new PatchDocumentRequest(path, new FieldsPatch(new Dictionary<string, DriveDocumentValue> { ["n"] = 2 })))).EnsureSuccess();
+        (await documents.DeleteAsync(new DeleteDocumentRequest(path))).EnsureSuccess();
+
+        var news = (await drive.Client.Newsfeeds.GetNewsAsync(new GetNewsRequest("watched"))).OkResult;
+        var page = (await drive.Client.Newsfeeds.GetNewsAsync(new GetNewsRequest("watched") { Offset = 1, Limit = 1 })).OkResult;
+
+        Assert.Equal([DriveDocumentOperationType.Write, DriveDocumentOperationType.Change, DriveDocumentOperationType.Delete], news.Select(n => n.Operation.Type!.Value));
+        Assert.Equal(1, news[0].Operation.Write.Document.Fields["n"].Value);
+        Assert.Equal(2, news[1].Operation.Change.Patch.UpdatedFields!["n"].Value);
+        Assert.Equal(path.ToString(), news[2].Operation.Delete.DocumentPath);
+        Assert.Equal(1, Assert.Single(page).Offset);
     }
 
     [Theory]
