@@ -1,4 +1,7 @@
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text.Json;
+using System.Text.Json.Serialization.Metadata;
 using Microsoft.Extensions.Caching.Memory;
 using StackExchange.Redis;
 using TelnoVik.Talk.DistributedCache.Abstractions;
@@ -57,7 +60,24 @@ public class TalkDistributedCache : ITalkDistributedCache
 
     private static string LocalKey(string key) => "distributed:" + key;
 
-    private static readonly JsonSerializerOptions JsonOptions = new(JsonSerializerDefaults.Web);
+    private static readonly JsonSerializerOptions JsonOptions = new(JsonSerializerDefaults.Web)
+    {
+        TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { ReadNonPublicMembers } }
+    };
+
+    /// <summary>
+    /// Lets cached types such as Owner, with only a private constructor and private setters, be read back.
+    /// </summary>
+    private static void ReadNonPublicMembers(JsonTypeInfo typeInfo)
+    {
+        if (typeInfo.Kind != JsonTypeInfoKind.Object)
+            return;
+        if (typeInfo.CreateObject is null && typeInfo.Type is { IsClass: true, IsAbstract: false } type && type.GetConstructors().Length == 0)
+            typeInfo.CreateObject = () => RuntimeHelpers.GetUninitializedObject(type);
+        foreach (var property in typeInfo.Properties)
+            if (property.Set is null && property.AttributeProvider is PropertyInfo { SetMethod: { } setter })
+                property.Set = (target, value) => setter.Invoke(target, [value]);
+    }
 
     private readonly RedisConnection _connection;
     private readonly IMemoryCache _localCache;

@@ -11,6 +11,9 @@ using Talk.Platform.Common;
 using TelnoVik.Talk.Common.Exceptions;
 using TelnoVik.Talk.DistributedCache.Extensions;
 using TelnoVik.Talk.MongoDb.Extensions;
+using TelnoVik.Talk.Platform.UserDomains;
+using TelnoVik.Talk.Platform.UserDomains.Domain;
+using TelnoVik.Talk.Platform.UserDomains.Services;
 using TelnoVik.Talk.WebProxy.Extensions;
 using TelnoVik.Talk.Webhooks.Common.Events;
 using TelnoVik.Talk.Webhooks.Extensions;
@@ -19,7 +22,7 @@ using TelnoVik.Talk.Webhooks.Services;
 
 namespace TelnoVik.Talk.Webhooks.Tests;
 
-[DependsOn(typeof(WebhooksModule))]
+[DependsOn(typeof(WebhooksModule), typeof(UserDomainsModule))]
 public class TestModule : IModule
 {
     public static IConfiguration Configuration = null!;
@@ -105,7 +108,31 @@ public sealed class WebhooksTests : IDisposable
         await Assert.ThrowsAsync<BadRequestException>(() => _webhooks.ActivateWebhook(created.Id, _domainId, key));
     }
 
+    [Fact]
+    public async Task Second_event_within_the_webhooks_cache_ttl_is_sent_too()
+    {
+        await Services.GetRequiredService<IExtendedRepository<UserDomain>>().AddAsync(new UserDomain { Id = _domainId, Title = "Test", Features = { Enabled = [FeatureType.Webhooks] } });
+        var created = await _webhooks.CreateWebhook(NewWebhook());
+        await _webhooks.ActivateWebhook(created.Id, _domainId, (await _listener.Next()).Body.GetProperty("activationKey").GetString()!);
+        var sender = ActivatorUtilities.CreateInstance<Sender>(Services, await _webhooks.EnsureWebhook(_domainId, created.Id));
+
+        await sender.Send(new UserConnectedToRoomWebhookEvent { DomainId = _domainId, RoomName = "first" });
+        await sender.Send(new UserConnectedToRoomWebhookEvent { DomainId = _domainId, RoomName = "second" });
+
+        Assert.Equal("first", (await _listener.Next()).Body.GetProperty("roomName").GetString());
+        Assert.Equal("second", (await _listener.Next()).Body.GetProperty("roomName").GetString());
+    }
+
     public void Dispose() => _listener.Dispose();
+
+    private sealed class Sender(IDomainsCache domains, IWebhooksCache webhooks, IWebhookClient client, Webhook webhook) : WebhooksSenderBase(domains, webhooks)
+    {
+        public async Task Send(WebhookEventBase webhookEvent)
+        {
+            if (await NeedToSendEvent(webhookEvent))
+                await client.TrySendEvent(webhook, webhookEvent);
+        }
+    }
 
     private sealed record Received(string? Signature, JsonElement Body);
 
