@@ -1,10 +1,8 @@
-using System.Net;
-using System.Net.Sockets;
+using ImageProcessingStandIn;
 using Microsoft.AspNetCore.Builder;
-using Microsoft.AspNetCore.Hosting;
-using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using SkiaSharp;
 using Talk.Platform.Client.Common;
 using Talk.Platform.Client.Common.Exceptions;
 using TelnoVik.Talk.Client.ImageProcessing.Extensions;
@@ -12,51 +10,20 @@ using TelnoVik.Talk.Client.ImageProcessing.Model;
 
 namespace TelnoVik.Talk.Client.ImageProcessing.Tests;
 
-/// <summary>
-/// An image service on a loopback port: "converting" prefixes the body with the asked format;
-/// webp is refused.
-/// </summary>
-public sealed class ImageServiceFixture : IAsyncLifetime
+public class ImageProcessingClientTests
 {
-    private WebApplication _app = null!;
+    private static readonly WebApplication StandIn = ImageProcessingStandInServer.Start("http://127.0.0.1:0");
 
-    public int Port { get; } = FreePort();
+    /// <summary>A 40x20 PNG: red high on the left, green rising downwards, blue from x * y.</summary>
+    private static readonly byte[] Png = MakePng();
 
-    public async Task InitializeAsync()
-    {
-        var builder = WebApplication.CreateSlimBuilder();
-        builder.WebHost.UseUrls($"http://127.0.0.1:{Port}");
-        _app = builder.Build();
-        _app.MapPost("/api/image/convert", async (HttpContext context, string format) =>
-        {
-            if (format == "webp")
-                return Results.StatusCode(500);
-            using var body = new MemoryStream();
-            await context.Request.Body.CopyToAsync(body);
-            return Results.Bytes([..System.Text.Encoding.ASCII.GetBytes(format + ":"), ..body.ToArray()], "image/" + format);
-        });
-        await _app.StartAsync();
-    }
+    private readonly IImageProcessingClient _client = Build();
 
-    public async Task DisposeAsync() => await _app.DisposeAsync();
-
-    private static int FreePort()
-    {
-        using var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        return ((IPEndPoint)listener.LocalEndpoint).Port;
-    }
-}
-
-public class ImageProcessingClientTests(ImageServiceFixture service) : IClassFixture<ImageServiceFixture>
-{
-    private readonly IImageProcessingClient _client = Build(service.Port);
-
-    private static IImageProcessingClient Build(int port)
+    private static IImageProcessingClient Build()
     {
         var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string?>
         {
-            ["ImageProcessing:ServiceUrl"] = $"http://127.0.0.1:{port}",
+            ["ImageProcessing:ServiceUrl"] = StandIn.Urls.First(),
         }).Build();
         var services = new ServiceCollection().AddLogging().AddImageProcessingServiceSettings(configuration);
         new TalkClientCommonModule().ConfigureDependencies(services);
@@ -64,19 +31,44 @@ public class ImageProcessingClientTests(ImageServiceFixture service) : IClassFix
         return services.BuildServiceProvider().GetRequiredService<IImageProcessingClient>();
     }
 
-    [Fact]
-    public async Task ConvertImage_returns_the_converted_stream()
+    private static byte[] MakePng()
     {
-        await using var stream = await _client.ConvertImage([1, 2, 3], "image/heic", ImageFormat.Jpeg);
-
-        using var read = new MemoryStream();
-        await stream!.CopyToAsync(read);
-        Assert.Equal([..System.Text.Encoding.ASCII.GetBytes("jpeg:"), 1, 2, 3], read.ToArray());
+        using var bitmap = new SKBitmap(40, 20);
+        for (var y = 0; y < 20; y++)
+            for (var x = 0; x < 40; x++)
+                bitmap.SetPixel(x, y, new SKColor((byte)(x < 20 ? 220 : 20), (byte)(y * 255 / 20), (byte)(x * y)));
+        using var data = bitmap.Encode(SKEncodedImageFormat.Png, 100);
+        return data.ToArray();
     }
 
     [Fact]
-    public async Task ConvertImage_refused_by_the_service_throws()
+    public async Task FindFace_reads_the_image_size_and_face()
     {
-        await Assert.ThrowsAsync<TalkApiException>(() => _client.ConvertImage([1], "image/heic", ImageFormat.WebP));
+        var result = await _client.FindFace(Png, "image/png");
+
+        Assert.Equal((40, 20), (result!.Width, result.Height));
+        Assert.Equal(new FaceRectangle(15, 5, 10, 10), result.Face);
+    }
+
+    [Fact]
+    public async Task GetThumbHash_returns_the_images_thumb_hash()
+    {
+        // The reference ThumbHash encoder (npm thumbhash, rgbaToThumbHash) gives this for the same pixels.
+        Assert.Equal("3PgNZKBsdIlwiIiGiIafh/nohw==", await _client.GetThumbHash(Png, "image/png"));
+    }
+
+    [Fact]
+    public async Task ConvertImage_returns_the_image_in_the_asked_format()
+    {
+        await using var stream = await _client.ConvertImage(Png, "image/png", ImageFormat.Jpeg);
+
+        using var codec = SKCodec.Create(stream);
+        Assert.Equal((SKEncodedImageFormat.Jpeg, 40, 20), (codec.EncodedFormat, codec.Info.Width, codec.Info.Height));
+    }
+
+    [Fact]
+    public async Task ConvertImage_of_bytes_that_are_no_image_throws()
+    {
+        await Assert.ThrowsAsync<TalkApiException>(() => _client.ConvertImage([1, 2, 3], "image/heic", ImageFormat.Jpeg));
     }
 }
