@@ -41,6 +41,7 @@ namespace SpeechCore.Api.SpeechCore.SpeechToText.Models.LongRunningTasks
     public enum LongRunningRecognitionTaskStatus
     {
         Error,
+        Done,
     }
 }
 

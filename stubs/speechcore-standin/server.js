@@ -2,7 +2,8 @@
 // IName.Method(a, b) arrives as POST /Name/Method with the JSON body {"a": .., "b": ..}.
 // Speech recognition itself is not rebuilt: a recognition task's transcript is plain text derived from the request
 // (the media path it names), post-processing only reshapes the given text (Pcr: capital letter and final period;
-// Itn: digits for the Russian number words one to ten), and a summary is the first sentence of its source.
+// Itn: digits for the Russian number words one to ten), and a summary is the first sentence of its source. That work is
+// done within the creating call, so a task is kept (and read back) as Done; an unknown task id is answered 404.
 // PrepareMediaDrive2PathAsync creates the empty media document in the Drive2 stand-in (DRIVE2_URL), as the facade
 // does, so the client can upload into it. Listens on 127.0.0.1:PORT (--port N, or PORT, default 18200).
 // Usage: DRIVE2_URL=http://127.0.0.1:18100/drive/ node server.js --port 18200
@@ -12,12 +13,14 @@ const crypto = require('crypto');
 const portArg = process.argv.indexOf('--port');
 const port = Number(portArg > 0 ? process.argv[portArg + 1] : process.env.PORT || 18200);
 const drive2Url = process.env.DRIVE2_URL || 'http://127.0.0.1:18100/drive/';
-const recognitions = new Map(); // task id -> { form, createdAt }
-const summaries = new Map(); // task id -> form
+const recognitions = new Map(); // task id -> task
+const summaries = new Map(); // transcription task id -> summarization result
 
 const numbers = ['ноль', 'один', 'два', 'три', 'четыре', 'пять', 'шесть', 'семь', 'восемь', 'девять', 'десять'];
 const pcr = text => { const t = text.trim(); return t && t[0].toUpperCase() + t.slice(1) + (/[.!?]$/.test(t) ? '' : '.'); };
 const itn = text => text.replace(/[а-яё]+/gi, w => (numbers.includes(w.toLowerCase()) ? String(numbers.indexOf(w.toLowerCase())) : w));
+
+const notFound = message => Object.assign(new Error(message), { status: 404 });
 
 function send(res, status, body) {
   res.writeHead(status, { 'content-type': 'application/json' });
@@ -35,14 +38,13 @@ const facades = {
     },
     RecognizeAsync({ taskForm }) {
       const id = crypto.randomUUID();
-      recognitions.set(id, { form: taskForm || {}, createdAt: new Date().toISOString() });
-      return { id, status: 'InProgress' };
+      const task = { id, status: 'Done', createdAt: new Date().toISOString(), transcript: `Recognized from ${JSON.stringify(taskForm || {})}` };
+      recognitions.set(id, task);
+      return task;
     },
     GetTaskAsync({ taskId }) {
-      const task = recognitions.get(taskId);
-      if (!task) return null;
-      const source = JSON.stringify(task.form);
-      return { id: taskId, status: 'Done', createdAt: task.createdAt, transcript: `Recognized from ${source}` };
+      if (!recognitions.has(taskId)) throw notFound(`No recognition task ${taskId}`);
+      return recognitions.get(taskId);
     },
   },
   RecognitionPostProcessor: {
@@ -66,13 +68,11 @@ const facades = {
   },
   SummarizationV2: {
     CreateFromTranscriptionTaskAsync({ taskId, form }) {
-      summaries.set(taskId, form || {});
+      summaries.set(taskId, { status: 'Done', summary: JSON.stringify(form || {}).split(/(?<=[.!?])\s/)[0] });
     },
     GetProcessingResultAsync({ taskId }) {
-      const form = summaries.get(taskId);
-      if (!form) return { status: 'Failed', error: `No summarization task ${taskId}` };
-      const text = JSON.stringify(form);
-      return { status: 'Done', summary: text.split(/(?<=[.!?])\s/)[0] };
+      if (!summaries.has(taskId)) throw notFound(`No summarization task ${taskId}`);
+      return summaries.get(taskId);
     },
   },
 };
@@ -87,7 +87,7 @@ http.createServer((req, res) => {
     try {
       send(res, 200, await call(chunks.length ? JSON.parse(Buffer.concat(chunks).toString()) : {}));
     } catch (e) {
-      send(res, 500, String(e.message));
+      send(res, e.status || 500, String(e.message));
     }
   });
 }).listen(port, '127.0.0.1', () => console.log(`speechcore stand-in listening on 127.0.0.1:${port}`));
