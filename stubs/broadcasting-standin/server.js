@@ -1,7 +1,8 @@
 // Stand-in for the Talk broadcasting service: the api/... routes that 079's BroadcastingServiceApiClient calls.
 // Per broadcasting task it keeps whether artifacts may still be loaded (until marked ready or failed); per
-// recording the uploaded audio (a repeat is refused as ValidationError/alreadyUploaded) and video; and the
-// summary and scenario agents started (a second start of a running scenario answers started: false).
+// recording the uploaded audio (a repeat is refused as ValidationError/alreadyUploaded) and video; per recording
+// version the video-editor workflow (started once; its cleanup starts once, after it); and the summary and scenario
+// agents started (a second start of a running scenario answers started: false).
 // Listens on 127.0.0.1:PORT (default 5111); with BROADCASTING_API_KEY set, calls must carry it in X-API-Key.
 // Usage: node server.js
 const http = require('http');
@@ -14,6 +15,7 @@ const audio = new Map(); // recordingKey -> { domainUrl, broadcastingTaskId, byt
 const video = new Map();
 const summaryAgents = new Set();
 const scenarioAgents = new Set();
+const videoEdits = new Map(); // recordingId/version -> 'started' | 'cleanup'
 
 class HttpError extends Error {
   constructor(status, code, message, details) { super(message); this.status = status; this.code = code; this.details = details; }
@@ -41,6 +43,10 @@ const routes = [
   ['POST', 'api/recordings/:key/audio/empty', (p, q) => upload(audio, p.key, q, 0)],
   ['POST', 'api/recordings/:key/audio', (p, q, body) => upload(audio, p.key, q, body.length)],
   ['POST', 'api/recordings/:key/video', (p, q, body) => upload(video, p.key, q, body.length)],
+  ['POST', 'api/recordings/videoeditor/internal/:recordingId/:version/start', p =>
+    ({ started: !videoEdits.has(`${p.recordingId}/${p.version}`) && !!videoEdits.set(`${p.recordingId}/${p.version}`, 'started') })],
+  ['POST', 'api/recordings/videoeditor/internal/:recordingId/:version/cleanup', p =>
+    ({ started: videoEdits.get(`${p.recordingId}/${p.version}`) === 'started' && !!videoEdits.set(`${p.recordingId}/${p.version}`, 'cleanup') })],
   ['POST', 'api/agents/summary/internal/:taskId/start', p => ({ started: !summaryAgents.has(p.taskId) && !!summaryAgents.add(p.taskId) })],
   ['POST', 'api/agents/scenario/:runId/start', p => ({ started: !scenarioAgents.has(p.runId) && !!scenarioAgents.add(p.runId) })],
   ['POST', 'api/agents/scenario/:runId/terminate', p => {

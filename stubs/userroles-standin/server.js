@@ -1,7 +1,9 @@
 // Stand-in for the Talk user-roles web service: the v1/... routes that 075's UserRolesWebServiceClient calls.
 // Products, roles, role assignments and resource roles live in memory. Each domain starts with the default roles
-// admin (Admin), guest (Guest) and technical (None); the product permission catalogue comes from PERMISSIONS_FILE
-// (JSON: [{ productId, productTitle, permissions: [{ id, title, constructorVisible, clientVisible }] }]) or is empty.
+// admin (Admin), defaultGuest (Guest), technical (None), default (User) and defaultAnonymousUser (AnonymousUser), the last
+// two with the talk permissions of 072's DefaultUser and DefaultAnonymousUser. The product permission catalogue
+// comes from PERMISSIONS_FILE (JSON: [{ productId, productTitle, permissions: [{ id, title, constructorVisible,
+// clientVisible }] }]) or is empty.
 // Listens on 127.0.0.1:PORT (default 5104); with USERROLES_API_KEY set, calls must carry it in X-API-Key.
 // Usage: node server.js
 const http = require('http');
@@ -14,14 +16,17 @@ const catalogue = process.env.PERMISSIONS_FILE ? JSON.parse(fs.readFileSync(proc
 const products = new Map(); // productId -> product
 const domains = new Map(); // domainId -> { roles: Map(roleId -> role), users: Map(userId -> Set(roleId)), resources: Map }
 const resourceRoles = new Map(); // resourceType -> { resourceType, roles }
-const defaultRoleIds = { none: 'technical', admin: 'admin', guest: 'guest' };
+const defaultRoleIds = { none: 'technical', admin: 'admin', guest: 'defaultGuest', user: 'default', anonymousUser: 'defaultAnonymousUser' };
+const anonymousUserPermissions = ['controlActiveRecordings', 'remoteControl', 'roomConferenceCreate', 'controlRoomCamera', 'removeOwnRecordings'];
+const defaultPermissions = { default: [...anonymousUserPermissions, 'recordings.externalUpload'], defaultAnonymousUser: anonymousUserPermissions };
 
 class HttpError extends Error { constructor(status, message) { super(message); this.status = status; } }
 
 function domain(id) {
   if (!domains.has(id)) {
     const roles = new Map(Object.values(defaultRoleIds).map(roleId =>
-      [roleId, { roleId, title: roleId, description: null, clientVisible: roleId !== 'technical', editable: false, permissions: [] }]));
+      [roleId, { roleId, title: roleId, description: null, clientVisible: roleId === 'admin' || roleId === 'defaultGuest', editable: false,
+        permissions: (defaultPermissions[roleId] || []).map(permissionId => ({ productId: 'talk', permissionId, disabled: false })) }]));
     domains.set(id, { roles, users: new Map(), resources: new Map(), modified: new Map() });
   }
   return domains.get(id);
@@ -108,7 +113,13 @@ const routes = [
     d.roles.delete(p.roleId);
     for (const ids of d.users.values()) ids.delete(p.roleId);
   }],
-  ['POST', 'v1/domains/:domainId/users/migrate', () => 0],
+  // Carries the domain's user role assignments over into the role model (each migrated user counts as modified)
+  // and answers how many assignments it carried.
+  ['POST', 'v1/domains/:domainId/users/migrate', p => {
+    const d = domain(p.domainId);
+    for (const userId of d.users.keys()) d.modified.set(userId, new Date());
+    return [...d.users.values()].reduce((count, ids) => count + ids.size, 0);
+  }],
   ['GET', 'v1/domains/:domainId/users/roles/created', (p, q) => {
     const d = domain(p.domainId);
     const userIds = [...d.users.keys()].sort();
@@ -132,8 +143,7 @@ const routes = [
   })],
   ['GET', 'v1/domains/:domainId/resources/:resourceType/:resourceId/users/:userId/role', p => {
     const roleId = resourceUsers(domain(p.domainId), p.resourceType, p.resourceId).get(p.userId);
-    if (!roleId) throw new HttpError(404, 'The user has no role on the resource');
-    return { resourceId: p.resourceId, roleId };
+    return { resourceId: p.resourceId, roleId: roleId || null };
   }],
   ['GET', 'v1/domains/:domainId/resources/:resourceType/:resourceId/users/:userId/permissions', p => {
     const roleId = resourceUsers(domain(p.domainId), p.resourceType, p.resourceId).get(p.userId);

@@ -7,6 +7,7 @@ using TelnoVik.Talk.MongoDb.Extensions;
 using TelnoVik.Talk.Resources.Access.Extensions;
 using TelnoVik.Talk.Resources.Access.LinkAccess;
 using TelnoVik.Talk.Resources.Access.Services;
+using TelnoVik.Talk.Resources.Entities;
 using TelnoVik.Talk.Resources.Services;
 using TelnoVik.Talk.UserRoles.WebService.Api.Resources;
 using TelnoVik.Talk.UserRoles.WebService.Client;
@@ -20,6 +21,8 @@ public class TestBoardAccessRequestService(IExtendedRepository<ResourceAccessReq
     public override ResourceType ResourceType => ResourceType.Whiteboard;
     protected override TimeSpan AccessRequestExpiration => TimeSpan.FromDays(30);
 }
+
+public record TestBoard : Resource;
 
 public class TestBoardAccessService(IUserRolesWebServiceClient client) : ResourceAccessService(client)
 {
@@ -35,6 +38,34 @@ public class ResourceAccessTests(UserRolesStandIn standIn) : IClassFixture<UserR
 {
     [Fact]
     public async Task Access_request_is_created_and_approved()
+    {
+        var provider = CreateServices();
+        await provider.GetRequiredService<IUserRolesWebServiceClient>().SetResourceRoles(ApiResourceType.Whiteboard,
+            new ApiResourceRoles(ApiResourceType.Whiteboard, new ApiResourceRole("editor", [new ApiResourcePermission("edit")])));
+        var resources = provider.GetRequiredService<IResourceServiceProvider>();
+        var requests = resources.GetResourceService<IResourceAccessRequestService>(ResourceType.Whiteboard);
+        var access = resources.GetResourceService<IResourceAccessService>(ResourceType.Whiteboard);
+
+        Assert.True(await requests.TryAddAccessRequest("domain", "board", "user-2"));
+        var request = Assert.Single(await requests.GetAccessRequests("domain", "board"));
+        Assert.Equal("user-2", (await requests.GetAccessRequest(request.RequestId))!.RequesterUserId);
+
+        await access.ChangeResourceAccess("domain", "board", new ResourceAccess(new ResourceUserAccesses([new ResourceUserAccess("user-2", "editor")]), null!));
+        await requests.DeleteAccessRequests("domain", "board", ["user-2"]);
+
+        Assert.Equal("editor", Assert.Single(await access.GetResourceUserAccesses("domain", "board")).RoleId);
+        Assert.False(await requests.HasAccessRequests("domain", "board", ["user-2"]));
+    }
+
+    [Fact]
+    public async Task A_user_without_a_role_on_the_resource_has_no_role()
+    {
+        var access = CreateServices().GetRequiredService<IResourceServiceProvider>().GetResourceService<IResourceAccessService>(ResourceType.Whiteboard);
+
+        Assert.Null(await access.GetUserResourceRole("domain", new TestBoard { Key = "board-without-users" }, "user-3"));
+    }
+
+    private ServiceProvider CreateServices()
     {
         var url = new MongoUrlBuilder(Environment.GetEnvironmentVariable("MONGO_URL") ?? "mongodb://127.0.0.1:27017/?directConnection=true")
         {
@@ -54,22 +85,7 @@ public class ResourceAccessTests(UserRolesStandIn standIn) : IClassFixture<UserR
         new ResourcesAccessModule().ConfigureDependencies(services);
         services.AddSingleton<IResourceAccessRequestService, TestBoardAccessRequestService>();
         services.AddSingleton<IResourceAccessService, TestBoardAccessService>();
-        var provider = services.BuildServiceProvider();
-        await provider.GetRequiredService<IUserRolesWebServiceClient>().SetResourceRoles(ApiResourceType.Whiteboard,
-            new ApiResourceRoles(ApiResourceType.Whiteboard, new ApiResourceRole("editor", [new ApiResourcePermission("edit")])));
-        var resources = provider.GetRequiredService<IResourceServiceProvider>();
-        var requests = resources.GetResourceService<IResourceAccessRequestService>(ResourceType.Whiteboard);
-        var access = resources.GetResourceService<IResourceAccessService>(ResourceType.Whiteboard);
-
-        Assert.True(await requests.TryAddAccessRequest("domain", "board", "user-2"));
-        var request = Assert.Single(await requests.GetAccessRequests("domain", "board"));
-        Assert.Equal("user-2", (await requests.GetAccessRequest(request.RequestId))!.RequesterUserId);
-
-        await access.ChangeResourceAccess("domain", "board", new ResourceAccess(new ResourceUserAccesses([new ResourceUserAccess("user-2", "editor")]), null!));
-        await requests.DeleteAccessRequests("domain", "board", ["user-2"]);
-
-        Assert.Equal("editor", Assert.Single(await access.GetResourceUserAccesses("domain", "board")).RoleId);
-        Assert.False(await requests.HasAccessRequests("domain", "board", ["user-2"]));
+        return services.BuildServiceProvider();
     }
 
     [Theory]

@@ -7,6 +7,7 @@ using MongoDB.Driver;
 using TelnoVik.Talk.Actors.Entities;
 using TelnoVik.Talk.DistributedCache.Extensions;
 using TelnoVik.Talk.MongoDb.Extensions;
+using TelnoVik.Talk.Permissions.Abstractions;
 using TelnoVik.Talk.Permissions.Extensions;
 using TelnoVik.Talk.Permissions.Model;
 using TelnoVik.Talk.Permissions.Services;
@@ -35,6 +36,20 @@ public class ActorPermissionsServiceTests(UserRolesStandIn standIn) : IClassFixt
         var granted = await permissions.HasActorPermissions(new RegisteredUserActor(domain, user, null), "talk", [Permission.KioskGadgetReadPermissionId]);
 
         Assert.Equal(expected, granted);
+    }
+
+    [Fact]
+    public async Task Domain_default_role_holds_the_permissions_of_the_predefined_one()
+    {
+        const DefaultUserRoleType type = DefaultUserRoleType.User;
+        var roles = CreateServices().GetRequiredService<IUserRolesService>();
+        var domain = new UserDomain { Id = "domain-" + Guid.NewGuid().ToString("N")[..8], Title = "Test", ProductIds = ["talk"], Features = { Enabled = [FeatureType.RecordingsExternalUpload] } };
+
+        var role = await roles.GetDomainDefaultRole(domain, type);
+
+        var predefined = DefaultRoles.GetRoleByType(type);
+        Assert.Equal(predefined.RoleId, role.RoleId);
+        Assert.Equal(predefined.Permissions.Select(p => p.PermissionRef.PermissionId), role.Permissions.Select(p => p.PermissionRef.PermissionId));
     }
 
     private ServiceProvider CreateServices()

@@ -1,7 +1,6 @@
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Talk.Platform.Client.Common;
-using Talk.Platform.Client.Common.Exceptions;
 using TelnoVik.Talk.UserRoles.WebService.Api;
 using TelnoVik.Talk.UserRoles.WebService.Api.Resources;
 using TelnoVik.Talk.UserRoles.WebService.Client.Extensions;
@@ -59,7 +58,7 @@ public class UserRolesWebServiceClientTests : IClassFixture<UserRolesStandIn>
 
         var guest = await _client.GetDefaultRole("domain-2", ApiDefaultUserRoleType.Guest, ["talk"]);
 
-        Assert.Equal("guest", guest.RoleId);
+        Assert.Equal("defaultGuest", guest.RoleId);
         Assert.Equal("rooms.join", Assert.Single(guest.Permissions!).PermissionId);
     }
 
@@ -78,6 +77,15 @@ public class UserRolesWebServiceClientTests : IClassFixture<UserRolesStandIn>
 
         Assert.Equal(["edit", "view"], permissions.Permissions.Select(p => p.Id));
         Assert.Equal("editor", Assert.Single(users.Users).ResourceRole.RoleId);
-        await Assert.ThrowsAsync<TalkApiException>(() => _client.GetUserResourceRole("domain-3", ApiResourceType.Whiteboard, "board-1", "user-1"));
+        Assert.Null((await _client.GetUserResourceRole("domain-3", ApiResourceType.Whiteboard, "board-1", "user-1")).RoleId);
+    }
+
+    [Fact]
+    public async Task Migrating_a_domain_counts_its_user_role_assignments()
+    {
+        await _client.ChangeUserRoles("domain-4", "user-1", ["admin"], [], new ApiAuditLogInfo());
+        await _client.ChangeUserRoles("domain-4", "user-2", ["admin", "defaultGuest"], [], new ApiAuditLogInfo());
+
+        Assert.Equal(3, await _client.MigrateUserRoleAssignments("domain-4"));
     }
 }

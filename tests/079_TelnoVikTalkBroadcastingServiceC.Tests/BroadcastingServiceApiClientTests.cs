@@ -55,4 +55,16 @@ public class BroadcastingServiceApiClientTests(BroadcastingStandIn standIn) : IC
         await _client.TerminateScenarioAgent(runId);
         await Assert.ThrowsAsync<TalkApiException>(() => _client.TerminateScenarioAgent(runId));
     }
+
+    [Fact]
+    public async Task Video_editor_workflow_starts_once_and_its_cleanup_after_it()
+    {
+        var recordingId = Guid.NewGuid().ToString();
+
+        Assert.False(await _client.StartVideoEditorCleanupWorkflow(recordingId, 2));
+        Assert.True(await _client.StartVideoEditorWorkflow(recordingId, 2));
+        Assert.False(await _client.StartVideoEditorWorkflow(recordingId, 2));
+        Assert.True(await _client.StartVideoEditorCleanupWorkflow(recordingId, 2));
+        Assert.False(await _client.StartVideoEditorCleanupWorkflow(recordingId, 2));
+    }
 }
