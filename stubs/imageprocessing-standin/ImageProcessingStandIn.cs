@@ -1,6 +1,6 @@
 // Stand-in for the image processing service that 080 calls: POST /api/face/find, /api/image/thumbHash and
 // /api/image/convert?format=png|jpeg|webp, each with the image as the raw request body. SkiaSharp decodes and encodes;
-// the thumb hash is the ThumbHash encoding (base64, as text) of the image scaled to fit 100x100. Face finding is not
+// the thumb hash is the exporter's (071) ThumbHash (base64, as text) of the image scaled to fit 100x100. Face finding is not
 // rebuilt: the "face" is the centred square of half the image's shorter side. An image SkiaSharp can't decode gets 400.
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
@@ -8,6 +8,7 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using SkiaSharp;
+using TelnoVik.Talk.MiroExporter.Utilities;
 
 namespace ImageProcessingStandIn;
 
@@ -38,14 +39,14 @@ public static class ImageProcessingStandInServer
         });
         app.MapPost("/api/image/thumbHash", async (HttpRequest request) =>
         {
-            using var codec = SKCodec.Create(new SKMemoryStream(await ReadBody(request)));
-            if (codec == null)
+            try
+            {
+                return Results.Text(ImageUtilities.GetImageThumbHash(ImageUtilities.ScaleImage(await ReadBody(request), 100, 100)));
+            }
+            catch (ArgumentException)
+            {
                 return NotAnImage();
-            using var bitmap = SKBitmap.Decode(codec, codec.Info.WithColorType(SKColorType.Rgba8888).WithAlphaType(SKAlphaType.Unpremul));
-            var scale = Math.Min(1, 100.0 / Math.Max(bitmap.Width, bitmap.Height));
-            var info = new SKImageInfo(Math.Max(1, (int)Math.Round(bitmap.Width * scale)), Math.Max(1, (int)Math.Round(bitmap.Height * scale)), SKColorType.Rgba8888, SKAlphaType.Unpremul);
-            using var small = bitmap.Resize(info, new SKSamplingOptions(SKFilterMode.Linear));
-            return Results.Text(Convert.ToBase64String(ThumbHash.Encode(info.Width, info.Height, small.Bytes)));
+            }
         });
         app.MapPost("/api/image/convert", async (HttpRequest request, string format) =>
         {
