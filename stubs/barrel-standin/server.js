@@ -6,6 +6,7 @@
 // it in the "x-api-key" header. Listens on 127.0.0.1:PORT (--port N, or PORT, default 5112). Usage: node server.js
 const http = require('http');
 const crypto = require('crypto');
+const parseMultipart = require('../shared/multipart');
 
 const portArg = process.argv.indexOf('--port');
 const port = Number(portArg > 0 ? process.argv[portArg + 1] : process.env.PORT || 5112);
@@ -21,26 +22,6 @@ const json = (res, status, body, headers = {}) => {
   res.end(JSON.stringify(body));
 };
 const fail = (res, status, message, headers) => json(res, status, { requestId: crypto.randomUUID(), message }, headers);
-
-// Splits a multipart body into [{ headers, body }] parts.
-function parseMultipart(body, contentType) {
-  const boundary = /boundary="?([^";]+)"?/.exec(contentType || '');
-  if (!boundary) return [];
-  const delimiter = Buffer.from(`--${boundary[1]}`);
-  const parts = [];
-  let start = body.indexOf(delimiter);
-  while (start >= 0) {
-    const next = body.indexOf(delimiter, start + delimiter.length);
-    if (next < 0) break;
-    const chunk = body.subarray(start + delimiter.length + 2, next - 2);
-    const split = chunk.indexOf('\r\n\r\n');
-    const headers = Object.fromEntries(chunk.subarray(0, split).toString().split('\r\n')
-      .map(l => [l.slice(0, l.indexOf(':')).trim().toLowerCase(), l.slice(l.indexOf(':') + 1).trim()]));
-    parts.push({ headers, body: chunk.subarray(split + 4) });
-    start = next;
-  }
-  return parts;
-}
 
 const param = (disposition, name) => {
   const m = new RegExp(`(?:^|;)\\s*${name}=("([^"]*)"|[^;]*)`).exec(disposition || '');

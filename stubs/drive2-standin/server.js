@@ -6,6 +6,7 @@
 // Listens on 127.0.0.1:PORT (--port N, or PORT, default 18100). Usage: node server.js --port 18100
 const http = require('http');
 const crypto = require('crypto');
+const parseMultipart = require('../shared/multipart');
 
 const portArg = process.argv.indexOf('--port');
 const port = Number(portArg > 0 ? process.argv[portArg + 1] : process.env.PORT || 18100);
@@ -31,26 +32,6 @@ const view = (doc, projections) => ({
 });
 const etag = doc => `"${crypto.createHash('md5').update(doc.content || '').digest('hex')}"`;
 const prop = (obj, name) => obj && Object.entries(obj).find(([k]) => k.toLowerCase() === name.toLowerCase())?.[1];
-
-// Splits a multipart body into [{ headers, body }] parts.
-function parseMultipart(body, contentType) {
-  const boundary = /boundary="?([^";]+)"?/.exec(contentType || '');
-  if (!boundary) return [];
-  const delimiter = Buffer.from(`--${boundary[1]}`);
-  const parts = [];
-  let start = body.indexOf(delimiter);
-  while (start >= 0) {
-    const next = body.indexOf(delimiter, start + delimiter.length);
-    if (next < 0) break;
-    const chunk = body.subarray(start + delimiter.length + 2, next - 2);
-    const split = chunk.indexOf('\r\n\r\n');
-    const headers = Object.fromEntries(chunk.subarray(0, split).toString().split('\r\n')
-      .map(l => [l.slice(0, l.indexOf(':')).trim().toLowerCase(), l.slice(l.indexOf(':') + 1).trim()]));
-    parts.push({ headers, body: chunk.subarray(split + 4) });
-    start = next;
-  }
-  return parts;
-}
 
 function multipart(parts) {
   const boundary = crypto.randomUUID();
