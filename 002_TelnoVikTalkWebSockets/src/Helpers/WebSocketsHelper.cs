@@ -149,7 +149,7 @@ public static class WebSocketsHelper
     /// <summary>
     /// Handshake headers set by the client socket itself; compared case-insensitively.
     /// </summary>
-    private static readonly string[] NotForwardedWebSocketHeaders = ["Connection", "Host", "Upgrade", "Sec-WebSocket-Accept", "Sec-WebSocket-Key", "Sec-WebSocket-Extensions", "Sec-WebSocket-Protocol"];
+    private static readonly string[] NotForwardedWebSocketHeaders = ["Connection", "Host", "Upgrade", "Sec-WebSocket-Accept", "Sec-WebSocket-Key", "Sec-WebSocket-Extensions", "Sec-WebSocket-Protocol", "Sec-WebSocket-Version"];
     private static readonly TimeSpan KeepAliveInterval = TimeSpan.FromSeconds(5);
 
     // 1009 - https://datatracker.ietf.org/doc/html/rfc6455#section-7.4.1
