@@ -29,7 +29,14 @@ public class WsConnectionsMetricSender : BackgroundService
             while (!stoppingToken.IsCancellationRequested)
             {
                 await sendMetricTimer.WaitForNextTickAsync(stoppingToken);
-                _metricsService.Send(TelemetryMetric.Create(_metricPrefix, "Connected", _connectionManager.Count, TelemetryMetricType.Gauge));
+                try
+                {
+                    _metricsService.Send(TelemetryMetric.Create(_metricPrefix, "Connected", _connectionManager.Count, TelemetryMetricType.Gauge));
+                }
+                catch (Exception ex) when (ex is not OperationCanceledException)
+                {
+                    _logger.LogError(ex, "Произошла непредвиденная ошибка");
+                }
             }
         }
         catch (OperationCanceledException)
