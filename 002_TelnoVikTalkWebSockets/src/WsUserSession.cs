@@ -39,10 +39,13 @@ public class WsUserSession
 
     internal void UpdateUserInfo(WsUserInfo user)
     {
-        // Same identity means no event; profile-only changes are applied silently by skipping the
-        // swap entirely.
+        // Same identity means no event; profile-only changes are applied silently by swapping
+        // without raising it.
         if (User.IsSame(user))
+        {
+            User = user;
             return;
+        }
         // Captured before the swap so subscribers receive the old identity.
         var prevUserInfo = WsPreviousUserInfoEventArgs.Create(User);
         User = user;
