@@ -105,6 +105,12 @@ public class RecordWithTranscriptionForm : IValidatableObject
             if (alternative.Confidence is < 0 or > 1)
                 yield return new ValidationResult("'Confidence' must be between 0 and 1.");
 
+            if (alternative.Words == null)
+            {
+                yield return new ValidationResult("'Words' must not be empty.");
+                yield break;
+            }
+
             foreach (var result in alternative.Words.SelectMany(ValidateWord))
                 yield return result;
 #pragma warning restore CA1031
