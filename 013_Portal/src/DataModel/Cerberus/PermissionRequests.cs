@@ -104,7 +104,7 @@ namespace Portal.DataModel.Cerberus
     {
         public string SearchQuery { get; set; }
 
-        [JsonConverter(typeof(StringEnumConverter))]
+        [JsonProperty(ItemConverterType = typeof(StringEnumConverter))]
         public List<PrincipalType> PrincipalTypes { get; set; }
 
         public string Service { get; set; }
