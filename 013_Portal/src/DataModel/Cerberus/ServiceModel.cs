@@ -24,7 +24,15 @@ namespace Portal.DataModel.Cerberus
             unchecked
             {
                 int hashCode = (Name != null ? Name.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ (Roles != null ? Roles.GetHashCode() : 0);
+                int rolesHash = 0;
+                if (Roles != null)
+                {
+                    foreach (var role in new HashSet<string>(Roles))
+                    {
+                        rolesHash ^= (role != null ? role.GetHashCode() : 0);
+                    }
+                }
+                hashCode = (hashCode * 397) ^ rolesHash;
                 return hashCode;
             }
         }
