@@ -43,7 +43,7 @@ namespace Portal.DataModel.Invites
         public Portal.Requisites.Requisites Requisites { get; set; }
 
         /// <summary>
-        /// Requisites are not compared here, though GetHashCode includes them; other must not be
+        /// Requisites are not compared here, nor hashed by GetHashCode; other must not be
         /// null.
         /// </summary>
         public bool Equals(UserConfiguration other)
@@ -64,8 +64,8 @@ namespace Portal.DataModel.Invites
 
         public override int GetHashCode()
         {
-            // Hashes the Requisites reference, so two configs that are Equal may hash differently.
-            return (NeedUpregistration, UpregistrationCustomizeId, NeedWizard, Requisites).GetHashCode();
+            // Hashes only the fields compared by Equals, so equal configs hash alike.
+            return (NeedUpregistration, UpregistrationCustomizeId, NeedWizard).GetHashCode();
         }
         
         public override string ToString()
