@@ -52,7 +52,9 @@ namespace Portal.Requisites
                     // false for it.
                     if (Content.Updates != null && Content.Updates.HasNotEmptyValue("base/name"))
                         Content.Updates.Remove("base/name");
-                    if (Content.Deletes != null && !Content.Deletes.Contains("base/name"))
+                    if (Content.Deletes == null)
+                        Content = new PatchContent(Content.Updates ?? new Requisites(), new List<string> {"base/name"});
+                    else if (!Content.Deletes.Contains("base/name"))
                         Content.Deletes.Add("base/name");
                 }
             }
@@ -76,7 +78,7 @@ namespace Portal.Requisites
                     // Assigning null after a name was set still yields a content holding just that
                     // name.
                     if (Content == null)
-                        Content = new PatchContent(new Requisites(), null);
+                        Content = new PatchContent(new Requisites {{"base/name", name}}, null);
                     Content.Updates["base/name"] = name;
                 }
             }
