@@ -45,6 +45,7 @@ namespace TelnoVik.Talk.VostokThrottling
 
             // GetOrAdd keeps the existing entry, so a new window only starts when the old one has
             // expired.
+            requestPeriods[requestKey] = period;
             var requestInfo = requestInfos.GetOrAdd(requestKey, RequestInfo.Create(date));
 
             var addDuration = requestInfo.StartDate.Add(period);
@@ -86,12 +87,15 @@ namespace TelnoVik.Talk.VostokThrottling
             busy = true;
             try
             {
-                var checkDate = DateTime.UtcNow.Subtract(periodCleanRequestInfoDictionary);
-                // Drops entries whose window started more than an hour ago, regardless of their
-                // own period.
-                foreach (var oldRequestInfo in requestInfos.Where(x => x.Value.StartDate < checkDate))
+                var now = DateTime.UtcNow;
+                var checkDate = now.Subtract(periodCleanRequestInfoDictionary);
+                // Drops entries whose window started more than an hour ago and whose own period
+                // has also passed.
+                foreach (var oldRequestInfo in requestInfos.Where(x => x.Value.StartDate < checkDate
+                    && (!requestPeriods.TryGetValue(x.Key, out var keyPeriod) || x.Value.StartDate.Add(keyPeriod) < now)))
                 {
                     requestInfos.TryRemove(oldRequestInfo.Key, out _);
+                    requestPeriods.TryRemove(oldRequestInfo.Key, out _);
                 }
             }
             finally
@@ -104,6 +108,7 @@ namespace TelnoVik.Talk.VostokThrottling
 
         private readonly TimeSpan periodCleanRequestInfoDictionary = TimeSpan.FromMinutes(60);
         private readonly ConcurrentDictionary<string, RequestInfo> requestInfos = new ConcurrentDictionary<string, RequestInfo>();
+        private readonly ConcurrentDictionary<string, TimeSpan> requestPeriods = new ConcurrentDictionary<string, TimeSpan>();
         private System.Threading.Timer timer;
     }
 }
