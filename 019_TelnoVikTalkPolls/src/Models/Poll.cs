@@ -87,12 +87,12 @@ public class Poll : IHasPrimaryKey<string>
     public void MarkAsCompleted() => IsCompleted = true;
 
     /// <summary>
-    /// Local time here, while the constructor stores UTC for the same field.
+    /// UTC here, as the constructor stores for the same field.
     /// </summary>
     public void MarkAsPublished()
     {
         IsDraft = false;
-        PublishDate = DateTime.Now;
+        PublishDate = DateTime.UtcNow;
     }
 
     /// <summary>
