@@ -221,7 +221,7 @@ internal class PollsService(
         {
             await votes.AddAsync(vote);
         }
-        catch (Exception)
+        catch (MongoWriteException e) when (e.WriteError?.Category == ServerErrorCategory.DuplicateKey)
         {
             // There is no un upsert method in the repository,
             // so the right index that covers upserting is created.
