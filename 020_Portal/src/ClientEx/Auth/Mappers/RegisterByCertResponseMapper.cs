@@ -24,9 +24,12 @@ internal class RegisterByCertResponseMapper : IResponseMapper<RegisterByCertResu
                 JsonSerializer.Instance.Deserialize<RegisterByCertResponse>(response.Content.ToString()));
         }
         
-        // Unlike the one-time-code mapper there is no empty-body check, so a non-200 response must
-        // carry a JSON body.
-        var responseErrorContent =  JsonSerializer.Instance.Deserialize<RegisterByCertErrorResponse>(response.Content.ToString());
+        // A non-200 response may carry a JSON error body; an empty body yields an error with only the code.
+        var responseErrorContent = response.HasContent
+            ? JsonSerializer.Instance.Deserialize<RegisterByCertErrorResponse>(response.Content.ToString())
+            : null;
+        if (responseErrorContent == null)
+            return RegisterByCertResult.CreateError(null, (int) response.Code, default, new List<string>(), default);
         return RegisterByCertResult.CreateError(null, (int) response.Code, responseErrorContent.ErrorStatus, responseErrorContent.ErrorMessages ?? new List<string>(), responseErrorContent.AggregateChainStatus);
     }
 
