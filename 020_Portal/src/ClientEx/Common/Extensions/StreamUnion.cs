@@ -22,9 +22,9 @@ namespace Portal.ClientEx.Common.Extensions
             if (streams.Length < 2)
                 throw new ArgumentException("streams");
 
-            // Length is only known when every source reports a positive length; otherwise it stays
-            // zero. For example, lengths 3 and 5 give 8.
-            if (!streams.Any(x => x.Length <= 0))
+            // Length is only known when every source can seek and reports a positive length; otherwise
+            // it stays zero. For example, lengths 3 and 5 give 8.
+            if (streams.All(x => x.CanSeek) && !streams.Any(x => x.Length <= 0))
                 Length = streams.Sum(x => x.Length);
             
             streamEnumerator = streams.GetEnumerator();
@@ -68,11 +68,12 @@ namespace Portal.ClientEx.Common.Extensions
                 var currentReadBytes = currentStream.Read(buffer, offset + bytesRead, count - bytesRead);
                 bytesRead += currentReadBytes;
 
-                // A full read means the request is satisfied and the loop ends on its condition.
-                if (currentReadBytes >= bytesNeeds)
+                // Any bytes read mean the current stream may hold more, so reading stays on it until
+                // the request is satisfied and the loop ends on its condition.
+                if (currentReadBytes > 0)
                     continue;
                 
-                // A short read is taken as the end of the current stream, so reading moves on to
+                // A read of zero bytes marks the end of the current stream, so reading moves on to
                 // the next one.
                 if (streamEnumerator.MoveNext())
                     currentStream = streamEnumerator.Current as Stream;
@@ -99,7 +100,7 @@ namespace Portal.ClientEx.Common.Extensions
                     .ConfigureAwait(false);
                 bytesRead += currentReadBytes;
 
-                if (currentReadBytes >= bytesNeeds)
+                if (currentReadBytes > 0)
                     continue;
                 
                 if (streamEnumerator.MoveNext())
