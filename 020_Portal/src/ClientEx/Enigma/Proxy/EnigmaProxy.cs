@@ -85,12 +85,12 @@ namespace Portal.ClientEx.Enigma.Proxy
         public bool IsBypassed(Uri host)
         {
             // With no target list, every URI whose scheme is not http bypasses the proxy, so https
-            // goes direct. With a list, only exact Uri matches in it are proxied.
+            // goes direct. With a list, only URIs whose scheme and server match an entry are proxied.
             if (targetHosts == null)
             {
                 return !host.Scheme.Equals("http", StringComparison.CurrentCultureIgnoreCase);
             }
-            return !targetHosts.Contains(host);
+            return !targetHosts.Exists(t => Uri.Compare(t, host, UriComponents.SchemeAndServer, UriFormat.Unescaped, StringComparison.OrdinalIgnoreCase) == 0);
         }
     }
 }
