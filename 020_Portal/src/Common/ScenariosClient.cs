@@ -46,7 +46,9 @@ namespace Portal.Common
             // matches, and reread on DataIsOutdated until the budget runs out.
             while (!budget.HasExpired)
             {
-                var oldRequisites = (await requisitesClient.Users.GetAsync(request.UserId, false, false).ConfigureAwait(false)).Response.Requisites;
+                var getResult = await requisitesClient.Users.GetAsync(request.UserId, false, false).ConfigureAwait(false);
+                if (!getResult.IsSuccessful()) return getResult;
+                var oldRequisites = getResult.Response.Requisites;
                 var value = NewFieldValue(oldRequisites.GetValueOrNull(request.FieldName), request.Value);
                 var version = oldRequisites.GetValueOrNull("auxiliary/version");
                 // Without a stored version no conditional patch can be built, so this fails at
