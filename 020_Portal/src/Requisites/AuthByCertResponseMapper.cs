@@ -36,6 +36,9 @@ namespace Portal.Requisites
                 return AuthByCertResult.CreateSuccessful(JsonSerializer.Instance.Deserialize<AuthByCertResponse>(response.Content.ToString()));
 
             var err = JsonSerializer.Instance.Deserialize<AuthByCertErrorResponse>(response.Content.ToString());
+            // An empty body (e.g. a proxy's 503) deserializes to null and carries no code.
+            if (err == null)
+                return AuthByCertResult.CreateServiceError((int)response.Code, ErrorStatus.UnknownError, new List<string>());
             var validationMessages = err.Message != null ? new List<string> {err.Message} : new List<string>();
             // An untrusted certificate needs both HTTP 403 and a 403 code in the body. A 403 whose
             // body code differs falls through to the generic service error below.
@@ -48,7 +51,7 @@ namespace Portal.Requisites
 
             // The numeric body code is parsed as an ErrorStatus name or value. A code with no
             // matching status becomes UnknownError.
-            if (!Enum.TryParse(err.Code.ToString(), out ErrorStatus status))
+            if (!Enum.TryParse(err.Code.ToString(), out ErrorStatus status) || !Enum.IsDefined(typeof(ErrorStatus), status))
             {
                 status = ErrorStatus.UnknownError;
             }
