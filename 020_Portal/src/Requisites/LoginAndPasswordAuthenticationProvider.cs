@@ -102,7 +102,16 @@ namespace Portal.Requisites
             // removed the entry in the meantime.
             if(Sessions.TryGetValue(sessionsKey, out sessionCacheInfoLazy))
             {
-                sessionCacheInfo = sessionCacheInfoLazy.Value;
+                try
+                {
+                    sessionCacheInfo = sessionCacheInfoLazy.Value;
+                }
+                catch(Exception exception)
+                {
+                    log.Warn($"Exception occured when trying to get session: {exception}");
+                    Sessions.TryRemove(sessionsKey, out _);
+                    return null;
+                }
                 return sessionCacheInfo.SessionResponse.Sid;
             }
             return null;
