@@ -63,12 +63,11 @@ internal class ContextLogger(Dictionary<string, object?> context, ILogger intern
                 // ones.
                 var newParams = _contextParams.Concat(originalParams).ToArray();
 
-                BaseLogger.Log(logLevel, exception, newFormat, newParams);
+                BaseLogger.Log(logLevel, eventId, exception, newFormat, newParams);
                 return;
             }
         }
-        // State without a template is passed through without the context, and the event id is
-        // dropped.
-        BaseLogger.Log<TState>(logLevel, default, state, exception, formatter);
+        // State without a template is passed through without the context.
+        BaseLogger.Log<TState>(logLevel, eventId, state, exception, formatter);
     }
 }

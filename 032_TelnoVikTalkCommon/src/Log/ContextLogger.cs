@@ -91,14 +91,14 @@ namespace TelnoVik.Talk.Common.Log
                     // Context values go first in the argument array because their holes come first
                     // in the rewritten template.
                     var updated = _prefix + ": " + originalFormat;
-                    BaseLogger.Log(logLevel, exception, updated, _contextParams.Concat(parameters).ToArray());
+                    BaseLogger.Log(logLevel, eventId, exception, updated, _contextParams.Concat(parameters).ToArray());
                     return;
                 }
             }
 
             // States that are not structured, or carry no template, pass through unchanged without
             // the context.
-            BaseLogger.Log(logLevel, default, state, exception, formatter);
+            BaseLogger.Log(logLevel, eventId, state, exception, formatter);
         }
     }
 }
