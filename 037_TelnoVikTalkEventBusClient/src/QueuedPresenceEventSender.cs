@@ -214,6 +214,12 @@ public class QueuedPresenceEventSender : IAsyncDisposable, IQueuedPresenceEventS
         // The timer is disposed first so no new tick can start a flush; the final flush then sends
         // what is left, limited to one 3000-event take.
         await _flushTimer.DisposeAsync();
+        if (!_disposed)
+        {
+            // Wait for a flush that a timer tick may still be running before the final flush.
+            await _flushLock.WaitAsync();
+            _flushLock.Release();
+        }
         await FlushAsync(); // Отправляем все накопившиеся события
         
         // A second DisposeAsync call still runs the flush above but stops here, so the semaphore
