@@ -47,9 +47,9 @@ namespace TelnoVik.Billy.Billing.PaymentsApiClient
 
         public IInvoicingBillKbaInfoClient CreateForInvoicingKbaInfoInternal(Guid authToken, ILog log = null, Func<HttpStatusCode, string, Exception> exceptionFunc = null, string zone = null)
         {
-            // The zone argument is accepted but not passed on, so this client always uses the
-            // default zone; the same holds for the other ForX internal methods below.
-            return new InvoicingBillKbaInfoClient(CreateNetworkCommandFactoryInternal(authToken, log), serializer, log, exceptionFunc);
+            // The zone argument is passed on as in CreateInternal; the same holds for the other
+            // ForX internal methods below.
+            return new InvoicingBillKbaInfoClient(CreateNetworkCommandFactoryInternal(authToken, log, zone), serializer, log, exceptionFunc);
         }
 
         public IInvoicingPaymentsApiClient CreateForInvoicing(Guid authToken, ILog log = null, Func<HttpStatusCode, string, Exception> exceptionFunc = null)
@@ -59,7 +59,7 @@ namespace TelnoVik.Billy.Billing.PaymentsApiClient
 
         public IInvoicingPaymentsApiClient CreateForInvoicingInternal(Guid authToken, ILog log = null, Func<HttpStatusCode, string, Exception> exceptionFunc = null, string zone = null)
         {
-            return new InvoicingPaymentsApiClient(CreateNetworkCommandFactoryInternal(authToken, log), serializer, log, exceptionFunc);
+            return new InvoicingPaymentsApiClient(CreateNetworkCommandFactoryInternal(authToken, log, zone), serializer, log, exceptionFunc);
         }
 
         public IInvoicingPaymentsApiClient CreateForInvoicing(string baseUrl, Guid authToken, ILog log = null, Func<HttpStatusCode, string, Exception> exceptionFunc = null)
@@ -74,7 +74,7 @@ namespace TelnoVik.Billy.Billing.PaymentsApiClient
 
         public ICashFlowPaymentsApiClient CreateForCashFlowInternal(Guid authToken, ILog log = null, Func<HttpStatusCode, string, Exception> exceptionFunc = null, string zone = null)
         {
-            return new CashFlowPaymentsApiClient(CreateNetworkCommandFactoryInternal(authToken, log), serializer, log, exceptionFunc);
+            return new CashFlowPaymentsApiClient(CreateNetworkCommandFactoryInternal(authToken, log, zone), serializer, log, exceptionFunc);
         }
 
         public ICashFlowPaymentsApiClient CreateForCashFlow(string baseUrl, Guid authToken, ILog log = null, Func<HttpStatusCode, string, Exception> exceptionFunc = null)
@@ -98,7 +98,7 @@ namespace TelnoVik.Billy.Billing.PaymentsApiClient
 
         public IRecurrentsPaymentsApiClient CreateForRecurrentsInternal(Guid authToken, ILog log = null, Func<HttpStatusCode, string, Exception> exceptionFunc = null, string zone = null)
         {
-            return new RecurrentsPaymentsApiClient(CreateNetworkCommandFactoryInternal(authToken, log), serializer, log, exceptionFunc);
+            return new RecurrentsPaymentsApiClient(CreateNetworkCommandFactoryInternal(authToken, log, zone), serializer, log, exceptionFunc);
         }
 
         protected override string GetBaseUrl()
