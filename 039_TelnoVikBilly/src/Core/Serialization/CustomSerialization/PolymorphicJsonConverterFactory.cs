@@ -37,9 +37,19 @@ namespace TelnoVik.Billy.Core.Serialization.CustomSerialization
                 var realType = ResolveDiscriminatorType(item, typeToConvert, options);
                 if (realType == null)
                     return null;
-                // Deserializing as realType rather than T should not select this converter again,
-                // unless realType is itself a discriminated base.
-                return JsonSerializer.Deserialize(item, realType, options) as T;
+                // A subtype carries the discriminator too, so it selects this converter again; once
+                // realType is the type being read, it is read without these converters.
+                return JsonSerializer.Deserialize(item, realType,
+                                                  realType == typeToConvert ? WithoutDiscriminatorConverters(options) : options) as T;
+            }
+
+            private static JsonSerializerOptions WithoutDiscriminatorConverters(JsonSerializerOptions options)
+            {
+                var copy = new JsonSerializerOptions(options);
+                for (var i = copy.Converters.Count - 1; i >= 0; i--)
+                    if (copy.Converters[i] is PolymorphicJsonConverterFactory)
+                        copy.Converters.RemoveAt(i);
+                return copy;
             }
 
             private static Type? ResolveDiscriminatorType(JsonElement item, Type typeToConvert, JsonSerializerOptions options)
@@ -69,7 +79,8 @@ namespace TelnoVik.Billy.Core.Serialization.CustomSerialization
             {
                 // Serializing as object writes the runtime type's properties instead of only those
                 // declared on T.
-                JsonSerializer.Serialize<object>(writer, value, options);
+                JsonSerializer.Serialize<object>(writer, value,
+                                                 value.GetType() == typeof(T) ? WithoutDiscriminatorConverters(options) : options);
             }
         }
     }
