@@ -27,7 +27,7 @@ namespace TelnoVik.Billy.Core.Serialization.CustomSerialization
 
                        // Sized by runtime type, not TBase, so subtype fields are counted; this
                        // must match the writer.
-                       var sizeCounter = sizeCountersFactory(o.GetType());
+                       var sizeCounter = o.GetType() == typeof(TBase) ? baseSizeCounter : sizeCountersFactory(o.GetType());
                        var size = sizeCounter(o, writeEmpty, context);
                        return discriminatorSize + size;
                    };
@@ -42,7 +42,7 @@ namespace TelnoVik.Billy.Core.Serialization.CustomSerialization
                                                                    .GetDiscriminatorInfo(typeof(TBase), p => p.GetMethod!.Invoke(o, null)!.ToString()!);
                        var discriminatorWriter = writersFactory(discriminatorInfo.DiscriminatorType);
                        discriminatorWriter(discriminatorInfo.DiscriminatorValue, writeEmpty, result, ref index, context);
-                       var objectWriter = writersFactory(o.GetType());
+                       var objectWriter = o.GetType() == typeof(TBase) ? baseWriter : writersFactory(o.GetType());
                        objectWriter(o, writeEmpty, result, ref index, context);
                    };
         }
@@ -64,7 +64,7 @@ namespace TelnoVik.Billy.Core.Serialization.CustomSerialization
                        var realType = provider.GetRealObjectType(typeof(TBase), _ => discriminatorObject!.ToString()!);
                        // Requires the resolved type to have a public parameterless constructor.
                        result = Activator.CreateInstance(realType);
-                       var valueReader = readersFactory(realType);
+                       var valueReader = realType == typeof(TBase) ? baseReader : readersFactory(realType);
                        valueReader(data, ref index, ref result, context);
                    };
         }
