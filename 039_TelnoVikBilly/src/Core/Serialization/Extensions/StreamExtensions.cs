@@ -67,9 +67,12 @@ namespace TelnoVik.Billy.Core.Serialization.Extensions
         public static byte[] ReadBytes(this Stream stream, int dataSize)
         {
             var bytes = new byte[dataSize];
-            // A single Read may return fewer bytes than requested even before the end, and that
-            // also throws here.
-            var readed = stream.Read(bytes, 0, dataSize);
+            // A single Read may return fewer bytes than requested even before the end, so reads
+            // repeat until the block is full or the stream ends.
+            var readed = 0;
+            int size;
+            while(readed < dataSize && (size = stream.Read(bytes, readed, dataSize - readed)) > 0)
+                readed += size;
             if(readed != dataSize)
                 throw new UnexpectedStreamEndException($"Unexpected stream end. expected read {dataSize} bytes, but was {readed} bytes");
             return bytes;
