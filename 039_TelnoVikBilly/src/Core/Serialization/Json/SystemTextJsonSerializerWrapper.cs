@@ -105,9 +105,8 @@ namespace TelnoVik.Billy.Core.Serialization.Json
     {
         public SystemTextJsonSerializer()
         {
-            // Converters are added to the shared options object, so each new instance adds them
-            // again; options become immutable after first use, and adding a converter after that
-            // throws.
+            // Converters are added to this instance's own copy of the shared options, before that
+            // copy is first used.
             var jsonConverters = typeof(JsonConverter).GetDerivedType()
                                                       .Where(t => !t.IsAbstract && t.FindAttribute<SerializationFlagAttribute>() != null)
                                                       .Select(Activator.CreateInstance)
@@ -151,8 +150,8 @@ namespace TelnoVik.Billy.Core.Serialization.Json
 
         public object Deserialize(Stream stream, Type objType)
         {
-            // A non-seekable stream is rejected up front, whatever its content.
-            if(!stream.CanSeek)
+            // A seekable stream with nothing left to read is rejected up front.
+            if(stream.CanSeek && stream.Position == stream.Length)
                 throw new SerializationException("Fail to deserialize object from empty bytes array.");
             try
             {
@@ -186,6 +185,6 @@ namespace TelnoVik.Billy.Core.Serialization.Json
             return (T)Deserialize(bytes, typeof(T));
         }
 
-        private readonly JsonSerializerOptions options = JsonDefaults.DefaultJsonSerializerOptions;
+        private readonly JsonSerializerOptions options = new JsonSerializerOptions(JsonDefaults.DefaultJsonSerializerOptions);
     }
 }
