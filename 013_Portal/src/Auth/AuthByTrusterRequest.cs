@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Portal.Auth
 {
@@ -21,7 +22,7 @@ namespace Portal.Auth
             ServiceUserId = serviceUserId;
             // The timestamp is stored pre-formatted with a fixed pattern and no time zone marker.
             // For example, 5 March 2024 14:07:09 becomes "05.03.2024 14:07:09".
-            Timestamp = timestamp.ToString("dd.MM.yyyy HH:mm:ss");
+            Timestamp = timestamp.ToString("dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture);
             Sign = sign;
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Vostok.Clusterclient.Core.Model;
 
 namespace Normativ.PublicApi.Client.Core.Helpers
@@ -33,6 +34,6 @@ namespace Normativ.PublicApi.Client.Core.Helpers
                 : new RequestUrlBuilder($"{url}?{query}");
         }
 
-        private static string SerializeDateOnly(DateTime? date) => date?.ToString("yyyy-MM-dd");
+        private static string SerializeDateOnly(DateTime? date) => date?.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
     }
 }

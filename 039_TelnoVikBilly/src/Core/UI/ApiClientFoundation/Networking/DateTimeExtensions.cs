@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace TelnoVik.Billy.Core.UI.ApiClientFoundation.Networking
 {
@@ -6,13 +7,13 @@ namespace TelnoVik.Billy.Core.UI.ApiClientFoundation.Networking
     {
         /// <summary>
         /// No fractional seconds and no offset, so "2020-01-02T03:04:05" style output; ToString
-        /// uses the current culture.
+        /// uses the invariant culture.
         /// </summary>
         public const string FormatString = "yyyy-MM-ddTHH:mm:ss";
 
         public static string Format(this DateTime dateTime)
         {
-            return dateTime.ToString(FormatString);
+            return dateTime.ToString(FormatString, CultureInfo.InvariantCulture);
         }
     }
 }
