@@ -80,7 +80,9 @@ public sealed class WhiteboardCacheItem
         {
             foreach (var newProperty in properties)
             {
-                element.Properties.TryGetValue(newProperty.Name, out WhiteboardSingleProperty? cachedProperty);
+                WhiteboardSingleProperty? cachedProperty;
+                lock (element)
+                    element.Properties.TryGetValue(newProperty.Name, out cachedProperty);
 
                 // A property is kept only when nothing is cached under its name or merging it with
                 // the cached one yields the new instance, meaning the new value wins.
