@@ -37,7 +37,14 @@ public class WhiteboardSessionStateHostService : BackgroundService
             while (!stoppingToken.IsCancellationRequested)
             {
                 await _checkIntervalTimer.WaitForNextTickAsync(stoppingToken);
-                ProcessSessionState();
+                try
+                {
+                    ProcessSessionState();
+                }
+                catch (Exception ex)
+                {
+                    _logger.LogError(ex, "Непредвиденная ошибка при обработки неперсистентного состояния доски");
+                }
             }
         }
         catch (OperationCanceledException)
