@@ -94,9 +94,12 @@ public partial class WhiteboardUpdateStoreHostedService : StopDependsBackgroundS
 
         // Boards are recorded before saving, so the date update can include them even while the
         // save is still retrying.
-        foreach (var key in mergedSnapshot.Select(kvp => kvp.Key))
+        lock (_updatedBoardKeysBufferLock)
         {
-            _updatedBoardKeysBuffer.Add(key.BoardId);
+            foreach (var key in mergedSnapshot.Select(kvp => kvp.Key))
+            {
+                _updatedBoardKeysBuffer.Add(key.BoardId);
+            }
         }
 
         await StoreInternal(telemetryCollector, mergedSnapshot);
@@ -232,8 +235,12 @@ public partial class WhiteboardUpdateStoreHostedService : StopDependsBackgroundS
     {
         // Swaps in a fresh set so board ids added during the save are kept for the next run. On a
         // database error this batch is logged and dropped, not retried.
-        var boundsModifiedDateToUpdate = _updatedBoardKeysBuffer;
-        _updatedBoardKeysBuffer = [];
+        HashSet<string> boundsModifiedDateToUpdate;
+        lock (_updatedBoardKeysBufferLock)
+        {
+            boundsModifiedDateToUpdate = _updatedBoardKeysBuffer;
+            _updatedBoardKeysBuffer = [];
+        }
 
         if (boundsModifiedDateToUpdate.Count > 0)
         {
@@ -257,5 +264,6 @@ public partial class WhiteboardUpdateStoreHostedService : StopDependsBackgroundS
     private readonly ILogger<WhiteboardUpdateStoreHostedService> _logger;
     private readonly TimeSpan _dbErrorTimeout = TimeSpan.FromSeconds(1);
 
+    private readonly object _updatedBoardKeysBufferLock = new();
     private HashSet<string> _updatedBoardKeysBuffer = [];
 }
