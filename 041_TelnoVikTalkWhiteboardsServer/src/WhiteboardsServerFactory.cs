@@ -67,8 +67,8 @@ public class WhiteboardsServerFactory : IWhiteboardsServerFactory
 
             // This removes only if the list is still the same empty array, so a link added
             // meanwhile keeps its entry and its state.
-            LinkedServerKeys.TryRemove(new KeyValuePair<WhiteboardKey, ImmutableArray<string>>(boardKey, oldLinkedKeys));
-            _whiteboardSessionStateService.Remove(boardKey);
+            if (LinkedServerKeys.TryRemove(new KeyValuePair<WhiteboardKey, ImmutableArray<string>>(boardKey, oldLinkedKeys)))
+                _whiteboardSessionStateService.Remove(boardKey);
         }, _logger));
         // The link is recorded after the server exists; the Contains check keeps repeat connects
         // from adding duplicates.
