@@ -34,7 +34,7 @@ namespace Portal.OpenIdConnect.Client.Internal
 			}
 
 			// Stored as given, so a null here makes later code that dereferences clientCredentials
-			// directly (token exchange, revocation, grants) throw NullReferenceException.
+			// directly (grants) throw NullReferenceException.
 			this.clientCredentials = clientCredentials;
 		}
 
@@ -457,12 +457,12 @@ namespace Portal.OpenIdConnect.Client.Internal
 			EnsureSingleSubjectToken(request);
 
 			var formContent = new FormUrlEncodedContentBuilder()
-				.Add("client_id", clientCredentials.ClientId)
-				.Add("client_secret", clientCredentials.ClientSecret)
+				.Add("client_id", clientCredentials?.ClientId ?? request.ClientId)
+				.Add("client_secret", clientCredentials?.ClientSecret ?? request.ClientSecret)
 				.AddGrantType("urn:ietf:params:oauth:grant-type:token-exchange")
 				.Add("requested_token_type", "urn:ietf:params:oauth:token-type:access_token")
-				.Add("subject_token_type", request.AccessToken != null ? "urn:ietf:params:oauth:token-type:access_token" : "urn:ietf:params:oauth:token-type:refresh_token")
-				.Add("subject_token", request.AccessToken ?? request.RefreshToken)
+				.Add("subject_token_type", !string.IsNullOrEmpty(request.AccessToken) ? "urn:ietf:params:oauth:token-type:access_token" : "urn:ietf:params:oauth:token-type:refresh_token")
+				.Add("subject_token", !string.IsNullOrEmpty(request.AccessToken) ? request.AccessToken : request.RefreshToken)
 				.AddScope(request.Scope)
 				.ToString();
 
@@ -472,8 +472,8 @@ namespace Portal.OpenIdConnect.Client.Internal
 		public Request RevocationTokenRequest(RevocationTokenRequest request)
 		{
 			var formContent = new FormUrlEncodedContentBuilder()
-				.Add("client_id", clientCredentials.ClientId)
-				.Add("client_secret", clientCredentials.ClientSecret)
+				.Add("client_id", clientCredentials?.ClientId ?? request.ClientId)
+				.Add("client_secret", clientCredentials?.ClientSecret ?? request.ClientSecret)
 				.Add("token", request.Token)
 				.Add("token_type_hint", request.TokenTypeHint)
 				.ToString();
