@@ -24,21 +24,22 @@ public class LogTopLevelContextScope : IDisposable
     public static IDisposable Create(IEnumerable<(string name, object? value)> nameValues)
     {
         var context = new LogTopLevelContext(nameValues);
-        // A new scope replaces any outer context for this flow, and it does not restore it.
+        var previousContext = _context.Value;
+        // A new scope replaces any outer context for this flow, and restores it when disposed.
         _context.Value = context;
-        return new LogTopLevelContextScope(LogContext.Push(context));
+        return new LogTopLevelContextScope(LogContext.Push(context)) { _previousContext = previousContext };
     }
     public static IDisposable Create(params (string name, object? value)[] nameValues) => Create((IEnumerable<(string name, object? value)>)nameValues);
 
     private readonly IDisposable _topLevelContextDisposable;
+    private LogTopLevelContext? _previousContext;
 
     public LogTopLevelContextScope(IDisposable topLevelContextDisposable) => _topLevelContextDisposable = topLevelContextDisposable;
 
     public void Dispose()
     {
         _topLevelContextDisposable.Dispose();
-        // Sets the value to null instead of restoring the outer context, so an enclosing scope's
-        // Context falls back to the dummy after this.
-        _context.Value = null;
+        // Restores the outer context, so an enclosing scope's Context stays available after this.
+        _context.Value = _previousContext;
     }
 }

@@ -15,6 +15,7 @@ namespace TelnoVik.Talk.Common.Log
     public class LogTopLevelContextScope : System.IDisposable
     {
         private readonly System.IDisposable _topLevelContextDisposable;
+        private LogTopLevelContext _previousContext;
         /// <summary>
         /// Returns the shared Dummy instead of null when no scope is active, so callers can call
         /// Set without checks.
@@ -28,9 +29,10 @@ namespace TelnoVik.Talk.Common.Log
         public static System.IDisposable Create(IEnumerable<(string Name, object Value)> nameValues)
         {
             var context = new LogTopLevelContext(nameValues);
-            // Replaces any context already set for this flow rather than nesting with it.
+            var previousContext = _context.Value;
+            // Replaces any context already set for this flow until this scope is disposed.
             _context.Value = context;
-            return new LogTopLevelContextScope(LogContext.Push(context));
+            return new LogTopLevelContextScope(LogContext.Push(context)) { _previousContext = previousContext };
         }
 
         public static System.IDisposable Create(params (string Name, object Value)[] nameValues)
@@ -46,9 +48,8 @@ namespace TelnoVik.Talk.Common.Log
         public void Dispose()
         {
             _topLevelContextDisposable.Dispose();
-            // Clears the context instead of restoring an outer one, so nested scopes leave no
-            // context after the inner one ends.
-            _context.Value = null;
+            // Restores the outer context, so an enclosing scope's Context stays available after this.
+            _context.Value = _previousContext;
         }
     }
 }
