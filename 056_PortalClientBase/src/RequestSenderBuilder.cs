@@ -329,14 +329,15 @@ namespace Portal.Client.Base
             // Setup is public and may already hold a caller's delegate; every step here is
             // appended after it. Because ClusterClientSetup is a multicast delegate run in order,
             // a later step overwrites any property an earlier one set. This method also writes
-            // back into the builder's fields, so each run appends its steps to Setup again.
-            senderBuilder.Setup += senderBuilder.customMinimalSetup ?? senderBuilder.GetMinimalSetup();
+            // back into some builder fields, but its steps go to a local copy, not to Setup.
+            var setup = senderBuilder.Setup;
+            setup += senderBuilder.customMinimalSetup ?? senderBuilder.GetMinimalSetup();
 
             if (senderBuilder.wannaDistributedContext)
-                senderBuilder.Setup += config => config.SetupDistributedContext();
+                setup += config => config.SetupDistributedContext();
 
             if (senderBuilder.isKonturEnvironment)
-                senderBuilder.Setup += config => config.SetupDistributedKonturTracing(null);
+                setup += config => config.SetupDistributedKonturTracing(null);
 
             // This resets any ordering left from a previous run. The adaptive health modifier is
             // therefore always first, and the branches below only add to it.
@@ -358,7 +359,7 @@ namespace Portal.Client.Base
                 // timeout steps further down. A policy or strategy given through
                 // WithDefaultRetryPolicy or WithDefaultRetryStrategy therefore replaces the ones
                 // set here.
-                senderBuilder.Setup += config =>
+                setup += config =>
                 {
                     config.ClusterProvider = new FixedClusterProvider(senderBuilder.externalUrl);
                     config.AddRequestModule(new EnforceRequestStrategyModule(senderBuilder.externalRequestStrategy), RequestModule.RequestTransformation, ModulePosition.Before);
@@ -391,7 +392,7 @@ namespace Portal.Client.Base
 
                 if (senderBuilder.wannaSingular)
                 {
-                    senderBuilder.Setup += config =>
+                    setup += config =>
                     {
                         // In singular mode every request is forced to the sequential strategy with
                         // one replica at a time, regardless of the default request strategy.
@@ -405,7 +406,7 @@ namespace Portal.Client.Base
                 else
                 {
                     var locator = ServiceLocatorProvider.Get(senderBuilder.Log);
-                    senderBuilder.Setup += config => config.SetupServiceDiscoveryTopology(locator, senderBuilder.sdEnvironment, senderBuilder.sdTopologyName);
+                    setup += config => config.SetupServiceDiscoveryTopology(locator, senderBuilder.sdEnvironment, senderBuilder.sdTopologyName);
                     // The snitch modifier is combined ahead of the datacenter modifiers, so it
                     // runs first in the chain; only the discovery branch gets it.
                     senderBuilder.replicaOrdering = new Action<IWeighedReplicaOrderingBuilder>(builder => builder.SetupSnitchWeightModifier(locator, senderBuilder.sdEnvironment, senderBuilder.sdTopologyName)) + senderBuilder.replicaOrdering;
@@ -413,26 +414,26 @@ namespace Portal.Client.Base
                 
                 // Throttling and replica budgeting apply only to internal topologies, not to fixed
                 // external addresses.
-                senderBuilder.Setup += GetDefaultInternalSetup();
+                setup += GetDefaultInternalSetup();
                 // This captures the field, not its current value, so the ordering in effect is
                 // whatever the field holds when the cluster client applies the setup.
-                senderBuilder.Setup += config => config.SetupWeighedReplicaOrdering(senderBuilder.replicaOrdering);
+                setup += config => config.SetupWeighedReplicaOrdering(senderBuilder.replicaOrdering);
             }
 
             if (senderBuilder.getApiKeyTaskFunc != null)
-                senderBuilder.Setup += config => config.AddRequestTransform(new ApiKeyTransform(senderBuilder.getApiKeyTaskFunc));
+                setup += config => config.AddRequestTransform(new ApiKeyTransform(senderBuilder.getApiKeyTaskFunc));
 
             if (senderBuilder.getServiceNameTaskFunc != null)
-                senderBuilder.Setup += config => config.AddRequestTransform(new ServiceNameTransform(senderBuilder.getServiceNameTaskFunc));
+                setup += config => config.AddRequestTransform(new ServiceNameTransform(senderBuilder.getServiceNameTaskFunc));
 
             if (senderBuilder.additionalHeaders.Count > 0)
-                senderBuilder.Setup += config => config.AddRequestTransform(new RequestAdditionalHeadersFiller(senderBuilder.additionalHeaders));
+                setup += config => config.AddRequestTransform(new RequestAdditionalHeadersFiller(senderBuilder.additionalHeaders));
 
             if (senderBuilder.defaultRetryPolicy != null)
-                senderBuilder.Setup += config => config.RetryPolicy = senderBuilder.defaultRetryPolicy;
+                setup += config => config.RetryPolicy = senderBuilder.defaultRetryPolicy;
 
             if (senderBuilder.defaultRetryStrategy != null)
-                senderBuilder.Setup += config => config.RetryStrategy = senderBuilder.defaultRetryStrategy;
+                setup += config => config.RetryStrategy = senderBuilder.defaultRetryStrategy;
 
             // Login and password take precedence; a session id is ignored when both are given. The
             // api key provider is passed along, and if present the separate ApiKeyTransform above
@@ -440,33 +441,33 @@ namespace Portal.Client.Base
             if (senderBuilder.getLoginTaskFunc != null && senderBuilder.getPasswordTaskFunc != null)
             {
                 if (senderBuilder.authExternalUri != null)
-                    senderBuilder.Setup += config => config.AddRequestTransform(new LoginAndPasswordSessionTransform(
+                    setup += config => config.AddRequestTransform(new LoginAndPasswordSessionTransform(
                         senderBuilder.getLoginTaskFunc,
                         senderBuilder.getPasswordTaskFunc,
                         senderBuilder.getApiKeyTaskFunc,
                         senderBuilder.authExternalUri,
                         senderBuilder.Log));
                 else
-                    senderBuilder.Setup += config => config.AddRequestTransform(new LoginAndPasswordSessionTransform(
+                    setup += config => config.AddRequestTransform(new LoginAndPasswordSessionTransform(
                         senderBuilder.getLoginTaskFunc,
                         senderBuilder.getPasswordTaskFunc,
                         senderBuilder.getApiKeyTaskFunc,
                         senderBuilder.Log));
             }
             else if (senderBuilder.getSessionIdTaskFunc != null)
-                senderBuilder.Setup += config => config.AddRequestTransform(new SessionTransform(senderBuilder.getSessionIdTaskFunc));
+                setup += config => config.AddRequestTransform(new SessionTransform(senderBuilder.getSessionIdTaskFunc));
 
             // The field defaults to a single-replica strategy, so this step applies unless a
             // caller explicitly passed null.
             if (senderBuilder.defaultRequestStrategy != null)
-                senderBuilder.Setup += config => config.DefaultRequestStrategy = senderBuilder.defaultRequestStrategy;
+                setup += config => config.DefaultRequestStrategy = senderBuilder.defaultRequestStrategy;
 
             // The timeout is appended last, so it overrides any timeout set by Setup or by the
             // minimal setup.
             if (senderBuilder.timeout != null)
-                senderBuilder.Setup += config => config.DefaultTimeout = senderBuilder.timeout.Value;
+                setup += config => config.DefaultTimeout = senderBuilder.timeout.Value;
             
-            return senderBuilder.Setup;
+            return setup;
         }
 
         private ClusterClientSetup GetMinimalSetup()
