@@ -17,6 +17,7 @@ internal class IndexInitializer<TEntity, TDbContext>(
     private const int                                         IndexKeySpecsConflict = 86;
     private const string                                      IdIndexName = "_id_";
     private const string                                      IndexNameField = "name";
+    private const string                                      IndexKeyField = "key";
 
     private readonly TDbContext                               _db = db;
     private readonly ILogger<IndexInitializer<TEntity, TDbContext>>  _logger = logger ?? NullLogger<IndexInitializer<TEntity, TDbContext>>.Instance;
@@ -73,12 +74,20 @@ internal class IndexInitializer<TEntity, TDbContext>(
 
                 // Dropping then recreating leaves the collection without this index briefly, and a
                 // failure between the two calls leaves it missing until the next run.
-                await Entities.Indexes.DropOneAsync(indexModel.Options.Name, token).ConfigureAwait(false);
+                string indexName = exception.Code == IndexOptionsConflict ? await FindIndexNameByKeysAsync(indexModel, token).ConfigureAwait(false) ?? indexModel.Options.Name : indexModel.Options.Name;
+                await Entities.Indexes.DropOneAsync(indexName, token).ConfigureAwait(false);
                 await Entities.Indexes.CreateOneAsync(indexModel, cancellationToken: token).ConfigureAwait(false);
 
                 LoggerMessageDefinitions.IndexUpdated(_logger, indexModel.Options.Name);
             }
         }
+    }
+
+    private async Task<string?> FindIndexNameByKeysAsync(CreateIndexModel<TEntity> indexModel, CancellationToken token)
+    {
+        BsonDocument keys = indexModel.Keys.Render(new RenderArgs<TEntity>(Entities.DocumentSerializer, Entities.Settings.SerializerRegistry));
+        List<BsonDocument> indexes = await (await Entities.Indexes.ListAsync(token).ConfigureAwait(false)).ToListAsync(token).ConfigureAwait(false);
+        return indexes.FirstOrDefault(x => x.Contains(IndexKeyField) && x.GetValue(IndexKeyField).Equals(keys))?.GetValue(IndexNameField).AsString;
     }
 
     private async Task RemoveExtraIndexesAsync(IEnumerable<CreateIndexModel<TEntity>> indexModels, CancellationToken token)
