@@ -80,10 +80,15 @@ internal static class ExpressionExtensions
         ArgumentException.ThrowIfNullOrEmpty(paramName);
 
         var param = Expression.Parameter(typeof(T), "item");
-        // The constant is typed long? so the comparison also builds against a long? property;
+        // The property is lifted to long? so the comparison builds against a long or long? property;
         // Expression.Property throws ArgumentException if paramName names no property on T.
+        Expression property = Expression.Property(param, paramName);
+        if (property.Type != typeof(long?))
+        {
+            property = Expression.Convert(property, typeof(long?));
+        }
         var baseExpression = Expression.Equal(
-            Expression.Property(param, paramName),
+            property,
             Expression.Constant(value, typeof(long?)));
 
         // A document whose version was never written counts as version 0, so value 0 matches null
@@ -92,7 +97,7 @@ internal static class ExpressionExtensions
         {
             baseExpression = Expression.OrElse(
                 Expression.Equal(
-                    Expression.Property(param, paramName),
+                    property,
                     Expression.Constant(null, typeof(long?))),
                 baseExpression);
         }
