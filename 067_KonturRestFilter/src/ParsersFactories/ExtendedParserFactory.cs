@@ -42,6 +42,15 @@ namespace Kontur.Rest.Filter.ParsersFactories
             from ch in Parse.Chars('\'', '"', '\\')
             select ch.ToString();
 
+        private static Parser<T> RestoreInputOnFailure<T>(Parser<T> parser)
+        {
+            return input =>
+            {
+                var parsed = parser(input);
+                return parsed.WasSuccessful ? parsed : Result.Failure<T>(input, parsed.Message, parsed.Expectations);
+            };
+        }
+
         private static Parser<string> TextWithoutChar(char ignoreChar)
         {
             return
@@ -55,8 +64,12 @@ namespace Kontur.Rest.Filter.ParsersFactories
         /// the wrapping quotes.
         /// </summary>
         private static readonly Parser<string> QuotedStringValue =
-                from leadWildCard in OptionalWildCard
-                from lead in Parse.Chars('\'', '"')
+                from opening in RestoreInputOnFailure(
+                    from wildCard in OptionalWildCard
+                    from quote in Parse.Chars('\'', '"')
+                    select Tuple.Create(wildCard, quote))
+                let leadWildCard = opening.Item1
+                let lead = opening.Item2
                 from result in TextWithoutChar(lead)
                 from tail in Parse.Char(lead)
                 from trailWildCard in OptionalWildCard
