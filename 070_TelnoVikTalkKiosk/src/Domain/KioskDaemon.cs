@@ -249,7 +249,8 @@ namespace TelnoVik.Talk.Kiosk.Domain
                     Token = GenerateToken(),
                     CreateDate = DateTime.UtcNow,
                     TempKey = Guid.NewGuid().ToString(),
-                    Status = KioskDaemonStatus.NotActivated
+                    Status = KioskDaemonStatus.NotActivated,
+                    StatusNotificationUnits = domain.Features.Kiosk?.StatusNotificationUnits ?? new List<KioskNotificationUnit>()
                 };
         }
 
