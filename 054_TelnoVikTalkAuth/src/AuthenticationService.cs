@@ -29,10 +29,10 @@ namespace TelnoVik.Talk.Auth
             if (!FeatureIdentifier.IsEnabledInDomain(FeatureType.KioskMode, domain))
                 return null;
             
-            var cacheKey = GetKioskKeyCacheKey(kioskKey);
+            var cacheKey = GetKioskKeyCacheKey(domain.Id, kioskKey);
             return await cache.GetOrCreate(cacheKey, async _ =>
             {
-                var kiosk = await kioskDaemons.GetByKey(kioskKey);
+                var kiosk = await kioskDaemons.GetByKey(domain.Id, kioskKey);
                 return await MapToKioskUser(domain, kiosk);
             }, KioskCacheTTL);
         }
@@ -44,7 +44,7 @@ namespace TelnoVik.Talk.Auth
             
             // The suffix keeps token entries apart from key and gadget entries built from the same
             // string. Unlike kiosk keys, tokens are not lower-cased.
-            var cacheKey = $"{kioskToken}:kioskToken";
+            var cacheKey = $"{domain.Id}:{kioskToken}:kioskToken";
             return await cache.GetOrCreate(cacheKey, async _ =>
             {
                 var kiosk = await kioskDaemons.GetByToken(domain.Id, kioskToken);
@@ -70,11 +70,11 @@ namespace TelnoVik.Talk.Auth
             }, KioskCacheTTL);
         }
 
-        private string GetKioskKeyCacheKey(string kioskKey)
+        private string GetKioskKeyCacheKey(string domainId, string kioskKey)
         {
             // Lower-casing lets keys that differ only in case share one entry, e.g. "AbC" becomes
-            // "abc:kioskkey".
-            return $"{kioskKey}:kioskKey".ToLower();
+            // "{domainId}:abc:kioskkey".
+            return $"{domainId}:" + $"{kioskKey}:kioskKey".ToLower();
         }
 
         private async Task<User?> MapToKioskUser(UserDomain domain, KioskDaemon? kioskDaemon)

@@ -46,6 +46,7 @@ namespace TelnoVik.Talk.Kiosk
         /// Unlike the other lookups, this takes no domain id.
         /// </summary>
         Task<KioskDaemon?> GetByKey(string key);
+        Task<KioskDaemon?> GetByKey(string domainId, string key);
         Task<KioskDaemon?> GetByToken(string domainId, string token);
         Task<Dictionary<string, KioskDaemon>> GetByUsersIds(string domainId, string[] usersIds);
 

@@ -278,10 +278,10 @@ public class KioskDaemonService : IKioskDaemonService, IDisposable
 
     public async Task<KioskDaemon> Heartbeat(UserDomain domain, string key, string token)
     {
-        // Without a token the kiosk is found by key across all domains. The domain is then checked
+        // Without a token the kiosk is found by key within the requested domain. The domain is then checked
         // against the request below.
         var kiosk = string.IsNullOrWhiteSpace(token)
-            ? await GetByKey(key)
+            ? await GetByKey(domain.Id, key)
             : await EnsureByToken(domain.Id, token);
 
         if (kiosk == null)
@@ -314,7 +314,7 @@ public class KioskDaemonService : IKioskDaemonService, IDisposable
     public async Task<KioskDaemon> Sync(UserDomain domain, string key, string token, KioskDaemonSyncParameters parameters)
     {
         var kioskDaemon = string.IsNullOrWhiteSpace(token)
-            ? await GetByKey(key)
+            ? await GetByKey(domain.Id, key)
             : await EnsureByToken(domain.Id, token);
 
         if (kioskDaemon == null)
@@ -509,7 +509,7 @@ public class KioskDaemonService : IKioskDaemonService, IDisposable
         {
             // Потомучто фронт передает в хедере ровно то, что отдали при активации из kiosk-daemon,
             // а отдаем мы Token, если он есть, а один ключ отдаем всегда.
-            kiosk = await GetByKey(token);
+            kiosk = await GetByKey(domainId, token);
             if (!string.IsNullOrEmpty(kiosk?.Token))
                 kiosk = null;
         }
@@ -747,7 +747,7 @@ public class KioskDaemonService : IKioskDaemonService, IDisposable
         _kioskDaemonBatching.Dispose();
     }
 
-    private async Task<KioskDaemon> GetByKey(string domainId, string key)
+    public async Task<KioskDaemon> GetByKey(string domainId, string key)
     {
         key = key.ToLower();
         var kiosk = await _kioskDaemonRepository.GetAll().FirstOrDefaultAsync(x => x.DomainId == domainId && x.Key == key);
