@@ -37,7 +37,10 @@ namespace TelnoVik.Talk.Kiosk
                 throw new KioskGroupTooDeepException(MaxTreeDepth);
             // With no explicit position, the group is appended after its current siblings and no
             // renumbering happens.
-            var group = await CreateNewGroup(domain, title, parent, position ?? groups.Count(x => x.ParentKey == parentKey));
+            var siblingsCount = groups.Count(x => x.ParentKey == parentKey);
+            if (position < 0 || position > siblingsCount)
+                throw new ArgumentOutOfRangeException(nameof(position));
+            var group = await CreateNewGroup(domain, title, parent, position ?? siblingsCount);
             if (position != null)
                 await UpdateGroupsPositions(groups, group, position);
             return group;
