@@ -586,16 +586,15 @@ public class WorkerService : IWorkerService, IDisposable
         var result = await WithRetry(async token =>
             {
                 using var documentRepositoryInfoDoc = await GetAttachmentContentInfo(accessToken, url, token);
-                // The call writes a new value into the captured url. When Polly retries, the next
-                // attempt requests that resolved url as metadata rather than the original
-                // documentUrl.
-                url = documentRepositoryInfoDoc.RootElement.GetProperty("url").GetString()!;
-                var builder = new UriBuilder(url);
+                // The resolved url is kept in a local, so every attempt requests the original
+                // documentUrl as metadata.
+                var fileUrl = documentRepositoryInfoDoc.RootElement.GetProperty("url").GetString()!;
+                var builder = new UriBuilder(fileUrl);
                 // The file extension is taken from the path of the resolved url, without its query
                 // string. If the path has no extension, the name is just the item id.
                 var fileInfo = new FileInfo(builder.Path);
                 var extension = fileInfo.Extension;
-                var content = await GetAttachment(url, token);
+                var content = await GetAttachment(fileUrl, token);
                 return (content, itemId + extension);
             });
         return result;
@@ -650,10 +649,11 @@ public class WorkerService : IWorkerService, IDisposable
                 queryString["format"] = "original";
                 builder.Query = queryString.ToString();
 
+                string fileUrl;
                 try
                 {
                     using var documentRepositoryInfoDoc = await GetAttachmentContentInfo(accessToken, builder.ToString(), token);
-                    if (!documentRepositoryInfoDoc.RootElement.TryGetPropertyValue("url", out url))
+                    if (!documentRepositoryInfoDoc.RootElement.TryGetPropertyValue("url", out fileUrl))
                         return ((byte[]?)null, (string?)null);
                 }
                 catch (HttpRequestException ex)
@@ -665,10 +665,10 @@ public class WorkerService : IWorkerService, IDisposable
                     throw;
                 }
 
-                builder = new UriBuilder(url);
+                builder = new UriBuilder(fileUrl);
                 var fileInfo = new FileInfo(builder.Path);
                 var extension = fileInfo.Extension;
-                var content = await GetAttachment(url, token);
+                var content = await GetAttachment(fileUrl, token);
                 // Files with an extension outside the supported list are converted to JPEG and
                 // named "<item>.jpg". If conversion fails, the original bytes keep their original
                 // extension. The comparison is case-sensitive, so ".PNG" also goes through
