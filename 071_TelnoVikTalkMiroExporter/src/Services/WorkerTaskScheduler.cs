@@ -64,7 +64,15 @@ public class WorkerTaskScheduler(
         {
             // Rereads each task from storage and keeps only those still Scheduled, so tasks
             // completed or failed since queueing are dropped.
-            var realTask = await Read(task.TaskId);
+            WorkerTask realTask;
+            try
+            {
+                realTask = await Read(task.TaskId);
+            }
+            catch (FileNotFoundException)
+            {
+                continue;
+            }
             if (realTask.CurrentState == WorkerTaskStateEnum.Scheduled)
                 tasks.Add(realTask);
         }
