@@ -98,7 +98,7 @@ internal static class UserRolesWebServiceApiExtensions
         // still built and marked rather than dropped, unlike in ToUserRoleDescriptions. Its
         // permission list is filtered to the domain, so a disabled role can come back with no
         // permissions.
-        return new UserRole(role.RoleId, role.Title, role.ClientVisible, !role.IsRoleEnabledInDomain(domain), role.Permissions.ToPermissionValues(domain))
+        return new UserRole(role.RoleId, role.Title, role.ClientVisible, !role.IsRoleEnabledInDomain(domain), (role.Permissions ?? Array.Empty<ApiPermissionValue>()).ToPermissionValues(domain))
                {
                    Description = role.Description,
                    Editable = role.Editable,
@@ -109,7 +109,7 @@ internal static class UserRolesWebServiceApiExtensions
     {
         // Same mapping as ToUserRoleDescription, plus UsersCount, which exists only on the full
         // role record.
-        return new UserRole(role.RoleId, role.Title, role.ClientVisible, !role.IsRoleEnabledInDomain(domain), role.Permissions.ToPermissionValues(domain))
+        return new UserRole(role.RoleId, role.Title, role.ClientVisible, !role.IsRoleEnabledInDomain(domain), (role.Permissions ?? Array.Empty<ApiPermissionValue>()).ToPermissionValues(domain))
                {
                    Description = role.Description,
                    Editable = role.Editable,
