@@ -170,7 +170,7 @@ namespace TelnoVik.Talk.Broadcasting.HostPool
             // Integer division rounds each host down before summing. For example, with MaxCpuToUse
             // 80, CurrentCpuUsage 35 and ApproximateVideoCpuPercent 10, the host gives (80 - 35) /
             // 10 = 4, not 4.5.
-            var availableMcuCount = hosts.Sum(x => (x.MaxCpuToUse - x.CurrentCpuUsage) / x.ApproximateVideoCpuPercent);
+            var availableMcuCount = hosts.Sum(x => x.ApproximateVideoCpuPercent == 0 ? 0 : (x.MaxCpuToUse - x.CurrentCpuUsage) / x.ApproximateVideoCpuPercent);
             return availableMcuCount;
         }
 
