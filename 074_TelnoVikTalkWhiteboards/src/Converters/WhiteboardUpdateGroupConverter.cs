@@ -57,8 +57,8 @@ public class WhiteboardUpdateGroupConverter : JsonConverter<WhiteboardUpdateGrou
                 // Moves from the property name to its value, so each case below reads the value
                 // token.
                 reader.Read();
-                // Unknown property names are not skipped as a whole. Their value token is left,
-                // and the loop goes on reading after it.
+                // Unknown property names are skipped together with their whole value, and the
+                // loop goes on reading after it.
                 switch (propertyName)
                 {
                 case "boardId":
@@ -77,6 +77,9 @@ public class WhiteboardUpdateGroupConverter : JsonConverter<WhiteboardUpdateGrou
                 case "update":
                     // If "update" occurs more than once, only the last array is kept.
                     list = ReadArrayOfProperties(ref reader);
+                    break;
+                default:
+                    reader.Skip();
                     break;
                 }
             }
@@ -212,6 +215,9 @@ public class WhiteboardUpdateGroupConverter : JsonConverter<WhiteboardUpdateGrou
                     break;
                 case "v":
                     value = WhiteboardPropertyValueConverter.ReadValue(ref reader);
+                    break;
+                default:
+                    reader.Skip();
                     break;
                 }
             }
