@@ -115,9 +115,9 @@ public static class WhiteboardSearchRequestBuilders
         {
             // As the code stands, firstname is matched against Surname and lastname against
             // Firstname. The regex is anchored with ^ and the input is escaped, so this is a
-            // literal prefix match and is case-sensitive against the lower-cased term.
-            var firstnameFilter = Builders<Whiteboard>.Filter.Regex(w => w.CreatedBy.Surname, new("^" + Regex.Escape(firstname)));
-            var lastnameFilter = Builders<Whiteboard>.Filter.Regex(w => w.CreatedBy.Firstname, new("^" + Regex.Escape(lastname)));
+            // literal prefix match that ignores case.
+            var firstnameFilter = Builders<Whiteboard>.Filter.Regex(w => w.CreatedBy.Surname, new("^" + Regex.Escape(firstname), "i"));
+            var lastnameFilter = Builders<Whiteboard>.Filter.Regex(w => w.CreatedBy.Firstname, new("^" + Regex.Escape(lastname), "i"));
 
             // An empty side would match everything, so only the non-empty side's filter is used.
             if (firstname == string.Empty)
