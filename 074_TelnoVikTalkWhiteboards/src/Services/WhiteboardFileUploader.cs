@@ -47,9 +47,9 @@ namespace TelnoVik.Talk.Whiteboards.Services
                                      && MimeTypes.TryGetExtension(contentType, out var imageExtension)
                                      && !SupportedImageExtensions.Contains(imageExtension);
             // HEIC and HEIF are caught by the file name as well, because browsers often send such
-            // files with a generic content type. The comparison is case-sensitive, so ".HEIC" does
-            // not match.
-            var requiresConversion = ImageExtensionsRequiringConversion.Contains(new FileInfo(fileName).Extension);
+            // files with a generic content type. The comparison ignores case, so ".HEIC" matches as
+            // well.
+            var requiresConversion = ImageExtensionsRequiringConversion.Contains(new FileInfo(fileName).Extension, System.StringComparer.OrdinalIgnoreCase);
 
             // Non-short-circuit OR; both flags are already computed, so the result is the same as
             // with ||.
