@@ -16,7 +16,7 @@ namespace Talk.Platform.EventBus.Api.Client
         /// <summary>
         /// Конструктор.
         /// </summary>
-        public EventBusApiClientConfiguration(Uri url, string apiKey, TimeSpan? timeout, string clientId = null, Uri webSocketUri = null, bool useCertificateValidation = false)
+        public EventBusApiClientConfiguration(Uri url, string apiKey, TimeSpan? timeout, string clientId = null, Uri webSocketUri = null, bool useCertificateValidation = true)
             : base(url, apiKey, timeout, clientId, useCertificateValidation)
         {
             // May stay null; HTTP calls still work, but Subscribe then throws.
