@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using System.Threading.Channels;
 
 namespace Backyard.Extensions;
@@ -31,8 +32,23 @@ public sealed class AsyncEnumerableBufferReader<T>
     {
         // The fill runs in the background. Its outcome reaches the reader through channel
         // completion, not through this task.
-        _ = FillChannel(ct); 
-        return _channel.Reader.ReadAllAsync(ct);
+        var fillCts = CancellationTokenSource.CreateLinkedTokenSource(ct);
+        _ = FillChannel(fillCts.Token); 
+        return ReadChannel(fillCts, ct);
+    }
+
+    private async IAsyncEnumerable<T> ReadChannel(CancellationTokenSource fillCts, [EnumeratorCancellation] CancellationToken ct)
+    {
+        try
+        {
+            await foreach (var item in _channel.Reader.ReadAllAsync(ct))
+                yield return item;
+        }
+        finally
+        {
+            fillCts.Cancel();
+            fillCts.Dispose();
+        }
     }
 
     private async Task FillChannel(CancellationToken ct)
