@@ -144,7 +144,7 @@ public static class DataMasker
             return string.Empty;
 
         // Digit positions are recorded in order. Only the first foundCount slots are meaningful.
-        Span<int> indices = stackalloc int[phone.Length];
+        Span<int> indices = new int[phone.Length];
         var foundCount = 0;
         for (var i = 0; i < phone.Length; i++)
             if (char.IsAsciiDigit(phone[i]))
@@ -153,7 +153,10 @@ public static class DataMasker
         // With up to seven digits, the first two digits stay visible. Longer numbers keep the
         // first four and the last two, because the range end indices[foundCount - 2] is exclusive.
         // Spaces, '-', '(' and ')' inside the range are kept, so the layout survives.
-        return foundCount <= 7
+        // With fewer than two digits, the whole value is masked.
+        return foundCount < 2
+            ? Mask(phone, Range.All, PhoneSymbols, maskChar)
+            : foundCount <= 7
             ? Mask(phone, (indices[1] + 1).., PhoneSymbols, maskChar)
             : Mask(phone, indices[4]..indices[foundCount - 2], PhoneSymbols, maskChar);
     }
