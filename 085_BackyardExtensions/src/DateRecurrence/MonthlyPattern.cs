@@ -15,12 +15,17 @@ internal class MonthlyPattern(int dayOfMonth, int interval) : RecurrencePattern
 		// Iteration goes by first-of-month so AddMonths never drifts after a clamped day such as
 		// the 28th.
 		var currentMonth = new DateOnly(start.Year, start.Month, 1);
+		// A missing BYMONTHDAY (zero) takes the day of start, as WeeklyPattern takes its weekday.
+		int dayOfMonth = _dayOfMonth is 0 ? start.Day : _dayOfMonth;
 
 		while (true)
 		{
 			int daysInMonth = DateTime.DaysInMonth(currentMonth.Year, currentMonth.Month);
 			// Days past the month end are clamped, e.g. 31 in February gives the 28th or 29th.
-			int actualDay = Math.Min(_dayOfMonth, daysInMonth);
+			// Negative days count back from the month end as in iCalendar (-1 is the last day) and are clamped likewise.
+			int actualDay = dayOfMonth > 0
+				? Math.Min(dayOfMonth, daysInMonth)
+				: Math.Max(daysInMonth + dayOfMonth + 1, 1);
 
 			var currentDate = new DateOnly(currentMonth.Year, currentMonth.Month, actualDay);
 
