@@ -41,7 +41,7 @@ public static class DateTimeExtensions
     /// <returns>
     /// <c>true</c>, если промежуток содержит ненулевой остаток времени от полночи; иначе <c>false</c>.
     /// </returns>
-    public static bool ContainsTime(this TimeSpan timeSpan) => timeSpan.Ticks % TicksPerDay > 0;
+    public static bool ContainsTime(this TimeSpan timeSpan) => timeSpan.Ticks % TicksPerDay != 0;
 
     /// <summary>
     /// Генерирует последовательность дат от указанной даты до целевой включительно с заданным шагом.
