@@ -113,7 +113,8 @@ namespace Backyard.Extensions
             // Reaching here means there are at least two ranges and some length beyond rangesCount
             // * minLength to spread.
             int cutsCount = rangesCount - 1;
-            Span<int> cuts = stackalloc int[cutsCount];
+            int[]? rentedCuts = cutsCount > 256 ? ArrayPool<int>.Shared.Rent(cutsCount) : null;
+            Span<int> cuts = rentedCuts is null ? stackalloc int[cutsCount] : rentedCuts.AsSpan(0, cutsCount);
             // This is the length shared out on top of minLength; for example, 11 split into 3
             // ranges of at least 3 leaves 2.
             int leftoverSpace = totalLength - rangesCount * minLength;
@@ -128,7 +129,10 @@ namespace Backyard.Extensions
                 InsertSorted(cuts, i, val);
             }
 
-            return FillFromCuts(totalLength, destination, minLength, maxLength, rangesCount, cuts, leftoverSpace);
+            int filled = FillFromCuts(totalLength, destination, minLength, maxLength, rangesCount, cuts, leftoverSpace);
+            if (rentedCuts is not null)
+                ArrayPool<int>.Shared.Return(rentedCuts);
+            return filled;
         }
 
         public static string GetPseudoWord(this Random random, int stringLength)
