@@ -11,8 +11,12 @@ public sealed class ValidateObjectAttribute : ValidationAttribute
     /// <inheritdoc/>
     protected override ValidationResult? IsValid(object? value, ValidationContext validationContext)
     {
-        // A null value is rejected with an exception rather than treated as valid, so nullable
-        // properties carrying this attribute must be non-null when validated.
+        // A null value is treated as valid; requiring a value is left to other attributes.
+        if (value is null)
+        {
+            return ValidationResult.Success;
+        }
+
         ArgumentNullException.ThrowIfNull(value, nameof(value));
 
         var innerContext = new ValidationContext(value);
