@@ -108,11 +108,12 @@ internal class PlainObjectComparer : TypeComparerBase
 		var afterType = after.GetType().GetInterfaces();
 		var interfaces = beforeType.Intersect(afterType);
 
-		// ToDictionary throws on duplicate names, so two shared interfaces declaring a property
-		// with the same name make the comparison fail.
+		// When two shared interfaces declare a property with the same name, the first one found
+		// is used.
 		return interfaces
 			.SelectMany(t => t.GetProperties())
-			.ToDictionary(pi => pi.Name, pi => pi);
+			.GroupBy(pi => pi.Name)
+			.ToDictionary(g => g.Key, g => g.First());
 	}
 
 	private IReadOnlyList<PropertyInfo> SelectComparableProperties(Type type, Type[] nonComparablePropertyAttributes)
