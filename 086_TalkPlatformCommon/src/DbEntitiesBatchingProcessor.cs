@@ -26,6 +26,11 @@ public class DbEntitiesBatchingProcessor<TEntity> : IDisposable
     /// </summary>
     private readonly CancellationTokenSource _tokenSource = new();
 
+    /// <summary>
+    /// блокировка для согласованной замены словаря и добавления сущностей
+    /// </summary>
+    private readonly object _swapLock = new();
+
     public DbEntitiesBatchingProcessor(Func<ICollection<TEntity>, Task> processFunction, TimeSpan updatePeriod,
         bool autoClearAfterProcess, ILogger logger)
     {
@@ -41,7 +46,10 @@ public class DbEntitiesBatchingProcessor<TEntity> : IDisposable
     /// </summary>
     public bool TryAddEntity(string key, TEntity entity)
     {
-        return _entitiesToProcess.TryAdd(key, entity);
+        lock (_swapLock)
+        {
+            return _entitiesToProcess.TryAdd(key, entity);
+        }
     }
 
     /// <summary>
@@ -65,7 +73,10 @@ public class DbEntitiesBatchingProcessor<TEntity> : IDisposable
     /// </summary>
     public void AddOrUpdateEntity(string key, TEntity entity)
     {
-        _entitiesToProcess.AddOrUpdate(key, entity, (_, _) => entity);
+        lock (_swapLock)
+        {
+            _entitiesToProcess.AddOrUpdate(key, entity, (_, _) => entity);
+        }
     }
 
     /// <summary>
@@ -95,7 +106,10 @@ public class DbEntitiesBatchingProcessor<TEntity> : IDisposable
                     var entitiesToProcess = _entitiesToProcess;
                     if (_autoClearAfterProcess)
                     {
-                        _entitiesToProcess = new ConcurrentDictionary<string, TEntity>();
+                        lock (_swapLock)
+                        {
+                            _entitiesToProcess = new ConcurrentDictionary<string, TEntity>();
+                        }
                     }
 
                     var entitiesToProcessValues = entitiesToProcess.Values;
