@@ -108,7 +108,7 @@ public static class ExpressionHelper
         }
 
         var compareToMethodInfo = iComparableType.GetMethod(nameof(string.CompareTo), [normalizedTypeName]);
-        var compareToResultExpression = Expression.Call(Expression.Convert(left, iComparableType), compareToMethodInfo!, right);
+        var compareToResultExpression = Expression.Call(Expression.Convert(left, iComparableType), compareToMethodInfo!, Expression.Convert(right, normalizedTypeName));
         return greaterThan
             ? Expression.GreaterThan(compareToResultExpression, Expression.Constant(0))
             : Expression.LessThan(compareToResultExpression, Expression.Constant(0));
