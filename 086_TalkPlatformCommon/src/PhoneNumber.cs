@@ -23,7 +23,7 @@ public readonly struct PhoneNumber
             return phoneNumber;
         }
 
-        if (phoneNumber[0] == '8')
+        if (phoneNumber[0] == '8' && phoneNumber.Length == 11)
         {
             return "+7" + phoneNumber[1..];
         }
