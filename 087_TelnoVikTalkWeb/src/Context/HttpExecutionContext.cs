@@ -209,10 +209,10 @@ internal class HttpExecutionContext : IExecutionContext
             return UserInfo.Create(_requestInfo.User.Id, _requestInfo.User.Surname, _requestInfo.User.Firstname, _requestInfo.User.Key, _requestInfo.User.Login);
         }
 
-        // Application and internal-client results are not anonymous, so this falls through to
-        // User. For an application, User is unset here.
+        // Application results are not anonymous, but they carry no user, so they are reported with
+        // anonymous details.
         _requestInfo = await GetRequestInfo();
-        if (_requestInfo.IsAnonymous)
+        if (!_requestInfo.IsUser)
         {
             return UserInfo.CreateAnonymous(_requestInfo.AnonymousName, _requestInfo.AnonymousId);
         }
