@@ -42,7 +42,7 @@ internal class InternalClientApiKeyResolver : IInternalClientApiKeyResolver
     /// </summary>
     public bool TryResolve(string apiKey, out InternalClientType internalClientType)
     {
-        if (_apiKeys.TryGetValue(apiKey, out internalClientType))
+        if (apiKey != null && _apiKeys.TryGetValue(apiKey, out internalClientType))
             return true;
 
         internalClientType = InternalClientType.None;
