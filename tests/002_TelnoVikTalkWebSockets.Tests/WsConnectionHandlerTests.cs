@@ -145,6 +145,24 @@ public class WsConnectionHandlerTests
     }
 
     [Fact]
+    public async Task Reauthentication_OfTheSameUser_AppliesTheChangedProfile()
+    {
+        var domain = await AddDomain();
+        var users = Services.GetRequiredService<IUsersService>();
+        var user = User.Create(domain, IdGenerator.Generate(8), "petrov", "Пётр", "Петров", null, null, "petrov@talk.test", null, null);
+        await users.CreateUser(user);
+        var token = await Services.GetRequiredService<ISignInTokenService>().Issue(new SignInToken { DomainId = domain.Id, CreatedBy = UserRef.Create(user.Id) });
+        var (socket, sessionId) = await Connect(new { domainOrigin = domain.Addresses[0], signInToken = token });
+        user.Firstname = "Павел";
+        await users.UpdateUser(user);
+
+        var response = await Send(socket, WsActions.Authenticate, new { domainOrigin = domain.Addresses[0], signInToken = token }, sessionId);
+
+        Assert.Null(ErrorCode(response));
+        Assert.Equal("Павел", Session(sessionId).User.FirstName);
+    }
+
+    [Fact]
     public async Task Application_ConnectsWithTheApiKey()
     {
         var (_, sessionId) = await Connect(new { apiKey = ApiKey, anonymousName = "client-1" });
