@@ -76,6 +76,18 @@ public class TranscriptStorageTests
     }
 
     [Fact]
+    public async Task Alternative_without_words_is_rejected_as_invalid()
+    {
+        var records = Services.GetRequiredService<ISpeechCoreRecordService>();
+        var form = new RecordWithTranscriptionForm { Name = "x", Transcription = Transcript("hi") };
+        form.Transcription.Tracks[0].Chunks[0].Alternatives[0].Words = null!;
+
+        var error = await Assert.ThrowsAsync<ArgumentException>(() => records.CreateWithTranscriptionAsync(Guid.NewGuid(), form));
+
+        Assert.Equal("'Words' must not be empty.", error.Message);
+    }
+
+    [Fact]
     public async Task Finished_summary_is_stored_and_read_back()
     {
         var records = Services.GetRequiredService<ISpeechCoreRecordService>();
