@@ -37,6 +37,19 @@ public class RequisitesResultMappingTests : IDisposable
     }
 
     [Fact]
+    public async Task Append_to_a_missing_user_returns_the_lookup_error()
+    {
+        var settings = new ClientSettings(new ApiKeyAuthenticationProvider("test-api-key"), new SilentLog(), TimeSpan.FromSeconds(5));
+        var factory = new FixedClusterClientFactory(standIn.Uri);
+        var scenarios = new ScenariosClient(settings, new RequisitesClient(settings, factory, factory), null);
+
+        var result = await scenarios.AppendToUserFieldAsync(new AppendToUserFieldRequest(Guid.NewGuid(), "base/certificates-login", "AB12"));
+
+        Assert.Equal(OperationStatus.ServiceError, result.Status);
+        Assert.Equal(ErrorStatus.UserNotFound, result.ServiceErrorStatus);
+    }
+
+    [Fact]
     public async Task Stopped_service_maps_to_service_unavailable()
     {
         var stopped = new PortalStandIn();
