@@ -1,3 +1,4 @@
+using Backyard.Data;
 using Backyard.Data.MongoDb;
 using Backyard.Messaging;
 using Microsoft.Extensions.Configuration;
@@ -24,7 +25,7 @@ public class PollsServiceTests
     private static readonly UserInfo Author = UserInfo.Create("author", "Иванов", "Иван", "author-key", "ivanov");
     private static readonly UserInfo Voter = UserInfo.Create("voter", "Петров", "Пётр", "voter-key", "petrov");
 
-    private static IPollsService Build()
+    private static IPollsService Build(Action<IServiceCollection>? configure = null)
     {
         var url = new MongoUrlBuilder(Environment.GetEnvironmentVariable("MONGO_URL") ?? "mongodb://127.0.0.1:27017/?directConnection=true")
         {
@@ -36,6 +37,7 @@ public class PollsServiceTests
         var services = new ServiceCollection().AddLogging().AddSingleton<IMessageSender>(Sender);
         new MongoDbModule().ConfigureDependencies(services);
         services.AddMongoDbContext(configuration);
+        configure?.Invoke(services);
         new PollModule().ConfigureDependencies(services);
         var provider = services.BuildServiceProvider();
         var indexes = provider.GetServices<IHostedService>().OfType<BackgroundService>().Single();
@@ -109,6 +111,29 @@ public class PollsServiceTests
         await Assert.ThrowsAsync<BadRequestException>(() => Polls.AddVote(Vote.Create(poll.Id, "domain", optionIds, Voter)));
 
         Assert.Empty(await Polls.GetVotes("domain", poll.Id));
+    }
+
+    [Fact]
+    public async Task Vote_that_fails_to_be_stored_is_reported_and_not_announced()
+    {
+        var polls = Build(services => services.AddSingleton<IRepository<Vote>>(new UnreachableVotes()));
+        var poll = NewPoll();
+        await polls.CreatePoll(poll, showInOverlay: false);
+
+        await Assert.ThrowsAsync<TimeoutException>(() => polls.AddVote(Vote.Create(poll.Id, "domain", ["yes"], Voter)));
+
+        Assert.IsType<PollCreatedEvent>(Assert.Single(Sender.For(poll.RoomName)));
+    }
+
+    private class UnreachableVotes : IRepository<Vote>
+    {
+        public IQueryable<Vote> GetAll() => Array.Empty<Vote>().AsQueryable();
+        public Task AddAsync(Vote item, CancellationToken cancellationToken = default) => Task.FromException(new TimeoutException());
+        public Task AddAllAsync(IEnumerable<Vote> entities, CancellationToken cancellationToken = default) => throw new NotSupportedException();
+        public Task UpdateAsync(Vote item, CancellationToken cancellationToken = default) => throw new NotSupportedException();
+        public Task DeleteAsync(Vote item, CancellationToken cancellationToken = default) => throw new NotSupportedException();
+        public Task DeleteAllAsync(IEnumerable<Vote> items, CancellationToken cancellationToken = default) => throw new NotSupportedException();
+        public Task DeleteAllAsync(System.Linq.Expressions.Expression<Func<Vote, bool>> filter, CancellationToken cancellationToken = default) => throw new NotSupportedException();
     }
 
     private class RecordingSender : IMessageSender
