@@ -50,6 +50,18 @@ public class LogTests : ILogEventSink
     }
 
     [Fact]
+    public void Context_logger_keeps_the_event_id()
+    {
+        var logger = _logger.WithContext(new() { ["room"] = "r1" });
+
+        logger.LogInformation(new EventId(7, "join"), "Joined {device}", "d1");
+        logger.Log(LogLevel.Information, new EventId(7, "join"), "plain", null, (s, _) => s);
+
+        Assert.Equal(2, _events.Count);
+        Assert.All(_events, e => Assert.Equal("{ Id: 7, Name: \"join\" }", e.Properties["EventId"].ToString()));
+    }
+
+    [Fact]
     public void Top_level_context_adds_late_values_without_overwriting()
     {
         using (LogTopLevelContextScope.Create(("requestId", "q1"), ("user", "ctx")))
@@ -62,6 +74,21 @@ public class LogTests : ILogEventSink
         Assert.Equal(["\"q1\"", "\"r1\"", "\"msg\""], new[] { "requestId", "room", "user" }.Select(k => p[k].ToString()));
         Assert.False(p.ContainsKey("empty"));
         Assert.True(LogTopLevelContextScope.Context.IsDummy);
+    }
+
+    [Fact]
+    public void Top_level_context_is_restored_after_a_nested_scope()
+    {
+        using (LogTopLevelContextScope.Create(("requestId", "q1")))
+        {
+            using (LogTopLevelContextScope.Create(("inner", "i1")))
+            {
+            }
+            LogTopLevelContextScope.Context.Set("room", "r1");
+            _logger.LogInformation("After");
+        }
+
+        Assert.Equal("\"r1\"", Assert.Single(_events).Properties["room"].ToString());
     }
 
     [Theory]
