@@ -3,7 +3,9 @@ using System.Net.Http.Json;
 using BillingStandIn;
 using Microsoft.AspNetCore.Builder;
 using TelnoVik.Billy.Billing.PaymentsApi.OnlinePayments;
+using TelnoVik.Billy.Billing.PaymentsApi.Recurrents;
 using TelnoVik.Billy.Billing.PaymentsApiClient;
+using Vostok.ClusterConfig.Client;
 
 namespace TelnoVik.Billy.Tests;
 
@@ -38,6 +40,30 @@ public class OnlinePaymentsTests : IDisposable
 
         Assert.Equal(HttpStatusCode.NotFound, result.HttpStatusCode);
         Assert.Equal($"404 Bill {billId} not found", Assert.Throws<KeyNotFoundException>(() => result.EnsuredValue).Message);
+    }
+
+    [Fact]
+    public async Task Recurrents_client_made_for_a_zone_is_routed_to_that_zone()
+    {
+        var zone = "zone-" + Guid.NewGuid().ToString("N");
+        var zoneFolder = Path.Combine(ClusterConfigClient.Default.Root, "service-discovery", zone);
+        Directory.CreateDirectory(zoneFolder);
+        try
+        {
+            File.WriteAllText(Path.Combine(zoneFolder, "Billy.Billing.PaymentsApi"), Url);
+            using var http = new HttpClient { BaseAddress = new Uri(Url) };
+            var abonentId = Guid.NewGuid();
+            await http.PostAsJsonAsync("standin/abonents", new { id = abonentId, accountId = Guid.NewGuid(), type = "ul", name = "Abonent" });
+            var client = BillingPaymentsApiClientFactory.Instance.CreateForRecurrentsInternal(Guid.NewGuid(), zone: zone);
+
+            var link = (await client.CreateRecurrentLinkByAbonentAsync(new RecurrentPageByAbonentRequest { AbonentId = abonentId })).EnsuredValue;
+
+            Assert.Equal($"{Url}payments/recurrent-page/{abonentId}", link.PageUri);
+        }
+        finally
+        {
+            Directory.Delete(zoneFolder, true);
+        }
     }
 
     public void Dispose() => standIn.DisposeAsync().AsTask().Wait();

@@ -65,6 +65,19 @@ public class PolymorphicSerializationTests
         Assert.Equal(json, JsonConvert.SerializeObject(back));
     }
 
+    [Theory]
+    [MemberData(nameof(Values))]
+    public void System_text_json_read_as_the_base_type_comes_back_as_its_subtype(object value, Type baseType)
+    {
+        var options = new System.Text.Json.JsonSerializerOptions { Converters = { new PolymorphicJsonConverterFactory() } };
+        var json = System.Text.Json.JsonSerializer.Serialize(value, baseType, options);
+
+        var back = System.Text.Json.JsonSerializer.Deserialize(json, baseType, options);
+
+        Assert.IsType(value.GetType(), back);
+        Assert.Equal(json, System.Text.Json.JsonSerializer.Serialize(back, baseType, options));
+    }
+
     [Fact]
     public void Unmapped_discriminator_is_a_serialization_error()
     {
