@@ -5,6 +5,7 @@ using Backyard.Modules;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Logging.Abstractions;
 using MongoDB.Driver;
 using Talk.Platform.Common.Extensions;
 using TelnoVik.Talk.DistributedCache;
@@ -26,9 +27,11 @@ using TelnoVik.Talk.Whiteboards.Models.Modifications;
 using TelnoVik.Talk.Whiteboards.Properties;
 using TelnoVik.Talk.Whiteboards.Properties.Values;
 using TelnoVik.Talk.Whiteboards.Server.Cache;
+using TelnoVik.Talk.Whiteboards.Server.Configuration;
 using TelnoVik.Talk.Whiteboards.Server.Exceptions;
 using TelnoVik.Talk.Whiteboards.Server.Extensions;
 using TelnoVik.Talk.Whiteboards.Server.Sender;
+using TelnoVik.Talk.Whiteboards.Server.Session;
 using TelnoVik.Talk.Whiteboards.Server.Store;
 using TelnoVik.Talk.Whiteboards.Services;
 
@@ -161,6 +164,27 @@ public class WhiteboardsServerTests
         cache.TryAddElements(boardKey, new[] { "obj1", "obj2" }.Select(id => new WhiteboardElement { BoardKey = boardKey, ObjId = id, Properties = { ["text"] = Text(id, "a") } }));
 
         Assert.Equal(refused, cache.CheckLimitExceeded(boardKey, [WhiteboardPropertyHelper.CreateProperty(objId, "text", type, "x")]));
+    }
+
+    [Fact]
+    public async Task SessionState_AfterAFailedPass_KeepsProcessing()
+    {
+        var events = new FailingOnceDisconnectEvents();
+        var service = new WhiteboardSessionStateHostService(events, _servers, Services.GetRequiredService<IWhiteboardUpdateSenderBuffer>(),
+            new WhiteboardSessionStateConfiguration { CheckInterval = TimeSpan.FromMilliseconds(20) }, NullLogger<WhiteboardSessionStateHostService>.Instance);
+
+        await service.StartAsync(CancellationToken.None);
+        await Eventually(() => Task.FromResult(events.Calls >= 3 ? "" : null));
+        await service.StopAsync(CancellationToken.None);
+    }
+
+    private class FailingOnceDisconnectEvents : IWhiteboardDisconnectEventService
+    {
+        public int Calls;
+        public void Add(WhiteboardDisconnectEvent disconnectEvent) { }
+        public IEnumerable<WhiteboardDisconnectEvent> GetAll() => ++Calls == 1 ? throw new InvalidOperationException() : [];
+        public void Remove(WhiteboardDisconnectEvent disconnectEvent) { }
+        public void Remove(IEnumerable<WhiteboardDisconnectEvent> disconnectEvents) { }
     }
 
     private class RecordingMember : IWhiteboardMember
