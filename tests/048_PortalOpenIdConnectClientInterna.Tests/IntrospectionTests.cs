@@ -47,6 +47,29 @@ public class IntrospectionTests
             response.Claims.Select(c => $"{c.Type}={c.Value}"));
     }
 
+    [Fact]
+    public void Token_exchange_with_an_empty_access_token_sends_the_refresh_token()
+    {
+        var request = new RequestFactory(new ClientCredentials { ClientId = "app", ClientSecret = "s3cret" })
+            .TokenExchangeRequest(new TokenExchangeRequest { AccessToken = "", RefreshToken = "rt" });
+
+        var body = request.Content!.ToString();
+        Assert.Contains("subject_token_type=urn%3Aietf%3Aparams%3Aoauth%3Atoken-type%3Arefresh_token", body);
+        Assert.Contains("subject_token=rt", body);
+    }
+
+    [Fact]
+    public void Factory_without_credentials_uses_the_request_credentials()
+    {
+        var factory = new RequestFactory();
+
+        var exchange = factory.TokenExchangeRequest(new TokenExchangeRequest { ClientId = "app", ClientSecret = "s3cret", AccessToken = "at" });
+        var revocation = factory.RevocationTokenRequest(new RevocationTokenRequest { ClientId = "app", ClientSecret = "s3cret", Token = "at" });
+
+        Assert.StartsWith("client_id=app&client_secret=s3cret&", exchange.Content!.ToString());
+        Assert.StartsWith("client_id=app&client_secret=s3cret&", revocation.Content!.ToString());
+    }
+
     private static int FreePort()
     {
         var tcp = new TcpListener(IPAddress.Loopback, 0);
