@@ -30,6 +30,18 @@ public class LogTests : ILogEventSink
     }
 
     [Fact]
+    public void Context_logger_keeps_the_event_id()
+    {
+        var logger = _logger.WithContext(new() { ["room"] = "r1" });
+
+        logger.LogInformation(new EventId(7, "join"), "Joined {device}", "d1");
+        logger.Log(LogLevel.Information, new EventId(7, "join"), "plain", null, (s, _) => s);
+
+        Assert.Equal(2, _events.Count);
+        Assert.All(_events, e => Assert.Equal("{ Id: 7, Name: \"join\" }", e.Properties["EventId"].ToString()));
+    }
+
+    [Fact]
     public void Scope_properties_apply_only_inside_and_skip_empty_values()
     {
         using (LogContextScope.Create(new Dictionary<string, object?> { ["call"] = "c1", ["none"] = null, ["empty"] = "" }))
@@ -52,5 +64,20 @@ public class LogTests : ILogEventSink
         var p = Assert.Single(_events).Properties;
         Assert.Equal(["\"q1\"", "\"r1\"", "\"msg\""], new[] { "requestId", "room", "user" }.Select(k => p[k].ToString()));
         Assert.True(LogTopLevelContextScope.Context.IsDummy);
+    }
+
+    [Fact]
+    public void Top_level_context_is_restored_after_a_nested_scope()
+    {
+        using (LogTopLevelContextScope.Create(("requestId", "q1")))
+        {
+            using (LogTopLevelContextScope.Create(("inner", "i1")))
+            {
+            }
+            LogTopLevelContextScope.Context["room"] = "r1";
+            _logger.LogInformation("After");
+        }
+
+        Assert.Equal("\"r1\"", Assert.Single(_events).Properties["room"].ToString());
     }
 }
