@@ -41,6 +41,22 @@ public class CounterMap : MongoClassMap<Counter>
     }
 }
 
+public class LongCounter : IHasPrimaryKey<string>
+{
+    public string Id { get; set; } = IdGenerator.Generate(12);
+    public int Value { get; set; }
+    public long Version { get; set; }
+}
+
+public class LongCounterMap : MongoClassMap<LongCounter>
+{
+    public LongCounterMap()
+    {
+        ToCollection("long_counters");
+        GetRowVersionProperty = x => x.Version;
+    }
+}
+
 [DependsOn(typeof(MongoDbModule))]
 public class NotesModule : IModule
 {
@@ -49,7 +65,7 @@ public class NotesModule : IModule
     public void ConfigureDependencies(IServiceCollection dependencies) =>
         dependencies
             .ConfigureMongoDb(c => c.RemoveExtraIndices = true)
-            .AddMongoDbContext(ConnectionString, b => b.AddEntity<Note, NoteMap>().AddEntity<Counter, CounterMap>());
+            .AddMongoDbContext(ConnectionString, b => b.AddEntity<Note, NoteMap>().AddEntity<Counter, CounterMap>().AddEntity<LongCounter, LongCounterMap>());
 }
 
 public class MongoRepositoryTests
@@ -101,6 +117,24 @@ public class MongoRepositoryTests
         await Assert.ThrowsAsync<MongoDbUpdateConcurrencyException>(() => counters.UpdateAsync(stale));
         Assert.Equal((1L, 0L), (counter.Version, stale.Version ?? 0));
         Assert.Equal(1, (await counters.GetAll().FirstOrDefaultAsync(x => x.Id == counter.Id))!.Value);
+    }
+
+    [Fact]
+    public async Task VersionedRepository_WithNonNullableVersion_UpdatesRejectsStaleAndDeletes()
+    {
+        var counters = Services.GetRequiredService<IRepository<LongCounter>>();
+        var counter = new LongCounter();
+        await counters.AddAsync(counter);
+        var stale = await counters.GetAll().FirstOrDefaultAsync(x => x.Id == counter.Id);
+
+        counter.Value = 1;
+        await counters.UpdateAsync(counter);
+        stale!.Value = 2;
+
+        await Assert.ThrowsAsync<MongoDbUpdateConcurrencyException>(() => counters.UpdateAsync(stale));
+        Assert.Equal(1L, counter.Version);
+        await counters.DeleteAsync(counter);
+        Assert.False(await counters.GetAll().AnyAsync(x => x.Id == counter.Id));
     }
 
     [Fact]
