@@ -25,6 +25,18 @@ public class FilterParserTests
     }
 
     [Theory]
+    [InlineData("(name ~ *Ivan*)", ComparisonOperator.Contains, "Ivan")]
+    [InlineData("(name = *Ivan)", ComparisonOperator.Equal, "*Ivan")]
+    public void Extended_grammar_parses_unquoted_value_with_leading_wildcard(string input, ComparisonOperator expectedOperator, string expectedValue)
+    {
+        var parser = new FilterParser(filterOptions: FilterOptions.SupportBracesAndEscapedQuotes);
+
+        var comparison = parser.Parse(input).EnumerateComparisonFilters().Single();
+
+        Assert.Equal((expectedOperator, (object)expectedValue), (comparison.Operator, comparison.Field.Value));
+    }
+
+    [Theory]
     [InlineData("(a = 1")]
     [InlineData("(a = 1) and (b = 2) or (c = 3)")]
     [InlineData("(a ~ *x)")]
