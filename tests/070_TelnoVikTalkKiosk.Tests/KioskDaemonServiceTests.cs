@@ -130,6 +130,36 @@ public class KioskDaemonServiceTests
         Assert.Equal(KioskDaemonStatus.Blocked, (await kiosks.GetById(domain.Id, kiosk.Id))!.Status);
     }
 
+    [Fact]
+    public async Task Kiosks_WithTheSameKey_InTwoDomains_EachSyncAndBeat_WithoutAToken()
+    {
+        await using var services = Build();
+        var kiosks = services.GetRequiredService<IKioskDaemonService>();
+        var parameters = new KioskDaemonCreateParameters("Холл", "", null, KioskDaemonStatus.Active, KioskConfiguration.Create());
+        var first = await AddDomain(services);
+        var second = await AddDomain(services);
+        var firstKiosk = await kiosks.Create(first, Owner.Create("admin", OwnerType.User), "hall", parameters);
+        var secondKiosk = await kiosks.Create(second, Owner.Create("admin", OwnerType.User), "hall", parameters);
+
+        Assert.Equal(firstKiosk.Id, (await kiosks.Sync(first, "hall", null!, SyncParameters)).Id);
+        Assert.Equal(secondKiosk.Id, (await kiosks.Sync(second, "hall", null!, SyncParameters)).Id);
+        Assert.Equal(firstKiosk.Id, (await kiosks.Heartbeat(first, "hall", null!)).Id);
+        Assert.Equal(secondKiosk.Id, (await kiosks.Heartbeat(second, "hall", null!)).Id);
+    }
+
+    [Fact]
+    public async Task Group_AtAPositionPastItsSiblings_IsRefused_AndNotStored()
+    {
+        await using var services = Build();
+        var groups = services.GetRequiredService<IKioskGroupService>();
+        var domain = await AddDomain(services);
+        await groups.Create(domain, "1 этаж", null!, null);
+
+        await Assert.ThrowsAsync<ArgumentOutOfRangeException>(() => groups.Create(domain, "2 этаж", null!, 5));
+
+        Assert.Equal("1 этаж", Assert.Single(await groups.Find(domain.Id)).Title);
+    }
+
     [Theory]
     [InlineData(KioskDaemonStatus.NotActivated, typeof(KioskNotActivatedException))]
     [InlineData(KioskDaemonStatus.Blocked, typeof(KioskDisabledException))]
