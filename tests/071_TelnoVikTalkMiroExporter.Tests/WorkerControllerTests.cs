@@ -1,9 +1,13 @@
 using System.Net;
 using System.Net.Http.Json;
+using System.Reflection;
 using System.Text.Json;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging.Abstractions;
+using TelnoVik.Talk.MiroExporter.Configuration;
 using TelnoVik.Talk.MiroExporter.Models;
 using TelnoVik.Talk.MiroExporter.Services;
+using TelnoVik.Talk.Tests.Shared;
 
 namespace TelnoVik.Talk.MiroExporter.Tests;
 
@@ -101,6 +105,53 @@ public class WorkerControllerTests(StandInsFixture fixture) : IClassFixture<Stan
 
         Assert.True(await storage.Exists("exists-test/present.json"));
         Assert.False(await storage.Exists("exists-test/missing.json"));
+    }
+
+    [Fact]
+    public async Task Dequeue_SkipsATaskMovedToErrors_AndKeepsTheRestOfItsGroup()
+    {
+        var scheduler = new WorkerTaskScheduler(new WorkerConfiguration { Name = "dequeue-" + Guid.NewGuid() },
+            fixture.Factory.Services.GetRequiredService<IS3FileStorage>(), NullLogger<WorkerTaskScheduler>.Instance);
+        WorkerTask Scheduled(string id) => new("w", id, "token", RoadmapBoardId, null, WorkerTaskStateEnum.Scheduled);
+        await scheduler.Enqueue([Scheduled("failed"), Scheduled("kept")]);
+        await scheduler.Error("failed", (_, _) => Task.CompletedTask);
+
+        Assert.Equal(["kept"], (await scheduler.Dequeue()).Select(t => t.TaskId));
+    }
+
+    [Fact]
+    public async Task Download_AfterATransientFileError_IsRetriedFromTheMetadataUrl()
+    {
+        var port = NodeStandIn.FreeTcpPort();
+        using var files = new HttpListener { Prefixes = { $"http://127.0.0.1:{port}/" } };
+        files.Start();
+        var failed = new HashSet<string>();
+        _ = Task.Run(async () =>
+        {
+            // /meta/x answers with the url of /files/x; each file fails once with 503 before it is served.
+            while (files.IsListening)
+            {
+                var context = await files.GetContextAsync();
+                var (kind, name) = (context.Request.Url!.Segments[1], context.Request.Url.Segments[2]);
+                if (kind == "meta/")
+                    context.Response.OutputStream.Write(JsonSerializer.SerializeToUtf8Bytes(new { url = $"http://127.0.0.1:{port}/files/{name}" }));
+                else if (failed.Add(name))
+                    context.Response.StatusCode = 503;
+                else
+                    context.Response.OutputStream.Write(File.ReadAllBytes(Path.Combine(StandInsFixture.RepoRoot, "stubs/miro-standin/files", name)));
+                context.Response.Close();
+            }
+        });
+        var worker = fixture.Factory.Services.GetRequiredService<IWorkerService>();
+        Task<T> Call<T>(string method, params object[] args) =>
+            (Task<T>)typeof(WorkerService).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(worker, args)!;
+
+        var document = await Call<(byte[]?, string)>("GetBoardDocument", "token", "42", $"http://127.0.0.1:{port}/meta/notes.txt");
+        var image = await Call<(byte[]?, string?)>("GetBoardImage", "token", RoadmapBoardId, "43", $"http://127.0.0.1:{port}/meta/logo.png");
+
+        Assert.Equal("42.txt", document.Item2);
+        Assert.Equal("43.png", image.Item2);
+        Assert.Equal(File.ReadAllBytes(Path.Combine(StandInsFixture.RepoRoot, "stubs/miro-standin/files/logo.png")), image.Item1);
     }
 
     private static string AccessTokenUrl(string code) => $"/access-token?code={code}&clientId=client&clientSecret=secret&redirectUri=http%3A%2F%2F127.0.0.1%2Fcallback";
