@@ -62,6 +62,15 @@ public class BroadcastingHostPoolServiceTests
     }
 
     [Fact]
+    public async Task Host_without_a_video_cpu_estimate_adds_no_capacity()
+    {
+        await _pool.CreateHost(new BroadcastingHostInfo(true, 80, 100, 0, 5, [], "mcu-1"));
+        await _pool.CreateHost(new BroadcastingHostInfo(true, 80, 100, 20, 5, [], "mcu-2"));
+
+        Assert.Equal(4, await _pool.CalculateAvailableMcuCount());
+    }
+
+    [Fact]
     public void Stress_outside_0_to_100_is_refused()
     {
         var host = new BroadcastingHostInfo(true, 80, 100, 10, 5, [], "mcu-1");
