@@ -1,3 +1,4 @@
+using System.Text.Json;
 using Backyard.Data;
 using Backyard.Messaging;
 using Backyard.Modules;
@@ -21,10 +22,12 @@ using TelnoVik.Talk.Platform.Users.Extensions;
 using TelnoVik.Talk.Resources;
 using TelnoVik.Talk.Users.FeatureLimits.Entities;
 using TelnoVik.Talk.Users.FeatureLimits.Services;
+using TelnoVik.Talk.Whiteboards.Converters;
 using TelnoVik.Talk.Whiteboards.Entities;
 using TelnoVik.Talk.Whiteboards.Helpers;
 using TelnoVik.Talk.Whiteboards.Models;
 using TelnoVik.Talk.Whiteboards.Models.Modifications;
+using TelnoVik.Talk.Whiteboards.Properties;
 using TelnoVik.Talk.Whiteboards.Properties.Values;
 using TelnoVik.Talk.Whiteboards.Services;
 using TelnoVik.Talk.Whiteboards.Services.Limiting.Events;
@@ -154,5 +157,29 @@ public class WhiteboardsTests
         Assert.False((await _whiteboards.Create(domain, Board(domain, ownerId))).BlockageOccured);
 
         Assert.False((await _whiteboards.Get(domain.Id, first.Key))!.IsBlocked);
+    }
+
+    [Fact]
+    public async Task Search_ByCreatorName_MatchesCapitalizedStoredName()
+    {
+        var domain = Domain(new Tariff(TalkProduct.Talk, "Standard"));
+        var board = Board(domain, IdGenerator.Generate(8)) with { CreatedBy = new ResourceUserRef { Id = IdGenerator.Generate(8), Firstname = "Ivan", Surname = "Petrov" } };
+        await _whiteboards.Create(domain, board);
+
+        var found = await _whiteboards.Get(new WhiteboardSearchRequest { DomainId = domain.Id, SearchTerm = "Petrov" });
+
+        Assert.Equal([board.Key], found.Items.Select(w => w.Key));
+    }
+
+    [Fact]
+    public void UpdateGroup_WithUnknownNestedFields_IsReadWhole()
+    {
+        const string json = """{"boardId":"b1","extra":{"boardId":"x"},"update":[{"objId":"o1","meta":{"objId":"x"},"prop":"text","type":"sticker","v":"a"}],"domainId":"d1"}""";
+
+        var group = JsonSerializer.Deserialize<WhiteboardUpdateGroup>(json, new JsonSerializerOptions { Converters = { new WhiteboardUpdateGroupConverter() } })!;
+
+        Assert.Equal(("b1", "d1"), (group.BoardId, group.DomainId));
+        var property = Assert.IsType<WhiteboardSingleProperty>(Assert.Single(group.Update));
+        Assert.Equal(("o1", "text"), (property.ObjId, property.Name));
     }
 }
