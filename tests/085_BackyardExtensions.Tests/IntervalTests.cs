@@ -40,4 +40,65 @@ public class IntervalTests
         Assert.Equal(Day.AddDays(4), collection.GetNextUncoveredDate(Day.AddDays(1).AddHours(15)));
         Assert.Equal(Day.AddDays(5), collection.GetNextUncoveredDate(Day.AddDays(5)));
     }
+
+    [Fact]
+    public void NegativeTimeSpan_WithTimePart_ContainsTime()
+    {
+        Assert.True(TimeSpan.FromHours(-1).ContainsTime());
+        Assert.False(TimeSpan.FromDays(-1).ContainsTime());
+    }
+}
+
+public class ExtensionsTests
+{
+    [Theory]
+    [InlineData("5", "*")]
+    [InlineData("ext 5", "*** *")]
+    [InlineData("8 912 345", "8 9** ***")]
+    public void MaskPhone_HandlesFewDigits(string phone, string expected)
+    {
+        Assert.Equal(expected, DataMasker.MaskPhone(phone));
+    }
+
+    private class Order
+    {
+        [Backyard.Extensions.Validation.ValidateObject]
+        public Order? Parent { get; set; }
+    }
+
+    [Fact]
+    public void ValidateObject_AcceptsNullOptionalObject()
+    {
+        var order = new Order();
+
+        Assert.True(System.ComponentModel.DataAnnotations.Validator.TryValidateObject(
+            order, new System.ComponentModel.DataAnnotations.ValidationContext(order), null, true));
+    }
+
+    [Fact]
+    public async Task BufferReader_StoppedEarly_DisposesSource()
+    {
+        var disposed = new TaskCompletionSource();
+
+        async IAsyncEnumerable<int> Source()
+        {
+            try
+            {
+                for (var i = 0; ; i++)
+                {
+                    await Task.Yield();
+                    yield return i;
+                }
+            }
+            finally
+            {
+                disposed.TrySetResult();
+            }
+        }
+
+        await foreach (var _ in new AsyncEnumerableBufferReader<int>(Source(), 1).Read(CancellationToken.None))
+            break;
+
+        await disposed.Task.WaitAsync(TimeSpan.FromSeconds(5));
+    }
 }
