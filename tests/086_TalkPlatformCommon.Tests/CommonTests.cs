@@ -30,6 +30,46 @@ public class CommonTests
         Assert.Null(new ObjectComparer().Compare(before, before));
     }
 
+    private interface INamed { string Name { get; } }
+    private interface ITitled { string Name { get; } }
+    private class Card : INamed, ITitled { public string Name { get; set; } }
+
+    [Fact]
+    public void Comparer_handles_two_interfaces_with_the_same_property_name()
+    {
+        var diff = new ObjectComparer().Compare(new Card { Name = "a" }, new Card { Name = "b" });
+
+        Assert.Equal(["Name"], diff.GetChangedProperties());
+    }
+
+    private readonly record struct Id(int Value) : IComparable<Id>
+    {
+        public int CompareTo(Id other) => Value.CompareTo(other.Value);
+    }
+
+    private class Row { public Id? Key { get; set; } }
+
+    [Fact]
+    public void Compare_expression_works_for_nullable_comparable_member()
+    {
+        var param = System.Linq.Expressions.Expression.Parameter(typeof(Row));
+        var body = Talk.Platform.Common.Helpers.ExpressionHelper.BuildCompareExpression<Row, Id?>(
+            System.Linq.Expressions.Expression.Lambda<Func<Row, Id?>>(System.Linq.Expressions.Expression.Property(param, "Key"), param), new Id(5), true);
+        var greater = System.Linq.Expressions.Expression.Lambda<Func<Row, bool>>(body, param).Compile();
+
+        Assert.True(greater(new Row { Key = new Id(7) }));
+        Assert.False(greater(new Row { Key = new Id(3) }));
+    }
+
+    [Theory]
+    [InlineData("8123", "8123")]
+    [InlineData("8 (812) 123-45-67", "+78121234567")]
+    [InlineData("812 123-45-67", "+78121234567")]
+    public void Phone_number_starting_with_8_is_made_international_only_by_its_length(string phone, string expected)
+    {
+        Assert.Equal(expected, PhoneNumber.Normailze(phone));
+    }
+
     private record PageToken(string LastId, int Skip);
 
     [Fact]
