@@ -84,6 +84,12 @@ public class WebContextTests
         app.UseContextMiddleware();
         app.Run(async context =>
         {
+            if (context.Request.Path == "/user-info")
+            {
+                var user = (await context.RequestServices.GetRequiredService<IExecutionContext>().GetUserInfo())!;
+                await context.Response.WriteAsync($"{user.IsAnonymous}|{user.GetId()}");
+                return;
+            }
             var audit = AuditContextScope.Current!;
             if (audit.ActorType == null)
             {
@@ -162,6 +168,19 @@ public class WebContextTests
 
         Assert.Equal("Application|app|False|None", await Get(domain, (header, application.Token)));
         Assert.Equal("Anonymous||False|None", await Get(domain, (header, "unknown")));
+    }
+
+    [Fact]
+    public async Task UserInfo_OfAnApplicationKey_IsAnonymous()
+    {
+        var domain = await AddDomain();
+        var application = new DomainApplication { Id = IdGenerator.Generate(8), DomainId = domain.Id, Key = "app", Title = "App", Token = IdGenerator.Generate(24) };
+        await Services.GetRequiredService<IExtendedRepository<DomainApplication>>().AddAsync(application);
+        var client = App.GetTestClient();
+        client.BaseAddress = new Uri($"http://{domain.Addresses[0]}/");
+        client.DefaultRequestHeaders.Add("X-API-Key", application.Token);
+
+        Assert.Equal("True|", await client.GetStringAsync("user-info"));
     }
 
     [Fact]
