@@ -1,48 +1,15 @@
-using TelnoVik.Talk.Common.Data.Collections;
-using TelnoVik.Talk.Whiteboards.Server.Sender;
+using System.Collections.Generic;
 
 namespace TelnoVik.Talk.Whiteboards.Server.Session;
 
 /// <summary>
-/// EventDate defaults to creation time in UTC and is the base for every disconnect timeout.
+/// Stores participant disconnect events; the Remove overload taking a collection lets callers clear
+/// a processed batch in one call.
 /// </summary>
-public record WhiteboardDisconnectEvent(string DomainId, string WhiteboardKey, string WhiteboardLinkKey, string SessionId, string SessionHash)
+public interface IWhiteboardDisconnectEventService
 {
-    public DateTime EventDate { get; init; } = DateTime.UtcNow;
-}
-
-/// <summary>
-/// Holds disconnect events in a concurrent set, so an identical record, equal by value including
-/// EventDate, is stored only once.
-/// </summary>
-internal class WhiteboardDisconnectEventService : IWhiteboardDisconnectEventService
-{
-    public void Add(WhiteboardDisconnectEvent whiteboardDisconnectEvent)
-    {
-        _disconnectEvents.Add(whiteboardDisconnectEvent);
-    }
-
-    /// <summary>
-    /// Returns the live set rather than a copy, so callers can enumerate while other threads add or
-    /// remove entries.
-    /// </summary>
-    public IEnumerable<WhiteboardDisconnectEvent> GetAll()
-    {
-        return _disconnectEvents;
-    }
-
-    public void Remove(WhiteboardDisconnectEvent whiteboardDisconnectEvent)
-    {
-        _disconnectEvents.Remove(whiteboardDisconnectEvent);
-    }
-
-    public void Remove(IEnumerable<WhiteboardDisconnectEvent> disconnectEvents)
-    {
-        foreach (var @event in disconnectEvents)
-        {
-            Remove(@event);
-        }
-    }
-
-    private readonly ConcurrentSet<WhiteboardDisconnectEvent> _disconnectEvents = [];
+    void Add(WhiteboardDisconnectEvent disconnectEvent);
+    IEnumerable<WhiteboardDisconnectEvent> GetAll();
+    void Remove(WhiteboardDisconnectEvent disconnectEvent);
+    void Remove(IEnumerable<WhiteboardDisconnectEvent> disconnectEvents);
 }

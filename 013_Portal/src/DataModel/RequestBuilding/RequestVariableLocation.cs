@@ -1,13 +1,18 @@
 namespace Portal.DataModel.RequestBuilding
 {
     /// <summary>
-    /// Where a request variable is placed in the HTTP request.
+    /// https://swagger.io/docs/specification/describing-parameters/
     /// </summary>
     public enum RequestVariableLocation
     {
-        Header,
-        Query,
+        /// <summary>
+        /// The numeric values are 0 to 4 in declaration order, so reordering them changes any
+        /// stored or serialized value.
+        /// </summary>
+        Query = 0,
+        Path,
         Body,
-        Path
+        Header,
+        Cookie
     }
 }
