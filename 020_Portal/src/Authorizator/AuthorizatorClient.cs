@@ -61,8 +61,8 @@ namespace Portal.Authorizator
         }
 
         /// <summary>
-        /// Argument order differs from the factory method, which takes the object first and the
-        /// subject second.
+        /// Argument order matches the factory method; the path it builds puts the object first and
+        /// the subject second.
         /// </summary>
         public Task<OperationResult<AuthorizatorAccessLevel>> GetPermissionsAsync(Identifier subjectId, Identifier objectId, TimeSpan? timeout = null, string sessionId = null)
         {
