@@ -96,9 +96,9 @@ namespace Drive2.Client
         /// </summary>
         public override IAsyncResult BeginRead(byte[] buffer, int offset, int count, AsyncCallback callback, object state)
         {
-            var xxx = base.ReadAsync(buffer, offset, count);
+            var readTask = base.ReadAsync(buffer, offset, count);
             var tcs = new TaskCompletionSource<int>(state, TaskCreationOptions.RunContinuationsAsynchronously);
-            xxx.ContinueWith(t =>
+            readTask.ContinueWith(t =>
             {
                 if (t.IsFaulted) tcs.TrySetException(t.Exception.InnerExceptions);
                 else if (t.IsCanceled) tcs.TrySetCanceled();
