@@ -161,9 +161,9 @@ namespace TelnoVik.Talk.SpeechCore.Services
                         {
                             await writer.WriteLineAsync($"- {text}");
 
-                            if (taskItem.TryGetProperty("responsible", out var respb) && !string.IsNullOrWhiteSpace(respb.ToString()))
+                            if (taskItem.TryGetProperty("responsible", out var responsible) && !string.IsNullOrWhiteSpace(responsible.ToString()))
                             {
-                                await writer.WriteLineAsync($"  Ответственный - {respb}");
+                                await writer.WriteLineAsync($"  Ответственный - {responsible}");
                             }
 
                             if (taskItem.TryGetProperty("deadline", out var deadline) && !string.IsNullOrWhiteSpace(deadline.ToString()))
