@@ -47,16 +47,16 @@ namespace Portal.Auth
 
                 // Last fallback with no required field, so nearly any JSON object lands here; a
                 // null message gives an empty list.
-                if (JsonSerializer.Instance.TryDeserialize(response.Content.ToMemoryStream(), out AuthErrorResponse2 apiErrorResponse2))
+                if (JsonSerializer.Instance.TryDeserialize(response.Content.ToMemoryStream(), out AuthMessageErrorResponse messageErrorResponse))
                 {
-                    if (!Enum.TryParse(apiErrorResponse2.Code, out ErrorStatus ers))
-                        ers = ErrorStatus.UnknownError;
+                    if (!Enum.TryParse(messageErrorResponse.Code, out ErrorStatus errorStatus))
+                        errorStatus = ErrorStatus.UnknownError;
 
-                    var messages = apiErrorResponse2.Message == null
+                    var messages = messageErrorResponse.Message == null
                         ? new List<string>()
-                        : new List<string> { apiErrorResponse2.Message };
+                        : new List<string> { messageErrorResponse.Message };
 
-                    return resultFactory.CreateServiceError((int)response.Code, ers, messages);
+                    return resultFactory.CreateServiceError((int)response.Code, errorStatus, messages);
                 }
             }
 
@@ -70,7 +70,7 @@ namespace Portal.Auth
             public string ErrorMessage { get; set; }
         }
 
-        private class AuthErrorResponse2
+        private class AuthMessageErrorResponse
         {
             public string Code { get; set; }
 

@@ -70,13 +70,12 @@ namespace Portal.ClientEx.Enigma.Proxy
 
         public Uri GetProxy(Uri destination)
         {
-            var cc = vostokTopologyProvider.GetCluster();
+            var replicas = vostokTopologyProvider.GetCluster();
             // A null or empty cluster throws instead of sending the request directly.
-            if(cc?.Count>0)
+            if(replicas?.Count>0)
             {
-                int r = Random.Next(0, cc.Count);
-                var dest = cc[r];
-                return dest;
+                int index = Random.Next(0, replicas.Count);
+                return replicas[index];
             }
             else
                 throw new ArgumentException("replicas");
