@@ -18,18 +18,18 @@ public class BarrelFileStorage : IFileStorage
     /// </summary>
     public async Task<FileInfo[]> GetFilesAsync(string folderPath)
     {
-        var gr = new List<BarrelStorageItem>();
+        var items = new List<BarrelStorageItem>();
         int numPage = 1;
-        BarrelStorageItem[] res;
+        BarrelStorageItem[] page;
         do
         {
             // The folder path is normalized to start and end with "/", and a null or empty folder
             // becomes the root "/".
-            res = await _client.GetFilesAsync(NormalizeFilePath(folderPath, true), numPage++, 1000).ConfigureAwait(false);
-            gr.AddRange(res);
-        } while (res.Length != 0);
+            page = await _client.GetFilesAsync(NormalizeFilePath(folderPath, true), numPage++, 1000).ConfigureAwait(false);
+            items.AddRange(page);
+        } while (page.Length != 0);
 
-        return gr.Select(x => x.ToFileInfo()).ToArray();
+        return items.Select(x => x.ToFileInfo()).ToArray();
     }
 
     public async Task<FileInfo> GetFileAsync(string filePath)
