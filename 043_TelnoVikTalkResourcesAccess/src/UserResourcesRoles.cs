@@ -12,8 +12,8 @@ public class UserResourcesRoles : IReadOnlyCollection<ResourceKeyRolePair>
     /// </summary>
     public UserResourcesRoles(IEnumerable<ResourceKeyRolePair> resourceRolePairs)
     {
-        foreach (var rrp in resourceRolePairs)
-            _resourceRoleMap.Add(rrp.ResourceKey, rrp.RoleId);
+        foreach (var pair in resourceRolePairs)
+            _resourceRoleMap.Add(pair.ResourceKey, pair.RoleId);
     }
 
     /// <summary>
