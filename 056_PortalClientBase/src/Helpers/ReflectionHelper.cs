@@ -13,10 +13,10 @@ namespace Portal.Client.Base.Helpers
         /// </summary>
         public static Func<object, object> CreateMemberGetter(this MemberInfo memberInfo)
         {
-            var p1 = Expression.Parameter(typeof(object), "p1");
-            var e1 = Expression.Convert(Expression.PropertyOrField(Expression.Convert(p1, memberInfo.DeclaringType),
+            var instance = Expression.Parameter(typeof(object), "p1");
+            var memberValue = Expression.Convert(Expression.PropertyOrField(Expression.Convert(instance, memberInfo.DeclaringType),
                 memberInfo.Name), typeof(object));
-            var lambda = Expression.Lambda<Func<object, object>>(e1, p1);
+            var lambda = Expression.Lambda<Func<object, object>>(memberValue, instance);
             return lambda.Compile();
         }
 
