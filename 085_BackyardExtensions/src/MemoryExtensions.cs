@@ -130,19 +130,19 @@ public static class MemoryExtensions
     internal static int Separate(this ReadOnlySpan<char> input, int partLength, ReadOnlySpan<char> separator, Span<char> destination)
     {
         if (input.IsEmpty || separator.IsEmpty || partLength >= input.Length)
-            return cb(input, destination);
+            return CopyInto(input, destination);
         
         ArgumentOutOfRangeException.ThrowIfNegativeOrZero(partLength);
         var written = 0;
         while (input.Length > partLength)
         {
-            written += cb(input[..partLength], destination, written);
-            written += cb(separator, destination, written);
+            written += CopyInto(input[..partLength], destination, written);
+            written += CopyInto(separator, destination, written);
             input = input[partLength..];
         }
 
         if (!input.IsEmpty)
-            written += cb(input, destination, written);
+            written += CopyInto(input, destination, written);
 
         return written;
     }
@@ -182,7 +182,7 @@ public static class MemoryExtensions
         _ => null
     };
 
-    internal static int cb(ReadOnlySpan<char> src, Span<char> dest, int offset = 0)
+    internal static int CopyInto(ReadOnlySpan<char> src, Span<char> dest, int offset = 0)
     {
         src.CopyTo(dest[offset..]);
         return src.Length;
