@@ -19,31 +19,31 @@ public static class HidingSecrete
 
     public static string EncryptStringToBytes(string key, string text, Func<byte[], string> encoder)
     {
-        byte[] array = Encoding.UTF8.GetBytes(text);
-        Aes aes2 = Get(key);
-        byte[] array2 = aes2.CreateEncryptor().TransformFinalBlock(array, 0, array.Length);
-        return encoder(array2);
+        byte[] textBytes = Encoding.UTF8.GetBytes(text);
+        Aes aes = Get(key);
+        byte[] encrypted = aes.CreateEncryptor().TransformFinalBlock(textBytes, 0, textBytes.Length);
+        return encoder(encrypted);
     }
 
     public static string DecryptStringFromBytes(string key, string text, Func<string, byte[]> decoder)
     {
-        byte[] array = decoder(text);
-        Aes aes2 = Get(key);
-        byte[] bytes = aes2.CreateDecryptor().TransformFinalBlock(array, 0, array.Length);
+        byte[] encrypted = decoder(text);
+        Aes aes = Get(key);
+        byte[] bytes = aes.CreateDecryptor().TransformFinalBlock(encrypted, 0, encrypted.Length);
         return Encoding.UTF8.GetString(bytes);
     }
 
     private static Aes Get(string key)
     {
-        byte[] array = Convert.FromBase64String(key);
+        byte[] keyBytes = Convert.FromBase64String(key);
         Aes aes = Aes.Create();
 
         aes.Mode = CipherMode.CBC;
         aes.Padding = PaddingMode.PKCS7;
         aes.KeySize = KeySize;
 
-        aes.Key = array;
-        aes.IV = array;
+        aes.Key = keyBytes;
+        aes.IV = keyBytes;
         return aes;
     }
 }

@@ -40,9 +40,9 @@ namespace Talk.Platform.Common.Configuration {
         private static TType Construct<TType>(IServiceProvider resolver, Type type) {
             // Uses the first public constructor. Parameters the provider cannot resolve are passed
             // as null.
-            var ctr = type.GetConstructors().First();
-            var injections = ctr.GetParameters().Select(p => resolver.GetService(p.ParameterType)).ToArray();
-            return (TType) ctr.Invoke(injections);
+            var constructor = type.GetConstructors().First();
+            var injections = constructor.GetParameters().Select(p => resolver.GetService(p.ParameterType)).ToArray();
+            return (TType) constructor.Invoke(injections);
         }
     }
 
