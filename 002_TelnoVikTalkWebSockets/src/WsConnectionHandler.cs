@@ -172,7 +172,7 @@ public class WsConnectionHandler : IWsConnectionHandler
                     if (string.IsNullOrEmpty(request.SessionId))
                     {
                         _logger.LogWarning("В запросе websocket не указан session id");
-                        var errorResponse = request.CreateErrorResponse("Provide session id", 19);
+                        var errorResponse = request.CreateErrorResponse("Provide session id", WsRequestErrorCodes.SessionNotFound);
                         await ResponseAsync(socket, errorResponse);
                         return;
                     }
@@ -181,7 +181,7 @@ public class WsConnectionHandler : IWsConnectionHandler
                         || !ReferenceEquals(wsSession.BackChannel.Socket, socket))
                     {
                         _logger.LogWarning("Не найдена websocket сессия запроса");
-                        var errorResponse = request.CreateErrorResponse("No session found", 19);
+                        var errorResponse = request.CreateErrorResponse("No session found", WsRequestErrorCodes.SessionNotFound);
                         await ResponseAsync(socket, errorResponse);
                         return;
                     }
@@ -225,7 +225,7 @@ public class WsConnectionHandler : IWsConnectionHandler
                         catch (Exception e)
                         {
                             _logger.LogError(e, "Cannot create handler for action {wsRequestAction}", request.Action);
-                            var errorResponse = request.CreateErrorResponse(e.Message, 16);
+                            var errorResponse = request.CreateErrorResponse(e.Message, WsRequestErrorCodes.HandlerNotFound);
                             await ResponseAsync(socket, errorResponse);
                             return;
                         }
@@ -234,7 +234,7 @@ public class WsConnectionHandler : IWsConnectionHandler
                         {
                             _logger.LogError("No specified handler found for {wsRequestAction}", request.Action);
                             var errorMessage = "No specified handler found for " + request.Action;
-                            var errorResponse = request.CreateErrorResponse(errorMessage, 16);
+                            var errorResponse = request.CreateErrorResponse(errorMessage, WsRequestErrorCodes.HandlerNotFound);
                             await ResponseAsync(socket, errorResponse);
                             return;
                         }
@@ -247,19 +247,19 @@ public class WsConnectionHandler : IWsConnectionHandler
                         catch (JsonException e)
                         {
                             _logger.LogError(e, "Ошибка обработки websocket запроса");
-                            var errorResponse = request.CreateErrorResponse("Bad request: " + e.Message, 17);
+                            var errorResponse = request.CreateErrorResponse("Bad request: " + e.Message, WsRequestErrorCodes.JsonParseError);
                             await ResponseAsync(socket, errorResponse);
                         }
                         catch (TalkExceptionBase e)
                         {
                             LogRecordBuilder.Create(e.LogSeverity, e, "Ошибка обработки websocket запроса").AddLogRecordInfoFrom(e).LogTo(_logger);
-                            var errorResponse = request.CreateErrorResponse("Error during request processing", -1);
+                            var errorResponse = request.CreateErrorResponse("Error during request processing", WsRequestErrorCodes.Unknown);
                             await ResponseAsync(socket, errorResponse);
                         }
                         catch (Exception e)
                         {
                             _logger.LogError(e, "Ошибка обработки websocket запроса");
-                            var errorResponse = request.CreateErrorResponse("Error during request processing", -1);
+                            var errorResponse = request.CreateErrorResponse("Error during request processing", WsRequestErrorCodes.Unknown);
                             await ResponseAsync(socket, errorResponse);
                         }
                     }
@@ -329,7 +329,7 @@ public class WsConnectionHandler : IWsConnectionHandler
         catch (Exception e)
         {
             _logger.LogWarning(e, "Ошибка websocket аутентификации");
-            return request.CreateErrorResponse("Authentication fails: " + e.Message, 2);
+            return request.CreateErrorResponse("Authentication fails: " + e.Message, WsRequestErrorCodes.AuthFailed);
         }
 
         var wsSessionId = WsConnectionManager.AddSocket(socket, request.ResumeSessionId);
@@ -338,7 +338,7 @@ public class WsConnectionHandler : IWsConnectionHandler
         if (connectRequestData.ApiVersion is < 1 or > 1)
         {
             _logger.LogWarning("Неподдерживаемая версия API");
-            return request.CreateErrorResponse("Unsupported API version", -1);
+            return request.CreateErrorResponse("Unsupported API version", WsRequestErrorCodes.Unknown);
         }
         var wsSession = new WsUserSession(wsSessionId,
                                           userInfo,
@@ -356,7 +356,7 @@ public class WsConnectionHandler : IWsConnectionHandler
         if (!_dataStorage.TryAddSession(wsSession))
         {
             _logger.LogWarning("Websocket сессия {wsSessionId} уже зарегистрирована", wsSessionId);
-            return request.CreateErrorResponse("Session already registered", -1);
+            return request.CreateErrorResponse("Session already registered", WsRequestErrorCodes.Unknown);
         }
 
         SetTopLevelLogContextProperties(wsSession);
@@ -390,14 +390,14 @@ public class WsConnectionHandler : IWsConnectionHandler
         catch (Exception e)
         {
             _logger.LogWarning(e, "Ошибка websocket аутентификации");
-            return request.CreateErrorResponse("Authentication fails: " + e.Message, 2);
+            return request.CreateErrorResponse("Authentication fails: " + e.Message, WsRequestErrorCodes.AuthFailed);
         }
 
         var wsSessionId = socket.SessionId;
         if (!_dataStorage.TryUpdateSessionUserInfo(wsSessionId, userInfo, out var wsSession))
         {
             _logger.LogWarning("Websocket сессия {wsSessionId} не зарегистрирована", wsSessionId);
-            return request.CreateErrorResponse("Session not exists", -1);
+            return request.CreateErrorResponse("Session not exists", WsRequestErrorCodes.Unknown);
         }
 
         SetTopLevelLogContextProperties(wsSession);

@@ -17,7 +17,7 @@ public abstract class WsRequestHandler(
     {
         if (await IsRateLimitReached(request))
         {
-            return request.CreateErrorResponse("Too many requests", 29);
+            return request.CreateErrorResponse("Too many requests", WsRequestErrorCodes.TooManyRequests);
         }
 
         return await HandleInternal(request);
