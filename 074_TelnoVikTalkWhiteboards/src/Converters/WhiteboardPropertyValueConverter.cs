@@ -1,6 +1,7 @@
 using System.Text.Json;
 using System.Text.Json.Serialization;
 
+using TelnoVik.Talk.Whiteboards.Constants;
 using TelnoVik.Talk.Whiteboards.Helpers;
 using TelnoVik.Talk.Whiteboards.Properties.Values;
 
@@ -41,7 +42,7 @@ public class WhiteboardPropertyValueConverter : JsonConverter<WhiteboardProperty
             case JsonTokenType.String:
                 var strValue = reader.GetString();
                 // The string is checked against a limit of 6000 before any value is built from it.
-                WhiteboardUpdateGroupHelper.ValidateLength(strValue, 6000, "Превышена максимальная длина строкового значения");
+                WhiteboardUpdateGroupHelper.ValidateLength(strValue, WhiteboardConstants.ElementsStringLengthLimit, "Превышена максимальная длина строкового значения");
                 return new WhiteboardSimplePropertyValue<string>(strValue!);
             case JsonTokenType.True:
             case JsonTokenType.False:

@@ -65,13 +65,13 @@ public class WhiteboardUpdateGroupConverter : JsonConverter<WhiteboardUpdateGrou
                 {
                     boardId = reader.GetString();
                     // A boardId longer than 36 characters is rejected.
-                    WhiteboardUpdateGroupHelper.ValidateLength("boardId", boardId, 36);
+                    WhiteboardUpdateGroupHelper.ValidateLength("boardId", boardId, WhiteboardUpdateGroupHelper.MaxIdLength);
                     break;
                 }
                 case "domainId":
                 {
                     domainId = reader.GetString();
-                    WhiteboardUpdateGroupHelper.ValidateLength("domainId", domainId, 36);
+                    WhiteboardUpdateGroupHelper.ValidateLength("domainId", domainId, WhiteboardUpdateGroupHelper.MaxIdLength);
                     break;
                 }
                 case "update":
@@ -95,9 +95,9 @@ public class WhiteboardUpdateGroupConverter : JsonConverter<WhiteboardUpdateGrou
 
         // Both keys are checked before anything is written, so a key that is too long fails the
         // write part-way through the object.
-        WhiteboardUpdateGroupHelper.ValidateLength("DomainId", value.DomainId, 36);
+        WhiteboardUpdateGroupHelper.ValidateLength("DomainId", value.DomainId, WhiteboardUpdateGroupHelper.MaxIdLength);
         writer.WriteString("domainId", value.DomainId);
-        WhiteboardUpdateGroupHelper.ValidateLength("BoardId", value.BoardId, 36);
+        WhiteboardUpdateGroupHelper.ValidateLength("BoardId", value.BoardId, WhiteboardUpdateGroupHelper.MaxIdLength);
         writer.WriteString("boardId", value.BoardId);
 
         writer.WritePropertyName("update");
@@ -187,19 +187,19 @@ public class WhiteboardUpdateGroupConverter : JsonConverter<WhiteboardUpdateGrou
                     type = reader.GetString();
                     // The limits are type 16, objId 36, prop 200 and nonce 36 characters. The same
                     // limits apply when writing.
-                    WhiteboardUpdateGroupHelper.ValidateLength("type", type, 16);
+                    WhiteboardUpdateGroupHelper.ValidateLength("type", type, WhiteboardUpdateGroupHelper.MaxTypeLength);
                     break;
                 }
                 case "objId":
                 {
                     objId = reader.GetString();
-                    WhiteboardUpdateGroupHelper.ValidateLength("objId", objId, 36);
+                    WhiteboardUpdateGroupHelper.ValidateLength("objId", objId, WhiteboardUpdateGroupHelper.MaxIdLength);
                     break;
                 }
                 case "prop":
                 {
                     prop = reader.GetString();
-                    WhiteboardUpdateGroupHelper.ValidateLength("prop", prop, 200);
+                    WhiteboardUpdateGroupHelper.ValidateLength("prop", prop, WhiteboardUpdateGroupHelper.MaxPropLength);
                     break;
                 }
                 case "nonce":
@@ -234,11 +234,11 @@ public class WhiteboardUpdateGroupConverter : JsonConverter<WhiteboardUpdateGrou
     {
         writer.WriteStartObject();
 
-        WhiteboardUpdateGroupHelper.ValidateLength("ObjId", property.ObjId, 36);
+        WhiteboardUpdateGroupHelper.ValidateLength("ObjId", property.ObjId, WhiteboardUpdateGroupHelper.MaxIdLength);
         writer.WriteString("objId", property.ObjId);
-        WhiteboardUpdateGroupHelper.ValidateLength("Name", property.Name, 200);
+        WhiteboardUpdateGroupHelper.ValidateLength("Name", property.Name, WhiteboardUpdateGroupHelper.MaxPropLength);
         writer.WriteString("prop", property.Name);
-        WhiteboardUpdateGroupHelper.ValidateLength("Type", property.Type, 16);
+        WhiteboardUpdateGroupHelper.ValidateLength("Type", property.Type, WhiteboardUpdateGroupHelper.MaxTypeLength);
         writer.WriteString("type", property.Type);
 
         if (property.Rev is not null)
