@@ -36,7 +36,7 @@ public static class WhiteboardElementHelper
         properties.Add(whiteboardProperty.Name, whiteboardProperty);
         whiteboardProperty = WhiteboardPropertyHelper.CreateProperty(objId, "scale", "arrow", new[] {1, 1});
         properties.Add(whiteboardProperty.Name, whiteboardProperty);
-        whiteboardProperty = WhiteboardPropertyHelper.CreateProperty(objId, "angle", "arrow", (int)0);
+        whiteboardProperty = WhiteboardPropertyHelper.CreateProperty(objId, "angle", "arrow", 0);
         properties.Add(whiteboardProperty.Name, whiteboardProperty);
         whiteboardProperty = WhiteboardPropertyHelper.CreateProperty(objId, "zIndex", "arrow", zIndex);
         properties.Add(whiteboardProperty.Name, whiteboardProperty);
