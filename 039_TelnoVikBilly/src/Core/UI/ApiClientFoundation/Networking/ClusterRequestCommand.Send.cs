@@ -38,7 +38,7 @@ namespace TelnoVik.Billy.Core.UI.ApiClientFoundation.Networking
                 responseHeaders.Add(header.Name, header.Value);
             return new ApiResponse
             {
-                StatusCode = (HttpStatusCode)(int)result.Response.Code,
+                StatusCode = (HttpStatusCode)result.Response.Code,
                 Body = result.Response.Content.ToArray(),
                 Headers = responseHeaders,
             };
