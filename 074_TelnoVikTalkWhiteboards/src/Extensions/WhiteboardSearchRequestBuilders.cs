@@ -104,33 +104,32 @@ public static class WhiteboardSearchRequestBuilders
 
         // For every split point i, both orders are tried. Example: "ann lee" gives ("", "ann lee")
         // and ("ann lee", "") at i=0, then ("ann", "lee") and ("lee", "ann") at i=1.
-        var firstSurnameAndFistnameParts = new List<(string firstname, string lastname)>();
+        var firstSurnameAndFistnameParts = new List<(string surname, string firstname)>();
         for (var i = 0; i < searchTermParts.Length; i++)
         {
-            firstSurnameAndFistnameParts.Add((firstname: string.Join(' ', searchTermParts[..i]),       lastname: string.Join(' ', searchTermParts[i..])));
-            firstSurnameAndFistnameParts.Add((firstname: string.Join(' ', searchTermParts[i..]), lastname: string.Join(' ', searchTermParts[..i])));
+            firstSurnameAndFistnameParts.Add((surname: string.Join(' ', searchTermParts[..i]),       firstname: string.Join(' ', searchTermParts[i..])));
+            firstSurnameAndFistnameParts.Add((surname: string.Join(' ', searchTermParts[i..]), firstname: string.Join(' ', searchTermParts[..i])));
         }
 
-        foreach (var (firstname, lastname) in firstSurnameAndFistnameParts)
+        foreach (var (surname, firstname) in firstSurnameAndFistnameParts)
         {
-            // As the code stands, firstname is matched against Surname and lastname against
-            // Firstname. The regex is anchored with ^ and the input is escaped, so this is a
-            // literal prefix match that ignores case.
-            var firstnameFilter = Builders<Whiteboard>.Filter.Regex(w => w.CreatedBy.Surname, new("^" + Regex.Escape(firstname), "i"));
-            var lastnameFilter = Builders<Whiteboard>.Filter.Regex(w => w.CreatedBy.Firstname, new("^" + Regex.Escape(lastname), "i"));
+            // The regex is anchored with ^ and the input is escaped, so this is a literal prefix
+            // match that ignores case.
+            var surnameFilter = Builders<Whiteboard>.Filter.Regex(w => w.CreatedBy.Surname, new("^" + Regex.Escape(surname), "i"));
+            var firstnameFilter = Builders<Whiteboard>.Filter.Regex(w => w.CreatedBy.Firstname, new("^" + Regex.Escape(firstname), "i"));
 
             // An empty side would match everything, so only the non-empty side's filter is used.
-            if (firstname == string.Empty)
-            {
-                yield return lastnameFilter;
-            }
-            else if (lastname == string.Empty)
+            if (surname == string.Empty)
             {
                 yield return firstnameFilter;
             }
+            else if (firstname == string.Empty)
+            {
+                yield return surnameFilter;
+            }
             else
             {
-                yield return firstnameFilter & lastnameFilter;
+                yield return surnameFilter & firstnameFilter;
             }
         }
     }
