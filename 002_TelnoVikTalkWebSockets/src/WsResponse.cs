@@ -5,7 +5,7 @@ using TelnoVik.Talk.Common.Extensions;
 namespace TelnoVik.Talk.WebSockets;
 
 /// <summary>
-/// Outgoing reply matched to its request by reqId.
+/// Outgoing reply matched to its request by the request's reqId, which it carries as requestId.
 /// </summary>
 public class WsResponse : IWsResponseMessage
 {
