@@ -17,8 +17,6 @@ public sealed class ValidateObjectAttribute : ValidationAttribute
             return ValidationResult.Success;
         }
 
-        ArgumentNullException.ThrowIfNull(value, nameof(value));
-
         var innerContext = new ValidationContext(value);
         var innerResults = new List<ValidationResult>();
 
