@@ -113,8 +113,7 @@ namespace Backyard.Extensions
             // Reaching here means there are at least two ranges and some length beyond rangesCount
             // * minLength to spread.
             int cutsCount = rangesCount - 1;
-            int[]? rentedCuts = cutsCount > 256 ? ArrayPool<int>.Shared.Rent(cutsCount) : null;
-            Span<int> cuts = rentedCuts is null ? stackalloc int[cutsCount] : rentedCuts.AsSpan(0, cutsCount);
+            Span<int> cuts = cutsCount > 256 ? new int[cutsCount] : stackalloc int[cutsCount];
             // This is the length shared out on top of minLength; for example, 11 split into 3
             // ranges of at least 3 leaves 2.
             int leftoverSpace = totalLength - rangesCount * minLength;
@@ -129,10 +128,7 @@ namespace Backyard.Extensions
                 InsertSorted(cuts, i, val);
             }
 
-            int filled = FillFromCuts(totalLength, destination, minLength, maxLength, rangesCount, cuts, leftoverSpace);
-            if (rentedCuts is not null)
-                ArrayPool<int>.Shared.Return(rentedCuts);
-            return filled;
+            return FillFromCuts(totalLength, destination, minLength, maxLength, rangesCount, cuts, leftoverSpace);
         }
 
         public static string GetPseudoWord(this Random random, int stringLength)
