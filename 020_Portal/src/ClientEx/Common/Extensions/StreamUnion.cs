@@ -24,7 +24,7 @@ namespace Portal.ClientEx.Common.Extensions
 
             // Length is only known when every source can seek and reports a positive length; otherwise
             // it stays zero. For example, lengths 3 and 5 give 8.
-            if (streams.All(x => x.CanSeek) && !streams.Any(x => x.Length <= 0))
+            if (streams.All(x => x.CanSeek && x.Length > 0))
                 Length = streams.Sum(x => x.Length);
             
             streamEnumerator = streams.GetEnumerator();
