@@ -40,11 +40,10 @@ public static class DictionaryExtensions
         /// <exception cref="ArgumentNullException"><paramref name="key"/> or <paramref name="valueFactory"/> are <c>null</c></exception>
         public TValue GetOrAdd(TKey key, Func<TKey, TValue> valueFactory)
         {
-            ref var refValue = ref CollectionsMarshal.GetValueRefOrAddDefault(dict, key, out var exists);
-            if (!exists)
+            ref var refValue = ref CollectionsMarshal.GetValueRefOrNullRef(dict, key);
+            if (Unsafe.IsNullRef(in refValue))
             {
-                refValue = valueFactory(key);
-                return refValue!;
+                return dict[key] = valueFactory(key);
             }
 
             return refValue!;
@@ -63,11 +62,10 @@ public static class DictionaryExtensions
         /// <exception cref="ArgumentNullException"><paramref name="key"/> or <paramref name="valueFactory"/> are <c>null</c></exception>
         public TValue GetOrAdd<TArg>(TKey key, Func<TKey, TArg, TValue> valueFactory, TArg factoryArg)
         {
-            ref var refValue = ref CollectionsMarshal.GetValueRefOrAddDefault(dict, key, out var exists);
-            if (!exists)
+            ref var refValue = ref CollectionsMarshal.GetValueRefOrNullRef(dict, key);
+            if (Unsafe.IsNullRef(in refValue))
             {
-                refValue = valueFactory(key, factoryArg);
-                return refValue!;
+                return dict[key] = valueFactory(key, factoryArg);
             }
 
             return refValue!;
@@ -120,8 +118,8 @@ public static class DictionaryExtensions
         /// <exception cref="ArgumentNullException"><paramref name="key"/> or <paramref name="updateValueFactory"/> are <c>null</c>.</exception>
         public TValue AddOrUpdate(TKey key, TValue addValue, Func<TKey, TValue, TValue> updateValueFactory)
         {
-            ref var tableValue = ref CollectionsMarshal.GetValueRefOrAddDefault(dict, key, out var exists);
-            var result = tableValue = exists ? updateValueFactory(key, tableValue!) : addValue;
+            ref var tableValue = ref CollectionsMarshal.GetValueRefOrNullRef(dict, key);
+            var result = dict[key] = !Unsafe.IsNullRef(in tableValue) ? updateValueFactory(key, tableValue!) : addValue;
             return result;
         }
 
@@ -141,8 +139,8 @@ public static class DictionaryExtensions
         /// <exception cref="ArgumentNullException"><paramref name="key"/> or <paramref name="addValueFactory"/> or <paramref name="updateValueFactory"/> are <c>null</c>.</exception>
         public TValue AddOrUpdate(TKey key, Func<TKey, TValue> addValueFactory, Func<TKey, TValue, TValue> updateValueFactory)
         {
-            ref var tableValue = ref CollectionsMarshal.GetValueRefOrAddDefault(dict, key, out var exists);
-            var result = tableValue = exists ? updateValueFactory(key, tableValue!) : addValueFactory(key);
+            ref var tableValue = ref CollectionsMarshal.GetValueRefOrNullRef(dict, key);
+            var result = dict[key] = !Unsafe.IsNullRef(in tableValue) ? updateValueFactory(key, tableValue!) : addValueFactory(key);
             return result;
         }
 
@@ -163,8 +161,8 @@ public static class DictionaryExtensions
         /// <exception cref="ArgumentNullException"><paramref name="key"/> or <paramref name="addValueFactory"/> or <paramref name="updateValueFactory"/> are <c>null</c>.</exception>
         public TValue AddOrUpdate<TArg>(TKey key, Func<TKey, TArg, TValue> addValueFactory, Func<TKey, TValue, TArg, TValue> updateValueFactory, TArg factoryArg)
         {
-            ref var tableValue = ref CollectionsMarshal.GetValueRefOrAddDefault(dict, key, out var exists);
-            var result = tableValue = exists ? updateValueFactory(key, tableValue!, factoryArg) : addValueFactory(key, factoryArg);
+            ref var tableValue = ref CollectionsMarshal.GetValueRefOrNullRef(dict, key);
+            var result = dict[key] = !Unsafe.IsNullRef(in tableValue) ? updateValueFactory(key, tableValue!, factoryArg) : addValueFactory(key, factoryArg);
             return result;
         }
     }
@@ -226,11 +224,10 @@ public static class DictionaryExtensions
         where TKey : notnull
         where TAlternateKey : allows ref struct
     {
-        ref var refValue = ref CollectionsMarshal.GetValueRefOrAddDefault(dict, key, out var exists);
-        if (!exists)
+        ref var refValue = ref CollectionsMarshal.GetValueRefOrNullRef(dict, key);
+        if (Unsafe.IsNullRef(in refValue))
         {
-            refValue = valueFactory(key);
-            return refValue!;
+            return dict[key] = valueFactory(key);
         }
 
         return refValue!;
@@ -253,11 +250,10 @@ public static class DictionaryExtensions
         where TKey : notnull
         where TAlternateKey : allows ref struct
     {
-        ref var refValue = ref CollectionsMarshal.GetValueRefOrAddDefault(dict, key, out var exists);
-        if (!exists)
+        ref var refValue = ref CollectionsMarshal.GetValueRefOrNullRef(dict, key);
+        if (Unsafe.IsNullRef(in refValue))
         {
-            refValue = valueFactory(key, factoryArg);
-            return refValue!;
+            return dict[key] = valueFactory(key, factoryArg);
         }
 
         return refValue!;
@@ -322,8 +318,8 @@ public static class DictionaryExtensions
         where TKey : notnull
         where TAlternateKey : allows ref struct
     {
-        ref var tableValue = ref CollectionsMarshal.GetValueRefOrAddDefault(dict, key, out var exists);
-        var result = tableValue = exists ? updateValueFactory(key, tableValue!) : addValue;
+        ref var tableValue = ref CollectionsMarshal.GetValueRefOrNullRef(dict, key);
+        var result = dict[key] = !Unsafe.IsNullRef(in tableValue) ? updateValueFactory(key, tableValue!) : addValue;
         return result;
     }
 
@@ -347,8 +343,8 @@ public static class DictionaryExtensions
         where TKey : notnull
         where TAlternateKey : allows ref struct
     {
-        ref var tableValue = ref CollectionsMarshal.GetValueRefOrAddDefault(dict, key, out var exists);
-        var result = tableValue = exists ? updateValueFactory(key, tableValue!) : addValueFactory(key);
+        ref var tableValue = ref CollectionsMarshal.GetValueRefOrNullRef(dict, key);
+        var result = dict[key] = !Unsafe.IsNullRef(in tableValue) ? updateValueFactory(key, tableValue!) : addValueFactory(key);
         return result;
     }
 
@@ -374,8 +370,8 @@ public static class DictionaryExtensions
         where TKey : notnull
         where TAlternateKey : allows ref struct
     {
-        ref var tableValue = ref CollectionsMarshal.GetValueRefOrAddDefault(dict, key, out var exists);
-        var result = tableValue = exists ? updateValueFactory(key, tableValue!, factoryArg) : addValueFactory(key, factoryArg);
+        ref var tableValue = ref CollectionsMarshal.GetValueRefOrNullRef(dict, key);
+        var result = dict[key] = !Unsafe.IsNullRef(in tableValue) ? updateValueFactory(key, tableValue!, factoryArg) : addValueFactory(key, factoryArg);
         return result;
     }
 

@@ -66,7 +66,7 @@ public static class MemoryExtensions
         return index;
     }
     
-    public static void Transliterate(this ReadOnlySpan<char> source, Span<char> destination)
+    public static int Transliterate(this ReadOnlySpan<char> source, Span<char> destination)
     {
         var offset = 0;
         for (var i = 0; i < source.Length; i++)
@@ -87,6 +87,8 @@ public static class MemoryExtensions
             if (ch is 'Ы' or 'ы' && i + 1 < source.Length && source[i + 1] is 'Й' or 'й')
                 i++;
         }
+
+        return offset;
     }
 
     /// <summary>
