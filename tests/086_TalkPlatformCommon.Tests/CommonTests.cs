@@ -105,6 +105,14 @@ public class CommonTests
     }
 
     [Theory]
+    [InlineData("<a href=\"https://other.org/?q=a&lt;b\">see <u>it</u></a>", "see it <span>https:</span><span>//</span><span>other</span><span>.org</span>/?q=a&lt;b")]
+    [InlineData("<a href=\"https://talk.io/f/report.pdf\">report.pdf</a>", "<a href=\"https://talk.io/f/report.pdf\"><span>report</span><span>.pdf</span></a>")]
+    public void Html_sanitizing_breaks_up_link_text_only(string input, string expected)
+    {
+        Assert.Equal(expected, TalkHtmlSanitizer.Init(TalkHtmlSanitizeMode.KeepBaseHtml, ["talk.io"], ["b"]).Sanitize(input));
+    }
+
+    [Theory]
     [InlineData("john.smith@mail.example", "j********h@mail.example")]
     [InlineData("ab@x.example", "ab@x.example")]
     [InlineData(null, null)]

@@ -30,6 +30,7 @@ namespace Talk.Platform.Common.Data.Sanitize {
             public const int Slashes = 2;
             public const int DomainName = 3;
             public const int TopLevelDomain = 4;
+            public const int Tag = 5;
         }
 
         static TalkHtmlSanitizer() {
@@ -49,9 +50,10 @@ namespace Talk.Platform.Common.Data.Sanitize {
                 TagNames.Br,
             };
 
-            // Groups: 1 scheme, 2 "//", 3 host body, 4 last dot plus up to six letters or digits.
+            // Groups: 1 scheme, 2 "//", 3 host body, 4 last dot plus up to six letters or digits,
+            // 5 a whole tag, so attribute values are never matched.
             // "a.example.com" gives group 3 "a.example" and group 4 ".com".
-            UrlRegex = new Regex(@"((?:https?|mailto|ftp):)?(\/\/)?([-\p{L}\d@:%._\-\+~#=]+)(\.[\p{L}\d]{1,6})", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+            UrlRegex = new Regex(@"((?:https?|mailto|ftp):)?(\/\/)?([-\p{L}\d@:%._\-\+~#=]+)(\.[\p{L}\d]{1,6})|(<(?:[^>""]|""[^""]*"")*>)", RegexOptions.IgnoreCase | RegexOptions.Compiled);
             
             // A process-wide AngleSharp setting, so every caller sees colors serialized as hex.
             CssColorValue.UseHex = true;
@@ -189,7 +191,9 @@ namespace Talk.Platform.Common.Data.Sanitize {
             var trimEnd = el.InnerHtml.TrimEnd();
             var spaceCount = el.InnerHtml.Length - trimEnd.Length;
             var addBreakLines = new string(' ', spaceCount);
-            el.InnerHtml = trimEnd + " " + tagHref + addBreakLines;
+            // The children stay as they are and the href goes in as text, so nothing is parsed again.
+            if (spaceCount > 0 && el.LastChild is IText lastText) lastText.Data = lastText.Data[..^spaceCount];
+            el.AppendChild(el.Owner.CreateTextNode(" " + tagHref + addBreakLines));
         }
 
         private void FilterUrls(object s, FilterUrlEventArgs e) {
@@ -231,8 +235,8 @@ namespace Talk.Platform.Common.Data.Sanitize {
                     escaped.Append(text[startEscapeIndex..match.Index]);
                 }
 
-                // Text between matches is copied unchanged, and allowed matches are kept whole.
-                if (AllowedUrl(match.Value)) {
+                // Text between matches is copied unchanged, and tags and allowed matches are kept whole.
+                if (match.Groups[UrlRegionGroup.Tag].Success || AllowedUrl(match.Value)) {
                     escaped.Append(match.Value);
                     startEscapeIndex = match.Index + match.Length;
                     continue;
