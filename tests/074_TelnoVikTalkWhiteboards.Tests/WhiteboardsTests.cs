@@ -20,10 +20,13 @@ using TelnoVik.Talk.Platform.UserDomains.Extensions;
 using TelnoVik.Talk.Platform.Users;
 using TelnoVik.Talk.Platform.Users.Extensions;
 using TelnoVik.Talk.Resources;
+using TelnoVik.Talk.Resources.Access.LinkAccess;
 using TelnoVik.Talk.Users.FeatureLimits.Entities;
 using TelnoVik.Talk.Users.FeatureLimits.Services;
+using TelnoVik.Talk.Whiteboards.Common.Models;
 using TelnoVik.Talk.Whiteboards.Converters;
 using TelnoVik.Talk.Whiteboards.Entities;
+using TelnoVik.Talk.Whiteboards.Extensions;
 using TelnoVik.Talk.Whiteboards.Helpers;
 using TelnoVik.Talk.Whiteboards.Models;
 using TelnoVik.Talk.Whiteboards.Models.Modifications;
@@ -181,5 +184,21 @@ public class WhiteboardsTests
         Assert.Equal(("b1", "d1"), (group.BoardId, group.DomainId));
         var property = Assert.IsType<WhiteboardSingleProperty>(Assert.Single(group.Update));
         Assert.Equal(("o1", "text"), (property.ObjId, property.Name));
+    }
+
+    [Fact]
+    public void LinkAccess_GrantsOthersOnlyWhenShared()
+    {
+        var board = new Whiteboard { CreatedBy = new ResourceUserRef { Id = "owner" }, UserIds = ["member"] };
+        Assert.True(board.IsAccessibleToUser("owner") && board.IsAccessibleToUser("member"));
+        Assert.False((board with { LinkAccess = new ResourceLinkAccess(ResourceLinkAccessScope.None) }).IsAccessibleToUser("stranger"));
+        Assert.True((board with { LinkAccess = new ResourceLinkAccess(ResourceLinkAccessScope.Domain) }).IsAccessibleToUser("stranger"));
+    }
+
+    [Fact]
+    public void ViewLink_GivesViewerRole_EditLink_EditorRole()
+    {
+        WhiteboardLink Link(WhiteboardLinkType type) => new("id", "d1", "b1", "", "link", true, type, DateTime.UtcNow, null!, true);
+        Assert.Equal(("viewer", "editor"), (Link(WhiteboardLinkType.View).ToRole(), Link(WhiteboardLinkType.Edit).ToRole()));
     }
 }

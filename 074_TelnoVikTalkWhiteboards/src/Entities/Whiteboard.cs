@@ -36,8 +36,8 @@ public record Whiteboard : Resource, IHasPrimaryKey<string>, IResourceLinkAccess
     public bool IsActive => !IsBlocked;
 
     /// <summary>
-    /// Access goes to the creator, to listed users, and to every user whenever any link access is
-    /// set, whatever that link's settings are.
+    /// Access goes to the creator, to listed users, and to any other user only while link access
+    /// is shared (its scope is Domain or Global).
     /// </summary>
-    public override bool IsAccessibleToUser(string userId) => CreatedBy.Id == userId || LinkAccess is not null || UserIds.Contains(userId);
+    public override bool IsAccessibleToUser(string userId) => CreatedBy.Id == userId || LinkAccess is {Scope: not ResourceLinkAccessScope.None} || UserIds.Contains(userId);
 }

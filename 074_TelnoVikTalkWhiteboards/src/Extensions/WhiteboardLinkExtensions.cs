@@ -9,13 +9,13 @@ public static class WhiteboardLinkExtensions
 {
     public static string ToRole(this WhiteboardLink whiteboardLink)
     {
-        // Edit, View and SilentView all map to the editor role id in lower case. Any other link
-        // type throws.
+        // Edit maps to the editor role id, View and SilentView to the viewer role id, in lower
+        // case. Any other link type throws.
         return whiteboardLink.Type switch
                {
-                   WhiteboardLinkType.Edit
-                   or WhiteboardLinkType.View
-                   or WhiteboardLinkType.SilentView => Editor.RoleId.ToLowerInvariant(),
+                   WhiteboardLinkType.Edit => Editor.RoleId.ToLowerInvariant(),
+                   WhiteboardLinkType.View
+                   or WhiteboardLinkType.SilentView => Viewer.RoleId.ToLowerInvariant(),
 
                    _ => throw new ArgumentOutOfRangeException(nameof(whiteboardLink.Type))
                };
