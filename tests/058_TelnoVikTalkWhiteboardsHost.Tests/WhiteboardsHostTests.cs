@@ -3,8 +3,10 @@ using System.Net.WebSockets;
 using System.Text.Json;
 using Backyard.Messaging;
 using TelnoVik.Talk.Platform.Users.Events;
+using TelnoVik.Talk.Resources.Access.LinkAccess;
 using TelnoVik.Talk.WebSockets;
 using TelnoVik.Talk.Whiteboards.Models;
+using TelnoVik.Talk.Whiteboards.Server.Configuration;
 using TelnoVik.Talk.Whiteboards.Services;
 using TelnoVik.Talk.Whiteboards.Services.Limiting;
 
@@ -68,6 +70,29 @@ public class WhiteboardsHostTests(HostFixture host)
         await using var anonymous = await WsClient.Connect(host.Server, domain.Addresses[0], null);
 
         Assert.Equal(WsRequestErrorCodes.AccessForbidden, ErrorCode(await anonymous.Request("board_open", new { boardId })));
+    }
+
+    [Fact]
+    public async Task BoardOpen_ByGuest_WithUnauthorizedAccessAllowed_FollowsBoardLinkAccess()
+    {
+        var domain = await host.AddDomain();
+        var (owner, _) = await host.AddUser(domain);
+        var boardId = await host.AddBoard(domain, owner);
+        var configuration = host.Get<WhiteboardHostConfiguration>();
+        configuration.AllowUnauthorizedAccess = true;
+        try
+        {
+            await using var guest = await WsClient.Connect(host.Server, domain.Addresses[0], null);
+            Assert.Equal(WsRequestErrorCodes.AccessForbidden, ErrorCode(await guest.Request("board_open", new { boardId })));
+
+            var boardKey = (await host.Get<IWhiteboardLinksService>().Get(domain.Id, boardId))!.WhiteboardKey;
+            await host.Get<IWhiteboardsService>().UpdateUserRights(domain.Id, boardKey, null!, new(ResourceLinkAccessScope.Global));
+            Assert.Null(ErrorCode(await guest.Request("board_open", new { boardId })));
+        }
+        finally
+        {
+            configuration.AllowUnauthorizedAccess = false;
+        }
     }
 
     [Fact]

@@ -169,9 +169,9 @@ internal class WhiteboardWsHandler : WsRequestHandler
 
         using var _ = LogContextScope.Create(("domainId", domainId), ("whiteboardKey", whiteboardKey), ("whiteboardLinkKey", whiteboardLinkKey));
 
-        // whiteboardWithLink is non-null whenever isAuthorizedSession is true, because a
-        // NotFoundException for an authorized session returns above.
-        if (isAuthorizedSession && !whiteboardWithLink.Whiteboard.AccessAllowed(whiteboardWithLink.WhiteboardLink, user))
+        // whiteboardWithLink is null only for a standalone board of an unauthorized session; a
+        // stored board is checked for every session.
+        if (whiteboardWithLink != null && !whiteboardWithLink.Whiteboard.AccessAllowed(whiteboardWithLink.WhiteboardLink, user))
             return request.CreateErrorResponse("Access forbidden", WsRequestErrorCodes.AccessForbidden);
 
         try
