@@ -52,11 +52,13 @@ public class WhiteboardsServerFactory : IWhiteboardsServerFactory
         var sessionState = _whiteboardSessionStateService.GetOrAdd(boardKey);
         // The factory lambda may run more than once under contention, but only one server gets
         // stored; each gets its own members but shares the board's session state.
-        var server = Servers.GetOrAdd(serverKey, name => new WhiteboardServer(domainId, whiteboardKey, whiteboardLinkKey, whiteboardLinkType, new MembersService<IWhiteboardMember>(), sessionState, _whiteboardConnectionLimiter, _whiteboardActivityService, () =>
+        WhiteboardServer? created = null;
+        var server = Servers.GetOrAdd(serverKey, name => created = new WhiteboardServer(domainId, whiteboardKey, whiteboardLinkKey, whiteboardLinkType, new MembersService<IWhiteboardMember>(), sessionState, _whiteboardConnectionLimiter, _whiteboardActivityService, () =>
         {
-            // Removal is keyed by name; the Exists check skips it when the entry is already gone.
-            if (Exists(domainId, whiteboardLinkKey))
-                Servers.TryRemove(name, out _);
+            // Only this server is removed, and only while it still has no members: a member that
+            // joined meanwhile keeps it, and a newer server of the link keeps its entry and link.
+            if (created!.GetMembers().Any() || !Servers.TryRemove(new KeyValuePair<WhiteboardKey, WhiteboardServer>(name, created)))
+                return;
 
             // The link is taken out of the board's list; when the board had no list yet, an empty
             // one is stored and cleanup goes on.

@@ -142,6 +142,26 @@ public class WhiteboardsServerTests
     }
 
     [Fact]
+    public async Task Leave_FromAServerDroppedMeanwhile_KeepsTheLinksNewServer()
+    {
+        var domain = await AddDomain();
+        var dropped = await _servers.EnsureServer(domain.Id, "board", "link", WhiteboardLinkType.Edit);
+        var first = new RecordingMember();
+        var late = new RecordingMember();
+        await dropped.RegisterMember(first);
+        // The late member got the server before the last member left, and joins it after.
+        dropped.RemoveMember(first.SessionId);
+        await dropped.RegisterMember(late);
+
+        var current = await _servers.EnsureServer(domain.Id, "board", "link", WhiteboardLinkType.Edit);
+        await current.RegisterMember(new RecordingMember());
+        dropped.RemoveMember(late.SessionId);
+
+        Assert.Same(current, _servers.GetServer(domain.Id, "link"));
+        Assert.Same(current, Assert.Single(_servers.GetServers(domain.Id, "board")));
+    }
+
+    [Fact]
     public async Task Join_PastTheDomainsConferenceLimit_IsRefused()
     {
         var domain = await AddDomain(maxUsers: 1);
