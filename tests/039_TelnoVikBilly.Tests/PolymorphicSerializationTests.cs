@@ -45,6 +45,24 @@ public class Invoice : PaymentMethod
     public string Inn { get; set; } = "";
 }
 
+public abstract class Pet
+{
+    [PolymorphicDiscriminator, IgnoreUnknownTypes(true)]
+    public abstract ShapeKind Kind { get; }
+}
+
+public abstract class Fee
+{
+    [PolymorphicDiscriminator, IgnoreUnknownTypes(true)]
+    public abstract int Code { get; }
+}
+
+public class Figure
+{
+    [PolymorphicSubtype(ShapeKind.Circle, typeof(Figure)), IgnoreUnknownTypes(true)]
+    public ShapeKind Kind { get; set; }
+}
+
 public class PolymorphicSerializationTests
 {
     public static TheoryData<object, Type> Values => new()
@@ -82,5 +100,18 @@ public class PolymorphicSerializationTests
     public void Unmapped_discriminator_is_a_serialization_error()
     {
         Assert.Throws<SerializationException>(() => JsonConvert.DeserializeObject<PaymentMethod>("{\"Code\":9}", new PolymorphicJsonConverter()));
+    }
+
+    [Theory]
+    [InlineData(typeof(Pet), "{}")]
+    [InlineData(typeof(Pet), "{\"Kind\":\"Triangle\"}")]
+    [InlineData(typeof(Fee), "{}")]
+    [InlineData(typeof(Figure), "{}")]
+    [InlineData(typeof(Figure), "{\"Kind\":\"Triangle\"}")]
+    public void Missing_or_unknown_discriminator_reads_as_null_when_unknown_types_are_ignored(Type baseType, string json)
+    {
+        var options = new System.Text.Json.JsonSerializerOptions { Converters = { new PolymorphicJsonConverterFactory() } };
+
+        Assert.Null(System.Text.Json.JsonSerializer.Deserialize(json, baseType, options));
     }
 }

@@ -61,11 +61,11 @@ namespace TelnoVik.Billy.Core.Serialization.CustomSerialization.PolymorphicSeria
         private Type? GetRealObjectType([NotNull] Type serializationObjectBaseType, [NotNull] Func<PropertyInfo, string> getDiscriminatorValue, [NotNull] out PropertyInfo discriminatorPropertyInfo, [NotNull] out object? discriminatorValue)
         {
             discriminatorPropertyInfo = GetDiscriminatorPropertyInfo(serializationObjectBaseType);
-            // A discriminator that is not an enum must parse as int; any other string throws
-            // FormatException, even on the unsafe path.
+            // A discriminator that is not an enum must parse as int; a missing or unparsable value
+            // matches no type.
             discriminatorValue = discriminatorPropertyInfo.PropertyType.IsEnum
-                                     ? Enum.Parse(discriminatorPropertyInfo.PropertyType, getDiscriminatorValue(discriminatorPropertyInfo), true)
-                                     : int.Parse(getDiscriminatorValue(discriminatorPropertyInfo));
+                                     ? Enum.TryParse(discriminatorPropertyInfo.PropertyType, getDiscriminatorValue(discriminatorPropertyInfo), true, out var enumValue) ? enumValue : null
+                                     : int.TryParse(getDiscriminatorValue(discriminatorPropertyInfo), out var intValue) ? intValue : null;
             // Results are cached per (base type, value) pair, including null, so a subtype loaded
             // later is not picked up for a pair already missed. Tuple equality boxes the value, so
             // Equals compares enums and ints by value.

@@ -81,7 +81,7 @@ namespace TelnoVik.Billy.Core.Serialization.CustomSerialization.PolymorphicSeria
             // and "Card" select the same mapping key. Other types stay as the returned string, so
             // mapping keys must then be strings to match.
             if (discriminatorPropertyInfo.PropertyType.IsEnum)
-                discriminator = Enum.Parse(discriminatorPropertyInfo.PropertyType, getDiscriminatorValue(discriminatorPropertyInfo), true);
+                discriminator = Enum.TryParse(discriminatorPropertyInfo.PropertyType, getDiscriminatorValue(discriminatorPropertyInfo), true, out var value) ? value : null;
             var type = SafeGet(mappings, discriminator);
             if (type == null)
                 return null;
