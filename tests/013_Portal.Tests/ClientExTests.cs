@@ -7,6 +7,7 @@ using Portal.ClientEx.Common.Authentication;
 using Portal.ClientEx.Common.Extensions;
 using Portal.ClientEx.Enigma.Proxy;
 using Portal.Common;
+using Portal.Enigma.Client;
 using Portal.Requisites;
 using Vostok.Clusterclient.Core.Model;
 using Vostok.Clusterclient.Core.Topology;
@@ -57,6 +58,14 @@ public class ClientExTests
         var result = AuthByCertResponseMapper.Instance.Map(new Response(ResponseCode.BadRequest, body));
 
         Assert.Equal(ErrorStatus.UnknownError, result.ServiceErrorStatus);
+    }
+
+    [Fact]
+    public void Enigma_server_error_with_a_body_maps_to_an_unknown_service_error()
+    {
+        var result = EnigmaRawContentResponseMapper.Instance.Map(new Response(ResponseCode.InternalServerError, new Content(Encoding.UTF8.GetBytes("failed"))));
+
+        Assert.Equal((OperationStatus.ServiceError, 500, ErrorStatus.UnknownError), (result.Status, result.ServiceResponseCode, result.ServiceErrorStatus));
     }
 
     [Fact]

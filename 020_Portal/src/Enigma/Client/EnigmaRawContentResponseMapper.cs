@@ -28,13 +28,13 @@ internal class EnigmaRawContentResponseMapper : IResponseMapper<OperationResult<
                     var encoding = GetEncoding(response);
                     return OperationResult<string>.CreateSuccessful((int)response.Code, response.Content.ToString(encoding));
                 }
-            // A 500 with a body is reported as a missing resource, with the body text as the
+            // A 500 with a body is reported as an unknown service error, with the body text as the
             // single message.
             case ResponseCode.InternalServerError:
                 {
                     // The body is read with the library's default encoding, not the charset from
                     // the header.
-                    return OperationResult<string>.CreateServiceError((int)response.Code, ErrorStatus.ObjectNotFound, new List<string> { response.Content.ToString() });
+                    return OperationResult<string>.CreateServiceError((int)response.Code, ErrorStatus.UnknownError, new List<string> { response.Content.ToString() });
                 }
             default:
                 {

@@ -58,7 +58,7 @@ namespace Portal.DataModel.Fias.Entitites
         /// <summary>
         /// Код ИФНС ФЛ
         /// </summary>
-        [Newtonsoft.Json.JsonProperty("")]
+        [Newtonsoft.Json.JsonProperty("ifnsfl")]
         public string Ifnsfl { get; set; }
 
         /// <summary>
