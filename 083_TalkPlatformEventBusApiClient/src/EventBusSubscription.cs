@@ -25,6 +25,7 @@ namespace Talk.Platform.EventBus.Api.Client
         private readonly Uri _webSocketUri;
         private readonly ILogger? _logger;
         private ClientWebSocket? _webSocket;
+        private readonly SemaphoreSlim _sendLock = new(1, 1);
         private CancellationTokenSource? _receiveCts;
         private Task? _receiveTask;
         private Task? _heartbeatTask;
@@ -187,8 +188,17 @@ namespace Talk.Platform.EventBus.Api.Client
             var json = message.Serialize();
             var bytes = Encoding.UTF8.GetBytes(json);
 
-            // Each message is sent as one complete text frame.
-            await _webSocket.SendAsync(new ArraySegment<byte>(bytes), WebSocketMessageType.Text, endOfMessage: true, cancellationToken);
+            // Each message is sent as one complete text frame; the socket allows one pending send,
+            // so the heartbeat, subscribe and acknowledgements take turns.
+            await _sendLock.WaitAsync(cancellationToken);
+            try
+            {
+                await _webSocket.SendAsync(new ArraySegment<byte>(bytes), WebSocketMessageType.Text, endOfMessage: true, cancellationToken);
+            }
+            finally
+            {
+                _sendLock.Release();
+            }
         }
 
         /// <summary>
