@@ -9,7 +9,7 @@ namespace TelnoVik.Talk.SpeechCore.Transcript.Repositories;
 public interface IRecordingPostProcessingTaskRepository : IExtendedRepository<RecordingPostProcessingTask>
 {
     /// <summary>
-    /// Looks up by record id and returns null when nothing is found.
+    /// Looks up by record id; the repository throws NotFoundException when nothing is found.
     /// </summary>
     Task<RecordingPostProcessingTask?> GetById(Guid recordId);
 
